@@ -1,0 +1,6 @@
+/// <summary>メッセージ種別定義</summary>
+public class MessageTypeEnumDefine
+{
+	/// <summary>バージョン</summary>
+	public int version = 1;
+}

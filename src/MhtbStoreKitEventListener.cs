@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A MonoBehaviour with no members of its own.
+/// </summary>
+public class MhtbStoreKitEventListener: MonoBehaviour {
+}

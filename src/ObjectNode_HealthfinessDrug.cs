@@ -1,0 +1,34 @@
+using UnityEngine;
+
+//! 健康剤
+public class ObjectNode_HealthfinessDrug : ObjectNode {
+	//! 生成
+	public ObjectNode_HealthfinessDrug () {
+	}
+	//! 開始
+	public override void Begin( CharacterCtrl triggerChr ){
+		CharacterManager charaMng = GameManager.GetInstance ().GetCharacterManager ();
+		CameraManager cameraMng = GameManager.GetInstance ().GetCameraManager ();
+		SoundManager soundMng = GameManager.GetInstance ().GetSoundManager();
+		int[] mapPosition = GetMapPosition ();
+		CharacterCtrl chr = charaMng.GetCharacterByPosition ( mapPosition[ 0 ], mapPosition[ 1 ] );
+		if ( chr != null ) {
+			cameraMng.SetTarget( chr.GetTargetCtrl () );
+			ChrConditionCtrl cond = chr.GetActionCtrl ().GetConditionCtrl ();
+			if ( cond != null ) {
+				cond.RequestCondition ( 8 );
+			}
+			SfxManager sfxMng = GameManager.GetInstance().GetSfxManager();
+			SfxDefines.SFX_INIT_PARAM param;
+			param = new SfxDefines.SFX_INIT_PARAM();
+			param.sfxId = 800;
+			param.pos = chr.GetPosition();
+			sfxMng.GenerateSfx(param);
+			soundMng.GenerateSE (154);
+		}
+	}
+	//! アクションログに記録するトラップが持つ座標のターゲットの種類
+	public override DungeonMapDefine.POINT_TARGET_TYPE GetPointTargetType () {
+		return DungeonMapDefine.POINT_TARGET_TYPE.POINT_TARGET_TYPE_ASSIST;
+	}
+}

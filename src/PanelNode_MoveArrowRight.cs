@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/*
+ * パネルノード矢印 右向き
+ */
+public class PanelNode_MoveArrowRight : PanelNode_AbstactMoveArrow
+{
+    public PanelNode_MoveArrowRight()
+        : base()
+    {
+    }
+
+    /*
+	 * パネル効果開始
+	 */
+    public override bool BeginPanelEffect(CharacterCtrl triggerChr)
+    {
+        // The direction is fixed by this subclass. The shared movement logic is in the base class.
+        ExecuteMoveArrow(triggerChr, CharacterDefine.CHR_ACTION_TYPE.CHR_ACTION_TYPE_RIGHT_WALK);
+
+        return true;
+    }
+}

@@ -1,0 +1,210 @@
+using UIUtilities;
+using UnityEngine;
+
+/// <summary>
+/// サウンドメニューウィンドウ.
+/// </summary>
+public class SoundMenuWindow : SubMenuWindow
+{
+    /// <summary>
+    /// 閉じるボタン.
+    /// </summary>
+    [SerializeField]
+    public MhtbButton m_closeBtn;
+
+    /// <summary>
+    /// リタイアすぼタン.
+    /// </summary>
+    [SerializeField]
+    private MhtbButton m_retireButton;
+
+    #region Private variables
+
+    /// <summary>
+    /// BGMスライダー.
+    /// </summary>
+    private UISlider m_bgmSlider;
+
+    /// <summary>
+    /// VOICEスライダー.
+    /// </summary>
+    private UISlider m_voiceSlider;
+
+    /// <summary>
+    /// SEスライダー.
+    /// </summary>
+    private UISlider m_effectSlider;
+
+    /// <summary>
+    /// ミュートトグル.
+    /// </summary>
+    private MhtbToggleGroup m_muteToggle;
+
+    #endregion
+
+    /// <summary>
+    /// ウィンドウ表示.
+    /// </summary>
+    /// <returns>ウィンドウゲームオブジェクト.</returns>
+    public static SoundMenuWindow Show()
+    {
+        string prefabName = "Scene/Option/SoundWindow";
+        //  生成
+        GameObject window = SubMenuBase.ShowWindow( prefabName );
+        RetireMenuBaseWindow retireWindow = window.GetComponent<RetireMenuBaseWindow>();
+        // The prefab is shared with the retire menu. Removing RetireMenuBaseWindow leaves this
+        // component as the only one handling the sliders.
+        NGUITools.Destroy( retireWindow );
+
+        return window.GetComponent<SoundMenuWindow>();
+    }
+
+    /// <summary>
+    /// スタート.
+    /// </summary>
+    public override void Start()
+    {
+        base.Start();
+        //  メニュータイトル文言格納プレハブを検索索し、指定したコメント文言を表示する。
+        SetTitle( "IDC_TEXT_0000133", MenuDefine.HINT_TYPE.HINT_TYPE_NONE );
+
+        // The callbacks are attached before the saved values are assigned. Each assignment can
+        // therefore run the handler and write the loaded value back.
+        m_bgmSlider = _SetSliderAction( "Sliderbgm/Slider", this._OnChangeBgm, 1f );
+        if ( m_bgmSlider != null ) {
+            m_bgmSlider.value = SaveDataUtility.GetFloat( "bgm_volume_key", 1f );
+        }
+
+        m_voiceSlider = _SetSliderAction( "Slidervoice/Slider", this._OnChangeVoice, 1f );
+        if ( m_voiceSlider != null ) {
+            m_voiceSlider.value = SaveDataUtility.GetFloat( "voice_volume_key", 1f );
+        }
+
+        m_effectSlider = _SetSliderAction( "SliderEffect/Slider", this._OnChangeEffect, 1f );
+        if ( m_effectSlider != null ) {
+            m_effectSlider.value = SaveDataUtility.GetFloat( "effect_key", 1f );
+        }
+
+        m_muteToggle = _SetToggleAction( "ToggleMute", this._OnChangeMute );
+        if ( m_muteToggle != null ) {
+            bool mute = SaveDataUtility.GetBool( "mute_key", false );
+            // Index 0 means muted and index 1 means unmuted, matching _OnChangeMute.
+            m_muteToggle.SetCheckIndex( mute ? 0 : 1 );
+        }
+        // The retire button and close button belong to the shared prefab. In this menu retire is
+        // hidden, and the close button is destroyed because closing goes through the sub-menu
+        // window.
+        m_retireButton.gameObject.SetActive( false );
+        NGUITools.Destroy( m_closeBtn.gameObject );
+    }
+
+    /// <summary>
+    /// 定期更新.
+    /// </summary>
+    public override void Update()
+    {
+        base.Update();
+    }
+
+    #region Private functions
+
+    /// <summary>
+    /// スライダーの設定.
+    /// </summary>
+    /// <param name="name">GameObject名.</param>
+    /// <param name="callback">変更時のコールバック.</param>
+    /// <param name="val">初期値（0 ~ 1）.</param>
+    private UISlider _SetSliderAction( string name, EventDelegate.Callback callback, float val = 1f )
+    {
+        // Returns null when the child or its UISlider is missing. Start checks for null before
+        // use.
+        UISlider uiSlider = null;
+        Transform trans = this.transform.FindChild( name );
+        if ( trans != null ) {
+            uiSlider = trans.GetComponent<UISlider>();
+            if ( uiSlider != null ) {
+                EventDelegate.Add( uiSlider.onChange, callback );
+                uiSlider.value = val;
+            }
+        }
+        return uiSlider;
+    }
+
+    /// <summary>
+    /// トグルの設定.
+    /// </summary>
+    /// <param name="name">GameObject名.</param>
+    /// <param name="callback">変更時のコールバック.</param>
+    private MhtbToggleGroup _SetToggleAction( string name, System.Action callback )
+    {
+        MhtbToggleGroup uiToggle = null;
+        Transform trans = this.transform.FindChild( name );
+        if ( trans != null ) {
+            uiToggle = trans.GetComponent<MhtbToggleGroup>();
+            if ( uiToggle != null ) {
+                // Assigning replaces any earlier onChange handler on the toggle group.
+                uiToggle.onChange = callback;
+            }
+        }
+        return uiToggle;
+    }
+
+    /// <summary>
+    /// BGM音量変更時のイベント.
+    /// </summary>
+    private void _OnChangeBgm()
+    {
+        if ( m_bgmSlider != null ) {
+            SaveDataUtility.SetFloat( "bgm_volume_key", m_bgmSlider.value );
+            // 音量を変更する処理を実行する
+            GameManager.GetInstance().GetSoundManager().ChangeVolume();
+        }
+    }
+
+    /// <summary>
+    /// VOICE音量変更時のイベント.
+    /// </summary>
+    private void _OnChangeVoice()
+    {
+        if ( m_voiceSlider != null ) {
+            SaveDataUtility.SetFloat( "voice_volume_key", m_voiceSlider.value );
+            // 音量を変更する処理を実行する
+            GameManager.GetInstance().GetSoundManager().ChangeVolume();
+        }
+    }
+
+    /// <summary>
+    /// SE音量変更時のイベント.
+    /// </summary>
+    private void _OnChangeEffect()
+    {
+        if ( m_effectSlider != null ) {
+            SaveDataUtility.SetFloat( "effect_key", m_effectSlider.value );
+            // 音量を変更する処理を実行する
+            GameManager.GetInstance().GetSoundManager().ChangeVolume();
+        }
+    }
+
+    /// <summary>
+    /// ミュート変更時のイベント.
+    /// </summary>
+    private void _OnChangeMute()
+    {
+        if ( m_muteToggle != null ) {
+            // Saves true only when index 0 is checked, then applies the mute state from the saved
+            // value.
+            SaveDataUtility.SetBool( "mute_key", m_muteToggle.GetCheckIndex() == 0 );
+            GameManager.GetInstance().GetSoundManager().ChangeMute();
+        }
+    }
+
+    #endregion
+
+    /// <summary>
+    /// 自身のクローズ処理。継承先のクローズ処理
+    /// </summary>
+    public override void CloseSelf()
+    {
+        base.CloseSelf();
+    }
+}

@@ -1,0 +1,48 @@
+// 躱身
+
+public class SpEffect_DodgeBody : SpEffectNode
+{
+	//
+	// public
+	//
+	public SpEffect_DodgeBody()
+	{
+	}
+	
+	//
+	// private
+	//
+	private	static readonly string	NAME = "躱身";
+	
+	/// <summary>
+	/// Adds value_1 to the fixed avoid value, and EndSpEffect subtracts it again.
+	/// </summary>
+	public override void BeginSpEffect( CharacterCtrl triggerChr )
+	{
+		_AddValue( GetSpEffectParam().value_1 );
+		
+		base.BeginSpEffect( triggerChr );
+	}
+	
+	public override void UpdateSpEffect()
+	{
+		base.UpdateSpEffect();
+	}
+	
+	public override void EndSpEffect()
+	{
+		_AddValue( -1 * GetSpEffectParam().value_1 );
+		
+		base.EndSpEffect();
+	}
+
+	//
+	//	private	method
+	//
+	private	void	_AddValue( int value )
+	{
+		ChrActionProperties	prop	= GetOwner().GetActionProperties();
+		
+		prop.AddValue( CharacterDefine.VALUE_TYPE.VALUE_TYPE_AVOID_FIX, value );
+	}
+}

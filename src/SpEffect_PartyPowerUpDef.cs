@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Adds value_1 to the physics and magic defence rates of each party member.
+/// </summary>
+public class SpEffect_PartyPowerUpDef : SpEffectNode
+{
+    //--------------------------------------------------------------//
+    // ctor
+    //--------------------------------------------------------------//
+    public SpEffect_PartyPowerUpDef()
+        : base()
+    {
+    }
+
+    //--------------------------------------------------------------//
+    // コールバック
+    //--------------------------------------------------------------//
+    public override void BeginSpEffect(CharacterCtrl triggerChr)
+    {
+        CharacterCtrl owner = GetOwner();
+        SpeffectParam param = GetSpEffectParam();
+        CharacterManager charaManager = GameManager.GetInstance().GetCharacterManager();
+        List<CharacterCtrl> charaList = charaManager.GetPartyCharacters(owner.GetPlayerType());
+
+        int value = param.value_1;
+
+        // Applies only to the characters in the list at Begin time; later party changes are not
+        // covered.
+        foreach (CharacterCtrl chara in charaList)
+        {
+            ChrActionProperties actionProperties = chara.GetActionProperties();
+            actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PHYSICS_DEF_RATE, value);
+            actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_MAGIC_DEF_RATE, value);
+        }
+
+        //親
+        base.BeginSpEffect(triggerChr);
+    }
+
+    //--------------------------------------------------------------//
+    public override void UpdateSpEffect()
+    {
+        //親
+        base.UpdateSpEffect();
+
+    }
+    //--------------------------------------------------------------//
+    public override void EndSpEffect()
+    {
+        CharacterCtrl owner = GetOwner();
+        ChrActionProperties actionProperties = owner.GetActionProperties();
+
+        SpeffectParam param = GetSpEffectParam();
+
+        // End touches only the owner's passive power rates, not the party defence rates raised in
+        // Begin.
+        int value = (param.value_1) * -1;
+
+        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_PHYSICS_POWER_RATE, value);
+        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_MAGIC_POWER_RATE, value);
+
+        base.EndSpEffect();
+    }
+};

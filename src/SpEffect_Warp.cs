@@ -1,0 +1,29 @@
+/// <summary>
+/// Calls the owner's action controller to warp once when the effect begins.
+/// </summary>
+public class SpEffect_Warp : SpEffectNode
+{
+	public SpEffect_Warp()
+	{
+	}
+
+	public override void BeginSpEffect(CharacterCtrl triggerChr)
+	{
+		CharacterCtrl owner = GetOwner();
+		CharacterActionCtrl actionCtrl = owner.GetActionCtrl();
+
+		actionCtrl.Warp();
+
+		base.BeginSpEffect(triggerChr);
+	}
+
+	public override void UpdateSpEffect()
+	{
+		base.UpdateSpEffect();
+	}
+
+	public override void EndSpEffect()
+	{
+		base.EndSpEffect();
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections.Generic;
+using CharacterDefine;
+
+/////////////////////////////////////////////////////////////////////
+/// <summary> 通常攻撃状態 </summary>
+/////////////////////////////////////////////////////////////////////
+public class StateAction_Attack : StateAction
+{
+    /////////////////////////////////////////////////////////////////////
+    /// <summary> コンストラクタ </summary>
+    /////////////////////////////////////////////////////////////////////
+    public StateAction_Attack()
+    {
+    }
+
+    /////////////////////////////////////////////////////////////////////
+    /// <summary> 開始時アクション </summary>
+    /////////////////////////////////////////////////////////////////////
+    public override void ActionBegin(List<string> values)
+    {
+        // Requests a normal attack with no target check, and this class does not override IsEnd.
+        ChrAI owner = GetAI();
+
+        // 通常攻撃入力を促す
+        owner.SetInputType(InputDefines.INPUT_TYPE.INPUT_TYPE_NORMAL_ATTACK);
+    }
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using ChrUtilities;
+using ActUtilities;
+using UnityEngine;
+
+/*!
+ * @brief 条件により、スキルを決定する
+ */
+public class StateAction_RangeSkillSettingEnemy : StateAction {
+	public StateAction_RangeSkillSettingEnemy()
+	{
+	}
+
+	//! 開始時の処理
+	public override void	ActionBegin( List<string> values )
+	{
+		// With no value the slot is left as it was.
+		if( values.Count == 0 ) {
+			return;
+		}
+
+		// 使用するAIをセット
+		ChrAI ai = GetAI();
+
+		// The value goes into fixed slot 52, kept apart from the player-side slot 53.
+		int variable = int.Parse(values[ 0 ]);
+
+		// 指定値を変数に入れる
+		ai.SetVariable( 52, variable );
+	}
+	
+	//! 終了したか
+	public override bool IsEnd()
+	{
+        return false;
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections.Generic;
+using ChrUtilities;
+using ActUtilities;
+
+/*!
+ * @brief ターゲットを十字方向に追跡する
+ */
+public class StateAction_TargetFollowAxisNonFix : StateAction {
+	public StateAction_TargetFollowAxisNonFix()
+	{
+	}
+
+	//! 開始時の処理
+	public override void	ActionBegin( List<string> values )
+	{
+	}
+}

@@ -1,0 +1,54 @@
+using System.Collections;
+
+/// <summary>
+/// 死神降臨時の処理.
+/// </summary>
+public class SurpriseNode_Reaper : SurpriseNode
+{
+  /// <summary>
+  /// コンストラクタ。
+  /// </summary>
+  public SurpriseNode_Reaper()
+  {
+  }
+
+  /// <summary>
+  /// サプライズ発生開始.
+  /// </summary>
+  /// <returns>サプライズ発生開始の処理用コルーチン</returns>
+  public override IEnumerator BeginSurprise()
+  {  
+    CharacterManager mgr = GameManager.GetInstance().GetCharacterManager();
+    // Without a character manager no enemy is made, and BeginSurprise and EndSurprise are not
+    // called.
+    if( mgr == null)
+    {
+      yield return 0;
+      yield break;
+    }
+
+    // エネミー生成.
+    mgr.GenerateEnemy( ENEMY_ID.REAPER, CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_ENEMY);
+
+    base.BeginSurprise();
+    EndSurprise();
+    yield break;
+  }
+
+  /// <summary>
+  /// サプライズ発生中.
+  /// </summary>
+  public override void UpdateSurprise()
+  {
+    base.UpdateSurprise();
+  }
+
+  /// <summary>
+  /// サプライズ終了.
+  /// </summary>
+  public override void EndSurprise()
+  {
+    base.EndSurprise();
+    return;	
+  }
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// Schema version of this record layout.
+/// </summary>
+public class UserPostArmorParamDefine
+{
+	public int version = 1;
+}
+
+/** user_post_armor **/
+public class UserPostArmorParam {
+
+	/// <summary>
+	/// Name of the server table this record mirrors. Rows link to a mail entry through
+	/// user_post_id.
+	/// </summary>
+	public  const string TABLE_NAME = "user_post_armor";
+
+	// レコードの管理番号 
+	public int number;
+
+	// ID 
+	public int id;
+
+	// ユーザーへ送付した郵便ID 
+	public int user_post_id;
+
+	// プレゼント管理者ID 
+	public int post_admin_id;
+
+	// ユーザーID 
+	public int user_id;
+
+	// 防具タイプ 
+	public int armor_type;
+
+	// 防具ID 
+	public int armor_id;
+
+	// パッシブスキルID 
+	public int passive_skill_id;
+
+	// 防具強化ID 
+	public int armor_strengthening;
+
+	// 登録日時 
+	public string create_at;
+
+	// 更新日時 
+	public string update_at;
+
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Schema version of this record layout.
+/// </summary>
+public class UserPostHeroParamDefine
+{
+	public int version = 1;
+}
+
+/** user_post_heroテーブルクラス **/
+public class UserPostHeroParam {
+
+	/// <summary>
+	/// Name of the server table this record mirrors. Rows link to a mail entry through
+	/// user_post_id.
+	/// </summary>
+	public  const string TABLE_NAME = "user_post_hero";
+
+	// レコードの管理番号 
+	public int number;
+
+	// ID 
+	public int id;
+
+	// ユーザーへ送付した郵便ID 
+	public int user_post_id;
+
+	// プレゼント管理者ID 
+	public int post_admin_id;
+
+	// ユーザーID 
+	public int user_id;
+
+	// 勇者ID 
+	public int hero_id;
+
+	// レベル 
+	public int level;
+
+	// レベルアップ可能ポイント 
+	public int levelup_point;
+
+	// 登録日時 
+	public string create_at;
+
+	// 更新日時 
+	public string update_at;
+
+}
