@@ -1,0 +1,779 @@
+// Stand-in for the Unity engine: Object (fake null, Instantiate, Destroy), GameObject, Component, Behaviour and the attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		private static int s_nextInstanceID;
+
+		private int m_instanceID = Interlocked.Increment(ref s_nextInstanceID);
+		internal string m_name = "";
+		internal bool m_destroyed;
+		internal bool m_destroyPending;
+
+		public string name
+		{
+			get
+			{
+				Component component = this as Component;
+				return component != null && (object)component.m_gameObject != null ? component.m_gameObject.m_name : m_name;
+			}
+			set
+			{
+				Component component = this as Component;
+				if (component != null && (object)component.m_gameObject != null)
+				{
+					component.m_gameObject.m_name = value;
+				}
+				else
+				{
+					m_name = value;
+				}
+			}
+		}
+
+		public int GetInstanceID() => m_instanceID;
+
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+
+		public override bool Equals(object other)
+		{
+			Object obj = other as Object;
+			if ((object)obj == null && other != null)
+			{
+				return false;
+			}
+			return this == obj;
+		}
+
+		public override int GetHashCode() => m_instanceID;
+
+		// A destroyed object compares equal to null, as in Unity.
+		public static bool operator ==(Object x, Object y)
+		{
+			bool xNull = (object)x == null || x.m_destroyed;
+			bool yNull = (object)y == null || y.m_destroyed;
+			if (xNull || yNull)
+			{
+				return xNull && yNull && ((object)x == null || (object)y == null || ReferenceEquals(x, y));
+			}
+			return ReferenceEquals(x, y);
+		}
+
+		public static bool operator !=(Object x, Object y) => !(x == y);
+
+		public static implicit operator bool(Object exists) => (object)exists != null && !exists.m_destroyed;
+
+		// ---- Instantiate ----
+
+		public static Object Instantiate(Object original) => _Clone(original, null, null);
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => _Clone(original, position, rotation);
+
+		public static T Instantiate<T>(T original) where T : Object => (T)_Clone(original, null, null);
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)_Clone(original, position, rotation);
+
+		private static Object _Clone(Object original, Vector3? position, Quaternion? rotation)
+		{
+			if (original == null)
+			{
+				throw new ArgumentException("The Object you want to instantiate is null.");
+			}
+			GameObject sourceRoot = original as GameObject ?? (original as Component)?.m_gameObject;
+			if ((object)sourceRoot == null)
+			{
+				// an asset (material, texture, ...): a shallow copy with a name of its own
+				Object copy = (Object)original.MemberwiseClone();
+				copy.m_instanceID = Interlocked.Increment(ref s_nextInstanceID);
+				copy.m_name = original.m_name + "(Clone)";
+				copy.m_destroyPending = false;
+				return copy;
+			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject root = _CloneTree(sourceRoot, null, map);
+			root.m_name = sourceRoot.m_name + "(Clone)";
+			if (position.HasValue)
+			{
+				root.m_transform.position = position.Value;
+				root.m_transform.rotation = rotation.Value;
+			}
+			// the fields Unity would serialise, with references inside the tree pointing at the copies
+			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+			{
+				if (pair.Key is Component && !(pair.Key is Transform))
+				{
+					Serializer.CopyFields(pair.Key, pair.Value, map);
+				}
+			}
+			PlayerLoop._AddTree(root);
+			root._Activate();
+			return map[original];
+		}
+
+		private static GameObject _CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
+		{
+			GameObject copy = new GameObject(source.m_name, false);
+			map[source] = copy;
+			map[source.m_transform] = copy.m_transform;
+			copy.m_activeSelf = source.m_activeSelf;
+			copy.m_tag = source.m_tag;
+			copy.m_layer = source.m_layer;
+			Transform t = copy.m_transform;
+			t.m_localPosition = source.m_transform.m_localPosition;
+			t.m_localRotation = source.m_transform.m_localRotation;
+			t.m_localScale = source.m_transform.m_localScale;
+			if ((object)parent != null)
+			{
+				t.m_parent = parent;
+				parent.m_children.Add(t);
+			}
+			foreach (Component component in source.m_components)
+			{
+				if (component is Transform)
+				{
+					continue;
+				}
+				Component c = (Component)Activator.CreateInstance(component.GetType(), true);
+				c.m_gameObject = copy;
+				if (c is Behaviour behaviour)
+				{
+					behaviour.m_enabled = ((Behaviour)component).m_enabled;
+				}
+				copy.m_components.Add(c);
+				map[component] = c;
+			}
+			foreach (Transform child in source.m_transform.m_children)
+			{
+				_CloneTree(child.m_gameObject, t, map);
+			}
+			return copy;
+		}
+
+		// ---- Destroy ----
+
+		public static void Destroy(Object obj)
+		{
+			if ((object)obj == null || obj.m_destroyed || obj.m_destroyPending)
+			{
+				return;
+			}
+			if (obj is Transform)
+			{
+				Debug.LogError("Destroying the transform component is not allowed.");
+				return;
+			}
+			obj.m_destroyPending = true;
+			PlayerLoop.s_destroyQueue.Add(obj);
+		}
+
+		public static void DestroyObject(Object obj) => Destroy(obj);
+
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
+		{
+			if ((object)obj == null || obj.m_destroyed)
+			{
+				return;
+			}
+			_DestroyNow(obj);
+		}
+
+		internal static void _DestroyNow(Object obj)
+		{
+			if (obj.m_destroyed)
+			{
+				return;
+			}
+			GameObject go = obj as GameObject;
+			Component component = obj as Component;
+			if ((object)go != null)
+			{
+				go._Deactivate();
+				go._DestroyTree();
+				Transform parent = go.m_transform.m_parent;
+				if ((object)parent != null)
+				{
+					parent.m_children.Remove(go.m_transform);
+					go.m_transform.m_parent = null;
+				}
+			}
+			else if ((object)component != null && (object)component.m_gameObject != null)
+			{
+				Behaviour behaviour = component as Behaviour;
+				if ((object)behaviour != null && behaviour.m_awoken && behaviour.m_enabled && component.m_gameObject.activeInHierarchy)
+				{
+					behaviour._OnDisable();
+				}
+				component.m_gameObject.m_components.Remove(component);
+				component._OnDestroy();
+				component.m_destroyed = true;
+			}
+			else
+			{
+				obj.m_destroyed = true;
+			}
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in PlayerLoop.s_gameObjects.ToArray())
+			{
+				if (go.m_destroyed || !go.activeInHierarchy)
+				{
+					continue;
+				}
+				if (go is T self)
+				{
+					found.Add(self);
+				}
+				foreach (Component component in go.m_components)
+				{
+					if (component is T t)
+					{
+						found.Add(t);
+					}
+				}
+			}
+			return found.ToArray();
+		}
+	}
+
+	// Copies the fields Unity serialises (public or [SerializeField], of serialisable types) from one object to another,
+	// as Instantiate does; Unity objects inside the copied tree are pointed at their copies.
+	internal static class Serializer
+	{
+		internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
+		{
+			_CopyFields(source, target, map, 0);
+		}
+
+		private static void _CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
+		{
+			for (Type type = source.GetType(); type != null && type != typeof(object); type = type.BaseType)
+			{
+				if (type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
+				{
+					continue;
+				}
+				// the engine's own components keep all they hold that can be copied; runtime state starts afresh
+				bool engineType = type.Assembly == typeof(Object).Assembly && type.Namespace == "UnityEngine";
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!engineType && (field.IsInitOnly || field.IsNotSerialized || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)))
+					{
+						continue;
+					}
+					object value = field.GetValue(source);
+					object copy;
+					if (_TryClone(value, field.FieldType, map, depth, out copy))
+					{
+						field.SetValue(target, copy);
+					}
+				}
+			}
+		}
+
+		private static bool _TryClone(object value, Type type, Dictionary<Object, Object> map, int depth, out object result)
+		{
+			result = value;
+			if (value == null)
+			{
+				return !typeof(Delegate).IsAssignableFrom(type);
+			}
+			if (value is Object obj)
+			{
+				Object mapped;
+				result = map.TryGetValue(obj, out mapped) ? mapped : obj;
+				return true;
+			}
+			Type valueType = value.GetType();
+			if (valueType.IsPrimitive || valueType.IsEnum || value is string || value is decimal)
+			{
+				return true;
+			}
+			if (depth >= 10)
+			{
+				return false;
+			}
+			if (value is Array array && array.Rank == 1)
+			{
+				Type elementType = valueType.GetElementType();
+				Array copy = Array.CreateInstance(elementType, array.Length);
+				for (int i = 0; i < array.Length; i++)
+				{
+					object element;
+					if (!_TryClone(array.GetValue(i), elementType, map, depth + 1, out element))
+					{
+						return false;
+					}
+					copy.SetValue(element, i);
+				}
+				result = copy;
+				return true;
+			}
+			if (valueType.IsGenericType && valueType.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				Type elementType = valueType.GetGenericArguments()[0];
+				IList list = (IList)Activator.CreateInstance(valueType);
+				foreach (object item in (IList)value)
+				{
+					object element;
+					if (!_TryClone(item, elementType, map, depth + 1, out element))
+					{
+						return false;
+					}
+					list.Add(element);
+				}
+				result = list;
+				return true;
+			}
+			if (valueType.IsValueType && valueType.Namespace == "UnityEngine")
+			{
+				return true;
+			}
+			if (valueType.IsSerializable && !valueType.IsGenericType && !typeof(Delegate).IsAssignableFrom(valueType))
+			{
+				object copy = valueType.IsValueType ? Activator.CreateInstance(valueType) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(valueType);
+				_CopyFields(value, copy, map, depth + 1);
+				result = copy;
+				return true;
+			}
+			return false;
+		}
+	}
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> m_components = new List<Component>();
+		internal Transform m_transform;
+		internal bool m_activeSelf = true;
+		internal string m_tag = "Untagged";
+		internal int m_layer;
+		internal bool m_inScene;	// false for an asset (a prefab from Resources)
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name) : this(name, true)
+		{
+		}
+
+		internal GameObject(string name, bool addToScene)
+		{
+			m_name = name;
+			m_transform = new Transform();
+			m_transform.m_gameObject = this;
+			m_components.Add(m_transform);
+			if (addToScene)
+			{
+				PlayerLoop._AddTree(this);
+			}
+		}
+
+		public Transform transform => m_transform;
+		public GameObject gameObject => this;
+
+		public int layer { get => m_layer; set => m_layer = value; }
+		public string tag { get => m_tag; set => m_tag = value; }
+
+		public bool activeSelf => m_activeSelf;
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				for (Transform t = m_transform; (object)t != null; t = t.m_parent)
+				{
+					if (!t.m_gameObject.m_activeSelf)
+					{
+						return false;
+					}
+				}
+				return !m_destroyed && m_inScene;
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_activeSelf == value)
+			{
+				return;
+			}
+			List<GameObject> wereActive = _ActiveInTree();
+			m_activeSelf = value;
+			_ApplyActiveChange(wereActive);
+		}
+
+		// the objects of this tree that are active in the hierarchy now
+		internal List<GameObject> _ActiveInTree()
+		{
+			List<GameObject> list = new List<GameObject>();
+			if (activeInHierarchy)
+			{
+				_CollectActive(this, list);
+			}
+			return list;
+		}
+
+		private static void _CollectActive(GameObject go, List<GameObject> list)
+		{
+			list.Add(go);
+			foreach (Transform child in go.m_transform.m_children)
+			{
+				if (child.m_gameObject.m_activeSelf)
+				{
+					_CollectActive(child.m_gameObject, list);
+				}
+			}
+		}
+
+		// calls OnDisable / Awake and OnEnable on the objects whose activeInHierarchy changed
+		internal void _ApplyActiveChange(List<GameObject> wereActive)
+		{
+			List<GameObject> nowActive = _ActiveInTree();
+			HashSet<GameObject> before = new HashSet<GameObject>(wereActive, ReferenceEqualityComparer.Instance);
+			HashSet<GameObject> after = new HashSet<GameObject>(nowActive, ReferenceEqualityComparer.Instance);
+			foreach (GameObject go in wereActive)
+			{
+				if (!after.Contains(go))
+				{
+					go._DisableComponents();
+				}
+			}
+			foreach (GameObject go in nowActive)
+			{
+				if (!before.Contains(go) && !go.m_destroyed)
+				{
+					go._EnableComponents();
+				}
+			}
+		}
+
+		internal void _Activate()
+		{
+			if (!activeInHierarchy)
+			{
+				return;
+			}
+			foreach (GameObject go in _ActiveInTree())
+			{
+				go._EnableComponents();
+			}
+		}
+
+		private void _EnableComponents()
+		{
+			foreach (Component component in m_components.ToArray())
+			{
+				Behaviour behaviour = component as Behaviour;
+				if ((object)behaviour == null || behaviour.m_destroyed || !activeInHierarchy)
+				{
+					continue;
+				}
+				if (!behaviour.m_awoken)
+				{
+					behaviour._Awake();
+				}
+				if (behaviour.m_enabled && !behaviour.m_destroyed && activeInHierarchy)
+				{
+					behaviour._OnEnable();
+				}
+			}
+		}
+
+		private void _DisableComponents()
+		{
+			foreach (Component component in m_components.ToArray())
+			{
+				Behaviour behaviour = component as Behaviour;
+				if ((object)behaviour != null && behaviour.m_awoken && behaviour.m_enabled)
+				{
+					behaviour._OnDisable();
+				}
+				(component as MonoBehaviour)?.StopAllCoroutines();
+			}
+		}
+
+		internal void _Deactivate()
+		{
+			foreach (GameObject go in _ActiveInTree())
+			{
+				go._DisableComponents();
+			}
+		}
+
+		internal void _DestroyTree()
+		{
+			foreach (Transform child in m_transform.m_children.ToArray())
+			{
+				child.m_gameObject._DestroyTree();
+			}
+			foreach (Component component in m_components.ToArray())
+			{
+				(component as MonoBehaviour)?.StopAllCoroutines();
+				component._OnDestroy();
+				component.m_destroyed = true;
+			}
+			m_destroyed = true;
+			PlayerLoop.s_gameObjects.Remove(this);
+		}
+
+		// ---- components ----
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+		public Component AddComponent(Type componentType)
+		{
+			foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
+			{
+				if ((object)GetComponent(require.m_requiredComponent) == null)
+				{
+					AddComponent(require.m_requiredComponent);
+				}
+			}
+			Component component = (Component)Activator.CreateInstance(componentType, true);
+			component.m_gameObject = this;
+			m_components.Add(component);
+			Behaviour behaviour = component as Behaviour;
+			if ((object)behaviour != null && activeInHierarchy)
+			{
+				behaviour._Awake();
+				if (behaviour.m_enabled && !behaviour.m_destroyed && activeInHierarchy)
+				{
+					behaviour._OnEnable();
+				}
+			}
+			return component;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component component in m_components)
+			{
+				if (type.IsInstanceOfType(component))
+				{
+					return component;
+				}
+			}
+			return null;
+		}
+
+		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+		public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
+
+		public Component GetComponentInChildren(Type type, bool includeInactive = false)
+		{
+			if (!includeInactive && !activeInHierarchy)
+			{
+				return null;
+			}
+			Component found = GetComponent(type);
+			if ((object)found != null)
+			{
+				return found;
+			}
+			foreach (Transform child in m_transform.m_children)
+			{
+				found = child.m_gameObject.GetComponentInChildren(type, includeInactive);
+				if ((object)found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
+
+		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+
+		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			_CollectInChildren(list, includeInactive);
+			return list.ToArray();
+		}
+
+		private void _CollectInChildren<T>(List<T> list, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy)
+			{
+				return;
+			}
+			list.AddRange(m_components.OfType<T>());
+			foreach (Transform child in m_transform.m_children)
+			{
+				child.m_gameObject._CollectInChildren(list, includeInactive);
+			}
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = m_transform; (object)t != null; t = t.m_parent)
+			{
+				GameObject go = t.m_gameObject;
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				Component found = go.GetComponent(typeof(T));
+				if ((object)found != null)
+				{
+					return (T)(object)found;
+				}
+			}
+			return default(T);
+		}
+
+		// Finds an active object by name, or by a path "a/b/c" ("/a/b" starts at a root).
+		public static GameObject Find(string name)
+		{
+			string[] parts = name.Split('/');
+			bool fromRoot = name.StartsWith("/");
+			List<string> path = parts.Where(p => p.Length > 0).ToList();
+			if (path.Count == 0)
+			{
+				return null;
+			}
+			foreach (GameObject go in PlayerLoop.s_gameObjects.ToArray())
+			{
+				if (go.m_destroyed || go.m_name != path[path.Count - 1] || !go.activeInHierarchy)
+				{
+					continue;
+				}
+				Transform t = go.m_transform;
+				bool match = true;
+				for (int i = path.Count - 2; i >= 0; i--)
+				{
+					t = t.m_parent;
+					if ((object)t == null || t.m_gameObject.m_name != path[i])
+					{
+						match = false;
+						break;
+					}
+				}
+				if (match && (!fromRoot || (object)t.m_parent == null))
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+	}
+
+	public class Component : Object
+	{
+		internal GameObject m_gameObject;
+
+		public GameObject gameObject => m_gameObject;
+		public Transform transform => m_gameObject?.m_transform;
+
+		public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
+
+		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
+		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
+		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
+		public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
+
+		internal virtual void _OnDestroy()
+		{
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_enabled = true;
+		internal bool m_awoken;
+
+		public bool enabled
+		{
+			get => m_enabled;
+			set
+			{
+				if (m_enabled == value)
+				{
+					return;
+				}
+				m_enabled = value;
+				if (m_awoken && (object)m_gameObject != null && m_gameObject.activeInHierarchy)
+				{
+					if (value)
+					{
+						_OnEnable();
+					}
+					else
+					{
+						_OnDisable();
+					}
+				}
+			}
+		}
+
+		internal virtual void _Awake()
+		{
+			m_awoken = true;
+		}
+
+		internal virtual void _OnEnable()
+		{
+		}
+
+		internal virtual void _OnDisable()
+		{
+		}
+	}
+
+	// ---- attributes ----
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class SerializeField : System.Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class HideInInspector : System.Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+	public class RequireComponent : System.Attribute
+	{
+		internal readonly Type m_requiredComponent;
+
+		public RequireComponent(Type requiredComponent) { m_requiredComponent = requiredComponent; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class AddComponentMenu : System.Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public class ContextMenu : System.Attribute
+	{
+		public ContextMenu(string itemName) { }
+	}
+}
+
+namespace UnityEngine.Assertions
+{
+	// The namespace is named by a using line of the game; nothing in it is called.
+	internal static class Assert
+	{
+	}
+}
