@@ -155,7 +155,7 @@ namespace UnityEngine
 
 	public class Debug
 	{
-		public static void Log(object message) => Console.Out.WriteLine(message);
+		public static void Log(object message) => Console.Out.WriteLine(message ?? "Null");
 
 		public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + message);
 
@@ -199,6 +199,7 @@ namespace UnityEngine
 	{
 		public TouchPhase phase { get; set; }
 		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
 	}
 
 	// No device here: nothing is pressed or touched unless a test sets the state (internal, seen by Tests).
@@ -273,6 +274,47 @@ namespace UnityEngine
 		public static Object Load(string path) => _Load(path, _TypeByPath(path));
 
 		public static T Load<T>(string path) where T : Object => (T)_Load(path, typeof(T));
+
+		// every object there is, active or not, in the scene or loaded as an asset
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			HashSet<Object> seen = new HashSet<Object>(ReferenceEqualityComparer.Instance);
+			void Add(Object obj)
+			{
+				if (obj is T t && !obj.m_destroyed && seen.Add(obj))
+				{
+					found.Add(t);
+				}
+			}
+			void AddTree(GameObject go)
+			{
+				Add(go);
+				go.m_components.ForEach(Add);
+				foreach (Transform child in go.m_transform.m_children)
+				{
+					AddTree(child.m_gameObject);
+				}
+			}
+			foreach (GameObject go in PlayerLoop.s_gameObjects.ToArray())
+			{
+				Add(go);
+				go.m_components.ForEach(Add);
+			}
+			foreach (Object asset in s_loaded.Values)
+			{
+				GameObject go = asset as GameObject ?? (asset as Component)?.m_gameObject;
+				if ((object)go != null)
+				{
+					AddTree(go.m_transform.root.m_gameObject);
+				}
+				else
+				{
+					Add(asset);
+				}
+			}
+			return found.ToArray();
+		}
 
 		public static AsyncOperation UnloadUnusedAssets()
 		{

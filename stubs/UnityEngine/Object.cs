@@ -266,7 +266,7 @@ namespace UnityEngine
 				bool engineType = type.Assembly == typeof(Object).Assembly && type.Namespace == "UnityEngine";
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!engineType && (field.IsInitOnly || field.IsNotSerialized || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)))
+					if (!engineType && (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)))
 					{
 						continue;
 					}
@@ -338,7 +338,7 @@ namespace UnityEngine
 			{
 				return true;
 			}
-			if (valueType.IsSerializable && !valueType.IsGenericType && !typeof(Delegate).IsAssignableFrom(valueType))
+			if ((valueType.Attributes & TypeAttributes.Serializable) != 0 && !valueType.IsGenericType && !typeof(Delegate).IsAssignableFrom(valueType))
 			{
 				object copy = valueType.IsValueType ? Activator.CreateInstance(valueType) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(valueType);
 				_CopyFields(value, copy, map, depth + 1);

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get => (object)m_parent == null ? m_localPosition : m_parent._TransformPoint(m_localPosition);
-			set => m_localPosition = (object)m_parent == null ? value : m_parent._InverseTransformPoint(value);
+			set => m_localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value);
 		}
 
 		public Quaternion rotation
@@ -59,9 +59,9 @@ namespace UnityEngine
 			return (object)m_parent == null ? p : m_parent._TransformPoint(p);
 		}
 
-		private Vector3 _InverseTransformPoint(Vector3 point)
+		public Vector3 InverseTransformPoint(Vector3 point)
 		{
-			Vector3 p = (object)m_parent == null ? point : m_parent._InverseTransformPoint(point);
+			Vector3 p = (object)m_parent == null ? point : m_parent.InverseTransformPoint(point);
 			p = Quaternion.Inverse(m_localRotation) * (p - m_localPosition);
 			return new Vector3(_Div(p.x, m_localScale.x), _Div(p.y, m_localScale.y), _Div(p.z, m_localScale.z));
 		}
