@@ -213,7 +213,17 @@ public class NGUITools
 			box = go.AddComponent<BoxCollider>();
 		}
 		Vector2 min, max;
-		if (!NGUIMath.WidgetBounds(go.transform, false, out min, out max)) return;
+		UIWidget w = go.GetComponent<UIWidget>();
+		if (w != null)
+		{
+			Vector2 po = NGUIMath.GetPivotOffset(w.pivot);
+			min = new Vector2(-po.x * w.width, -po.y * w.height);
+			max = new Vector2(min.x + w.width, min.y + w.height);
+		}
+		else if (!NGUIMath.WidgetBounds(go.transform, false, out min, out max))
+		{
+			return;
+		}
 		box.center = new Vector3((min.x + max.x) * 0.5f, (min.y + max.y) * 0.5f, 0f);
 		box.size = new Vector3(max.x - min.x, max.y - min.y, 0f);
 	}
@@ -286,11 +296,11 @@ public class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-	Color mColor = Color.white;
-	Pivot mPivot = Pivot.Center;
-	int mWidth = 100;
-	int mHeight = 100;
-	int mDepth = 0;
+	[SerializeField] Color mColor = Color.white;
+	[SerializeField] Pivot mPivot = Pivot.Center;
+	[SerializeField] int mWidth = 100;
+	[SerializeField] int mHeight = 100;
+	[SerializeField] int mDepth = 0;
 
 	public Color color
 	{
@@ -349,12 +359,12 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-	string mText = "";
-	int mFontSize = 16;
-	Color mEffectColor = Color.black;
-	Color mGradientTop = Color.white;
-	Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
-	bool mApplyGradient = false;
+	[SerializeField] string mText = "";
+	[SerializeField] int mFontSize = 16;
+	[SerializeField] Color mEffectColor = Color.black;
+	[SerializeField] Color mGradientTop = Color.white;
+	[SerializeField] Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
+	[SerializeField] bool mApplyGradient = false;
 
 	/// <summary>Null is kept as the empty string.</summary>
 	public string text
@@ -397,7 +407,7 @@ public class UILabel : UIWidget
 
 public class UIBasicSprite : UIWidget
 {
-	float mFillAmount = 1f;
+	[SerializeField] float mFillAmount = 1f;
 
 	/// <summary>The shown part of a filled sprite, 0..1.</summary>
 	public float fillAmount
@@ -409,8 +419,8 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-	UIAtlas mAtlas;
-	string mSpriteName;
+	[SerializeField] UIAtlas mAtlas;
+	[SerializeField] string mSpriteName;
 
 	public UIAtlas atlas
 	{
@@ -464,8 +474,8 @@ public class UISprite : UIBasicSprite
 
 public class UITexture : UIBasicSprite
 {
-	Texture mTexture;
-	Rect mRect = new Rect(0f, 0f, 1f, 1f);
+	[SerializeField] Texture mTexture;
+	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
 	public Texture mainTexture
 	{
@@ -482,6 +492,7 @@ public class UITexture : UIBasicSprite
 }
 
 /// <summary>One sprite's place in an atlas texture, in pixels.</summary>
+[Serializable]
 public class UISpriteData
 {
 	public string name = "Sprite";
@@ -497,8 +508,8 @@ public class UISpriteData
 
 public class UIAtlas : MonoBehaviour
 {
-	List<UISpriteData> mSprites = new List<UISpriteData>();
-	Material mMaterial;
+	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+	[SerializeField] Material mMaterial;
 
 	public List<UISpriteData> spriteList
 	{
@@ -527,10 +538,10 @@ public class UIAtlas : MonoBehaviour
 
 public class UIPanel : UIRect
 {
-	float mAlpha = 1f;
-	int mDepth = 0;
-	int mSortingOrder = 0;
-	Vector2 mClipOffset = Vector2.zero;
+	[SerializeField] float mAlpha = 1f;
+	[SerializeField] int mDepth = 0;
+	[SerializeField] int mSortingOrder = 0;
+	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 
 	/// <summary>Kept within 0..1.</summary>
 	public override float alpha

@@ -232,7 +232,7 @@ public class UIProgressBar : UIWidgetContainer
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	public float value
 	{
@@ -264,7 +264,7 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	string mValue = "";
+	[SerializeField] string mValue = "";
 
 	public string value
 	{
