@@ -10,7 +10,7 @@ public class MediaPlayerCtrlUtility
 	/// </summary>
 	/// <returns>The duration.</returns>
 	/// <param name="ctrl">Movie controller.</param>
-	public static float GetDuration(MediaPlayerCtrl ctrl)
+	public static int GetDuration(MediaPlayerCtrl ctrl)
 	{
 		if (ctrl == null)
 		{
