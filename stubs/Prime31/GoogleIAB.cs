@@ -54,16 +54,11 @@ namespace Prime31
 	public static class GoogleIABManager
 	{
 		public static event Action billingSupportedEvent;
-		public static event Action<string> billingNotSupportedEvent;
 		public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
-		public static event Action<string> queryInventoryFailedEvent;
 		/// <summary>The purchase data and its signature, to be verified before the item is given.</summary>
 		public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
-		public static event Action<GooglePurchase> purchaseSucceededEvent;
 		/// <summary>The error message and the store's response code.</summary>
 		public static event Action<string, int> purchaseFailedEvent;
-		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
-		public static event Action<string> consumePurchaseFailedEvent;
 
 		internal static void RaiseBillingSupported()
 		{
@@ -90,19 +85,9 @@ namespace Prime31
 		}
 	}
 
-	/// <summary>A purchase the store reports.</summary>
+	/// <summary>A purchase the store reports (none, here).</summary>
 	public class GooglePurchase
 	{
-		public string packageName;
-		public string orderId;
-		public string productId;
-		public string developerPayload;
-		public string type;
-		public long purchaseTime;
-		public int purchaseState;
-		public string purchaseToken;
-		public string signature;
-		public string originalJson;
 	}
 
 	/// <summary>A product the store knows.</summary>

@@ -16,7 +16,7 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 		PINGPONG,
 	}
 
-	/// <summary>Called when a play ends; the argument is this root's object, and false destroys it.</summary>
+	/// <summary>Called when a play ends with this root's object; true tells the end is handled, false leaves it to the root, which destroys its object.</summary>
 	public delegate bool FunctionCallBackPlayEnd(GameObject ObjectControl);
 
 	private const int PLACEHOLDER_FRAME_COUNT = 30;
