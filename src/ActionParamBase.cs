@@ -1,0 +1,38 @@
+/// <summary>
+/// スキルとアイテムのアクションに共通のパラメータ（ダメージ範囲の計算用）
+/// </summary>
+public class ActionParamBase
+{
+	public int damage_group_id;		// ダメージグループＩＤ
+	public int bullet_id;			// 弾ＩＤ
+	public int target_type;			// 効果対象タイプ
+	public int length;				// 射程距離
+
+	public static ActionParamBase Generate(ActionSkillParam param)
+	{
+		if (param == null)
+		{
+			return null;
+		}
+		ActionParamBase ret = new ActionParamBase();
+		ret.damage_group_id = param.damage_group_id;
+		ret.bullet_id = param.bullet_id;
+		ret.target_type = param.target_type;
+		ret.length = param.length;
+		return ret;
+	}
+
+	public static ActionParamBase Generate(ItemActionParam param)
+	{
+		if (param == null)
+		{
+			return null;
+		}
+		ActionParamBase ret = new ActionParamBase();
+		ret.damage_group_id = param.damage_group_id;
+		ret.bullet_id = param.bullet_id;
+		ret.target_type = param.target_type;
+		ret.length = param.length;
+		return ret;
+	}
+}
