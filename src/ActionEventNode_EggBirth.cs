@@ -26,7 +26,7 @@ public class ActionEventNode_EggBirth : ActionEventNode
 
 		foreach (SpeffectParam param in speffectList)
 		{
-			if (param.type == CharacterDefine.CHR_SPEFFECT_ID.SELF_BIRTH)
+			if (param.type == (int)SpEffectDefine.SP_EFFECT_TYPE.SP_EFFECT_TYPE_MAKE_EGG)
 			{
 				m_param = param;
 			}

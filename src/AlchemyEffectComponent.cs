@@ -204,7 +204,7 @@ public class AlchemyEffectComponent : SubMenuWindow
             //プレイヤーボイス再生
             if (heroParam != null)
             {
-                soundManager.GenerateVoice(heroParam.voice_group_id, GameDefine.VOICE_ID.ALCHEMY_START);
+                soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.ALCHEMY_START);
             }
 
             // 待機

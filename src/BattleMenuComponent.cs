@@ -304,7 +304,7 @@ public class BattleMenuComponent : SubMenuComponent
         var attachInfo = new BattleRecordAttribute();
 	    
 	    SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-        soundManager.GenerateSE( SoundDefines.SE_ID.BATTLE_MENU, 0.0f, false);
+        soundManager.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 
         ChangeSubMenu("Scene/BattleRecord/BattleRecordScene", attachInfo);
     }
@@ -312,7 +312,7 @@ public class BattleMenuComponent : SubMenuComponent
     private void OnClickChangeTitle()
     {
 	    SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-        soundManager.GenerateSE( SoundDefines.SE_ID.BATTLE_MENU, 0.0f, false);
+        soundManager.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 	    
         m_titleChangeFlag = true;
         m_titleChangeWindow = TitleChangeWindow.Show();
@@ -321,7 +321,7 @@ public class BattleMenuComponent : SubMenuComponent
     private void OnClickBattleBonus()
     {
 	    SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-        soundManager.GenerateSE( SoundDefines.SE_ID.BATTLE_MENU, 0.0f, false);
+        soundManager.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 
         BattleRewardWindow.Show();
     }
@@ -336,7 +336,7 @@ public class BattleMenuComponent : SubMenuComponent
         DungeonParam dungeonParam = m_dungeonParamList.Find(x => x.id == dungeonStageParam.dungeon_id);
         
         SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-        soundManager.GenerateSE( SoundDefines.SE_ID.DECIDE, 0.0f, false);
+        soundManager.GenerateSE( SeDefine.Constants.SE_ID_DECIDE, 0.0f, false);
 
         // Only the auto battle dungeon type opens the party screen in auto mode. Every other type,
         // including unknown values, falls back to normal battle mode.

@@ -120,7 +120,7 @@ public class BattleRewardWindow : SubMenuWindow
 		
 		// 選択時SE
         SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-        soundManager.GenerateSE( SoundDefines.SE_ID.BATTLE_MENU, 0.0f, false);
+        soundManager.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 
         m_type = GameDefines.BATTLE_TYPE.BATTLE_TYPE_NORMAL;
 
@@ -138,7 +138,7 @@ public class BattleRewardWindow : SubMenuWindow
 		
 		// 選択時SE
         SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-        soundManager.GenerateSE( SoundDefines.SE_ID.BATTLE_MENU, 0.0f, false);
+        soundManager.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 
         m_type = GameDefines.BATTLE_TYPE.BATTLE_TYPE_AUTO;
 

@@ -129,7 +129,7 @@ public class BulletCtrl{
         {
             // Only an object trap with a live owner uses the owner's stats; any other source uses
             // the fixed damage table values.
-            if (0 <= m_initParam.chrHandle && m_initParam.trapType == GimmickDefine.TRAP_TYPE.TRAP_TYPE_OBJECT)
+            if (0 <= m_initParam.chrHandle && m_initParam.trapType == DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE)
             {
                 _GenerateDamage();
             }

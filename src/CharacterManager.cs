@@ -861,7 +861,7 @@ public class CharacterManager
 
             // キャラをやや暗くする演出
             CharacterCtrl chr = GetCharacterByHandle(resHandle);
-            chr.GetSpEffectCtrl().GenerateSpEffect(SPEffectDefine.SPEFFECT_ID.SPEFFECT_ID_GREAT_MAN_ALLPHA_DARKER, null);
+            chr.GetSpEffectCtrl().GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_GREAT_MAN_ALLPHA_DARKER, null);
         }
 
         return resHandle;

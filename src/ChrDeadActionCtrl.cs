@@ -179,27 +179,27 @@ public class ChrDeadActionCtrl
         //倒れた時のSEを再生(ボス専用は分ける)
         if ( m_owner.IsBoss() )
         {
-            soundManager.GenerateSE( SoundDefines.SE_NAME.DEFEAT_BOSS );
+            soundManager.GenerateSE( SeDefine.Constants.SE_ID_DEAD_BOSS );
         }
         else
         {
-            soundManager.GenerateSE( SoundDefines.SE_NAME.DEFEAT );
+            soundManager.GenerateSE( SeDefine.Constants.SE_ID_DEAD_CHARA );
             if (m_owner.GetHeroType() != CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY)
             {
                 HeroParam heroParam = paramManager.GetHeroParam( m_owner.GetHeroId() );
                 // An instant-kill death takes priority over the player or ordinary death voice.
                 if (isInstant)
                 {
-                    soundManager.GenerateVoice( heroParam.voice_group_id, (int)HeroDefine.VOICE_TYPE.VOICE_TYPE_DEAD_FROM_INSTANT_ATTACK,0.0f );
+                    soundManager.GenerateVoice( heroParam.voice_group_id, (int)VOICE_TYPE.DAMEGE_DEATH,0.0f );
                 }
                 else
                 if (m_owner.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER )
                 {
-                    soundManager.GenerateVoice( heroParam.voice_group_id, (int)HeroDefine.VOICE_TYPE.VOICE_TYPE_PLAYER_DEAD,0.0f );
+                    soundManager.GenerateVoice( heroParam.voice_group_id, (int)VOICE_TYPE.DEATH_LEADER,0.0f );
                 }
                 else if( m_owner.GetHeroType() != CharacterDefine.HERO_TYPE.HERO_TYPE_BUDDY_1 || m_owner.GetHeroType() != CharacterDefine.HERO_TYPE.HERO_TYPE_BUDDY_2 )
                 {
-                    soundManager.GenerateVoice( heroParam.voice_group_id, (int)HeroDefine.VOICE_TYPE.VOICE_TYPE_DEAD,0.0f );
+                    soundManager.GenerateVoice( heroParam.voice_group_id, (int)VOICE_TYPE.DEATH_MEMBER,0.0f );
                 }
             }
         }

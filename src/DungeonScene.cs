@@ -283,7 +283,7 @@ public class DungeonScene : SceneCtrl
         // Entries that are recipes already owned are dropped; every other entry type is kept.
         return dropTreasureItemRateList.FindAll(x => 
         {
-            if (x.treasure_item_type == (int)TreasureDefines.ITEM_TYPE.RECIPE)
+            if (x.treasure_item_type == (int)DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_RECIPE)
             {
                 return !userRecipeList.Exists(r => r.recipe_id == x.item_id);
             }

@@ -163,20 +163,20 @@ public class DungeonSelectMenuComponent : SubMenuComponent
 		if (m_selectDungeonId == -1 && m_selectStageId == -1)
 		{
 			SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-			soundManager.GenerateSE(SoundDefine.SE_ID.MENU_CANCEL);
+			soundManager.GenerateSE(SeDefine.Constants.SE_ID_CANCEL);
 			m_tabMain.value = true;
 			return;
 		}
 		if (m_selectStageId == -1)
 		{
 			SoundManager soundManager2 = GameManager.GetInstance().GetSoundManager();
-			soundManager2.GenerateSE(SoundDefine.SE_ID.MENU_CANCEL);
+			soundManager2.GenerateSE(SeDefine.Constants.SE_ID_CANCEL);
 			m_selectDungeonId = -1;
 			Reload();
 			return;
 		}
 		SoundManager soundManager3 = GameManager.GetInstance().GetSoundManager();
-		soundManager3.GenerateSE(SoundDefine.SE_ID.MENU_CANCEL);
+		soundManager3.GenerateSE(SeDefine.Constants.SE_ID_CANCEL);
 		m_selectStageId = -1;
 		Reload();
 	}
@@ -186,7 +186,7 @@ public class DungeonSelectMenuComponent : SubMenuComponent
 		if (isSelect && m_selectDungeonType != DungeonSelectMenuDefines.DUNGEON_TYPE.DUNGEON_TYPE_NORMAL)
 		{
 			SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-			soundManager.GenerateSE(SoundDefine.SE_ID.MENU_TAG);
+			soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 			m_selectDungeonType = DungeonSelectMenuDefines.DUNGEON_TYPE.DUNGEON_TYPE_NORMAL;
 			m_selectDungeonId = -1;
 			m_selectStageId = -1;
@@ -199,7 +199,7 @@ public class DungeonSelectMenuComponent : SubMenuComponent
 		if (isSelect && m_selectDungeonType != DungeonSelectMenuDefines.DUNGEON_TYPE.DUNGEON_TYPE_EVENT)
 		{
 			SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-			soundManager.GenerateSE(SoundDefine.SE_ID.MENU_TAG);
+			soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 			m_selectDungeonType = DungeonSelectMenuDefines.DUNGEON_TYPE.DUNGEON_TYPE_EVENT;
 			m_selectDungeonId = -1;
 			m_selectStageId = -1;
@@ -214,7 +214,7 @@ public class DungeonSelectMenuComponent : SubMenuComponent
 	public void SelectDungeon(int dungeonId)
 	{
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		SoundCtrl soundCtrl = soundManager.GenerateSE(SoundDefine.SE_ID.MENU_TAG);
+		SoundCtrl soundCtrl = soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 		soundCtrl.SetCallback(delegate
 		{
 			// Runs when the sound's callback fires, not when this method returns.

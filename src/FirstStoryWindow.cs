@@ -35,7 +35,7 @@ public class FirstStoryWindow : BaseMonoBehaviour {
 			ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
 			SoundManager sndMgr = GameManager.GetInstance().GetSoundManager();
 			HeroParam heroParam = paramManager.GetHeroParam(m_heroId);
-			sndMgr.GenerateVoice(heroParam.voice_group_id, HeroDefine.VOICE_TYPE.VOICE_STORY_BEGIN);
+			sndMgr.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.STORY);
 			m_isGenerateVoice = false;
 		}
 	}

@@ -292,7 +292,7 @@ public class GameOverComponent : MonoBehaviour
 		m_gameOver = true;
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
 		soundManager.DestroyBGM();
-		soundManager.GenerateSE(SoundManager.SE_ID_TABLE.SE_DUNGEON_DEAD, 0.0f, false);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_DUNGEON_GAMEOVER, 0.0f, false);
 	}
 
 

@@ -900,7 +900,7 @@ public class HeroStateCtrl : ChrStateCtrl
 		{
 			HeroParam heroParam = paramMgr.GetHeroParam(buddy.GetHeroId());
 			if( heroParam != null ) {
-                soundManager.GenerateVoice(heroParam.voice_group_id, (int)GameDefines.HERO_VOICE_TYPE.BATTLE_MOVEPASS_CALL);
+                soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.FEELING_YES);
 			}
 		}
 		buddy.MoveInstruct( pos );
@@ -991,7 +991,7 @@ public class HeroStateCtrl : ChrStateCtrl
 			{
 				HeroParam heroParam = paramMgr.GetHeroParam(m_owner.GetHeroId());
 				if( heroParam != null ) {
-                    soundManager.GenerateVoice(heroParam.voice_group_id, (int)GameDefines.HERO_VOICE_TYPE.BATTLE_OFFENSEWAIT_START);
+                    soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.SKILL_CHANT);
 				}
 			}
 			{
@@ -1652,14 +1652,14 @@ public class HeroStateCtrl : ChrStateCtrl
 				    && actionType != CHR_ACTION_TYPE.CHR_ACTION_TYPE_NORMAL_ATTACK && heroParam != null) {
 					if (SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_ATTACK == skillType ) {
 						if( m_skillParam.condition_id != 0 ) {
-                            soundManager.GenerateVoice(heroParam.voice_group_id, (int)GameDefines.HERO_VOICE_TYPE.BATTLE_SP_ATTACK_START);
+                            soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.SKILL_DEBUFF);
 						} else {
-                            soundManager.GenerateVoice(heroParam.voice_group_id, (int)GameDefines.HERO_VOICE_TYPE.BATTLE_OFFENSEPASSIVE_START);
+                            soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.SKILL_ATTACK);
 						}
 					} else if ( SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_BUFF == skillType ) {
-                        soundManager.GenerateVoice(heroParam.voice_group_id, (int)GameDefines.HERO_VOICE_TYPE.BATTLE_SUPPORTPASSIVE_START);
+                        soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.SKILL_BUFF);
 					} else if ( SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_RECOVERY == skillType ) {
-                        soundManager.GenerateVoice(heroParam.voice_group_id, (int)GameDefines.HERO_VOICE_TYPE.BATTLE_RECOVERY_START);
+                        soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.SKILL_RECOVERY);
 					}
 				}
 			}
@@ -1990,13 +1990,13 @@ public class HeroStateCtrl : ChrStateCtrl
 		CARD_TYPE cardType = ChrUtility.ToCardFromWeapon((WEAPON_TYPE)heroParam.weapon_type);
 
 		// 膨張ドラの場合
-		if (dora.destiny_type == (int)SHANDORA_CARD_TYPE.SHANDORA_CARD_TYPE_BULGING) {
+		if (dora.destiny_type == (int)BattleDefine.CARD_TYPE.CARD_TYPE_HUKURAMI) {
 			if(!prop.IsFlagSet(FLAG_TYPE.FLAG_TYPE_BULGING)) {
 				return false;
 			}
 		}
 		// 恐慌ドラの場合
-		else if (dora.destiny_type == (int)SHANDORA_CARD_TYPE.SHANDORA_CARD_TYPE_PANIC) {
+		else if (dora.destiny_type == (int)BattleDefine.CARD_TYPE.CARD_TYPE_KUBOMI) {
 			if(!prop.IsFlagSet(FLAG_TYPE.FLAG_TYPE_DEPRESSION)) {
 				return false;
 			}
@@ -2006,13 +2006,13 @@ public class HeroStateCtrl : ChrStateCtrl
 		}
 
 		// 膨張ドラの場合
-		if (uraDora.destiny_type == (int)SHANDORA_CARD_TYPE.SHANDORA_CARD_TYPE_BULGING) {
+		if (uraDora.destiny_type == (int)BattleDefine.CARD_TYPE.CARD_TYPE_HUKURAMI) {
 			if(!prop.IsFlagSet(FLAG_TYPE.FLAG_TYPE_BULGING)) {
 				return false;
 			}
 		}
 		// 恐慌ドラの場合
-		else if (uraDora.destiny_type == (int)SHANDORA_CARD_TYPE.SHANDORA_CARD_TYPE_PANIC) {
+		else if (uraDora.destiny_type == (int)BattleDefine.CARD_TYPE.CARD_TYPE_KUBOMI) {
 			if(!prop.IsFlagSet(FLAG_TYPE.FLAG_TYPE_DEPRESSION)) {
 				return false;
 			}

@@ -127,11 +127,11 @@ public class HeroStatusCalculator
     {
         // A slot holding armor of the wrong category fails every calculation. The accessory slot's
         // type is not checked, and the attach slot is checked only through its master param.
-        if( m_userBodyArmorParam != null && m_userBodyArmorParam.armor_type != (int)eArmorType.ARMOR_TYPE_BODY ||
-            m_userHeadArmorParam != null && m_userHeadArmorParam.armor_type != (int)eArmorType.ARMOR_TYPE_HEAD ||
-            m_bodyParam != null && m_bodyParam.armor_type != (int)eArmorType.ARMOR_TYPE_BODY ||
-            m_headParam != null && m_headParam.armor_type != (int)eArmorType.ARMOR_TYPE_HEAD ||
-            m_attachParam != null && m_attachParam.armor_type != (int)eArmorType.ARMOR_TYPE_ATTACH )
+        if( m_userBodyArmorParam != null && m_userBodyArmorParam.armor_type != (int)EquipDefine.ARMOR_TYPE.ARMOR_TYPE_BODY ||
+            m_userHeadArmorParam != null && m_userHeadArmorParam.armor_type != (int)EquipDefine.ARMOR_TYPE.ARMOR_TYPE_HEAD ||
+            m_bodyParam != null && m_bodyParam.armor_type != (int)EquipDefine.ARMOR_TYPE.ARMOR_TYPE_BODY ||
+            m_headParam != null && m_headParam.armor_type != (int)EquipDefine.ARMOR_TYPE.ARMOR_TYPE_HEAD ||
+            m_attachParam != null && m_attachParam.armor_type != (int)EquipDefine.ARMOR_TYPE.ARMOR_TYPE_ATTACH )
         {
             DebugLog.LogError( "防具のカテゴリが不正です。" );
             return false;

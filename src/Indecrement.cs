@@ -117,7 +117,7 @@ public class Indecrement : BaseMonoBehaviour
 			return;
 		}
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		soundManager.GenerateSE(SoundTable.KEY_SE.ORDER_SENTAKU, 0f, false);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT, 0f, false);
 		this.UpdateValue(this.value + this.m_changeValue);
 		this.UpdateButton();
 	}
@@ -129,7 +129,7 @@ public class Indecrement : BaseMonoBehaviour
 			return;
 		}
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		soundManager.GenerateSE(SoundTable.KEY_SE.ORDER_SENTAKU, 0f, false);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT, 0f, false);
 		this.UpdateValue(this.value - this.m_changeValue);
 		this.UpdateButton();
 	}

@@ -246,34 +246,34 @@ public class MainMenuScene : SceneCtrl
     void SetupClickAction()
     {
         // それぞれの画面のボタンアクション設定
-        BindClickAction( "BtnBattle",		new System.Action(OnClickBattleBtn),		(int)Sfx.GENERAL_DECIDE	);
-        BindClickAction( "BtnParty",		new System.Action(OnClickParty),			(int)Sfx.GENERAL_DECIDE	);
-        BindClickAction( "BtnInventory",	new System.Action(OnClickBelongingsBtn),	(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnMission",		new System.Action(OnClickMissionBtn),		(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnAlchemy",		new System.Action(OnClickAlchemyBtn),		(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnDungeon",		new System.Action(_OnClickDungeonBtn),		(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnShop",			new System.Action(OnClickShopBtn),			(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnGacha",		new System.Action(OnClickGachaBtn),			(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnCharacter",	new System.Action(OnClickCharacterBtn),		(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnTraining",		new System.Action(OnClickTrainingBtn),		(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnReceiving",	new System.Action(OnClickReceivingBtn),		(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnOption",		new System.Action(OnClickOptionBtn),		(int)Sfx.GENERAL_DECIDE );
+        BindClickAction( "BtnBattle",		new System.Action(OnClickBattleBtn),		SeDefine.Constants.SE_ID_DECIDE	);
+        BindClickAction( "BtnParty",		new System.Action(OnClickParty),			SeDefine.Constants.SE_ID_DECIDE	);
+        BindClickAction( "BtnInventory",	new System.Action(OnClickBelongingsBtn),	SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnMission",		new System.Action(OnClickMissionBtn),		SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnAlchemy",		new System.Action(OnClickAlchemyBtn),		SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnDungeon",		new System.Action(_OnClickDungeonBtn),		SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnShop",			new System.Action(OnClickShopBtn),			SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnGacha",		new System.Action(OnClickGachaBtn),			SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnCharacter",	new System.Action(OnClickCharacterBtn),		SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnTraining",		new System.Action(OnClickTrainingBtn),		SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnReceiving",	new System.Action(OnClickReceivingBtn),		SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnOption",		new System.Action(OnClickOptionBtn),		SeDefine.Constants.SE_ID_DECIDE );
 
         BindClickAction( "BtnHome",			new System.Action(OnClickHomeButton) );
         BindClickAction( "BtnSubHome",		new System.Action(OnClickHomeButton) );
-        BindClickAction( "BtnBack",			new System.Action(OnClickBackButton),		(int)Sfx.CMN_CANCEL	);
-        BindClickAction( "BtnMenu",			new System.Action(OnClickOptionBtn),		(int)Sfx.GENERAL_DECIDE );
+        BindClickAction( "BtnBack",			new System.Action(OnClickBackButton),		SeDefine.Constants.SE_ID_CANCEL	);
+        BindClickAction( "BtnMenu",			new System.Action(OnClickOptionBtn),		SeDefine.Constants.SE_ID_DECIDE );
         BindClickAction( "BtnClose",		new System.Action(OnClickCloseButton) );
         BindClickAction( "BtnWindowBack",	new System.Action(OnClickBackWindowButton) );
 
-        BindClickAction( "BtnPurchase",		new System.Action(OnClickGemPurchaseBtn),	(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnSubPurchase",	new System.Action(OnClickGemPurchaseBtn),	(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BtnSubWindowPurchase", new System.Action( OnClickGemPurchaseBtn ), (int)Sfx.GENERAL_DECIDE );
+        BindClickAction( "BtnPurchase",		new System.Action(OnClickGemPurchaseBtn),	SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnSubPurchase",	new System.Action(OnClickGemPurchaseBtn),	SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnSubWindowPurchase", new System.Action( OnClickGemPurchaseBtn ), SeDefine.Constants.SE_ID_DECIDE );
 
-        BindClickAction( "BtnBattleRecord", new System.Action( OnClickBattleRecordBtn ), (int)Sfx.GENERAL_DECIDE );
+        BindClickAction( "BtnBattleRecord", new System.Action( OnClickBattleRecordBtn ), SeDefine.Constants.SE_ID_DECIDE );
 
-        BindClickAction( "BannarRightBtn",	new System.Action(OnClickRightBannerBtn),	(int)Sfx.GENERAL_DECIDE );
-        BindClickAction( "BannarLeftBtn",	new System.Action(OnClickLeftBannerBtn),	(int)Sfx.GENERAL_DECIDE );
+        BindClickAction( "BannarRightBtn",	new System.Action(OnClickRightBannerBtn),	SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BannarLeftBtn",	new System.Action(OnClickLeftBannerBtn),	SeDefine.Constants.SE_ID_DECIDE );
 
         _SetSubMenuCommonActive( false );
         // サブウィンドウの共通ボタン( 元に戻るボタン＆背景フィルタ )表示設定(アクティブオフ 非表示)
@@ -1010,7 +1010,7 @@ public class MainMenuScene : SceneCtrl
         if ( !m_isProcessing )
         {
             SoundManager soundMgr = GameManager.GetInstance().GetSoundManager();
-            soundMgr.GenerateSE( (int)Sfx.CMN_CANCEL );
+            soundMgr.GenerateSE( SeDefine.Constants.SE_ID_CANCEL );
             ShowMainMenu();
         }
     }
@@ -1044,7 +1044,7 @@ public class MainMenuScene : SceneCtrl
             }
         }
 
-        GameManager.GetInstance().GetSoundManager().GenerateSE( (int)Sfx.CMN_CANCEL );
+        GameManager.GetInstance().GetSoundManager().GenerateSE( SeDefine.Constants.SE_ID_CANCEL );
     }
 
     /// <summary>
@@ -1680,7 +1680,7 @@ public class MainMenuScene : SceneCtrl
             }
             // Only one tap voice plays at a time. An earlier voice that is still alive is
             // destroyed first.
-            m_touchVoice = soundManager.GenerateVoice(heroParam.voice_group_id, (int)Vo.HOME_TAP_01);
+            m_touchVoice = soundManager.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.TOUCH_REACTION);
         }
     }
 
@@ -2027,7 +2027,7 @@ public class MainMenuScene : SceneCtrl
         Reload( json );
 
         // SE再生
-        SoundManager.GetInstance().GenerateSE( (int)Sfx.ENE_CURE );
+        SoundManager.GetInstance().GenerateSE( SeDefine.Constants.SE_ID_REPAIR_SMALL );
 
         // 完了アラート
         guiManager.GenerateAlertWindow( "IDC_TEXT_0001846", "IDC_TEXT_0000004" );

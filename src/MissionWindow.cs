@@ -304,7 +304,7 @@ public class MissionWindow : SubMenuWindow
 		}
 
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		soundManager.GenerateSE(SoundDefine.SE_ID.SE_LS_SEND);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 
 		_ShowMissionList(MissionMenuDefine.MISSION_TYPE.DAILY);
 	}
@@ -317,7 +317,7 @@ public class MissionWindow : SubMenuWindow
 		}
 
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		soundManager.GenerateSE(SoundDefine.SE_ID.SE_LS_SEND);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 
 		_ShowMissionList(MissionMenuDefine.MISSION_TYPE.WEEKLY);
 	}
@@ -330,7 +330,7 @@ public class MissionWindow : SubMenuWindow
 		}
 
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		soundManager.GenerateSE(SoundDefine.SE_ID.SE_LS_SEND);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 
 		_ShowMissionList(MissionMenuDefine.MISSION_TYPE.PERMANENT);
 	}
@@ -338,7 +338,7 @@ public class MissionWindow : SubMenuWindow
 	private void OnClickAllReceibe()
 	{
 		SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-		soundManager.GenerateSE(SoundDefine.SE_ID.SE_TOUCH);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 
 		// The confirm text quotes the badge label of the current type, so the label must already
 		// match the list. With nothing to claim it reads "0".

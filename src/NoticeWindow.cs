@@ -97,7 +97,7 @@ public class NoticeWindow : SubMenuWindow
 		// The rows are cleared and the view is switched to state 2 before the detail is created.
 		m_table.Clear();
 		_Reload();
-		SoundManager.GetInstance().GenerateSE(SoundDefine.SE_ID.SE_LS_SEND);
+		SoundManager.GetInstance().GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 		m_detailItem = NoticeDetailComponent.CreateInstance(param);
 		m_detailItem.transform.parent = transform;
 		m_detailItem.transform.localScale = Vector3.one;

@@ -33,7 +33,7 @@ public class PanelNode_Bulging : PanelNode
         ChrSpEffectCtrl chrSpEffectCtrl = triggerChr.GetSpEffectCtrl();
         // The returned handle is what EndPanelEffect uses to end this one effect instance, so it
         // must be stored here.
-        m_spEffectHandle = chrSpEffectCtrl.GenerateSpEffect(SpEffectDefines.SP_EFFECT_ID.SP_EFFECT_ID_BULGING_POWER_UP_ACT_INTERRUPT);
+        m_spEffectHandle = chrSpEffectCtrl.GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_BULGING_POWER_UP_ACT_INTERRUPT);
 
         return true;
     }

@@ -21,7 +21,7 @@ public class PanelNode_PowerUp : PanelNode
         // SPエフェクトを付与
         ChrSpEffectCtrl chrSpEffectCtrl = triggerChr.GetSpEffectCtrl();
         // A null trigger character returns false before the effect is applied.
-        chrSpEffectCtrl.GenerateSpEffect(SpEffectDefines.SP_EFFECT_ID.SP_EFFECT_ID_POWER_UP_LOW);
+        chrSpEffectCtrl.GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_POWER_UP_LOW);
 
         return true;
     }

@@ -33,7 +33,7 @@ public class PanelNode_Recovery : PanelNode
 		if (chrStatus.GetCharacterCtrl().GetGroupType() == DamageDefines.GROUP_TYPE.GROUP_TYPE_HERO)
 		{
 			HeroParam hero = paramManager.GetHeroParam(chrStatus.GetCharacterCtrl().GetHeroId());
-			soundManager.GenerateVoice(hero.voice_group_id, (int)CharacterDefine.SND_VOICE_NUMBER.RECOVER);
+			soundManager.GenerateVoice(hero.voice_group_id, (int)VOICE_TYPE.BUFF);
 		}
 
         return true;

@@ -42,7 +42,7 @@ public class PanelNode_RecoverySpring : PanelNode
 					
 					// 回復音
 					HeroParam hero = paramManager.GetHeroParam(character.GetHeroId());
-					soundManager.GenerateVoice(hero.voice_group_id, (int)CharacterDefine.SND_VOICE_NUMBER.RECOVER);
+					soundManager.GenerateVoice(hero.voice_group_id, (int)VOICE_TYPE.BUFF);
                 }
             }
         }

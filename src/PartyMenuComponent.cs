@@ -753,7 +753,7 @@ public class PartyMenuComponent : SubMenuComponent
 	private void _OnClickRemove()
 	{
 		SoundManager soundManager = GameManager.GetInstance ().GetSoundManager ();
-		soundManager.GenerateSE (CommonSoundDefine.COMMON_SE_ID.CHARACTER_UNSELECTED);
+		soundManager.GenerateSE (SeDefine.Constants.SE_ID_PARTY_REMOVE);
 		
 		AssignChrComponent selectAssign = GetSelectAssign ();
 		// The leader slot is never cleared through remove.
@@ -768,7 +768,7 @@ public class PartyMenuComponent : SubMenuComponent
 	/// </summary>
 	private void _OnClickSort()
 	{
-		SoundManager.GetInstance ().GenerateSE (CommonSoundDefine.COMMON_SE_ID.CLOSE);
+		SoundManager.GetInstance ().GenerateSE (SeDefine.Constants.SE_ID_CANCEL);
 		PartySortWindow coll = PartySortWindow.Show ();
 		coll.Initialize (this);
 	}
@@ -779,7 +779,7 @@ public class PartyMenuComponent : SubMenuComponent
 	private void _OnClickBringItem()
 	{
 		
-		SoundManager.GetInstance ().GenerateSE (CommonSoundDefine.COMMON_SE_ID.CLOSE);
+		SoundManager.GetInstance ().GenerateSE (SeDefine.Constants.SE_ID_CANCEL);
 		BringWindow coll = BringWindow.Show ();
 		coll.SetAttribute (GetAttribute ());
 	}
@@ -822,7 +822,7 @@ public class PartyMenuComponent : SubMenuComponent
 		if (isClick && m_isInit)
 		{
 			SoundManager soundManager = GameManager.GetInstance ().GetSoundManager ();
-			soundManager.GenerateSE (CommonSoundDefine.COMMON_SE_ID.CLOSE);
+			soundManager.GenerateSE (SeDefine.Constants.SE_ID_CANCEL);
 			m_partyType = PartyMenuDefines.PARTY_TYPE.PARTY_TYPE_NORMAL;
 			_Refresh();
 		}
@@ -846,7 +846,7 @@ public class PartyMenuComponent : SubMenuComponent
 			if (isClick && m_isInit)
 			{
 				SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-				soundManager.GenerateSE(CommonSoundDefine.COMMON_SE_ID.CLOSE);
+				soundManager.GenerateSE(SeDefine.Constants.SE_ID_CANCEL);
 				m_partyType = PartyMenuDefines.PARTY_TYPE.PARTY_TYPE_AI;
 				_Refresh();
 			}
@@ -860,7 +860,7 @@ public class PartyMenuComponent : SubMenuComponent
 	{
 		// SE
 		SoundManager soundManager = GameManager.GetInstance ().GetSoundManager ();
-		soundManager.GenerateSE (CommonSoundDefine.COMMON_SE_ID.CHARACTER_UNIQUE_SELECTED);
+		soundManager.GenerateSE (SeDefine.Constants.SE_ID_PARTY_ASSIGN);
 
 		AssignChrComponent selectAssign = GetSelectAssign ();
 		if (selectAssign != null)
@@ -1018,7 +1018,7 @@ public class PartyMenuComponent : SubMenuComponent
 		else if (selectedAssign != null)
 		{
 			// 割り当て場所が選択されている場合はその場所に割り当てる
-			SoundCtrl ctrl = SoundManager.GetInstance().GenerateSE(CommonSoundDefine.COMMON_SE_ID.CHARACTER_DRAG);
+			SoundCtrl ctrl = SoundManager.GetInstance().GenerateSE(SeDefine.Constants.SE_ID_CHARA_SELECT);
 			// Unused assets are released once the drag sound has finished.
 			ctrl.SetCallback(() => {
 				Resources.UnloadUnusedAssets();
@@ -1039,14 +1039,14 @@ public class PartyMenuComponent : SubMenuComponent
 	/// <param name="assign">Assign.</param>
 	public void SelectAssign(AssignChrComponent assign)
 	{
-		SoundManager.GetInstance().GenerateSE (CommonSoundDefine.COMMON_SE_ID.CHARACTER_TOUCH);
+		SoundManager.GetInstance().GenerateSE (SeDefine.Constants.SE_ID_CHARA_SELECT);
 		MenuItemWrapper selectedIcon = GetSelectIcon ();
 		AssignChrComponent selectedAssign = GetSelectAssign ();
 		
 		if (selectedIcon != null)
 		{
 			// アイコンが選択されている場合はその場所に割り当てる
-			SoundManager.GetInstance().GenerateSE (CommonSoundDefine.COMMON_SE_ID.CHARACTER_DRAG);
+			SoundManager.GetInstance().GenerateSE (SeDefine.Constants.SE_ID_CHARA_SELECT);
 			_Replace (selectedIcon, assign);
 		}
 		else if (selectedAssign != null)
@@ -1066,7 +1066,7 @@ public class PartyMenuComponent : SubMenuComponent
 			else if (selectedAssign.heroId != assign.heroId)
 			{
 				// 割り当て場所が変更される場合は相手と交換する
-				SoundManager.GetInstance().GenerateSE(CommonSoundDefine.COMMON_SE_ID.CHARACTER_DRAG);
+				SoundManager.GetInstance().GenerateSE(SeDefine.Constants.SE_ID_CHARA_SELECT);
 				_Replace(selectedAssign, assign);
 			}
 		}
@@ -1101,7 +1101,7 @@ public class PartyMenuComponent : SubMenuComponent
 	/// </summary>
 	private void _Replace(AssignChrComponent from, AssignChrComponent to)
 	{
-		SoundManager.GetInstance().GenerateSE (CommonSoundDefine.COMMON_SE_ID.CHARACTER_DRAG);
+		SoundManager.GetInstance().GenerateSE (SeDefine.Constants.SE_ID_CHARA_SELECT);
 		GUIManager guiManager = GameManager.GetInstance().GetGUIManager();
 		// Either direction is refused when the swap would leave the leader slot empty: the leader
 		// moving into an empty buddy slot, or an empty slot moving into the leader slot. The alert

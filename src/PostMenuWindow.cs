@@ -207,7 +207,7 @@ public class PostMenuWindow : SubMenuWindow
         if (m_isInit == true)
         {
             SoundManager sound = GameManager.GetInstance().GetSoundManager();
-            sound.GenerateSE(SERIES.SE_LST.MENU_CHANGE_WINDOW);
+            sound.GenerateSE(SeDefine.Constants.SE_ID_SHOW_WINDOW);
         }
 
         m_listType = POST_LIST_TYPE.ALL;
@@ -229,7 +229,7 @@ public class PostMenuWindow : SubMenuWindow
         if (m_isInit == true)
         {
             SoundManager sound = GameManager.GetInstance().GetSoundManager();
-            sound.GenerateSE(SERIES.SE_LST.MENU_CHANGE_WINDOW);
+            sound.GenerateSE(SeDefine.Constants.SE_ID_SHOW_WINDOW);
         }
 
         m_listType = POST_LIST_TYPE.NO_LIMIT;
@@ -250,7 +250,7 @@ public class PostMenuWindow : SubMenuWindow
         if (m_isInit == true)
         {
             SoundManager sound = GameManager.GetInstance().GetSoundManager();
-            sound.GenerateSE(SERIES.SE_LST.MENU_CHANGE_WINDOW);
+            sound.GenerateSE(SeDefine.Constants.SE_ID_SHOW_WINDOW);
         }
 
         m_listType = POST_LIST_TYPE.LIMITED;
@@ -264,7 +264,7 @@ public class PostMenuWindow : SubMenuWindow
     void _OnClickBulkReceive()
     {
         SoundManager sound = GameManager.GetInstance().GetSoundManager();
-        sound.GenerateSE(SERIES.SE_LST.POST_RECEIVE_ALL);
+        sound.GenerateSE(SeDefine.Constants.SE_ID_POST_ACCEPT);
         _RequestReceiveMulti();
     }
 
@@ -281,7 +281,7 @@ public class PostMenuWindow : SubMenuWindow
         }
 
         SoundManager sound = GameManager.GetInstance().GetSoundManager();
-        sound.GenerateSE(SERIES.SE_LST.GENERIC_BUTTON_1);
+        sound.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
         _RequestReceive(item.userData.id);
     }
 

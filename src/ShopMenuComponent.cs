@@ -451,7 +451,7 @@ public class ShopMenuComponent : SubMenuWindow
 		// on whatever groups are already showing.
 		if (!isChecked || !m_isInit) { return; }
 		var sound = GameManager.GetInstance().GetSoundManager();
-		sound.GenerateSE( Sound.CMN_BUTTON001, 0, false );
+		sound.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0, false );
 		_ShowTabItems(SHOP_CATEGORY.EVENT);
 	}
 
@@ -461,7 +461,7 @@ public class ShopMenuComponent : SubMenuWindow
 	public void OnClickMaterial(bool isChecked) {
 		if (!isChecked || !m_isInit) { return; }
 		var sound = GameManager.GetInstance().GetSoundManager();
-		sound.GenerateSE( Sound.CMN_BUTTON001, 0, false );
+		sound.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0, false );
 		m_shopModeGroup.SetActive(true);
 		m_blackMarketModeGroup.SetActive(false);
 		_ShowTabItems (SHOP_CATEGORY.MATERIAL);		
@@ -473,7 +473,7 @@ public class ShopMenuComponent : SubMenuWindow
 	public void OnClickConsumptionItem(bool isChecked) {
 		if (!isChecked || !m_isInit) { return; }
 		var sound = GameManager.GetInstance().GetSoundManager();
-		sound.GenerateSE( Sound.CMN_BUTTON001, 0, false );
+		sound.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0, false );
 		m_shopModeGroup.SetActive(true);
 		m_blackMarketModeGroup.SetActive(false);
 		_ShowTabItems (SHOP_CATEGORY.CONSUMPTION_ITEM);		
@@ -485,7 +485,7 @@ public class ShopMenuComponent : SubMenuWindow
 	public void OnClickRecipe(bool isChecked) {
 		if (!isChecked || !m_isInit) { return; }
 		var sound = GameManager.GetInstance().GetSoundManager();
-		sound.GenerateSE( Sound.CMN_BUTTON001, 0, false );
+		sound.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0, false );
 		m_shopModeGroup.SetActive(true);
 		m_blackMarketModeGroup.SetActive(false);
 		_ShowTabItems (SHOP_CATEGORY.RECIPE);		
@@ -497,7 +497,7 @@ public class ShopMenuComponent : SubMenuWindow
 	public void OnClickWeapon(bool isChecked) {
 		if (!isChecked || !m_isInit) { return; }
 		var sound = GameManager.GetInstance().GetSoundManager();
-		sound.GenerateSE( Sound.CMN_BUTTON001, 0, false );
+		sound.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0, false );
 		m_shopModeGroup.SetActive(true);
 		m_blackMarketModeGroup.SetActive(false);
 		_ShowTabItems(SHOP_CATEGORY.WEAPON);
@@ -509,7 +509,7 @@ public class ShopMenuComponent : SubMenuWindow
 	public void OnClickArmor(bool isChecked) {
 		if (!isChecked || !m_isInit) { return; }
 		var sound = GameManager.GetInstance().GetSoundManager();
-		sound.GenerateSE( Sound.CMN_BUTTON001, 0, false );
+		sound.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0, false );
 		m_shopModeGroup.SetActive(true);
 		m_blackMarketModeGroup.SetActive(false);
 		_ShowTabItems(SHOP_CATEGORY.ARMOR);
@@ -541,7 +541,7 @@ public class ShopMenuComponent : SubMenuWindow
 			// load stays silent.
 			if (m_isInit) {
 				var sound = GameManager.GetInstance().GetSoundManager ();
-				sound.GenerateSE (Sound.CMN_BUTTON001, 0, false);
+				sound.GenerateSE (SeDefine.Constants.SE_ID_SELECT, 0, false);
 			}
 			m_shopModeGroup.SetActive(false);
 			m_blackMarketModeGroup.SetActive(true);
@@ -585,7 +585,7 @@ public class ShopMenuComponent : SubMenuWindow
 	private void _RequestUpdateMarket() {
 		// SEの再生
 		var sound = GameManager.GetInstance().GetSoundManager ();
-		sound.GenerateSE (Sound.CMN_DESIGN_TAP03_01, 0, false);
+		sound.GenerateSE (SeDefine.Constants.SE_ID_DECIDE, 0, false);
 
 		GameNetwork network = GameManager.GetInstance ().GetNetwork();
 		GameSystemData system = GameManager.GetInstance().GetGameDataManager().GetSystemData();

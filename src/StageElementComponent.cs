@@ -76,7 +76,7 @@ public class StageElementComponent : MonoBehaviour
 			// The tag sound plays on every Select(true), including the one Reload makes after a
 			// stage is picked.
 			SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-			SoundCtrl soundCtrl = soundManager.GenerateSE(SoundDefine.SE_ID.MENU_TAG);
+			SoundCtrl soundCtrl = soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT);
 			soundCtrl.SetCallback(delegate
 			{
 				Resources.UnloadUnusedAssets();

@@ -79,7 +79,7 @@ public class StateAction_EvalSkillAreaNearEnemyTarget : StateAction
 		bool is_my_pos = false;
 		// A single selectable cell on the owner's own square marks a self-centred enemy area
 		// skill; then every character, including the owner, dead ones and allies, is scored.
-		if ( damage_pos_list.Count == 1 && param.target_type == (int)DAMAGE_RANGE_TYPE.DAMAGE_RANGE_TYPE_ENEMY )
+		if ( damage_pos_list.Count == 1 && param.target_type == (int)CharacterDefine.SKILL_TARGET_TYPE.SKILL_TARGET_TYPE_ENEMY )
 		{
 			DAMAGE_SEARCH_INFO info = damage_pos_list.GetFirst();
 

@@ -217,9 +217,9 @@ public class StateData
         string fileVersion = version.ToString();
         // object.Equals compares both type and value, so a version parsed as a different numeric
         // type from the constant does not match.
-        if (!object.Equals(version, StateDefine.STATE_MACHINE_EDITOR_VERSION))
+        if (!object.Equals(version, StateDefine.Constants.APP_VERSION))
         {
-            DebugLog.LogError("バージョンが一致していません。 fileVersion=" + fileVersion + " editorVersion=" + StateDefine.STATE_MACHINE_EDITOR_VERSION);
+            DebugLog.LogError("バージョンが一致していません。 fileVersion=" + fileVersion + " editorVersion=" + StateDefine.Constants.APP_VERSION);
             return false;
         }
 

@@ -44,7 +44,7 @@ public class StoryWindow : BaseMonoBehaviour {
 			ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
 			SoundManager sndMgr = GameManager.GetInstance().GetSoundManager();
 			HeroParam heroParam = paramManager.GetHeroParam(m_parent.GetCurrentElement().heroId);
-			sndMgr.GenerateVoice(heroParam.voice_group_id, HeroDefine.VOICE_TYPE.VOICE_STORY_BEGIN);
+			sndMgr.GenerateVoice(heroParam.voice_group_id, (int)VOICE_TYPE.STORY);
 			m_isGenerateVoice = false;
 		}
 	}
@@ -165,7 +165,7 @@ public class StoryWindow : BaseMonoBehaviour {
 		this.m_storyObject = storyObject;
 
 		SoundManager sndMgr = GameManager.GetInstance().GetSoundManager();
-		this.m_filmSoundCtrl = sndMgr.GenerateSE(SeInfoList.VALUES.FILM_ROLL);
+		this.m_filmSoundCtrl = sndMgr.GenerateSE(SeDefine.Constants.SE_ID_STORY_FILM);
 		sndMgr.DestroyBGM();
 
 		storyObject.transform.SetParent(this.gameObject.transform);

@@ -336,7 +336,7 @@ public class TrainingSettingWindow : SubMenuWindow
 		{
 			//SE再生 修行開始
 			SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
-			soundManager.GenerateSE((int)SoundDefines.SE.SE_STARTING_TRAINING, 0.0f, false);
+			soundManager.GenerateSE(SeDefine.Constants.SE_ID_TRAINING_OPEN, 0.0f, false);
 
 			GameNetwork network = GameManager.GetInstance().GetNetwork();
 			GameSystemData gameSystemData = GameManager.GetInstance().GetGameDataManager().GetSystemData();

@@ -20,7 +20,7 @@ public class TrainingSortWindow : SubMenuWindow
 	public static TrainingSortWindow Show()
 	{
 		SoundManager soundManager = SoundManager.GetInstance();
-		soundManager.GenerateSE((int)SoundDefines.SE.SE_TRAINING_SORT, 0.0f, false);
+		soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 		string key = "Scene/Training/TrainingSortWindow";
 		GameObject obj = SubMenuBase.ShowWindow(key, null, true);
 		return obj.GetComponent<TrainingSortWindow>();
@@ -39,7 +39,7 @@ public class TrainingSortWindow : SubMenuWindow
 			}
 			//SE再生　ソート切り替え
 			SoundManager soundManager = SoundManager.GetInstance();
-			soundManager.GenerateSE((int)SoundDefines.SE.SE_CHANGE_SORT, 0.0f, false);
+			soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 		};
 		m_toggleGroup2.onChange = () =>
 		{
@@ -49,7 +49,7 @@ public class TrainingSortWindow : SubMenuWindow
 			}
 			//SE再生　ソート切り替え
 			SoundManager soundManager = SoundManager.GetInstance();
-			soundManager.GenerateSE((int)SoundDefines.SE.SE_CHANGE_SORT, 0.0f, false);
+			soundManager.GenerateSE(SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 		};
 
 		List<MhtbToggle> list = m_toggleGroup1.list;

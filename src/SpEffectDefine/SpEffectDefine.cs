@@ -21,6 +21,18 @@ namespace SpEffectDefine
 		public const int SP_EFFECT_ID_EXIT_CHICKEN	= 15500;		// チキン、超エリート（チキン）状態になるとガリがいなくなります
 		public const int SP_EFFECT_ID_GRILL_CHICKEN	= 15600;		// チキン、レインボーになればガリになります
 		public const int SP_EFFECT_ID_3_TURN_EXIT	= 3000;		// ターン用寄生用効果
+		/// <summary>
+		/// Panel and event effect IDs. The values are placeholders chosen here and must match the
+		/// speffect table's IDs.
+		/// </summary>
+		public const int SP_EFFECT_ID_POWER_UP		= 1400;		// 魔方陣パネル、パワーアップ
+		public const int SP_EFFECT_ID_POWER_UP_LOW	= 1401;		// 逆境克服パネル、パワーアップ（小）
+		public const int SP_EFFECT_ID_POWER_DOWN	= 1410;		// パワーダウンパネル
+		public const int SP_EFFECT_ID_DMG_DOWN		= 1420;		// 魔方陣パネル、被ダメージダウン
+		public const int SP_EFFECT_ID_DEF_UP		= 1430;		// 魔方陣パネル、防御アップ
+		public const int SP_EFFECT_ID_BULGING_POWER_UP_ACT_INTERRUPT = 1200;		// 膨らみパネル、パワーアップ（行動で解除）
+		public const int SP_EFFECT_ID_DEPRESSION_POWER_DOWN_ACT_INTERRUPT = 1100;	// 窪みパネル、パワーダウン（行動で解除）
+		public const int SP_EFFECT_ID_GREAT_MAN_ALLPHA_DARKER = 15700;	// 大統領参戦、キャラをやや暗くする
 
 		// ログ用フォーマット
 		public const string LOG_FORMAT_BEGIN_SPEFFECT = "{0}に特殊効果[{1}]を付与";
