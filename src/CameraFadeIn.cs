@@ -47,7 +47,7 @@ public class CameraFadeIn : MonoBehaviour
 		}
 
 		m_elapsed += Time.deltaTime;
-		float rate = m_duration <= 0.0f ? 1.0f : Mathf.Clamp01(m_elapsed / m_duration);
+		float rate = m_duration <= 0.0f ? 1.0f : Mathf.Min(1.0f, m_elapsed / m_duration);
 		Color color = m_color;
 		color.a = m_color.a * rate;
 		m_texture.color = color;

@@ -46,7 +46,7 @@ public class CameraFadeOut : MonoBehaviour
 		}
 
 		m_elapsed += Time.deltaTime;
-		float rate = m_duration <= 0.0f ? 1.0f : Mathf.Clamp01(m_elapsed / m_duration);
+		float rate = m_duration <= 0.0f ? 1.0f : Mathf.Min(1.0f, m_elapsed / m_duration);
 		Color color = m_color;
 		color.a = m_color.a * (1.0f - rate);
 		m_texture.color = color;

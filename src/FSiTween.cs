@@ -82,7 +82,7 @@ public class FSiTween : MonoBehaviour
 		}
 
 		m_elapsed += Time.deltaTime;
-		float rate = m_time <= 0.0f ? 1.0f : Mathf.Clamp01(m_elapsed / m_time);
+		float rate = m_time <= 0.0f ? 1.0f : Mathf.Min(1.0f, m_elapsed / m_time);
 
 		switch (m_type)
 		{
