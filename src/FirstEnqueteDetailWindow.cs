@@ -133,8 +133,8 @@ public class FirstEnqueteDetailWindow : BaseWindow
         {
             switch (p.questionGroup.answer_type)
             {
-                case EnqueteDefine.ENQUETE_TYPE_RADIO:
-                case EnqueteDefine.ENQUETE_TYPE_CHECK:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_RADIO_BUTTON:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_CHECK_BOX:
                     {
                         MhtbToggle toggle = p.obj.gameObject.GetComponent<MhtbToggle>();
                         if (toggle.value)
@@ -148,7 +148,7 @@ public class FirstEnqueteDetailWindow : BaseWindow
                     }
                     break;
 
-                case EnqueteDefine.ENQUETE_TYPE_PULL:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_PULL_DOWN:
                     {
                         EnqueteDetailPullItem item = p.obj.GetComponent<EnqueteDetailPullItem>();
                         // item.id holds the answer id written by SelectWindow.Select. If it
@@ -254,13 +254,13 @@ public class FirstEnqueteDetailWindow : BaseWindow
 
             switch (info.questionGroup.answer_type)
             {
-                case EnqueteDefine.ENQUETE_TYPE_CHECK:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_CHECK_BOX:
                     _CreateCheckBox(info);
                     break;
-                case EnqueteDefine.ENQUETE_TYPE_RADIO:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_RADIO_BUTTON:
                     _CreateRadioButton(info);
                     break;
-                case EnqueteDefine.ENQUETE_TYPE_PULL:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_PULL_DOWN:
                     _CratePullDown(info);
                     break;
             }
@@ -412,8 +412,8 @@ public class FirstEnqueteDetailWindow : BaseWindow
         {
             switch (p.questionGroup.answer_type)
             {
-                case EnqueteDefine.ENQUETE_TYPE_CHECK:
-                case EnqueteDefine.ENQUETE_TYPE_RADIO:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_CHECK_BOX:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_RADIO_BUTTON:
                     {
                         MhtbToggle toggle = p.obj.GetComponent<MhtbToggle>();
                         if (null != toggle)
@@ -427,7 +427,7 @@ public class FirstEnqueteDetailWindow : BaseWindow
 
                     break;
 
-                case EnqueteDefine.ENQUETE_TYPE_PULL:
+                case (int)EnqueteDefine.ENQUTE_TYPE.ENQUTE_TYPE_PULL_DOWN:
                     {
                         EnqueteDetailPullItem item = p.obj.GetComponent<EnqueteDetailPullItem>();
                         QuestionAnswerParam param = m_questionAnswerParamList.Find(x => x.question_group_id == p.questionGroup.id && item.id == x.id);

@@ -521,7 +521,7 @@ public class GameOverComponent : MonoBehaviour
 		form.AddField("session_id",systemData.GetSessionId());
 		form.AddField("master_version",systemData.GetMasterVersion());
 		//シーンの指定
-		form.AddField("scene",(int)AD_SCENE_ID.DUNGEON_CONTINUE);
+		form.AddField("scene",(int)NetworkDefine.AD_SCENE_TYPE.CONTINUE);
 
 		network.RequestConnection("api/ad/start",form, AdStartCallback);
 	}
@@ -613,7 +613,7 @@ public class GameOverComponent : MonoBehaviour
 		form.AddField("ad_id",infoData.GetAdId());
 		form.AddField("is_half_ok", halfOk);	//半分以上再生したかどうか
 		//シーンの指定
-		form.AddField("scene",(int)AD_SCENE_ID.DUNGEON_CONTINUE);
+		form.AddField("scene",(int)NetworkDefine.AD_SCENE_TYPE.CONTINUE);
 
 		network.RequestConnection("api/ad/finish",form, AdFinishCallback);
 	}

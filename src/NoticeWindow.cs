@@ -8,7 +8,7 @@ public class NoticeWindow : SubMenuWindow
 	[SerializeField] private UISprite m_subBackGround;
 	[SerializeField] private UITable m_table;
 	[SerializeField] private UIScrollView m_scrollView;
-	[SerializeField] private ScrollArrowComponent m_scrollArrow;
+	[SerializeField] private MhtbScrollArrowComponent m_scrollArrow;
 
 	private MainMenuScene m_mainMenu;
 
