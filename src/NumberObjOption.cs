@@ -1,0 +1,6 @@
+/// <summary>
+/// 数字表示のオプション
+/// </summary>
+public class NumberObjOption
+{
+}
