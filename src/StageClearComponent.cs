@@ -960,6 +960,167 @@ public partial class StageClearComponent : BaseMonoBehaviour
 
 	//-------------------------------------------------------------------------
 	/**
+	 * ダンジョン結果の表示(王冠・戦術ポイント・ランク)
+	 */
+	//-------------------------------------------------------------------------
+	private IEnumerator _UpdateResult( string json, PLAYER_RESULT_INFO info ) {
+		// 結果の反映(経験値・獲得アイテム・報酬)
+		GameDungeonData dungeonData = GameManager.GetInstance().GetGameDataManager().GetDungeonData();
+		dungeonData.ReloadByJson( json );
+
+		// The dungeon backdrop is hidden while the result background is shown; _UpdateEnd turns
+		// it back on.
+		if( m_backGroundObject != null ) {
+			m_backGroundObject.SetActive(false);
+		}
+		m_bgObjectGroup.SetActive(true);
+
+		// 王冠拡大
+		m_clownSprite.gameObject.SetActive(true);
+		{
+			float duration = 0.6f;
+			float currentTime = duration <= 0f ? 1f : 0f;
+			while( currentTime < 1f ) {
+				currentTime += Time.deltaTime / duration;
+
+				float size = Mathf.Lerp( 5.0f, 1.0f, Mathf.Min( currentTime, 1f ) );
+				m_clownSprite.transform.localScale = new Vector3( size, size, size );
+				m_clownSprite.alpha = currentTime;
+
+				yield return null;
+			}
+		}
+
+		// 勝者拡大
+		m_winnerSprite.gameObject.SetActive(true);
+		{
+			float duration = 0.4f;
+			float currentTime = duration <= 0f ? 1f : 0f;
+			while( currentTime < 1f ) {
+				currentTime += Time.deltaTime / duration;
+
+				float size = Mathf.Lerp( 5.0f, 1.0f, Mathf.Min( currentTime, 1f ) );
+				m_winnerSprite.transform.localScale = new Vector3( size, size, size );
+				m_winnerSprite.alpha = currentTime;
+
+				yield return null;
+			}
+		}
+
+		// 戦術ポイント(数字を回してから確定)
+		m_totalPointGroup.SetActive(true);
+		{
+			float duration = 0.5f;
+			float currentTime = duration <= 0f ? 1f : 0f;
+			while( currentTime < 1f ) {
+				currentTime += Time.deltaTime / duration;
+
+				int randomValue = FSRandom.Range( 1000, 9999 );
+				m_tacticalPoint.text = randomValue.ToString("N0");
+
+				yield return null;
+			}
+			m_tacticalPoint.text = info.tacticalPoint.ToString("N0");
+		}
+
+		// ランク
+		m_rankTextSprite.gameObject.SetActive(true);
+		m_rankSprite.gameObject.SetActive(true);
+		GameObject flash = SpriteStudioUtility.Generate( PATH_SPST_FLASH, true );
+		if( flash != null ) {
+			flash.transform.parent = m_rankSprite.transform;
+			flash.transform.localPosition = Vector3.zero;
+			flash.transform.localScale = Vector3.one;
+		}
+
+		yield return new WaitForSeconds(1.0f);
+
+		// 獲得アイテムへ
+		m_coroutine = _UpdateItemResult();
+		StartCoroutine( m_coroutine );
+	}
+
+	//-------------------------------------------------------------------------
+	/**
+	 * 戦術ボーナスの表示
+	 * 終わったら m_bonusEnd を立てる
+	 */
+	//-------------------------------------------------------------------------
+	private IEnumerator _UpdateBonusResult() {
+		GameDungeonData dungeonData = GameManager.GetInstance().GetGameDataManager().GetDungeonData();
+		ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
+		List<TreasureItemRateParam> rewardList = dungeonData.GetTacticalReward();
+
+		// Without a tactical reward there is nothing to show and the EXP phase follows at once.
+		if( rewardList == null || rewardList.Count == 0 ) {
+			m_bonusEnd = true;
+			yield break;
+		}
+
+		m_BonusGroup.gameObject.SetActive(true);
+		foreach( TreasureItemRateParam reward in rewardList ) {
+			NGUITools.DestroyChildren( m_bonusIcon.transform );
+
+			MenuItemComponent component = null;
+			string name = string.Empty;
+			switch( (DungeonMapDefine.TREASURE_ITEM_TYPE)reward.treasure_item_type ) {
+			case DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_WEAPON:
+				{
+					WeaponParam weaponParam = paramManager.GetWeaponParam( reward.weapon_id );
+					if( weaponParam != null ) {
+						component = MenuItemComponent.GenerateByWeaponId( weaponParam.id, MenuDefine.MENU_ITEM_ICON_TYPE.MENU_ITEM_ICON_TYPE_NONE );
+						name = weaponParam.name;
+					}
+				}
+				break;
+			case DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_ARMOR:
+				{
+					ArmorParam armorParam = paramManager.GetArmorParam( reward.armor_id );
+					if( armorParam != null ) {
+						component = MenuItemComponent.GenerateByArmorId( armorParam.id, MenuDefine.MENU_ITEM_ICON_TYPE.MENU_ITEM_ICON_TYPE_NONE );
+						name = armorParam.name;
+					}
+				}
+				break;
+			case DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_ITEM:
+			case DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_STONE:
+			case DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_RECIPE:
+				{
+					ItemParam itemParam = paramManager.GetItemParam( reward.item_id );
+					if( itemParam != null ) {
+						component = MenuItemComponent.GenerateByItemId( itemParam.id, MenuDefine.MENU_ITEM_ICON_TYPE.MENU_ITEM_ICON_TYPE_NONE );
+						name = itemParam.name;
+					}
+				}
+				break;
+			}
+			if( component != null ) {
+				component.SetParent( m_bonusIcon.gameObject );
+			}
+			m_bonusName.text = name;
+
+			// 名前の帯を伸ばす
+			{
+				float duration = 0.2f;
+				float currentTime = duration <= 0f ? 1f : 0f;
+				while( currentTime < 1f ) {
+					currentTime += Time.deltaTime / duration;
+
+					m_bonusNameBG.fillAmount = Mathf.Min( currentTime, 1f );
+
+					yield return null;
+				}
+			}
+
+			yield return new WaitForSeconds(1.0f);
+		}
+		m_BonusGroup.gameObject.SetActive(false);
+
+		m_bonusEnd = true;
+	}
+
+	//-------------------------------------------------------------------------
+	/**
 	 * 削除リクエスト
 	 */
 	//-------------------------------------------------------------------------
