@@ -81,8 +81,6 @@ public partial class AlchemySkillSlotComponent
 
 		_SetCenter( ref m_itemList, m_stopIndex, size );
 
-		SoundManager.GetInstance().GenerateSE(201, 0.0f);
-
 		if ( endCallback != null )
 		{
 			endCallback( m_stopIndex );

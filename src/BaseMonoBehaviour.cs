@@ -221,6 +221,54 @@ public abstract class BaseMonoBehaviour : MonoBehaviour
 
 	//------------------------------------------------------------------------------
 	/// <summary>
+	/// 子孫から名前で探す(自分自身は含まない、見つからなければ null)
+	/// </summary>
+	/// <param name="name">Name.</param>
+	/// <param name="includeInactive">非アクティブも対象にするか</param>
+	public GameObject FindDeep(string name, bool includeInactive = false) {
+		Transform found = _FindDeep(transform, name, includeInactive);
+		return found != null ? found.gameObject : null;
+	}
+
+	/// <summary>
+	/// 子孫から名前で探したオブジェクトのコンポーネント
+	/// </summary>
+	public T FindDeepComponent<T>(string name, bool includeInactive = false) where T : Component {
+		GameObject obj = FindDeep(name, includeInactive);
+		return obj != null ? obj.GetComponent<T>() : null;
+	}
+
+	/// <summary>
+	/// パス("a/b/c")で探したオブジェクトのコンポーネント
+	/// </summary>
+	public T FindPathComponent<T>(string path, bool includeInactive = false) where T : Component {
+		Transform found = transform.Find(path);
+		if ( found == null || ( !includeInactive && !found.gameObject.activeInHierarchy ) ) {
+			return null;
+		}
+		return found.GetComponent<T>();
+	}
+
+	// Depth first, in child order, so the first match in hierarchy order wins.
+	private static Transform _FindDeep(Transform parent, string name, bool includeInactive) {
+		for ( int i = 0; i < parent.childCount; i++ ) {
+			Transform child = parent.GetChild(i);
+			if ( !includeInactive && !child.gameObject.activeSelf ) {
+				continue;
+			}
+			if ( child.name == name ) {
+				return child;
+			}
+			Transform found = _FindDeep(child, name, includeInactive);
+			if ( found != null ) {
+				return found;
+			}
+		}
+		return null;
+	}
+
+	//------------------------------------------------------------------------------
+	/// <summary>
 	/// Destroies the self.
 	/// </summary>
 	protected void DestroySelf() {

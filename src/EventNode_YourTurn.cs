@@ -130,7 +130,7 @@ public class EventNode_YourTurn : EventNode
 		CharacterCtrl targetChr = characterManager.GetCharacterByHandle( m_chrHandle );
 
 		if( m_textWindow != null ) {
-			Destroy( m_textWindow );
+			Object.Destroy( m_textWindow );
 		}
 		m_textWindow = null;
 		

@@ -44,6 +44,6 @@ public class LanguageOptionScene : SceneCtrl
 	{
 		base.Dispose();
 		// When the picker was skipped, m_SceneObj is still null here.
-		Destroy( m_SceneObj );
+		Object.Destroy( m_SceneObj );
 	}
 }

@@ -84,7 +84,7 @@ public abstract class LoadingScene : SceneCtrl
 
 		// ムービー再生
 		UnityEngine.Object resource = Resources.Load( "Movie/MoviePrefab" );
-		m_movieObject = Instantiate( resource, Vector3.zero, Quaternion.identity ) as GameObject;
+		m_movieObject = GameObject.Instantiate( resource, Vector3.zero, Quaternion.identity ) as GameObject;
 
 		IEnumerator adStartCoroutine = gameMgr.GetNetwork().AdStartCoroutine( sceneType );
 		// The network coroutine is stepped by hand so its yields pass through this coroutine in

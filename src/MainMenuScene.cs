@@ -1541,10 +1541,10 @@ public class MainMenuScene : SceneCtrl
         // The sub-menu is told it is being destroyed before base disposal and before the scene
         // objects are destroyed.
         base.Dispose();
-        Destroy( m_mainIconList );
+        Object.Destroy( m_mainIconList );
 
-        Destroy( m_scene );
-        Destroy( m_backGround );
+        Object.Destroy( m_scene );
+        Object.Destroy( m_backGround );
         m_scene = null;
     }
 

@@ -79,7 +79,7 @@ public class ProducerMessageScene : SceneCtrl
 	/// </summary>
 	public override void Dispose()
 	{
-		Destroy( m_sceneObject );
+		Object.Destroy( m_sceneObject );
 		
 		base.Dispose ();
 	}

@@ -89,7 +89,7 @@ public class SurpriseNode_GreatMan : SurpriseNode
                     yield break;
                 }
 
-                GameObject spriteStudio = Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject spriteStudio = Object.Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
                 if (spriteStudio == null)
                 {
                     yield break;
@@ -214,7 +214,7 @@ public class SurpriseNode_GreatMan : SurpriseNode
         if (cutInBackObject != null)
         {
             // The cut-in is destroyed only at the end, after the foe has landed.
-            Destroy(cutInBackObject);
+            Object.Destroy(cutInBackObject);
         }
 
         EndSurprise();
