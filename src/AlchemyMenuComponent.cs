@@ -764,7 +764,7 @@ public class AlchemyMenuComponent : SubMenuComponent
 			// value is compared directly against item_type or weapon_type.
 			switch ((BelongingsMenuDefines.BELONGINGS_ITEM_CATEGORY)m_currentFilter.subFilterIndex)
 			{
-			case BelongingsMenuDefines.BELONGINGS_ITEM_CATEGORY.ALL:
+			case BelongingsMenuDefines.BELONGINGS_ITEM_CATEGORY.BELONGINGS_ITEM_CATEGORY_NONE:
 				ShowRecepiList((RecipeParam x) => x.recipe_type == 1);
 				break;
 			default:
@@ -775,7 +775,7 @@ public class AlchemyMenuComponent : SubMenuComponent
 		case AlchemyMenuDefine.MainFilter.WEAPON:
 			switch ((WEAPON_TYPE)m_currentFilter.subFilterIndex)
 			{
-			case WEAPON_TYPE.ALL:
+			case WEAPON_TYPE.WEAPON_TYPE_NONE:
 				ShowRecepiList((RecipeParam x) => x.recipe_type == 2);
 				break;
 			default:

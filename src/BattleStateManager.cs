@@ -469,7 +469,7 @@ public class BattleStateManager
         if (m_eventNodeList.Count > 0)
         {
             EventNode prio = m_eventNodeList[0];
-            if (prio.GetEventState() == GameDefines.EVENT_NODE_STATE.EVENT_NODE_STATE_READY)
+            if (prio.GetEventState() == StateDefine.EVENT_STATE.EVENT_STATE_BEGIN)
             {
                 prio.Begin();
             }

@@ -127,9 +127,9 @@ public class BulletCtrl{
         // each cell only once.
         if( 0 < m_initParam.param.bullet_damage_id && _IsGeneratedDamagePos() == false )
         {
-            // Only an object trap with a live owner uses the owner's stats; any other source uses
-            // the fixed damage table values.
-            if (0 <= m_initParam.chrHandle && m_initParam.trapType == GimmickDefine.TRAP_TYPE.TRAP_TYPE_OBJECT)
+            // Only a shot that is not from a trap, with a live owner, uses the owner's stats; any
+            // other source uses the fixed damage table values.
+            if (0 <= m_initParam.chrHandle && m_initParam.trapType == DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE)
             {
                 _GenerateDamage();
             }

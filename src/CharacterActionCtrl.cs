@@ -25,7 +25,7 @@ public class CharacterActionCtrl
 
 
 	private PanelNode					m_panelNode			= null;
-	private	PanelDefine.PANEL_TYPE		m_panelType			= PanelDefine.PANEL_TYPE.NONE;
+	private	PanelDefine.PANEL_TYPE		m_panelType			= PanelDefine.PANEL_TYPE.PANEL_TYPE_NONE;
 
 	private	int							m_hitCount			= 0;
 	private int							m_damageCount		= 0;

@@ -634,7 +634,7 @@ public class StateFlow_EvalSkillConditionRecoverySkill : StateFlow
 		{
 			return false;
 		}
-		return (aspam.type == (int)CHR_ACTION_TYPE.CURE);
+		return (aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_CONDITION_RECOVERY);
 	}
 }
 
@@ -723,7 +723,7 @@ public class StateFlow_EvalSkillAttackSkill : StateFlow
 		{
 			return false;
 		}
-		return (aspam.type == (int)CHR_ACTION_TYPE.ATTACK);
+		return (aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_ATTACK);
 	}
 }
 
@@ -755,7 +755,7 @@ public class StateFlow_EvalSkillBuffSkill : StateFlow
 			return false;
 		}
 
-		return (aspam.type == (int)CHR_ACTION_TYPE.BUFF);
+		return (aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_BUFF);
 	}
 }
 
@@ -791,7 +791,7 @@ public class StateFlow_EvalSkillEnable : StateFlow
 				ChrStatus.ChrSkillParam csp = status.GetChrSkill(skilltype);
 
 				string skillId = "";
-				if (skilltype == CharacterDefine.SKILL_TYPE.SNONE)
+				if (skilltype == CharacterDefine.SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK)
 				{
 					skillId = "通常攻撃";
 				}
@@ -837,7 +837,7 @@ public class StateFlow_EvalSkillRecoverySkill : StateFlow
 		{
 			return false;
 		}
-		return (aspam.type == (int)CHR_ACTION_TYPE.RECOVERY);
+		return (aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_RECOVERY);
 	}
 }
 /// <summary>
@@ -893,11 +893,11 @@ public class StateFlow_EvalSkillTargetRange : StateFlow
 			{
 				// Beneficial skill types are rejected when the target belongs to another player
 				// side, so a buff or heal is never judged in range on an opponent.
-				if (aspam.type == (int)CHR_ACTION_TYPE.BUFF ||
-					aspam.type == (int)CHR_ACTION_TYPE.RECOVERY ||
-					aspam.type == (int)CHR_ACTION_TYPE.CURE ||
-					aspam.type == (int)CHR_ACTION_TYPE.CONDITIONHEAL ||
-					aspam.type == (int)CHR_ACTION_TYPE.RESURRECTION)
+				if (aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_BUFF ||
+					aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_RECOVERY ||
+					aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_CONDITION_RECOVERY ||
+					aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_CONDITION_RECOVERY ||
+					aspam.type == (int)CharacterDefine.SKILL_EFFECT_TYPE.SKILL_EFFECT_TYPE_REBORN)
 				{
 					if (targetChr.GetPlayerType() != owner.GetPlayerType())
 					{
@@ -1200,7 +1200,7 @@ public class StateFlow_TargetCondition : StateFlow
 		for (int i = 0; i < condNum; i++)
 		{
 			ConditionDefine.CONDITION_TYPE type = (ConditionDefine.CONDITION_TYPE)i;
-			if (type == ConditionDefine.CONDITION_TYPE.NORMAL)
+			if (type == ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_INVALID)
 			{
 				continue;
 			}

@@ -596,7 +596,7 @@ public class ChrAnimatorCtrl
             ChrStateCtrl stateCtrl = m_owner.GetActionCtrl().GetStateCtrl();
             // When damaged in a non-normal cant state, Damage plays at once, and the loop of the
             // current skill is saved to resume after returning to Idle.
-            if (stateCtrl.GetCantState() != CharacterDefine.CHR_CANT_STATE.CHR_CANT_STATE_NORMAL)
+            if (stateCtrl.GetCantState() != CharacterDefine.CHR_CANT_STATE.CHR_CANT_STATE_NONE)
             {
                 m_animator.ResetTrigger(triggerName);
                 m_animator.Play(triggerName, 0, 0.0f);

@@ -512,7 +512,7 @@ public class ChrDamageActionCtrl
 		if( 0 <= info.chrHandle )
 		{
 			CharacterCtrl		attackerCtrl	= characterManager.GetCharacter( info.chrHandle );
-			if( attackerCtrl != null && CHR_ACTION_STATE.CHR_ACTION_STATE_NONE == m_owner.GetActionCtrl().GetStateCtrl().GetCantState() ){
+			if( attackerCtrl != null && CHR_CANT_STATE.CHR_CANT_STATE_NONE == m_owner.GetActionCtrl().GetStateCtrl().GetCantState() ){
 				int[]				attackerPos	= attackerCtrl.GetMapPosition();
 				//位置が異なっていれば回転
 				if( ( myPos[ 0 ] != attackerPos[ 0 ] ) || ( myPos[ 1 ] != attackerPos[ 1 ] ) )

@@ -93,7 +93,7 @@ public class ChrTacticalEffectCtrl {
 		// プレイヤーが出すときだけ、戦術点をたす
 		CharacterDefine.PLAYER_TYPE playerType = m_owner.GetPlayerType();
 		// Enemy sides return before anything happens: no tactical points, no effect and no cut-in.
-		if( playerType == CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_ENEMY || playerType == CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_ENEMY2 )
+		if( playerType == CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_ENEMY )
 		{
 			return;
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DungeonSelectMenuDefines;
 
 /// <summary>
 /// Dungeon run scene: requests the stage start, loads the user data and floors, builds the map and
@@ -218,7 +219,7 @@ public class DungeonScene : SceneCtrl
         batStateManager.AddEvent(evtNode);
 
         //チュートリアルイベント
-        if (GameManager.GetInstance().GetDungeonMapManager().GetDungeonType() == (int)DUNGEON_TYPE.TUTORIAL)
+        if (GameManager.GetInstance().GetDungeonMapManager().GetDungeonType() == (int)DUNGEON_TYPE.DUNGEON_TYPE_TUTORIAL)
         {
             EventNode_TutorialFloor1 eventNode = new EventNode_TutorialFloor1();
             batStateManager.AddEvent(eventNode);

@@ -310,7 +310,7 @@ public class EnemyCtrl : CharacterCtrl
   {
     // A temporary override, such as from a changed operator, takes priority over the type given at
     // spawn.
-    if( this.GetOverridePlayerType() != CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_UNKNOWN )
+    if( this.GetOverridePlayerType() != CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_NONE )
     {
       return( this.GetOverridePlayerType() );
     }

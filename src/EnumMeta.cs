@@ -68,6 +68,6 @@ public class AppearanceStoryName : System.Attribute
 }
 //------------------------------------------
 [AttributeUsage(AttributeTargets.Field)]
-public sealed class Inject : Attribute
+public sealed class Inject : System.Attribute
 {
 }

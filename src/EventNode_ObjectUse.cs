@@ -504,7 +504,7 @@ public class EventNode_ObjectUse : EventNode {
                 HeroStateCtrl heroCtrl = chrStateCtrl as HeroStateCtrl;
                 // The camera starts following again only if this hero already has a next action
                 // reserved.
-                if (heroCtrl.GetReservedActionType() != CharacterDefine.ACTION_COMMAND_TYPE.ACTION_COMMAND_TYPE_NONE) {
+                if (heroCtrl.GetReservedActionType() != CharacterDefine.CHR_ACTION_TYPE.CHR_ACTION_TYPE_NONE) {
                     DungeonCamera dungeonCamera = camera as DungeonCamera;
                     dungeonCamera.OnBeginAction(chrCtrl);
                 }

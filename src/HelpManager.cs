@@ -91,7 +91,7 @@ public class HelpManager
 	public void ShowHelp(HelpDefine.SCENE_TYPE sceneType, int dungeonId=0, int stageId=0, Action endCallback=null, float wait=1f)
 	{
 		// NONE means no help at all. The callback still runs so the caller is not left waiting.
-		if (sceneType == HelpDefine.SCENE_TYPE.NONE) {
+		if (sceneType == HelpDefine.SCENE_TYPE.SCENE_TYPE_NONE) {
 			if (endCallback != null) {
 				endCallback();
 			}

@@ -298,7 +298,7 @@ public class HeroCtrl : CharacterCtrl
 					default:
 						return null;
 
-					case CharacterDefine.SKILL_TYPE.SKILL_TYPE_ATTACK:
+					case CharacterDefine.SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK:
 						return paramManager.GetActionSkillParam(11001 /*チキン化用*/);
 				}
 			}

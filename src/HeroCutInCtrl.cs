@@ -105,7 +105,7 @@ public class HeroCutInCtrl {
 
 		// SE・ボイス生成
 		soundManager.GenerateSE(141);
-		soundManager.GenerateVoice(heroParam.voice_group_id, (Int32)VOICE_TYPE.SKILL_HIT /* 必殺技ヒット */);
+		soundManager.GenerateVoice(heroParam.voice_group_id, (Int32)VOICE_TYPE.SKILL_CUT_IN /* 必殺技ヒット */);
 
 		// カットイン出現
 		if (resource != null) {

@@ -586,7 +586,7 @@ public class HeroModelCtrl : ChrModelCtrl
 
     // SPEED heroes and is_guri heroes are drawn at three quarters size, e.g. a 2.0 tall body
     // becomes 1.5.
-    if (param.hero_type == HERO_TYPE.SPEED || param.is_guri)
+    if (param.hero_type == 2 || param.is_guri)
     {
       model.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
       HeroModelBoneComponent component = model.AddComponent<HeroModelBoneComponent>();

@@ -55,7 +55,7 @@ public class KeyMaterialSelectionWindow : SubMenuWindow
 		UIUtility.SetButtonActionInChildren(obj, ()=>OnClickListItem(toggle, item));
 		// Only the first item added gets auto-selected. After that the field holds a valid id, so
 		// later items start off unselected.
-		if (m_selectionKeyMaterial == KeyMaterial.INVALID)
+		if (m_selectionKeyMaterial == KeyMaterial.NONE)
 		{
 			OnClickListItem(toggle, item);
 		}

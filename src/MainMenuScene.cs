@@ -541,7 +541,7 @@ public class MainMenuScene : SceneCtrl
 
         // Players still in one of the three main tutorial chapters start the download at a
         // different phase than players who have finished it.
-        ResourceDownloadDefine.PHASE downloadPhase = isTutorialFinish ? ResourceDownloadDefine.PHASE.INITIAL : ResourceDownloadDefine.PHASE.BEGIN_DOWNLOAD_SKIP;
+        ResourceDownloadDefine.PHASE downloadPhase = isTutorialFinish ? ResourceDownloadDefine.PHASE.MAIN : ResourceDownloadDefine.PHASE.TUTORIAL;
         bool isDownloading = true;
         ResourceDownloadScene.GenerateNextScene( downloadPhase, () =>
         {

@@ -123,7 +123,7 @@ public class MenuItemComponent : MonoBehaviour
                 case (int)ARMOR_TYPE.ARMOR_TYPE_ATTACH:
                     atlasType = MenuDefine.ATLAS_TYPE.ATLAS_TYPE_ICON_ATACH;
                     break;
-                case (int)ARMOR_TYPE.ARMOR_TYPE_ACCE:
+                case (int)ARMOR_TYPE.ARMOR_TYPE_ACCESSORY:
                     atlasType = MenuDefine.ATLAS_TYPE.ATLAS_TYPE_ICON_ACCE;
                     break;
             }
@@ -448,7 +448,7 @@ public class MenuItemComponent : MonoBehaviour
                 case (int)ARMOR_TYPE.ARMOR_TYPE_ATTACH:
                     atlasType = MenuDefine.ATLAS_TYPE.ATLAS_TYPE_ICON_ATACH;
                     break;
-                case (int)ARMOR_TYPE.ARMOR_TYPE_ACCE:
+                case (int)ARMOR_TYPE.ARMOR_TYPE_ACCESSORY:
                     atlasType = MenuDefine.ATLAS_TYPE.ATLAS_TYPE_ICON_ACCE;
                     break;
             }

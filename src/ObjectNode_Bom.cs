@@ -35,7 +35,7 @@ public class ObjectNode_Bom : ObjectNode {
 		foreach (DamageParam damageParam in damageParamList) {
 			DamageDefines.DAMAGE_INFO info;
 			info = new DamageDefines.DAMAGE_INFO();
-			info.trapType = isFrameIgnoreDamage? DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BOM_NORMAL : DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BOM_CENTER;
+			info.trapType = isFrameIgnoreDamage? DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_RANGE_BOM : DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BOM;
 			info.chrHandle = triggerChr.GetChrHandle ();
 			info.damageHitType = DamageDefines.DAMAGE_HIT_TYPE.DAMAGE_HIT_TYPE_ENEMY;
 			info.damageType = DamageDefines.DAMAGE_TYPE.DAMAGE_TYPE_NORMAL;

@@ -85,7 +85,7 @@ public class PanelNode_Bom : PanelNode
         {
             // ダメージの発生
             DamageDefines.DAMAGE_INFO damageInfo = new DamageDefines.DAMAGE_INFO();
-            damageInfo.trapType = thief ? DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_GOOD : DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BAD;
+            damageInfo.trapType = thief ? DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_RANGE_BOM : DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BOM;
             damageInfo.chrHandle = triggerChr.GetChrHandle();
             damageInfo.damageHitType = DamageDefines.DAMAGE_HIT_TYPE.DAMAGE_HIT_TYPE_ENEMY;
 			damageInfo.damageType = DamageDefines.DAMAGE_TYPE.DAMAGE_TYPE_NORMAL;

@@ -79,7 +79,7 @@ public class SurpriseNode_Corrosion : SurpriseNode
                     // The panel reverts to mushroom, not to its previous type, after value_2
                     // counts.
                     panel.SetReturnPanelId((int)PanelDefine.PANEL_TYPE.PANEL_TYPE_MUSHROOM);
-                    panel.GeneratePanel((int)PanelDefine.PANEL_TYPE.PANEL_TYPE_POISON_MARSH);
+                    panel.GeneratePanel((int)PanelDefine.PANEL_TYPE.PANEL_TYPE_POISON);
                     panel.SetReturnPanelCount(param.value_2);
                 }
 

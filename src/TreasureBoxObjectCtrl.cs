@@ -88,7 +88,7 @@ public class TreasureBoxObjectCtrl : DungeonMapObjectCtrl
 
 		// Only direct hits from non-enemy characters count; trap damage and enemy attacks never
 		// open the chest.
-		if( info.trapType == PanelDefine.TRAP_TYPE.TRAP_TYPE_NONE
+		if( info.trapType == DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE
 		&&  info.playerType != CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_ENEMY )
 		{
 			CharacterCtrl chrCombatFoot = charaManager.GetCharacterByHandle( info.chrHandle );

@@ -57,8 +57,8 @@ namespace BattleDefine
     public enum CARD_TYPE
     {
         /// <summary>
-        /// Implicit values: HUKURAMI is 1, KUBOMI is 2, the weapon cards are 3 to 7, and MAX is the
-        /// sentinel 8.
+        /// Implicit values: HUKURAMI is 1, KUBOMI is 2, the weapon cards are 3 to 7, WILD is 8, and MAX
+        /// is the sentinel 9.
         /// </summary>
         CARD_TYPE_NONE = 0,
         CARD_TYPE_HUKURAMI,
@@ -69,6 +69,7 @@ namespace BattleDefine
         CARD_TYPE_LANCE,
         CARD_TYPE_HAMMER,
         CARD_TYPE_SCYTHE,
+        CARD_TYPE_WILD,
 
         CARD_TYPE_MAX,
     };

@@ -240,7 +240,7 @@ namespace CharacterDefine
 		/// <summary>
 		/// （ビンキン）卵カウンター残りスキル回数.
 		/// </summary>
-		public const SKILL_TYPE				EGG_COUNTER_SKILL						= SKILL_TYPE.DRAIN_TOUCH;
+		public const SKILL_TYPE				EGG_COUNTER_SKILL						= SKILL_TYPE.SKILL_TYPE_SKILL_3;
 
 		/// <summary>
 		/// プレイヤー編成時のわっしょいマンの出現率.

@@ -49,6 +49,7 @@ namespace DamageDefines
 
 	public enum DAMAGE_ELEMENT_TYPE
 	{
+		DAMAGE_ELEMENT_TYPE_NONE							= -1,	//なし
 		DAMAGE_ELEMENT_TYPE_PHYSICS							= 0,	//物理攻撃
 		DAMAGE_ELEMENT_TYPE_MAGIC							= 1,	//魔法攻撃
 		DAMAGE_ELEMENT_TYPE_RECOVERY						= 2,	//回復

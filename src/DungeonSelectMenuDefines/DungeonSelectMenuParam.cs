@@ -56,6 +56,7 @@ namespace DungeonSelectMenuDefines
 		/// The numbers must match the dungeon type IDs the server returns.
 		/// </summary>
 		DUNGEON_TYPE_AUTO_BATTLE = 5,	//!< オート戦闘
+		DUNGEON_TYPE_TUTORIAL = 6,		//!< チュートリアル
 	};
 
 	/// <summary>
