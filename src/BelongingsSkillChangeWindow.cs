@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MenuDefines;
 
 // スキル付け替え選択画面
 public class BelongingsSkillChangeWindow : SubMenuWindow

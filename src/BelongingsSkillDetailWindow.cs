@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using MenuDefines;
 
 // スキル詳細画面
 public class BelongingsSkillDetailWindow : SubMenuWindow

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MenuDefines;
 
 // ソート選択パーツ
 public class BelongingsSortItemComponent : MonoBehaviour

@@ -1,7 +1,5 @@
 using UnityEngine;
 using BulletDefine;
-using BulletData;
-using ChrData;
 using SfxDefines;
 using DamageDefines;
 using GameDefine;

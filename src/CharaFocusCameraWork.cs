@@ -1,6 +1,5 @@
 using UnityEngine;
 using CharacterDefine;
-using UTY;
 public class CharaFocusCameraWork  : CameraWorkTask {
 
 	/// <summary>

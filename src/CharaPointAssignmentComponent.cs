@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MiniJSON;
+using UIUtilities;
 
 /// <summary>
 /// Screen for spending a hero's level-up points on str, vit, int, agi and dex; the counters hold

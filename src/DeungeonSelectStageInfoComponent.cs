@@ -1,13 +1,9 @@
 using UnityEngine;
-using Message;
 
 using UIUtilities;
 using EffectUtilitys;
 using GameDefines;
 using MenuDefine;
-using FontStyle = GameDefines.FontStyle;
-using EventDefine;
-using uGUIUtilities;
 
 /// <summary>
 /// Stage info panel. The DungeonInfo and ItemInfo popups are never left open together, because

@@ -1,10 +1,8 @@
 using UnityEngine;
 
-using uGUIUtilities;
 using UIUtilities;
 using GameDefines;
 using MenuDefine;
-using FontStyle = GameDefines.FontStyle;
 
 public class DungeonElementComponent : BaseMonoBehaviour 
 {

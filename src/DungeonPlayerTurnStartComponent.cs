@@ -2,12 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Message;
 
 using UIUtilities;
 using GameDefines;
 using MenuDefine;
-using EventDefine;
 using EffectUtilitys;
 
 /// <summary>

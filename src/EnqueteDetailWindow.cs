@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using global::UIUtilities;
-using global::UnityEx;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using global::UIUtilities;
-using global::UnityEx;
 using UnityEngine;
 
 /// <summary>

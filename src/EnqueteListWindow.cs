@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using global::UIUtilities;
-using global::UnityEx;
 using MiniJSON;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SMVarShortcut;
 
 /// <summary>
 /// Sub menu that shows the detail banner of one gacha.

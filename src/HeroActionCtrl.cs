@@ -2,7 +2,6 @@ using UnityEngine;
 
 using CharacterDefine;
 using ConditionDefine;
-using SkillEffectDefine;
 
 using DungeonMapDefine;
 

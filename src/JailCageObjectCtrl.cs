@@ -1,5 +1,6 @@
 using UnityEngine;
 using DungeonMapDefine;
+using DamageDefines;
 
 public class JailCageObjectCtrl : DungeonMapObjectCtrl {
 	/**********/

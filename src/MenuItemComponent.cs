@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Mahotobi;
 using MenuDefine;
 using EquipDefine;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using FsNetwork;
 using MenuDefine;
-using Message;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CharacterDefine;
-using SpriteStudioEventDefine.Define;
 
 /// <summary>
 /// 予兆演出ヘルパー

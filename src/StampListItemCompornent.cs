@@ -1,6 +1,5 @@
 using UnityEngine;
 using UIUtilities;
-using DalbeLia;
 
 /// <summary>
 /// One stamp slot in the stamp card: a stamp mark, plus a reward icon and count.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UIUtilities;
-using DalbeLia;
 
 /// <summary>
 /// Stamp card window. It fetches the card from the server and lays out ten slots.

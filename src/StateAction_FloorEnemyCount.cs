@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using CharacterDefine;			// SKILL_TYPEを見るために入れてます。
 using InputDefines;				// INPUT_TYPEを見るために入れてます。
-using BasicCS.StateMachine;     // ステート・マシン
 
 
 /// <summary>

@@ -6,7 +6,6 @@ using System.Linq;
 
 using CharacterDefine;			// SKILL_TYPEを見るために入れてます。
 using InputDefines;				// INPUT_TYPEを見るために入れてます。
-using BasicCS.StateMachine;		// ステート・マシン
 using MapUtilities;				// マップユーティリティ
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ChrUtilities;
-using ActUtilities;
 
 /*!
  * @brief 変数にランダム値を代入

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ChrUtilities;
-using ActUtilities;
 using UnityEngine;
 
 /*!

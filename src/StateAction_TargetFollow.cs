@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ChrUtilities;
-using ActUtilities;
 
 /*!
  * @brief ターゲットを追跡する

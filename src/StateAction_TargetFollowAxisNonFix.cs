@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ChrUtilities;
-using ActUtilities;
 
 /*!
  * @brief ターゲットを十字方向に追跡する

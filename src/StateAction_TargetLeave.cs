@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ChrUtilities;
 using MapUtilities;
-using ActUtilities;
 
 /*!
  * @brief ターゲットから離れる

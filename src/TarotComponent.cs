@@ -1,4 +1,3 @@
-using BattleStateManagerUtilities;
 using System.Collections;
 using UnityEngine;
 

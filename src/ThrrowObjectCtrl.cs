@@ -1,4 +1,5 @@
 using UnityEngine;
+using DamageDefines;
 
 public class ThrrowObjectCtrl : DungeonMapObjectCtrl {
 

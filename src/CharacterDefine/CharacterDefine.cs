@@ -1,8 +1,5 @@
 using UnityEngine;
-using SkillDefine;
 using DamageDefines;
-using MapDefine;
-using EnemyDefine;
 using InputDefines;
 namespace CharacterDefine
 {

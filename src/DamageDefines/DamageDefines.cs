@@ -1,5 +1,4 @@
 using UnityEngine;
-using SkillDefine;
 using CharacterDefine;
 
 namespace DamageDefines

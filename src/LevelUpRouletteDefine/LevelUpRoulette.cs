@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 #if ELDATEC_SDK
-	using Ignore_ELDATEC_SDK_Code;
 #endif
 namespace LevelUpRouletteDefine
 {

@@ -1,6 +1,4 @@
 using MenuDefine;
-using ProtCommon;
-using ServerDataDefine;
 
 namespace MainMenuDefine
 {

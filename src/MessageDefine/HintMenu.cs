@@ -1,22 +1,10 @@
 using System;
 using UnityEngine;
-using SupportModal;
-using ServerDataDefine;
-using ProtPveBattleMenuDefine;
-using MenuPartyManagerDefine;
-using MenuItemInfoManagerDefine;
 using MainMenuDefine;
 using MenuDefine;
-using MenuMsgDefine;
 using Network = NetworkDefine;
-using FontCustom;
 using BattleDefine;
-using BattleStateMachineManagerDefine;
-using DialogCustom;
 using GachaMenuDefine;
-using QuestMenuDefine;
-using ProtBattleRecordDefine;
-using BattleCacheDataManagerDefine;
 
 namespace MessageDefine
 {

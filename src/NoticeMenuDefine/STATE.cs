@@ -1,18 +1,9 @@
 using UnityEngine;
-using BattleResultMenuDefine;
-using BoostRushMenuDefine;
-using ShopMenuDefines;
-using ProtCommon;
 using ProtBattleDefine;
 using MenuDefine;
 using NetworkDefine;
-using DialogCustom;
 using Network = NetworkDefine;
-using FontCustom;
-using QuestMenuDefine;
 
-using ProtBattleRecordDefine;
-using BattleCacheDataManagerDefine;
 
 namespace NoticeMenuDefine
 {

@@ -1,5 +1,3 @@
-using MenuPartyManagerDefine;
-using ServerDataDefine;
 
 namespace PartyMenuDefines
 {
