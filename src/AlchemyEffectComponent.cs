@@ -28,7 +28,7 @@ public class AlchemyEffectComponent : SubMenuWindow
         var path = "Scene/Alchemy/AlchemyEffectComponent";
         // Opened without the popup animation so the sequence starts immediately; the home button
         // effect is suppressed until the sequence ends.
-        var newWindow = ShowWindow(path, isAnimationPopupMenu: false);
+        var newWindow = ShowWindow(path);
         AlchemyEffectComponent window = (AlchemyEffectComponent)newWindow.GetComponent<AlchemyEffectComponent>();
 		window.StartEffect(info);
 		SubMenuBase.GetMainMenu().SetHomeBtnEffectPar(false);

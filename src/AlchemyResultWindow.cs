@@ -435,7 +435,7 @@ public class AlchemyResultWindow : SubMenuWindow
 			break;
 		}
 		// イベント再生
-		m_spriteStudioEventCtrl.Play();
+		m_spriteStudioEventCtrl.Play(null);
 	}
 	
 	public override void CloseSelf() {
@@ -449,7 +449,7 @@ public class AlchemyResultWindow : SubMenuWindow
 		if (alchemyMenu != null) {
 			alchemyMenu.Reload();
 		} else if (belongingsMenu != null) {
-			belongingsMenu.Reload();
+			belongingsMenu.Reload(null);
 		} else {
 			DebugLog.LogError("錬金でも持ち物でもない画面が錬金結果画面を開いた。");
 		}

@@ -135,9 +135,9 @@ public class AutoBattleScene : SceneCtrl
         }
 
         Dictionary<string, object> heroDataList = deserializedData["user_data_list"] as Dictionary<string, object>;
-        foreach (KeyValuePair<string, object> heroData in heroDataList)
+        foreach (KeyValuePair<string, object> heroDataEntry in heroDataList)
         {
-            Dictionary<string, object> jsonObject = heroData.Value as Dictionary<string, object>;
+            Dictionary<string, object> jsonObject = heroDataEntry.Value as Dictionary<string, object>;
 
             BattleHeroBuilder builder = new BattleHeroBuilder();
             builder.Initialize(jsonObject);

@@ -315,7 +315,7 @@ public class BattleMenuComponent : SubMenuComponent
         soundManager.GenerateSE( SoundDefines.SE_ID.BATTLE_MENU, 0.0f, false);
 	    
         m_titleChangeFlag = true;
-        m_titleChangeWindow = TitleChangeWindow.Show();
+        m_titleChangeWindow = TitleChangeWindow.Show(null);
     }
 
     private void OnClickBattleBonus()

@@ -656,7 +656,7 @@ public class CharaMenuComponent : SubMenuComponent
 		{
 			// マップに追加です.
 			m_heroIconMap[ param.hero_id ] = MenuItemWrapper.GenerateWrapper( param.hero_id, (MenuItemWrapper wrapper) => 
-				{} ,false);
+				{} );
 			// 親の設定です.
 			m_heroIconMap[ param.hero_id ].SetParent( this.m_charaList.transform );
 			// トランスフォームのリセットです.

@@ -564,7 +564,7 @@ public class CharacterActionCtrl
 				m_owner.SetMapPosition( toMapPos );
 
 				//操作していた場合は行動を強制キャンセル///
-				OperatorCtrl		opCtrl	= m_owner.GetOperator();
+				CharacterOperator	opCtrl	= m_owner.GetOperator();
 				// Clears any selection in progress so that an earlier command is not carried out
 				// from the new tile.
 				opCtrl.GetManipurator().ClearSelect();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using CharacterDefine;
 using ChrUtilities;
 using ManipurateDefine;
+using Constants = ManipurateDefine.Constants;
 
 public class ChrUIManipurator : ChrManipurator {
 

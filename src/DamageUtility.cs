@@ -733,7 +733,7 @@ public class DamageUtility
                     // bullet_is_through lets the bullet cross walls only. Opposing characters and
                     // bullet-colliding objects above still stop it. Otherwise a wall between this
                     // cell and the next ends the walk.
-                    if (bulletParam.bullet_is_through || !curMap.IsBlockWall(newPos[0], newPos[1], newPos2[0], newPos2[1]))
+                    if (bulletParam.bullet_is_through || !curMap.IsBlockWall(newPos[0], newPos[1], newPos2[0], newPos2[1], false))
                     {
                         continue;
                     }

@@ -118,7 +118,7 @@ public class EventNode_DeadAction : EventNode
                 //色設定
                 enemy.GetModelCtrl().SetColor(Color.white);
                 var stateCtrl = enemy.GetActionCtrl().GetDeadActionCtrl();
-                stateCtrl.Dead();
+                stateCtrl.Dead(-1);
             }
         }
 

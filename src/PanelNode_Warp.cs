@@ -28,7 +28,7 @@ public class PanelNode_Warp : PanelNode
 		soundMng.GenerateSE(160, 0.0f, false);
 		
 		// ワープ状態へ
-		ActionCtrl actionCtrl = triggerChr.GetActionCtrl();
+		CharacterActionCtrl actionCtrl = triggerChr.GetActionCtrl();
 		// The sound is requested before the warp. Neither runs for a null character, which returns
 		// false.
 		actionCtrl.Warp();

@@ -65,7 +65,7 @@ public class SelectWindow : SubMenuWindow
     public static SelectWindow ShowSubMenuWindow()
     {
         SceneManager scMng = GameManager.GetInstance().GetSceneManager();
-        AbsoluteScene scene = scMng.GetScene();
+        SceneCtrl scene = scMng.GetScene();
         MainMenuScene menu = scene as MainMenuScene;
 
         SelectWindow window = null;

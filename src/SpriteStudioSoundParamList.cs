@@ -12,7 +12,7 @@ public class SpriteStudioSoundParamList
 		}
 	}
 
-	public void AddParam(int _id, float _delay = 0.0f, float _startTime = 0.0f, bool _endDestroy = true, int _voiceType = 0)
+	public void AddParam(int _id, float _delay = 0.0f, float _startTime = 0.0f, bool _endDestroy = true, int _voiceType = 0, int heroId = 0)
 	{
 		SpriteStudioSoundParam param = new SpriteStudioSoundParam();
 		param.id = _id;
@@ -20,6 +20,10 @@ public class SpriteStudioSoundParamList
 		param.startTime = _startTime;
 		param.endDestroy = _endDestroy;
 		param.voiceType = _voiceType;
+		// voiceType carries the voice group id; a hero id plays that hero's voice group.
+		if (heroId != 0) {
+			param.voiceType = GameManager.GetInstance().GetParamManager().GetHeroParam(heroId).voice_group_id;
+		}
 		soundList.Add(param);
 	}
 }

@@ -204,7 +204,7 @@ public class SurpriseNode_Meteo : SurpriseNode
           hudInfo.colorType = DamageDefines.DAMAGE_COLOR_TYPE.DAMAGE_COLOR_TYPE_NORMAL;
           damageHudManager.GenerateDamageHud( hudInfo);
 
-          ctrl.GetActionCtrl().GetDeadActionCtrl().Dead();
+          ctrl.GetActionCtrl().GetDeadActionCtrl().Dead(-1);
 					SoundManager.GetInstance().GenerateSE( 112);
         }
       }
