@@ -57,7 +57,7 @@ public class ObjectNode_Bom : ObjectNode {
 			int width = dungeonMap.GetWidth ();
 			int height = dungeonMap.GetHeight ();
 			if( ( damageMapPos [ 0 ] >= 0 ) && ( damageMapPos [ 0 ] < width ) && ( damageMapPos [ 1 ] >= 0 ) && ( damageMapPos [ 1 ] < height ) 
-			   && dungeonMap.IsAbleToWalk ( mapPosition [ 0 ], mapPosition [ 1 ], damageMapPos [ 0 ], damageMapPos [ 1 ], true )  ) {
+			   && dungeonMap.IsAbleToWalk ( mapPosition [ 0 ], mapPosition [ 1 ], damageMapPos [ 0 ], damageMapPos [ 1 ], true, false )  ) {
 				damageMng.GenerateDamage (info);
 				if (sfxId > 0 && dungeonMap.IsInMap (damageMapPos [0], damageMapPos [1])) 
 				{
