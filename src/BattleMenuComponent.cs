@@ -315,7 +315,7 @@ public class BattleMenuComponent : SubMenuComponent
         soundManager.GenerateSE( SeDefine.Constants.SE_ID_SELECT, 0.0f, false);
 	    
         m_titleChangeFlag = true;
-        m_titleChangeWindow = TitleChangeWindow.Show();
+        m_titleChangeWindow = TitleChangeWindow.Show(null);
     }
 
     private void OnClickBattleBonus()
