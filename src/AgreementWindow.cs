@@ -24,7 +24,7 @@ public class AgreementWindow : BaseMonoBehaviour
 
 	public void Initialize()
 	{
-		UIUtility.SetButtonActionInChildren(gameObject.FindDeep("AgreeButton"), () =>
+		UIUtility.SetButtonActionInChildren(FindDeep("AgreeButton"), () =>
 		{
 			OnClickAgree();
 		});

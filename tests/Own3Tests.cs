@@ -1,0 +1,78 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Part 3: the game's own UI components as the touch reaches them. NGUI's UICamera hands a touch to
+/// the touched object as the OnPress/OnClick messages; Send does what Unity's SendMessage does with
+/// them (call the method of that name on each behaviour of the object).
+/// </summary>
+public class Own3Tests
+{
+	private static void Send(GameObject go, string message, params object[] args)
+	{
+		foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method != null)
+			{
+				method.Invoke(behaviour, args);
+			}
+		}
+	}
+
+	private static void Tap(GameObject go)
+	{
+		Send(go, "OnPress", true);
+		Send(go, "OnPress", false);
+		Send(go, "OnClick");
+	}
+
+	[Fact]
+	public void ButtonHandlerTapRunsTheClickActionUnlessTapIsOff()
+	{
+		ButtonHandler handler = new GameObject("BtnOk").AddComponent<ButtonHandler>();
+		int clicks = 0;
+		handler.SetClickAction(() => clicks++);
+
+		Tap(handler.gameObject);
+		Assert.Equal(1, clicks);
+
+		// UIUtility.SetButtonEnabledInChildren turns buttons off this way.
+		handler.SetTapEnabled(false);
+		Tap(handler.gameObject);
+		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
+	public void ToggleGroupTapChecksOnlyTheTappedToggleAndCallsBothHandlers()
+	{
+		GameObject groupObj = new GameObject("ToggleGroup");
+		MhtbToggle[] toggles = new MhtbToggle[3];
+		for (int i = 0; i < toggles.Length; i++)
+		{
+			GameObject toggleObj = new GameObject("Toggle" + i);
+			toggleObj.transform.parent = groupObj.transform;
+			toggles[i] = toggleObj.AddComponent<MhtbToggle>();
+		}
+		// The group takes the toggles under it when it wakes, in hierarchy order.
+		MhtbToggleGroup group = groupObj.AddComponent<MhtbToggleGroup>();
+		int groupChanges = 0;
+		group.onChange = () => groupChanges++;
+		bool secondValue = false;
+		EventDelegate.Add(toggles[1].onChange, () => secondValue = toggles[1].value);
+
+		group.SetCheckIndex(0);
+		Tap(toggles[1].gameObject);
+
+		Assert.Equal(1, group.GetCheckIndex());
+		Assert.False(toggles[0].value);
+		Assert.True(secondValue);
+		Assert.Equal(2, groupChanges);
+
+		// Tapping the checked toggle of a group leaves it checked (a radio button).
+		Tap(toggles[1].gameObject);
+		Assert.True(toggles[1].value);
+		Assert.Equal(2, groupChanges);
+	}
+}
