@@ -25,7 +25,7 @@ public class CharacterActionCtrl
 
 
 	private PanelNode					m_panelNode			= null;
-	private	PanelDefine.PANEL_TYPE		m_panelType			= PanelDefine.PANEL_TYPE.NONE;
+	private	PanelDefine.PANEL_TYPE		m_panelType			= PanelDefine.PANEL_TYPE.PANEL_TYPE_NONE;
 
 	private	int							m_hitCount			= 0;
 	private int							m_damageCount		= 0;
@@ -564,7 +564,7 @@ public class CharacterActionCtrl
 				m_owner.SetMapPosition( toMapPos );
 
 				//操作していた場合は行動を強制キャンセル///
-				OperatorCtrl		opCtrl	= m_owner.GetOperator();
+				CharacterOperator	opCtrl	= m_owner.GetOperator();
 				// Clears any selection in progress so that an earlier command is not carried out
 				// from the new tile.
 				opCtrl.GetManipurator().ClearSelect();

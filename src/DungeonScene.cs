@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DungeonSelectMenuDefines;
 
 /// <summary>
 /// Dungeon run scene: requests the stage start, loads the user data and floors, builds the map and
@@ -218,7 +219,7 @@ public class DungeonScene : SceneCtrl
         batStateManager.AddEvent(evtNode);
 
         //チュートリアルイベント
-        if (GameManager.GetInstance().GetDungeonMapManager().GetDungeonType() == (int)DUNGEON_TYPE.TUTORIAL)
+        if (GameManager.GetInstance().GetDungeonMapManager().GetDungeonType() == (int)DUNGEON_TYPE.DUNGEON_TYPE_TUTORIAL)
         {
             EventNode_TutorialFloor1 eventNode = new EventNode_TutorialFloor1();
             batStateManager.AddEvent(eventNode);
@@ -283,7 +284,7 @@ public class DungeonScene : SceneCtrl
         // Entries that are recipes already owned are dropped; every other entry type is kept.
         return dropTreasureItemRateList.FindAll(x => 
         {
-            if (x.treasure_item_type == (int)TreasureDefines.ITEM_TYPE.RECIPE)
+            if (x.treasure_item_type == (int)DungeonMapDefine.TREASURE_ITEM_TYPE.TREASURE_ITEM_TYPE_RECIPE)
             {
                 return !userRecipeList.Exists(r => r.recipe_id == x.item_id);
             }
