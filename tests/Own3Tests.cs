@@ -45,6 +45,29 @@ public class Own3Tests
 	}
 
 	[Fact]
+	public void ButtonHandlerLongTapRunsLongTapAndReleaseButNotTheClick()
+	{
+		ButtonHandler handler = new GameObject("DungeonItem").AddComponent<ButtonHandler>();
+		int clicks = 0, longTaps = 0, releases = 0;
+		handler.SetClickAction(() => clicks++);
+		handler.SetLongTapAction(() => longTaps++);
+		handler.SetReleaseLongTapAction(() => releases++);
+
+		Send(handler.gameObject, "OnPress", true);
+		// Held for a second of engine frames, past the half second that makes a long tap.
+		for (int i = 0; i < 30; i++)
+		{
+			PlayerLoop.RunFrame();
+		}
+		Send(handler.gameObject, "OnPress", false);
+		Send(handler.gameObject, "OnClick");
+
+		Assert.Equal(1, longTaps);
+		Assert.Equal(1, releases);
+		Assert.Equal(0, clicks);
+	}
+
+	[Fact]
 	public void ToggleGroupTapChecksOnlyTheTappedToggleAndCallsBothHandlers()
 	{
 		GameObject groupObj = new GameObject("ToggleGroup");
