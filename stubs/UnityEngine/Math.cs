@@ -216,10 +216,11 @@ namespace UnityEngine
 				}
 				else
 				{
-					// gimbal lock: all the turn goes to y
+					// gimbal lock: x is a right angle and all the turn goes to y
+					ex = Math.Sign(sx) * (float)Math.PI / 2f;
 					float m01 = 2f * (qx * qy - qw * qz);
 					float m00 = 1f - 2f * (qy * qy + qz * qz);
-					ey = (float)Math.Atan2(-m01 * Math.Sign(sx), m00);
+					ey = (float)Math.Atan2(m01 * Math.Sign(sx), m00);
 					ez = 0f;
 				}
 				return new Vector3(_Wrap(ex * Mathf.Rad2Deg), _Wrap(ey * Mathf.Rad2Deg), _Wrap(ez * Mathf.Rad2Deg));
