@@ -289,7 +289,16 @@ namespace UnityEngine
 			}
 			if (wait is CustomYieldInstruction custom)
 			{
-				return !custom.keepWaiting;
+				try
+				{
+					return !custom.keepWaiting;
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+					m_done = true;
+					return false;
+				}
 			}
 			if (wait is AsyncOperation operation)
 			{
