@@ -504,9 +504,19 @@ namespace UnityEngine
 	// No sound data here: a clip is silent and lasts no time.
 	public class AudioClip : Object
 	{
-		internal AudioDataLoadState m_loadState = AudioDataLoadState.Loaded;
+		internal HttpJob m_job;	// the download of a clip from WWW.GetAudioClip
 
-		public AudioDataLoadState loadState => m_loadState;
+		public AudioDataLoadState loadState
+		{
+			get
+			{
+				if (m_job == null)
+				{
+					return AudioDataLoadState.Loaded;
+				}
+				return !m_job.isDone ? AudioDataLoadState.Loading : m_job.m_error != null ? AudioDataLoadState.Failed : AudioDataLoadState.Loaded;
+			}
+		}
 	}
 
 	// Nothing is heard: a clip plays for its length, which is none here, unless it loops.

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: WWW, WWWForm, UnityWebRequest and DownloadHandler, making real HTTP requests in the background.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -31,6 +32,22 @@ namespace UnityEngine
 		{
 			try
 			{
+				// a local file, as Unity reads file:// URLs
+				if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+				{
+					string path = Uri.UnescapeDataString(url.Substring("file://".Length));
+					if (File.Exists(path))
+					{
+						m_bytes = await File.ReadAllBytesAsync(path).ConfigureAwait(false);
+					}
+					else
+					{
+						m_error = "Couldn't open file " + path;
+						m_networkError = true;
+					}
+					m_isDone = true;
+					return;
+				}
 				using (HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url))
 				{
 					if (postData != null)
@@ -115,7 +132,7 @@ namespace UnityEngine
 		public AudioClip GetAudioClip(bool threeD, bool stream)
 		{
 			AudioClip clip = new AudioClip();
-			clip.m_loadState = !m_job.isDone ? AudioDataLoadState.Loading : m_job.m_error != null ? AudioDataLoadState.Failed : AudioDataLoadState.Loaded;
+			clip.m_job = m_job;
 			return clip;
 		}
 
