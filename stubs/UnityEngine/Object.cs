@@ -99,11 +99,9 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root = _CloneTree(sourceRoot, null, map);
 			root.m_name = sourceRoot.m_name + "(Clone)";
-			if (position.HasValue)
-			{
-				root.m_transform.position = position.Value;
-				root.m_transform.rotation = rotation.Value;
-			}
+			// the copy has no parent and stands where it is told, or where the original stands
+			root.m_transform.m_localPosition = position ?? sourceRoot.m_transform.position;
+			root.m_transform.m_localRotation = rotation ?? sourceRoot.m_transform.rotation;
 			// the fields Unity would serialise, with references inside the tree pointing at the copies
 			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
 			{
