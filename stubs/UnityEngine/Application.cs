@@ -11,24 +11,18 @@ namespace UnityEngine
 {
 	public class Application
 	{
-		private static string s_persistentDataPath;
-
 		// UNITY_PERSISTENT_DATA_PATH names the folder; by default one under the system's temp folder.
 		public static string persistentDataPath
 		{
 			get
 			{
-				if (s_persistentDataPath == null)
+				string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+				if (string.IsNullOrEmpty(path))
 				{
-					string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-					if (string.IsNullOrEmpty(path))
-					{
-						path = Path.Combine(Path.GetTempPath(), "unity-persistent-data");
-					}
-					Directory.CreateDirectory(path);
-					s_persistentDataPath = path;
+					path = Path.Combine(Path.GetTempPath(), "unity-persistent-data");
 				}
-				return s_persistentDataPath;
+				Directory.CreateDirectory(path);
+				return path;
 			}
 		}
 
@@ -57,20 +51,23 @@ namespace UnityEngine
 		}
 	}
 
-	// Kept in a JSON file under Application.persistentDataPath, read at first use and written by Save.
+	// Kept in a JSON file under Application.persistentDataPath, read at first use (and again when the folder changes)
+	// and written by Save.
 	public class PlayerPrefs
 	{
 		private static Dictionary<string, object> s_values;
+		private static string s_valuesPath;
 
 		private static string _FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
 		private static Dictionary<string, object> _Values()
 		{
-			if (s_values != null)
+			if (s_values != null && s_valuesPath == _FilePath)
 			{
 				return s_values;
 			}
 			s_values = new Dictionary<string, object>();
+			s_valuesPath = _FilePath;
 			if (File.Exists(_FilePath))
 			{
 				using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(_FilePath)))
@@ -121,6 +118,7 @@ namespace UnityEngine
 			{
 				return;
 			}
+			Directory.CreateDirectory(Path.GetDirectoryName(s_valuesPath));
 			using (MemoryStream stream = new MemoryStream())
 			{
 				using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true }))
@@ -148,7 +146,7 @@ namespace UnityEngine
 					}
 					writer.WriteEndObject();
 				}
-				File.WriteAllBytes(_FilePath, stream.ToArray());
+				File.WriteAllBytes(s_valuesPath, stream.ToArray());
 			}
 		}
 	}
