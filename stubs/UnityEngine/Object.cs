@@ -706,6 +706,7 @@ namespace UnityEngine
 				{
 					return;
 				}
+				_BeforeEnabledChange();
 				m_enabled = value;
 				if (m_awoken && (object)m_gameObject != null && m_gameObject.activeInHierarchy)
 				{
@@ -724,6 +725,10 @@ namespace UnityEngine
 		internal virtual void _Awake()
 		{
 			m_awoken = true;
+		}
+
+		internal virtual void _BeforeEnabledChange()
+		{
 		}
 
 		internal virtual void _OnEnable()

@@ -408,13 +408,21 @@ namespace UnityEngine
 			get => m_speed;
 			set
 			{
-				m_stateNormalizedTime = _NormalizedTime();
-				m_stateSince = Time.time;
+				_Rebase();
 				m_speed = value;
 			}
 		}
 
-		private float _NormalizedTime() => m_stateNormalizedTime + (Time.time - m_stateSince) * m_speed / StateLength;
+		// the state's time goes on only while the animator is enabled
+		private float _NormalizedTime() => m_stateNormalizedTime + (enabled ? (Time.time - m_stateSince) * m_speed / StateLength : 0f);
+
+		internal override void _BeforeEnabledChange() => _Rebase();
+
+		private void _Rebase()
+		{
+			m_stateNormalizedTime = _NormalizedTime();
+			m_stateSince = Time.time;
+		}
 
 		public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
 
