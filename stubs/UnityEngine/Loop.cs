@@ -20,6 +20,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		internal static readonly List<Object> s_destroyQueue = new List<Object>();
 		internal static bool s_endOfFrame;
+		private static bool s_quitSent;
 
 		private static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -59,8 +60,9 @@ namespace UnityEngine
 			_RunCoroutines();
 			s_endOfFrame = false;
 
-			if (quitRequested)
+			if (quitRequested && !s_quitSent)
 			{
+				s_quitSent = true;
 				foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
 				{
 					if (_Runs(behaviour))
