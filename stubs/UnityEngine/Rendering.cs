@@ -408,13 +408,21 @@ namespace UnityEngine
 			get => m_speed;
 			set
 			{
-				m_stateNormalizedTime = _NormalizedTime();
-				m_stateSince = Time.time;
+				_Rebase();
 				m_speed = value;
 			}
 		}
 
-		private float _NormalizedTime() => m_stateNormalizedTime + (Time.time - m_stateSince) * m_speed / StateLength;
+		// the state's time goes on only while the animator is enabled
+		private float _NormalizedTime() => m_stateNormalizedTime + (enabled ? (Time.time - m_stateSince) * m_speed / StateLength : 0f);
+
+		internal override void _BeforeEnabledChange() => _Rebase();
+
+		private void _Rebase()
+		{
+			m_stateNormalizedTime = _NormalizedTime();
+			m_stateSince = Time.time;
+		}
 
 		public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
 
@@ -504,9 +512,19 @@ namespace UnityEngine
 	// No sound data here: a clip is silent and lasts no time.
 	public class AudioClip : Object
 	{
-		internal AudioDataLoadState m_loadState = AudioDataLoadState.Loaded;
+		internal HttpJob m_job;	// the download of a clip from WWW.GetAudioClip
 
-		public AudioDataLoadState loadState => m_loadState;
+		public AudioDataLoadState loadState
+		{
+			get
+			{
+				if (m_job == null)
+				{
+					return AudioDataLoadState.Loaded;
+				}
+				return !m_job.isDone ? AudioDataLoadState.Loading : m_job.m_error != null ? AudioDataLoadState.Failed : AudioDataLoadState.Loaded;
+			}
+		}
 	}
 
 	// Nothing is heard: a clip plays for its length, which is none here, unless it loops.
