@@ -19,4 +19,44 @@ public class NguiTests
 		// full size 30x50, so height 100 gives width 60
 		Assert.Equal(60, sprite.width);
 	}
+
+	[Fact]
+	public void TappingAToggleColoursItsLabelsAndRunsOnChange()
+	{
+		GameObject go = new GameObject("toggle");
+		MhtbToggle toggle = go.AddComponent<MhtbToggle>();
+		UILabel label = NGUITools.AddWidget<UILabel>(go);
+		toggle.SetPressedLabelColor(Color.red, Color.white);
+		int changes = 0;
+		EventDelegate.Add(toggle.onChange, () => changes++);
+
+		// the engine's touch reaches the object as the OnClick message
+		PlayerLoop._Invoke(toggle, "OnClick");
+
+		Assert.True(toggle.value);
+		Assert.Equal(Color.red, label.color);
+		Assert.Equal(Color.white, label.effectColor);
+		Assert.Equal(1, changes);
+	}
+
+	[Fact]
+	public void ScrollViewTellsOfReachingTheBottomOncePerArrival()
+	{
+		GameObject go = new GameObject("scroll");
+		go.AddComponent<UIPanel>();
+		MhtbScrollView view = go.AddComponent<MhtbScrollView>();
+		UIProgressBar bar = new GameObject("bar").AddComponent<UIProgressBar>();
+		view.verticalScrollBar = bar;
+		int bottoms = 0;
+		view.onScrollBottom = () => bottoms++;
+		PlayerLoop.RunFrame();
+
+		bar.value = 0.5f;
+		bar.value = 1f;
+		bar.value = 0.9995f;
+		bar.value = 0.3f;
+		bar.value = 1f;
+
+		Assert.Equal(2, bottoms);
+	}
 }
