@@ -285,8 +285,8 @@ public class UIInput : MonoBehaviour
 }
 
 /// <summary>
-/// Lays its active children out in cells, row by row (Horizontal) or column by column (Vertical),
-/// starting a new line after maxPerLine cells (0: one line); the pivot says which corner of the whole sits at the origin.
+/// Lays its active children out in cells from the origin, row by row (Horizontal) or column by column (Vertical),
+/// starting a new line after maxPerLine cells (0: one line).
 /// </summary>
 public class UIGrid : UIWidgetContainer
 {
@@ -295,7 +295,6 @@ public class UIGrid : UIWidgetContainer
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
-	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -361,38 +360,18 @@ public class UIGrid : UIWidgetContainer
 	void _ResetPosition(List<Transform> list)
 	{
 		mReposition = false;
-		int x = 0, y = 0, maxX = 0, maxY = 0;
+		int x = 0, y = 0;
 		foreach (Transform t in list)
 		{
 			float depth = t.localPosition.z;
 			t.localPosition = (arrangement == Arrangement.Horizontal) ?
 				new Vector3(cellWidth * x, -cellHeight * y, depth) :
 				new Vector3(cellWidth * y, -cellHeight * x, depth);
-			maxX = Mathf.Max(maxX, x);
-			maxY = Mathf.Max(maxY, y);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;
 				++y;
 			}
-		}
-		if (pivot == UIWidget.Pivot.TopLeft) return;
-		Vector2 po = NGUIMath.GetPivotOffset(pivot);
-		float fx, fy;
-		if (arrangement == Arrangement.Horizontal)
-		{
-			fx = Mathf.Lerp(0f, maxX * cellWidth, po.x);
-			fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
-		}
-		else
-		{
-			fx = Mathf.Lerp(0f, maxY * cellWidth, po.x);
-			fy = Mathf.Lerp(-maxX * cellHeight, 0f, po.y);
-		}
-		foreach (Transform t in list)
-		{
-			Vector3 pos = t.localPosition;
-			t.localPosition = new Vector3(pos.x - fx, pos.y - fy, pos.z);
 		}
 	}
 }

@@ -4,25 +4,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Moves a value from `from` to `to` over `duration` seconds of the engine's clock, starting `delay` seconds after it
-/// starts playing, eased by `method`. Playing forward runs the factor 0 to 1, reverse 1 to 0. A Once tween then
-/// disables itself and runs onFinished; Loop starts over, PingPong turns back. An enabled tween plays.
+/// Moves a value from `from` to `to` over `duration` seconds of the engine's clock, eased by `method`.
+/// Playing forward runs the factor 0 to 1, reverse 1 to 0; at the end the tween disables itself and runs onFinished.
+/// An enabled tween plays.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
 
 	static UITweener current;
 
 	public Method method = Method.Linear;
-	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool mStarted = false;
-	float mStartTime = 0f;
 	float mDuration = 0f;
 	float mAmountPerDelta = 1000f;
 	float mFactor = 0f;
@@ -55,38 +50,9 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		float delta = Time.deltaTime;
-		float time = Time.time;
+		mFactor += amountPerDelta * Time.deltaTime;
 
-		if (!mStarted)
-		{
-			mStarted = true;
-			mStartTime = time + delay;
-		}
-		if (time < mStartTime) return;
-
-		mFactor += amountPerDelta * delta;
-
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= (float)Math.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - (float)Math.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= (float)Math.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-		}
-
-		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp(mFactor, 0f, 1f);
 			Sample(mFactor, true);
@@ -114,19 +80,14 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	protected virtual void OnDisable()
-	{
-		mStarted = false;
-	}
-
 	/// <summary>Adds a callback to run when the tween finishes.</summary>
 	public void AddOnFinished(EventDelegate.Callback del)
 	{
 		EventDelegate.Add(onFinished, del);
 	}
 
-	/// <summary>Shows the tween at a factor, eased by the method.</summary>
-	public void Sample(float factor, bool isFinished)
+	// Shows the tween at a factor, eased by the method.
+	internal void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp(factor, 0f, 1f);
 		if (method == Method.EaseIn)
@@ -166,11 +127,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);
 		if (!forward) mAmountPerDelta = -mAmountPerDelta;
-		if (!enabled)
-		{
-			enabled = true;
-			mStarted = false;
-		}
+		enabled = true;
 		Update();
 	}
 
@@ -189,7 +146,6 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Goes back to the start of the current direction (from when forward, to when in reverse).</summary>
 	public void ResetToBeginning()
 	{
-		mStarted = false;
 		mFactor = (amountPerDelta < 0f) ? 1f : 0f;
 		Sample(mFactor, false);
 	}
@@ -201,11 +157,9 @@ public abstract class UITweener : MonoBehaviour
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
-		comp.style = Style.Once;
 		comp.enabled = true;
 		return comp;
 	}
