@@ -451,9 +451,10 @@ public class UITable : UIWidgetContainer
 			int r = i / cols;
 			float z = t.localPosition.z;
 			float px = xOffset + padding.x - min[i].x;
+			// top-aligned in its row, whichever way the rows go
 			float py = (direction == Direction.Down) ?
 				-yOffset - padding.y - max[i].y :
-				yOffset + padding.y - min[i].y;
+				yOffset + padding.y - min[i].y + rowHeight[r] - (max[i].y - min[i].y);
 			t.localPosition = new Vector3(px, py, z);
 			xOffset += colWidth[c] + padding.x * 2f;
 			if (c == cols - 1)
@@ -469,7 +470,7 @@ public class UITable : UIWidgetContainer
 		foreach (float w in colWidth) width += w + padding.x * 2f;
 		foreach (float h in rowHeight) height += h + padding.y * 2f;
 		float fx = Mathf.Lerp(0f, width, po.x);
-		float fy = (direction == Direction.Down) ? Mathf.Lerp(-height, 0f, po.y) : Mathf.Lerp(0f, height, po.y);
+		float fy = Mathf.Lerp(-height, 0f, po.y);
 		foreach (Transform t in children)
 		{
 			Vector3 pos = t.localPosition;
