@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Collections;
 using EffectUtilitys;
+using VectorUtility;
 
 /// <summary>
 /// Runs pan, look and zoom actions on clones of the child cameras while the originals are disabled,

@@ -2,20 +2,20 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ActionUtility
+public static class ActionUtility
 {
 	/// <summary>
 	/// Every Call overload skips a null delegate instead of throwing, so callers may pass optional
 	/// callbacks unchecked.
 	/// </summary>
-	public static void			  	Call(Action action) {
+	public static void			  	Call(this Action action) {
 		if ( null == action ) {
 			return;
 		}
 		action();
 	}
 
-	public static void			  	Call<T>(Action<T> action, T arg) {
+	public static void			  	Call<T>(this Action<T> action, T arg) {
 		if ( null == action ) {
 			return;
 		}

@@ -3,10 +3,14 @@ using System.Collections.Generic;
 
 namespace VectorUtility
 {
-	public class VectorEx {
-		public static Vector3 SetY0W0( Vector3 vec ){
+	public static class VectorEx {
+		public static Vector3 SetY0W0( this Vector3 vec ){
 			vec.y = 0.0f;
 			return vec;
+		}
+
+		public static Quaternion LerpTo( this Quaternion from, Quaternion to, float t ){
+			return Quaternion.Slerp( from, to, t );
 		}
 
 		public static float GetAngle( Vector2 from, Vector2 to )

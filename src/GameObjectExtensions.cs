@@ -1,0 +1,184 @@
+using UnityEngine;
+using System;
+using UIUtilities;
+
+/**
+ * @class GameObjectExtensions
+ * @brief GameObjectの拡張メソッドです。
+ **/
+public static class GameObjectExtensions
+{
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   子階層を深く検索して名前の一致するオブジェクトを返す(自身を含む)
+	 * @param   name            検索する名前
+	 * @param   includeInactive 非アクティブなオブジェクトも検索するか
+	 */
+	//--------------------------------------------------------------------------
+	public static GameObject FindDeep( this GameObject self, string name, bool includeInactive = false )
+	{
+		if( self == null )return null;
+
+		var children = self.GetComponentsInChildren<Transform>( includeInactive );
+		foreach( var child in children )
+		{
+			if( child.name == name )
+			{
+				return child.gameObject;
+			}
+		}
+		return null;
+	}
+
+	public static T FindDeepComponent<T>( this GameObject self, string name, bool includeInactive = false )
+	{
+		var obj = self.FindDeep( name, includeInactive );
+		if( obj == null )return default(T);
+		return obj.GetComponent<T>();
+	}
+
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   コンポーネントを取得し、なければ追加して返す
+	 */
+	//--------------------------------------------------------------------------
+	public static T SafeGetComponent<T>( this GameObject self ) where T : Component
+	{
+		var component = self.GetComponent<T>();
+		if( component == null )
+		{
+			component = self.AddComponent<T>();
+		}
+		return component;
+	}
+
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   ローカルの位置・回転・スケールを初期値に戻す
+	 */
+	//--------------------------------------------------------------------------
+	public static void ResetTransform( this GameObject self )
+	{
+		var trans = self.transform;
+		trans.localPosition = Vector3.zero;
+		trans.localRotation = Quaternion.identity;
+		trans.localScale = Vector3.one;
+	}
+
+	public static void SetLabel( this GameObject self, string name, object text )
+	{
+		UIUtility.SetLabel( self, name, text );
+	}
+
+	public static void SetLabelInChildren( this GameObject self, string text )
+	{
+		UIUtility.SetLabelInChildren( self, text );
+	}
+
+	public static void SetLabelInChildrenById( this GameObject self, string messageId )
+	{
+		UIUtility.SetLabelInChildrenById( self, messageId );
+	}
+
+	public static void SetLabelColor( this GameObject self, Color color )
+	{
+		UIUtility.SetLabelColor( self, color );
+	}
+
+	public static void SetSpriteName( this GameObject self, string spriteName )
+	{
+		UIUtility.SetSpriteName( self, spriteName );
+	}
+
+	public static UISprite GetSprite( this GameObject self, string name )
+	{
+		return UIUtility.GetSprite( self, name );
+	}
+
+	public static void SetButtonAction( this GameObject self, EventDelegate.Callback callback )
+	{
+		UIUtility.SetButtonAction( self, callback );
+	}
+
+	public static void SetButtonAction( this GameObject self, string name, EventDelegate.Callback callback )
+	{
+		UIUtility.SetButtonAction( self, name, callback );
+	}
+
+	public static void SetButtonActionInChildren( this GameObject self, EventDelegate.Callback callback, bool includeInactive = true )
+	{
+		UIUtility.SetButtonActionInChildren( self, callback, includeInactive );
+	}
+
+	public static void SetToggleActionInChildren( this GameObject self, Action<bool> action )
+	{
+		UIUtility.SetToggleActionInChildren( self, action );
+	}
+
+	public static void SetButtonEnabled( this GameObject self, bool enabled )
+	{
+		UIUtility.SetButtonEnabled( self, enabled );
+	}
+
+	public static void SetButtonEnabledInChildren( this GameObject self, bool enabled )
+	{
+		UIUtility.SetButtonEnabledInChildren( self, enabled );
+	}
+
+	public static void SeMhtbtButtonEnabled( this GameObject self, bool enabled )
+	{
+		UIUtility.SeMhtbtButtonEnabled( self, enabled );
+	}
+
+	public static void SetAlphaInChildren( this GameObject self, float alpha )
+	{
+		UIUtility.SetAlphaInChildren( self, alpha );
+	}
+
+	public static void SetColorInChildren( this GameObject self, Color color )
+	{
+		UIUtility.SetColorInChildren( self, color );
+	}
+
+	public static void SetTextureInChildren( this GameObject self, Texture texture )
+	{
+		UIUtility.SetTextureInChildren( self, texture );
+	}
+
+	public static void SetVisible( this GameObject self, bool visible )
+	{
+		UIUtility.SetVisible( self, visible );
+	}
+
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   オブジェクトを揺らす(CameraManager.ShakeCameraと同じ引数)
+	 * @param   value   揺れ幅(x,y)
+	 * @param   time    揺らす時間
+	 * @param   delay   開始までの時間
+	 */
+	//--------------------------------------------------------------------------
+	public static void ShakePosition( this GameObject self, float value, float time, float delay )
+	{
+		FSiTween.ShakePosition( self, FSiTween.Hash(
+			"x", value,
+			"y", value,
+			"time", time,
+			"delay", delay ) );
+	}
+
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   ウィジェットの右辺の中央(ワールド座標)
+	 */
+	//--------------------------------------------------------------------------
+	public static Vector3 GetWorldCenterRight( this GameObject self )
+	{
+		var widget = self.GetComponent<UIWidget>();
+		if( widget == null )return self.transform.position;
+
+		// worldCorners : 左下,左上,右上,右下
+		Vector3[] corners = widget.worldCorners;
+		return ( corners[2] + corners[3] ) * 0.5f;
+	}
+}

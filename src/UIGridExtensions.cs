@@ -1,0 +1,83 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/**
+ * @class UIGridExtensions
+ * @brief UIGrid・UITableの子の操作です。
+ *        子を消すときは親から外してから破棄するので、破棄が済む前(フレームの終わり)でも子の数に入りません。
+ **/
+public static class UIGridExtensions
+{
+	// 子を全て削除
+	public static void Clear( this UIGrid self )
+	{
+		_DestroyChildren( self.transform );
+	}
+
+	public static void Clear( this UITable self )
+	{
+		_DestroyChildren( self.transform );
+	}
+
+	public static int Count( this UIGrid self )
+	{
+		return self.GetChildList().Count;
+	}
+
+	public static int Count( this UITable self )
+	{
+		return self.GetChildList().Count;
+	}
+
+	// 並びの最後の子。子がなければnull
+	public static Transform GetLastChild( this UIGrid self )
+	{
+		List<Transform> list = self.GetChildList();
+		if( list.Count == 0 )return null;
+		return list[list.Count - 1];
+	}
+
+	// 並びのindex番目の子を削除
+	public static void RemoveAt( this UIGrid self, int index )
+	{
+		List<Transform> list = self.GetChildList();
+		if( index < 0 || index >= list.Count )return;
+		_Destroy( list[index] );
+	}
+
+	// 今すぐ並べ直す
+	public static void RefleshPosition( this UIGrid self )
+	{
+		self.Reposition();
+	}
+
+	// 並べ直して、スクロールビューを先頭に戻す
+	public static void Reflesh( this UIGrid self )
+	{
+		self.Reposition();
+		var scrollView = self.GetComponentInParent<UIScrollView>();
+		if( scrollView != null )
+		{
+			scrollView.ResetPosition();
+		}
+	}
+
+	private static void _DestroyChildren( Transform parent )
+	{
+		var children = new List<Transform>();
+		for( int i = 0; i < parent.childCount; i++ )
+		{
+			children.Add( parent.GetChild( i ) );
+		}
+		foreach( var child in children )
+		{
+			_Destroy( child );
+		}
+	}
+
+	private static void _Destroy( Transform child )
+	{
+		child.parent = null;
+		Object.Destroy( child.gameObject );
+	}
+}
