@@ -74,14 +74,52 @@ public static class ComponentExtensions
 	//--------------------------------------------------------------------------
 	public static Vector3 GetWorldBottomCenter( this UIWidget self )
 	{
-		// worldCorners : 左下,左上,右上,右下
-		Vector3[] corners = self.worldCorners;
+		Vector3[] corners = GetWorldCorners( self );
 		return ( corners[0] + corners[3] ) * 0.5f;
 	}
 
 	public static Vector3 GetWorldTopCenter( this UIWidget self )
 	{
-		Vector3[] corners = self.worldCorners;
+		Vector3[] corners = GetWorldCorners( self );
 		return ( corners[1] + corners[2] ) * 0.5f;
+	}
+
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   ウィジェットの四隅(ワールド座標) : 左下,左上,右上,右下
+	 *          ピボットと大きさから求める(回転は考えない)
+	 */
+	//--------------------------------------------------------------------------
+	public static Vector3[] GetWorldCorners( UIWidget widget )
+	{
+		float px = 0.5f;
+		float py = 0.5f;
+		switch( widget.pivot )
+		{
+		case UIWidget.Pivot.TopLeft:		px = 0.0f; py = 1.0f; break;
+		case UIWidget.Pivot.Top:			px = 0.5f; py = 1.0f; break;
+		case UIWidget.Pivot.TopRight:		px = 1.0f; py = 1.0f; break;
+		case UIWidget.Pivot.Left:			px = 0.0f; py = 0.5f; break;
+		case UIWidget.Pivot.Right:			px = 1.0f; py = 0.5f; break;
+		case UIWidget.Pivot.BottomLeft:		px = 0.0f; py = 0.0f; break;
+		case UIWidget.Pivot.Bottom:			px = 0.5f; py = 0.0f; break;
+		case UIWidget.Pivot.BottomRight:	px = 1.0f; py = 0.0f; break;
+		}
+
+		Transform trans = widget.transform;
+		Vector3 scale = trans.lossyScale;
+		Vector3 pos = trans.position;
+		float left = -px * widget.width * scale.x;
+		float bottom = -py * widget.height * scale.y;
+		float right = left + widget.width * scale.x;
+		float top = bottom + widget.height * scale.y;
+
+		return new Vector3[]
+		{
+			new Vector3( pos.x + left, pos.y + bottom, pos.z ),
+			new Vector3( pos.x + left, pos.y + top, pos.z ),
+			new Vector3( pos.x + right, pos.y + top, pos.z ),
+			new Vector3( pos.x + right, pos.y + bottom, pos.z ),
+		};
 	}
 }

@@ -65,6 +65,11 @@ public static class GameObjectExtensions
 		trans.localScale = Vector3.one;
 	}
 
+	public static void SetActive( this GameObject self, string name, bool isActive )
+	{
+		UIUtility.SetActive( self, name, isActive );
+	}
+
 	public static void SetLabel( this GameObject self, string name, object text )
 	{
 		UIUtility.SetLabel( self, name, text );
@@ -177,8 +182,8 @@ public static class GameObjectExtensions
 		var widget = self.GetComponent<UIWidget>();
 		if( widget == null )return self.transform.position;
 
-		// worldCorners : 左下,左上,右上,右下
-		Vector3[] corners = widget.worldCorners;
+		// 左下,左上,右上,右下
+		Vector3[] corners = ComponentExtensions.GetWorldCorners( widget );
 		return ( corners[2] + corners[3] ) * 0.5f;
 	}
 }

@@ -72,6 +72,29 @@ public static class GameObjectUtility
 		return go.GetComponentInChildren<T>( includeInactive );
 	}
 
+	//--------------------------------------------------------------------------
+	/**
+	 * @brief   子を全て削除する
+	 *          親から外してから破棄するので、破棄が済む前(フレームの終わり)でも子の数に入らない
+	 */
+	//--------------------------------------------------------------------------
+	public static void DestroyChildren( GameObject go )
+	{
+		if( go == null )return;
+
+		Transform parent = go.transform;
+		var children = new System.Collections.Generic.List<Transform>();
+		for( int i = 0; i < parent.childCount; i++ )
+		{
+			children.Add( parent.GetChild( i ) );
+		}
+		foreach( var child in children )
+		{
+			child.parent = null;
+			UnityEngine.Object.Destroy( child.gameObject );
+		}
+	}
+
 	public static void ResetTransform( GameObject go )
 	{
 		if( go == null )return;

@@ -4,19 +4,18 @@ using System.Collections.Generic;
 /**
  * @class UIGridExtensions
  * @brief UIGrid・UITableの子の操作です。
- *        子を消すときは親から外してから破棄するので、破棄が済む前(フレームの終わり)でも子の数に入りません。
  **/
 public static class UIGridExtensions
 {
 	// 子を全て削除
 	public static void Clear( this UIGrid self )
 	{
-		_DestroyChildren( self.transform );
+		GameObjectUtility.DestroyChildren( self.gameObject );
 	}
 
 	public static void Clear( this UITable self )
 	{
-		_DestroyChildren( self.transform );
+		GameObjectUtility.DestroyChildren( self.gameObject );
 	}
 
 	public static int Count( this UIGrid self )
@@ -59,19 +58,6 @@ public static class UIGridExtensions
 		if( scrollView != null )
 		{
 			scrollView.ResetPosition();
-		}
-	}
-
-	private static void _DestroyChildren( Transform parent )
-	{
-		var children = new List<Transform>();
-		for( int i = 0; i < parent.childCount; i++ )
-		{
-			children.Add( parent.GetChild( i ) );
-		}
-		foreach( var child in children )
-		{
-			_Destroy( child );
 		}
 	}
 

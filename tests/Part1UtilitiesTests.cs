@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class Part1UtilitiesTests
+{
+	[Fact]
+	public void ResourceIdIsPaddedToSevenDigitsInThePath()
+	{
+		Texture texture = MahotobiUtility.ResourceLoad<Texture>("Icons/Item/ic{0}", 42);
+		Assert.Equal("ic0000042", texture.name);
+	}
+
+	[Fact]
+	public void ServerValuesThatAreNotNumbersReadAsZero()
+	{
+		Assert.Equal(12, NumberUtility.ToIntOrZero("12"));
+		Assert.Equal(0, NumberUtility.ToIntOrZero("abc"));
+		Assert.Equal(0, NumberUtility.ToIntOrZero(null));
+		Assert.Equal("1,234,567", NumberUtility.AddComma(1234567));
+	}
+
+	[Fact]
+	public void SavedFlagIsWrittenToThePlayerPrefsFileAndCanBeDeleted()
+	{
+		SaveDataUtility.SetBool("part1_flag", true);
+		Assert.True(SaveDataUtility.GetBool("part1_flag", false));
+		Assert.Contains("part1_flag", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
+
+		SaveDataUtility.DeleteKey("part1_flag");
+		Assert.False(SaveDataUtility.HasKey("part1_flag"));
+	}
+
+	[Fact]
+	public void PanelTypeMapsToItsCardAndOthersToNone()
+	{
+		Assert.Equal(BattleDefine.CARD_TYPE.CARD_TYPE_KUBOMI, MapUtilities.MapUtility.ToCardFromPanelType(PanelDefine.PANEL_TYPE.PANEL_TYPE_DEPRESSION));
+		Assert.Equal(BattleDefine.CARD_TYPE.CARD_TYPE_NONE, MapUtilities.MapUtility.ToCardFromPanelType(PanelDefine.PANEL_TYPE.PANEL_TYPE_SMALL_BOM));
+	}
+
+	[Fact]
+	public void ResponseWithTheReloginCodeAsksForRelogin()
+	{
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.RELOGIN, NetworkUtility.CheckResponse("{\"errorCode\":\"T5\",\"errorMessage\":\"session\"}", true));
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.RETRY, NetworkUtility.CheckResponse("{\"error_code\":\"T4\"}", true));
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.SUCCESS, NetworkUtility.CheckResponse("{\"session_id\":\"a1\"}", true));
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.ERROR, NetworkUtility.CheckResponse("<html>502</html>", true));
+	}
+
+	[Fact]
+	public void SignUpFieldsLetTheServerRecoverThePassword()
+	{
+		byte[] keyByte = Encrypt.GetCsrfToken();
+		byte[] ivByte = Encrypt.GetCsrfToken();
+		string password = Encrypt.EncryptString("secret", keyByte);
+		string encryptIv = Encrypt.EncryptString(Convert.ToBase64String(keyByte), ivByte);
+
+		// the server: "encrypt" opens "encrypt_iv", which gives the key that opens the password
+		byte[] key = Convert.FromBase64String(_Decrypt(encryptIv, ivByte));
+		Assert.Equal("secret", _Decrypt(password, key));
+	}
+
+	private static string _Decrypt(string base64, byte[] key)
+	{
+		byte[] data = Convert.FromBase64String(base64);
+		using (Aes aes = Aes.Create())
+		{
+			aes.Key = key;
+			byte[] iv = new byte[16];
+			Array.Copy(data, iv, 16);
+			return Encoding.UTF8.GetString(aes.DecryptCbc(new ReadOnlySpan<byte>(data, 16, data.Length - 16), iv));
+		}
+	}
+}
