@@ -6,29 +6,8 @@ using System.Reflection;
  * @class EnumExtensions
  * @brief 列挙子に付けたEnumMeta(DeadStoryName, AppearanceStoryName)属性の読み出しと、列挙子の比較です。
  **/
-public static class EnumExtensions
+public static partial class EnumExtensions
 {
-	// EnumMetaのテキストがこの接頭辞で始まるときはメッセージIDとして翻訳する
-	private const string MESSAGE_ID_PREFIX = "IDC_";
-
-	//--------------------------------------------------------------------------
-	/**
-	 * @brief   表示用テキスト。メッセージID("IDC_...")ならメッセージに置き換える
-	 */
-	//--------------------------------------------------------------------------
-	public static string GetText( this Enum self )
-	{
-		var meta = _GetAttribute<EnumMeta>( self );
-		if( meta == null )return null;
-
-		string text = meta.Text;
-		if( text != null && text.StartsWith( MESSAGE_ID_PREFIX ) )
-		{
-			return GameManager.GetInstance().GetParamManager().GetMessage( text );
-		}
-		return text;
-	}
-
 	public static string GetVariable( this Enum self )
 	{
 		var meta = _GetAttribute<EnumMeta>( self );
@@ -47,22 +26,16 @@ public static class EnumExtensions
 		return ( meta != null ) ? meta.color : default(Color);
 	}
 
-	public static string GetDeadStoryName( this ENEMY_ID self )
+	public static string GetDeadStoryName( this Enum self )
 	{
 		var attr = _GetAttribute<DeadStoryName>( self );
 		return ( attr != null ) ? attr.name : null;
 	}
 
-	public static string GetAppearanceStoryName( this ENEMY_ID self )
+	public static string GetAppearanceStoryName( this Enum self )
 	{
 		var attr = _GetAttribute<AppearanceStoryName>( self );
 		return ( attr != null ) ? attr.name : null;
-	}
-
-	// プレイヤー番号(1P〜4P)
-	public static int ToPlayerIndex( this CharacterDefine.PLAYER_TYPE self )
-	{
-		return (int)self;
 	}
 
 	// いずれかの値に一致するか
@@ -114,7 +87,7 @@ public static class EnumExtensions
 		}
 	}
 
-	private static T _GetAttribute<T>( Enum value ) where T : System.Attribute
+	internal static T _GetAttribute<T>( Enum value ) where T : System.Attribute
 	{
 		FieldInfo field = value.GetType().GetField( value.ToString() );
 		if( field == null )return null;

@@ -1,10 +1,8 @@
-using UIUtilities;
-
 /**
  * @class FsStringUtility
  * @brief 文字列のユーティリティです。
  **/
-public static class FsStringUtility
+public static partial class FsStringUtility
 {
 	// null・空白だけの文字列なら既定値を返す
 	public static string DefaultIfBlank( string value, string defaultValue )
@@ -18,17 +16,5 @@ public static class FsStringUtility
 	{
 		if( value == null )return null;
 		return value.Replace( "\r", "" ).Replace( "\n", "" );
-	}
-
-	// スプライト名の "_off" を "_on" に
-	public static string GetOnName( this string name )
-	{
-		return UIUtility.GetOnName( name );
-	}
-
-	// スプライト名の "_on" を "_off" に
-	public static string GetOffName( this string name )
-	{
-		return UIUtility.GetOffName( name );
 	}
 }

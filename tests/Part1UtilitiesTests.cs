@@ -8,10 +8,10 @@ using Xunit;
 public class Part1UtilitiesTests
 {
 	[Fact]
-	public void ResourceIdIsPaddedToSevenDigitsInThePath()
+	public void IdsArePaddedAndPricesGetCommas()
 	{
-		Texture texture = MahotobiUtility.ResourceLoad<Texture>("Icons/Item/ic{0}", 42);
-		Assert.Equal("ic0000042", texture.name);
+		Assert.Equal("0000042", NumberUtility.PadZero(42, 7));
+		Assert.Equal("1,234,567", NumberUtility.AddComma(1234567));
 	}
 
 	[Fact]
@@ -20,7 +20,6 @@ public class Part1UtilitiesTests
 		Assert.Equal(12, NumberUtility.ToIntOrZero("12"));
 		Assert.Equal(0, NumberUtility.ToIntOrZero("abc"));
 		Assert.Equal(0, NumberUtility.ToIntOrZero(null));
-		Assert.Equal("1,234,567", NumberUtility.AddComma(1234567));
 	}
 
 	[Fact]
@@ -35,19 +34,21 @@ public class Part1UtilitiesTests
 	}
 
 	[Fact]
-	public void PanelTypeMapsToItsCardAndOthersToNone()
+	public void ArmorTypeMatchesItsEquipSlotAndOthersTakeTheDefault()
 	{
-		Assert.Equal(BattleDefine.CARD_TYPE.CARD_TYPE_KUBOMI, MapUtilities.MapUtility.ToCardFromPanelType(PanelDefine.PANEL_TYPE.PANEL_TYPE_DEPRESSION));
-		Assert.Equal(BattleDefine.CARD_TYPE.CARD_TYPE_NONE, MapUtilities.MapUtility.ToCardFromPanelType(PanelDefine.PANEL_TYPE.PANEL_TYPE_SMALL_BOM));
+		// as CharaEquipComponent maps an armour to its equipment slot
+		Func<EquipDefine.ARMOR_TYPE, CharaMenuDefines.EQUIP_CATEGORY> slot = type => type.Match<CharaMenuDefines.EQUIP_CATEGORY>()
+			.Pattern(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_HEAD, CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_HEAD)
+			.Pattern(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_ATTACH, CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_ATTACH)
+			.Default(CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_NONE);
+		Assert.Equal(CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_ATTACH, slot(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_ATTACH));
+		Assert.Equal(CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_NONE, slot(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_NONE));
 	}
 
 	[Fact]
-	public void ResponseWithTheReloginCodeAsksForRelogin()
+	public void EnumMetaVariableIsReadFromTheEnumValue()
 	{
-		Assert.Equal(NetworkDefine.RESPONSE_RESULT.RELOGIN, NetworkUtility.CheckResponse("{\"errorCode\":\"T5\",\"errorMessage\":\"session\"}", true));
-		Assert.Equal(NetworkDefine.RESPONSE_RESULT.RETRY, NetworkUtility.CheckResponse("{\"error_code\":\"T4\"}", true));
-		Assert.Equal(NetworkDefine.RESPONSE_RESULT.SUCCESS, NetworkUtility.CheckResponse("{\"session_id\":\"a1\"}", true));
-		Assert.Equal(NetworkDefine.RESPONSE_RESULT.ERROR, NetworkUtility.CheckResponse("<html>502</html>", true));
+		Assert.Equal("T5", NetworkDefine.ERR_HANDLE_TYPE.RELOGIN.GetVariable());
 	}
 
 	[Fact]
