@@ -4,7 +4,6 @@ using BulletData;
 using ChrData;
 using SfxDefines;
 using DamageDefines;
-using GameDefine;
 using ChrUtilities;
 using System.Collections.Generic;
 using CharacterDefine;
