@@ -31,7 +31,7 @@ public class PanelNode_Warp : PanelNode
 		CharacterActionCtrl actionCtrl = triggerChr.GetActionCtrl();
 		// The sound is requested before the warp. Neither runs for a null character, which returns
 		// false.
-		actionCtrl.Warp();
+		GameManager.GetInstance().GetCoroutineManager().Coroutine( actionCtrl.Warp(), null );
 
 		return true;
 	}

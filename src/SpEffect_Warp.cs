@@ -12,7 +12,7 @@ public class SpEffect_Warp : SpEffectNode
 		CharacterCtrl owner = GetOwner();
 		CharacterActionCtrl actionCtrl = owner.GetActionCtrl();
 
-		actionCtrl.Warp();
+		GameManager.GetInstance().GetCoroutineManager().Coroutine( actionCtrl.Warp(), null );
 
 		base.BeginSpEffect(triggerChr);
 	}
