@@ -5,14 +5,23 @@ using UnityEngine;
 /// </summary>
 public class CharacterTargetCtrl : TargetCtrl
 {
+	private CharacterCtrl m_chrCtrl = null;
+
 	public void Initialize(int chrHandle)
 	{
 		m_handle = chrHandle;
+		m_chrCtrl = null;
 	}
 
+	// 登録時はまだマネージャに居ないので、最初に要る時に探して覚えておく
+	// （倒されてマネージャから外れた後も、カメラが最後の位置を追えるように）
 	public CharacterCtrl GetChrCtrl()
 	{
-		return GameManager.GetInstance().GetCharacterManager().GetCharacterByHandle(m_handle);
+		if (m_chrCtrl == null)
+		{
+			m_chrCtrl = GameManager.GetInstance().GetCharacterManager().GetCharacterByHandle(m_handle);
+		}
+		return m_chrCtrl;
 	}
 
 	public override int[] GetPosition()

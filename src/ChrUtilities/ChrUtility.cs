@@ -101,9 +101,14 @@ namespace ChrUtilities
 
 		/// <summary>
 		/// キャラクターの位置から(x,y)へ 1 マス進む歩きアクションを取得
+		/// キャラクター無しで移動判定する（DungeonMapCtrl._IsAbleToMove）時は無し
 		/// </summary>
 		public static CHR_ACTION_TYPE ConvertToInputTypeFromPos(CharacterCtrl owner, int x, int y)
 		{
+			if (owner == null)
+			{
+				return CHR_ACTION_TYPE.CHR_ACTION_TYPE_NONE;
+			}
 			int[] pos = owner.GetMapPosition();
 			return ConvertToInputTypeFromPos(x, y, pos[0], pos[1]);
 		}
