@@ -2,7 +2,6 @@ using UnityEngine;
 using BulletDefine;
 using SfxDefines;
 using DamageDefines;
-using GameDefine;
 using ChrUtilities;
 using System.Collections.Generic;
 using CharacterDefine;

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ChrUtilities;
 using MapUtilities;
-using BattleFormulas;
-using FieldSkillDefines;
-using PlayerStatus;
 using CharacterDefine;
 using DamageDefines;
 

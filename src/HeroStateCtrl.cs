@@ -13,8 +13,6 @@ using SfxDefines;
 using SpEffectDefine;
 using ConditionDefine;
 using ChrUtilities;
-using ItemDefines;
-using UnityEx;
 
 public class HeroStateCtrl : ChrStateCtrl
 {

@@ -5,9 +5,6 @@ using StateDefine;								// 状態定義
 using CharacterDefine;							// キャラクター定義
 using InputDefines;								// 入力定義
 using DamageDefines;							// ダメージ定義
-using ActionPanelCommands;						// パネルコマンド定義
-using EventDefines;								// イベント
-using StatusDefine;								// ステータス
 
 /// <summary>
 /// Picks the nearest enemy whose occupied cells fall inside the current skill's selectable damage
