@@ -247,6 +247,7 @@ namespace UnityEngine
 	// as Instantiate does; Unity objects inside the copied tree are pointed at their copies.
 	internal static class Serializer
 	{
+#pragma warning disable SYSLIB0050	// the NotSerialized and Serializable flags are just what Unity reads
 		internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
 		{
 			_CopyFields(source, target, map, 0);
@@ -345,6 +346,7 @@ namespace UnityEngine
 			}
 			return false;
 		}
+#pragma warning restore SYSLIB0050
 	}
 
 	public class GameObject : Object
