@@ -187,16 +187,6 @@ public class UIButton : UIButtonColor
 		}
 	}
 
-	protected override void OnDragOver()
-	{
-		base.OnDragOver();
-	}
-
-	protected override void OnDragOut()
-	{
-		base.OnDragOut();
-	}
-
 	protected virtual void OnClick()
 	{
 		if (current == null && isEnabled)
