@@ -42,6 +42,14 @@ public class FSiTween : MonoBehaviour
 	/// </summary>
 	public static void ShakePosition(GameObject target, Hashtable args)
 	{
+		// 揺れている最中に揺らし直す時は、前の揺れを止めて元の位置から揺らす（位置がずれないように）
+		FSiTween prev = target.GetComponent<FSiTween>();
+		if (prev != null && prev.m_type == TWEEN_TYPE.SHAKE_POSITION && prev.m_isStarted)
+		{
+			prev._SetPosition(prev.m_startPosition);
+			Destroy(prev);
+		}
+
 		FSiTween tween = target.AddComponent<FSiTween>();
 		tween.m_type = TWEEN_TYPE.SHAKE_POSITION;
 		tween.m_amount = _GetAmount(args);
