@@ -44,9 +44,10 @@ public class FSiTween : MonoBehaviour
 	{
 		// 揺れている最中に揺らし直す時は、前の揺れを止めて元の位置から揺らす（位置がずれないように）
 		FSiTween prev = target.GetComponent<FSiTween>();
-		if (prev != null && prev.m_type == TWEEN_TYPE.SHAKE_POSITION && prev.m_isStarted)
+		if (prev != null && prev.enabled && prev.m_type == TWEEN_TYPE.SHAKE_POSITION && prev.m_isStarted)
 		{
 			prev._SetPosition(prev.m_startPosition);
+			prev.enabled = false;
 			Destroy(prev);
 		}
 
