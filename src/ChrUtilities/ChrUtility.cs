@@ -232,16 +232,16 @@ namespace ChrUtilities
 		// スキル
 		//--------------------------
 		/// <summary>
-		/// ステートマシンのスキル番号の並び（アニメーターの SkillIndex と同じ）
-		/// 0～3:スキル1～4、4:通常攻撃、5:SPスキル
+		/// ステートマシンのスキル番号の並び（StateDefine.ACTION_TYPE_ENUM の通常攻撃、スキル1～4、必殺技の順）
+		/// 0:通常攻撃、1～4:スキル1～4、5:SPスキル
 		/// </summary>
 		private static readonly SKILL_TYPE[] STATE_SKILL_TABLE = new SKILL_TYPE[]
 		{
+			SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK,
 			SKILL_TYPE.SKILL_TYPE_SKILL_1,
 			SKILL_TYPE.SKILL_TYPE_SKILL_2,
 			SKILL_TYPE.SKILL_TYPE_SKILL_3,
 			SKILL_TYPE.SKILL_TYPE_SKILL_4,
-			SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK,
 			SKILL_TYPE.SKILL_TYPE_SKILL_SP,
 		};
 
