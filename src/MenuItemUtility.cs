@@ -78,4 +78,28 @@ public static class MenuItemUtility
 		if( rarity < 1 || rarity > 4 )rarity = 1;
 		return "frame_rare" + rarity;
 	}
+
+	// 品質の段階(0:極悪 1:悪い 2:普通 3:優良 4:優秀)。補正値0が「普通」、±QUALITY_STEP以上で両端の段階になる
+	private const int QUALITY_STEP = 5;
+	private static readonly string[] QUALITY_TEXT_ID = { "IDC_QUALITY_0", "IDC_QUALITY_1", "IDC_QUALITY_2", "IDC_QUALITY_3", "IDC_QUALITY_4" };
+	private static readonly Color[] QUALITY_COLOR = { new Color( 0.6f, 0.3f, 0.8f ), Color.gray, Color.white, Color.green, new Color( 1.0f, 0.8f, 0.0f ) };
+
+	public static int GetQualityIndex( int correction_value )
+	{
+		if( correction_value <= -QUALITY_STEP )return 0;
+		if( correction_value < 0 )return 1;
+		if( correction_value == 0 )return 2;
+		if( correction_value < QUALITY_STEP )return 3;
+		return 4;
+	}
+
+	public static string GetQualityText( int correction_value )
+	{
+		return QUALITY_TEXT_ID[GetQualityIndex( correction_value )];
+	}
+
+	public static Color GetQualityColor( int correction_value )
+	{
+		return QUALITY_COLOR[GetQualityIndex( correction_value )];
+	}
 }

@@ -44,6 +44,13 @@ public static class UIGridExtensions
 		_Destroy( list[index] );
 	}
 
+	// 指定の子を削除
+	public static void Remove( this UITable self, Transform child )
+	{
+		if( child == null || child.parent != self.transform )return;
+		_Destroy( child );
+	}
+
 	// 今すぐ並べ直す
 	public static void RefleshPosition( this UIGrid self )
 	{

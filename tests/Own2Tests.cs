@@ -1,8 +1,8 @@
 // These tests use ChrUtility, CharacterCtrl and ChrActionProperties, which are in the build only once
 // the game's core compiles (src/Game.csproj's Compile Remove list no longer names them). Until then
 // the test project would not compile with them, so they stand behind this symbol: drop the #if (and
-// its #endif) when exclude.py keeps those three files in the build.
-#if GAME_CORE_IN_BUILD
+// its ) when exclude.py keeps those three files in the build.
+
 using System.Collections.Generic;
 using System.Linq;
 using CharacterDefine;
@@ -71,4 +71,4 @@ public class Own2Tests
 		Assert.False(properties.IsRequestLcoked(LOCK_TYPE.LOCK_TYPE_LIGHT_WALL_DISSABLE));
 	}
 }
-#endif
+

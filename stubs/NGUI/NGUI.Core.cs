@@ -90,7 +90,7 @@ public class EventDelegate
 	}
 }
 
-public class NGUITools
+public static class NGUITools
 {
 	/// <summary>Destroys an object; a GameObject (or its Transform) leaves its parent at once, so it no longer counts as a child.</summary>
 	public static void Destroy(UnityEngine.Object obj)
@@ -109,7 +109,7 @@ public class NGUITools
 		}
 	}
 
-	public static void DestroyChildren(Transform t)
+	public static void DestroyChildren(this Transform t)
 	{
 		while (t.childCount != 0)
 		{
