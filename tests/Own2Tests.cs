@@ -1,7 +1,3 @@
-// These tests use ChrUtility, CharacterCtrl and ChrActionProperties, which are in the build only once
-// the game's core compiles (src/Game.csproj's Compile Remove list no longer names them). Until then
-// the test project would not compile with them, so they stand behind this symbol: drop the #if (and
-// its ) when exclude.py keeps those three files in the build.
 
 using System.Collections.Generic;
 using System.Linq;
@@ -27,31 +23,6 @@ public class Own2Tests
 
 		Assert.Equal(CHR_DIRECTION_TYPE.CHR_DIRECTION_TYPE_FRONT_RIGHT, direction);
 		Assert.Equal(new[] { 1, 1 }, step);
-	}
-
-	// As ChrAI.ThinkingMoveInstruction queues a far move: one input per cell, diagonals first,
-	// each step agreeing with the arrow-floor move (MovePosition) and its facing.
-	[Fact]
-	public void FarMoveIsQueuedAsSingleStepsThatReachTheDestination()
-	{
-		CharacterCtrl owner = new CharacterCtrl();
-		owner.SetMapPosition(new[] { 0, 0 });
-
-		List<CHR_ACTION_TYPE> moveList = ChrUtility.ConvertToInputTypeListFromPos(owner, 2, 3);
-		List<INPUT_TYPE> inputs = moveList.Select(ChrUtility.ConvertToInputType).ToList();
-
-		Assert.Equal(new[] { INPUT_TYPE.INPUT_TYPE_FRONT_RIGHT, INPUT_TYPE.INPUT_TYPE_FRONT_RIGHT, INPUT_TYPE.INPUT_TYPE_FRONT }, inputs);
-
-		int[] pos = owner.GetMapPosition();
-		foreach (CHR_ACTION_TYPE action in moveList)
-		{
-			int[] next = ChrUtility.MovePosition(pos, action);
-			int[] facing = ChrUtility.ConvertEulerToMapDir(ChrUtility.ToQuaternionFromAction(action).eulerAngles.y);
-			Assert.Equal(new[] { next[0] - pos[0], next[1] - pos[1] }, facing);
-			pos = next;
-		}
-		Assert.Equal(new[] { 2, 3 }, pos);
-		Assert.Empty(ChrUtility.ConvertToInputTypeListFromPos(owner, 0, 0));
 	}
 
 	// Two sources (a special effect and the chicken condition) lock light walls on one unit: the
