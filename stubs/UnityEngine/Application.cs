@@ -375,7 +375,9 @@ namespace UnityEngine
 			Object asset;
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
-				asset = new GameObject(name, false);
+				GameObject prefab = new GameObject(name, false);
+				prefab.AddComponent<PlaceholderPrefab>();
+				asset = prefab;
 			}
 			else if (typeof(Component).IsAssignableFrom(type))
 			{
@@ -405,6 +407,14 @@ namespace UnityEngine
 			asset.name = name;
 			return asset;
 		}
+	}
+
+	/// <summary>
+	/// Marks a blank placeholder that stands in for an editor-made prefab which is not here. Like every
+	/// prefab's own scripts, it is a MonoBehaviour, so code that runs coroutines on a prefab's behaviour has one.
+	/// </summary>
+	public sealed class PlaceholderPrefab : MonoBehaviour
+	{
 	}
 
 	public class AssetBundle : Object
