@@ -92,6 +92,9 @@ namespace UnityEngine
 			}
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			s_coroutines.RemoveAll(c => c.m_done);
+			// a press or a release is seen for one frame only
+			Array.Clear(Input.s_mouseButtonsDown);
+			Array.Clear(Input.s_mouseButtonsUp);
 		}
 
 		private static bool _Runs(MonoBehaviour behaviour)
