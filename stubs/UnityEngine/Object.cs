@@ -530,7 +530,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-		public Component AddComponent(Type componentType)
+		internal Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
 			{

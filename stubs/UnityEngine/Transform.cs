@@ -138,7 +138,7 @@ namespace UnityEngine
 
 		public int GetSiblingIndex() => (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
 
-		public void SetSiblingIndex(int index)
+		private void SetSiblingIndex(int index)
 		{
 			if ((object)m_parent == null)
 			{
