@@ -101,9 +101,14 @@ namespace ChrUtilities
 
 		/// <summary>
 		/// キャラクターの位置から(x,y)へ 1 マス進む歩きアクションを取得
+		/// キャラクター無しで移動判定する（DungeonMapCtrl._IsAbleToMove）時は無し
 		/// </summary>
 		public static CHR_ACTION_TYPE ConvertToInputTypeFromPos(CharacterCtrl owner, int x, int y)
 		{
+			if (owner == null)
+			{
+				return CHR_ACTION_TYPE.CHR_ACTION_TYPE_NONE;
+			}
 			int[] pos = owner.GetMapPosition();
 			return ConvertToInputTypeFromPos(x, y, pos[0], pos[1]);
 		}
@@ -227,16 +232,16 @@ namespace ChrUtilities
 		// スキル
 		//--------------------------
 		/// <summary>
-		/// ステートマシンのスキル番号の並び（アニメーターの SkillIndex と同じ）
-		/// 0～3:スキル1～4、4:通常攻撃、5:SPスキル
+		/// ステートマシンのスキル番号の並び（StateDefine.ACTION_TYPE_ENUM の通常攻撃、スキル1～4、必殺技の順）
+		/// 0:通常攻撃、1～4:スキル1～4、5:SPスキル
 		/// </summary>
 		private static readonly SKILL_TYPE[] STATE_SKILL_TABLE = new SKILL_TYPE[]
 		{
+			SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK,
 			SKILL_TYPE.SKILL_TYPE_SKILL_1,
 			SKILL_TYPE.SKILL_TYPE_SKILL_2,
 			SKILL_TYPE.SKILL_TYPE_SKILL_3,
 			SKILL_TYPE.SKILL_TYPE_SKILL_4,
-			SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK,
 			SKILL_TYPE.SKILL_TYPE_SKILL_SP,
 		};
 

@@ -187,16 +187,6 @@ public class UIButton : UIButtonColor
 		}
 	}
 
-	protected override void OnDragOver()
-	{
-		base.OnDragOver();
-	}
-
-	protected override void OnDragOut()
-	{
-		base.OnDragOut();
-	}
-
 	protected virtual void OnClick()
 	{
 		if (current == null && isEnabled)
@@ -285,8 +275,8 @@ public class UIInput : MonoBehaviour
 }
 
 /// <summary>
-/// Lays its active children out in cells, row by row (Horizontal) or column by column (Vertical),
-/// starting a new line after maxPerLine cells (0: one line); the pivot says which corner of the whole sits at the origin.
+/// Lays its active children out in cells from the origin, row by row (Horizontal) or column by column (Vertical),
+/// starting a new line after maxPerLine cells (0: one line).
 /// </summary>
 public class UIGrid : UIWidgetContainer
 {
@@ -295,7 +285,6 @@ public class UIGrid : UIWidgetContainer
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
-	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -361,38 +350,18 @@ public class UIGrid : UIWidgetContainer
 	void _ResetPosition(List<Transform> list)
 	{
 		mReposition = false;
-		int x = 0, y = 0, maxX = 0, maxY = 0;
+		int x = 0, y = 0;
 		foreach (Transform t in list)
 		{
 			float depth = t.localPosition.z;
 			t.localPosition = (arrangement == Arrangement.Horizontal) ?
 				new Vector3(cellWidth * x, -cellHeight * y, depth) :
 				new Vector3(cellWidth * y, -cellHeight * x, depth);
-			maxX = Mathf.Max(maxX, x);
-			maxY = Mathf.Max(maxY, y);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;
 				++y;
 			}
-		}
-		if (pivot == UIWidget.Pivot.TopLeft) return;
-		Vector2 po = NGUIMath.GetPivotOffset(pivot);
-		float fx, fy;
-		if (arrangement == Arrangement.Horizontal)
-		{
-			fx = Mathf.Lerp(0f, maxX * cellWidth, po.x);
-			fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
-		}
-		else
-		{
-			fx = Mathf.Lerp(0f, maxY * cellWidth, po.x);
-			fy = Mathf.Lerp(-maxX * cellHeight, 0f, po.y);
-		}
-		foreach (Transform t in list)
-		{
-			Vector3 pos = t.localPosition;
-			t.localPosition = new Vector3(pos.x - fx, pos.y - fy, pos.z);
 		}
 	}
 }
@@ -472,9 +441,10 @@ public class UITable : UIWidgetContainer
 			int r = i / cols;
 			float z = t.localPosition.z;
 			float px = xOffset + padding.x - min[i].x;
+			// top-aligned in its row, whichever way the rows go
 			float py = (direction == Direction.Down) ?
 				-yOffset - padding.y - max[i].y :
-				yOffset + padding.y - min[i].y;
+				yOffset + padding.y - min[i].y + rowHeight[r] - (max[i].y - min[i].y);
 			t.localPosition = new Vector3(px, py, z);
 			xOffset += colWidth[c] + padding.x * 2f;
 			if (c == cols - 1)
@@ -490,7 +460,7 @@ public class UITable : UIWidgetContainer
 		foreach (float w in colWidth) width += w + padding.x * 2f;
 		foreach (float h in rowHeight) height += h + padding.y * 2f;
 		float fx = Mathf.Lerp(0f, width, po.x);
-		float fy = (direction == Direction.Down) ? Mathf.Lerp(-height, 0f, po.y) : Mathf.Lerp(0f, height, po.y);
+		float fy = Mathf.Lerp(-height, 0f, po.y);
 		foreach (Transform t in children)
 		{
 			Vector3 pos = t.localPosition;

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class Part1UtilitiesTests
+{
+	[Fact]
+	public void IdsArePaddedAndPricesGetCommas()
+	{
+		Assert.Equal("0000042", NumberUtility.PadZero(42, 7));
+		Assert.Equal("1,234,567", NumberUtility.AddComma(1234567));
+	}
+
+	[Fact]
+	public void ServerValuesThatAreNotNumbersReadAsZero()
+	{
+		Assert.Equal(12, NumberUtility.ToIntOrZero("12"));
+		Assert.Equal(0, NumberUtility.ToIntOrZero("abc"));
+		Assert.Equal(0, NumberUtility.ToIntOrZero(null));
+	}
+
+	[Fact]
+	public void SavedFlagIsWrittenToThePlayerPrefsFileAndCanBeDeleted()
+	{
+		SaveDataUtility.SetBool("part1_flag", true);
+		Assert.True(SaveDataUtility.GetBool("part1_flag", false));
+		Assert.Contains("part1_flag", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
+
+		SaveDataUtility.DeleteKey("part1_flag");
+		Assert.False(SaveDataUtility.HasKey("part1_flag"));
+	}
+
+	[Fact]
+	public void ArmorTypeMatchesItsEquipSlotAndOthersTakeTheDefault()
+	{
+		// as CharaEquipComponent maps an armour to its equipment slot
+		Func<EquipDefine.ARMOR_TYPE, CharaMenuDefines.EQUIP_CATEGORY> slot = type => type.Match<CharaMenuDefines.EQUIP_CATEGORY>()
+			.Pattern(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_HEAD, CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_HEAD)
+			.Pattern(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_ATTACH, CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_ATTACH)
+			.Default(CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_NONE);
+		Assert.Equal(CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_ATTACH, slot(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_ATTACH));
+		Assert.Equal(CharaMenuDefines.EQUIP_CATEGORY.EQUIP_CATEGORY_NONE, slot(EquipDefine.ARMOR_TYPE.ARMOR_TYPE_NONE));
+	}
+
+	[Fact]
+	public void EnumMetaVariableIsReadFromTheEnumValue()
+	{
+		Assert.Equal("T5", NetworkDefine.ERR_HANDLE_TYPE.RELOGIN.GetVariable());
+	}
+
+	[Fact]
+	public void SignUpFieldsLetTheServerRecoverThePassword()
+	{
+		byte[] keyByte = Encrypt.GetCsrfToken();
+		byte[] ivByte = Encrypt.GetCsrfToken();
+		string password = Encrypt.EncryptString("secret", keyByte);
+		string encryptIv = Encrypt.EncryptString(Convert.ToBase64String(keyByte), ivByte);
+
+		// the server: "encrypt" opens "encrypt_iv", which gives the key that opens the password
+		byte[] key = Convert.FromBase64String(_Decrypt(encryptIv, ivByte));
+		Assert.Equal("secret", _Decrypt(password, key));
+	}
+
+	private static string _Decrypt(string base64, byte[] key)
+	{
+		byte[] data = Convert.FromBase64String(base64);
+		using (Aes aes = Aes.Create())
+		{
+			aes.Key = key;
+			byte[] iv = new byte[16];
+			Array.Copy(data, iv, 16);
+			return Encoding.UTF8.GetString(aes.DecryptCbc(new ReadOnlySpan<byte>(data, 16, data.Length - 16), iv));
+		}
+	}
+}
