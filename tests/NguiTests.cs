@@ -59,4 +59,26 @@ public class NguiTests
 
 		Assert.Equal(2, bottoms);
 	}
+
+	[Fact]
+	public void RemovingAGridRowLaysTheActiveRowsOutAgainWithoutTheGap()
+	{
+		UIGrid grid = new GameObject("grid").AddComponent<UIGrid>();
+		grid.arrangement = UIGrid.Arrangement.Vertical;
+		grid.cellHeight = 50f;
+		Transform[] rows = new Transform[4];
+		for (int i = 0; i < rows.Length; i++)
+		{
+			rows[i] = new GameObject("row" + i).transform;
+			rows[i].parent = grid.transform;
+		}
+		rows[2].gameObject.SetActive(false);
+
+		grid.RemoveAt(0);
+		grid.RefleshPosition();
+
+		Assert.Equal(2, grid.Count());
+		Assert.Equal(new Vector3(0f, 0f, 0f), rows[1].localPosition);
+		Assert.Equal(new Vector3(0f, -50f, 0f), rows[3].localPosition);
+	}
 }
