@@ -52,6 +52,15 @@ public class Part1UtilitiesTests
 	}
 
 	[Fact]
+	public void ResponseWithTheReloginCodeAsksForRelogin()
+	{
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.RELOGIN, NetworkUtility.CheckResponse("{\"errorCode\":\"T5\",\"errorMessage\":\"session\"}", true));
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.RETRY, NetworkUtility.CheckResponse("{\"error_code\":\"T4\"}", true));
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.SUCCESS, NetworkUtility.CheckResponse("{\"session_id\":\"a1\"}", true));
+		Assert.Equal(NetworkDefine.RESPONSE_RESULT.ERROR, NetworkUtility.CheckResponse("<html>502</html>", true));
+	}
+
+	[Fact]
 	public void SignUpFieldsLetTheServerRecoverThePassword()
 	{
 		byte[] keyByte = Encrypt.GetCsrfToken();
