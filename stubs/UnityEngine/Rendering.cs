@@ -222,19 +222,24 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!m_instanced)
-				{
-					for (int i = 0; i < m_sharedMaterials.Length; i++)
-					{
-						m_sharedMaterials[i] = m_sharedMaterials[i] != null ? m_sharedMaterials[i]._Copy() : null;
-					}
-					m_instanced = true;
-				}
+				_Instance();
 				return (Material[])m_sharedMaterials.Clone();
 			}
 			set
 			{
 				m_sharedMaterials = (Material[])value.Clone();
+				m_instanced = true;
+			}
+		}
+
+		private void _Instance()
+		{
+			if (!m_instanced)
+			{
+				for (int i = 0; i < m_sharedMaterials.Length; i++)
+				{
+					m_sharedMaterials[i] = m_sharedMaterials[i] != null ? m_sharedMaterials[i]._Copy() : null;
+				}
 				m_instanced = true;
 			}
 		}
@@ -256,6 +261,8 @@ namespace UnityEngine
 				{
 					m_sharedMaterials = new Material[1];
 				}
+				// what is set is the renderer's own: reading it back gives that same material
+				_Instance();
 				m_sharedMaterials[0] = value;
 			}
 		}
