@@ -243,9 +243,7 @@ public class ButtonHandler : MonoBehaviour
 		while (elapsed < time)
 		{
 			elapsed += Time.deltaTime;
-			// White fading back to the default colour.
-			float rate = Mathf.Min(elapsed / time, 1.0f);
-			m_sprite.color = new Color(Mathf.Lerp(1.0f, m_defaultColor.r, rate), Mathf.Lerp(1.0f, m_defaultColor.g, rate), Mathf.Lerp(1.0f, m_defaultColor.b, rate), m_defaultColor.a);
+			m_sprite.color = Color.Lerp(Color.white, m_defaultColor, elapsed / time);
 			yield return null;
 		}
 		m_sprite.color = m_defaultColor;

@@ -18,17 +18,19 @@ public class ResultNumberObjUtility : MonoBehaviour
 
 	private List<NumberSprite> m_digitList = new List<NumberSprite>();
 	private ALIGNMENT m_alignment = ALIGNMENT.RIGHT;
+	private Color m_color = Color.white;
 
 	/// <summary>
 	/// 初期化(全桁非表示)
 	/// </summary>
-	/// <param name="isTop">一位の行か</param>
+	/// <param name="isTop">一位の行か(桁を黄色で表示)</param>
 	/// <param name="digitNum">桁数</param>
 	/// <param name="space">桁の間隔</param>
 	/// <param name="alignment">寄せ</param>
 	public void Initialize(bool isTop, int digitNum, float space, ALIGNMENT alignment)
 	{
 		m_alignment = alignment;
+		m_color = isTop ? Color.yellow : Color.white;
 
 		m_digitList.Clear();
 		NumberSprite[] digits = GetComponentsInChildren<NumberSprite>(true);
@@ -60,7 +62,7 @@ public class ResultNumberObjUtility : MonoBehaviour
 			// Right alignment fills from the last digit object, left alignment from the first.
 			int charIndex = (m_alignment == ALIGNMENT.RIGHT) ? text.Length - count + i : i;
 			int digit = (0 <= charIndex && charIndex < text.Length) ? text[charIndex] - '0' : -1;
-			m_digitList[i].SetNumber(digit);
+			m_digitList[i].SetNumber(digit, m_color);
 		}
 	}
 }
