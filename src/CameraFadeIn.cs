@@ -20,12 +20,17 @@ public class CameraFadeIn : MonoBehaviour
 
 	public static void StartAlphaFade(Color color, bool isKeep, float duration, float delay, Action endAction)
 	{
+		_StartAlphaFade<CameraFadeIn>(color, isKeep, duration, delay, endAction);
+	}
+
+	protected static T _StartAlphaFade<T>(Color color, bool isKeep, float duration, float delay, Action endAction) where T : CameraFadeIn
+	{
 		GameObject go = GameObject.Find(FADE_OBJECT_NAME);
 		if (go == null)
 		{
 			go = new GameObject(FADE_OBJECT_NAME);
 		}
-		CameraFadeIn fade = go.AddComponent<CameraFadeIn>();
+		T fade = go.AddComponent<T>();
 		fade.m_color = color;
 		fade.m_isKeep = isKeep;
 		fade.m_duration = duration;
@@ -36,6 +41,13 @@ public class CameraFadeIn : MonoBehaviour
 		{
 			fade.m_texture = go.AddComponent<UITexture>();
 		}
+		return fade;
+	}
+
+	// 経過の割合(0 → 1)から色のアルファの割合
+	protected virtual float _GetAlphaRate(float rate)
+	{
+		return rate;
 	}
 
 	public void Update()
@@ -49,7 +61,7 @@ public class CameraFadeIn : MonoBehaviour
 		m_elapsed += Time.deltaTime;
 		float rate = m_duration <= 0.0f ? 1.0f : Mathf.Min(1.0f, m_elapsed / m_duration);
 		Color color = m_color;
-		color.a = m_color.a * rate;
+		color.a = m_color.a * _GetAlphaRate(rate);
 		m_texture.color = color;
 
 		if (rate >= 1.0f)
