@@ -81,4 +81,43 @@ public class NguiTests
 		Assert.Equal(new Vector3(0f, 0f, 0f), rows[1].localPosition);
 		Assert.Equal(new Vector3(0f, -50f, 0f), rows[3].localPosition);
 	}
+
+	[Fact]
+	public void AButtonRunsItsActionOnATapOnlyWhileEnabledAndShowsItsDisabledSprite()
+	{
+		GameObject go = new GameObject("button");
+		UISprite sprite = go.AddComponent<UISprite>();
+		sprite.spriteName = "cmn_btn_l05_off";
+		MhtbButton button = go.AddComponent<MhtbButton>();
+		button.SetDisableSE(true);
+		button.ReloadSprite();
+		int clicks = 0;
+		button.SetAction(() => clicks++);
+
+		// the engine's touch reaches the button as the OnClick message
+		PlayerLoop._Invoke(button, "OnClick");
+		button.isEnabled = false;
+		PlayerLoop._Invoke(button, "OnClick");
+
+		Assert.Equal(1, clicks);
+		Assert.False(go.GetComponent<BoxCollider>().enabled);
+		Assert.Equal("cmn_btn_l05_neg", sprite.spriteName);
+	}
+
+	[Fact]
+	public void TableSortInParentLaysTheWidgetsOutSideBySideOnTheNextFrame()
+	{
+		GameObject list = new GameObject("list");
+		UISprite first = NGUITools.AddWidget<UISprite>(list);
+		UISprite second = NGUITools.AddWidget<UISprite>(list);
+		first.width = second.width = 40;
+		first.height = second.height = 20;
+
+		UIUtilities.UIUtility.TableSortInParent(first.gameObject);
+		PlayerLoop.RunFrame();
+
+		// centred widgets: each sits half its size in from its cell's top-left corner
+		Assert.Equal(new Vector3(20f, -10f, 0f), first.transform.localPosition);
+		Assert.Equal(new Vector3(60f, -10f, 0f), second.transform.localPosition);
+	}
 }
