@@ -35,6 +35,7 @@ public static class DebugLog
     [Conditional("DEBUG")]
     public static void Log(object message) 
     {
+        UnityEngine.Debug.Log(message);
     }
 
     public static void AILog(object message)
@@ -44,23 +45,28 @@ public static class DebugLog
     [Conditional("DEBUG")]
     public static void Log(object message, UnityEngine.Object context) 
     {
+        UnityEngine.Debug.Log(message);
     }
 
     [Conditional("DEBUG")]
     public static void LogWarning(object message) 
     {
+        UnityEngine.Debug.LogWarning(message);
     }
 
     public static void LogWarning(object message, UnityEngine.Object context)
     {
+        UnityEngine.Debug.LogWarning(message);
     }
 
     public static void LogError(object message) 
     {
+        UnityEngine.Debug.LogError(message);
     }
 
     public static void LogError(object message, UnityEngine.Object context)
     {
+        UnityEngine.Debug.LogError(message);
     }
 
     public static void WriteAiStart()
