@@ -1,6 +1,7 @@
-// The start: Unity's part for this game. It makes the boot scene's object, a GameObject carrying MainScript,
-// then runs the engine stand-in's frames (30 a second on its clock) until the game quits or the frame count
-// given on the command line runs out. Each time SceneManager's current scene changes, its class is printed.
+// The start: Unity's part for this game. It makes the boot scene's objects, a GameObject carrying MainScript and
+// the empty GoogleIABEventListener that MainScript and the gem purchase window look up by name, then runs the
+// engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
+// command line runs out. Each time SceneManager's current scene changes, its class is printed.
 using System;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ public static class Host
 	/// <summary>Runs the boot scene for at most <paramref name="frames"/> frames; returns the frames run.</summary>
 	public static int Run(int frames, Action<SceneCtrl> onSceneChanged)
 	{
+		new GameObject("GoogleIABEventListener");
 		GameObject boot = new GameObject("MainScript");
 		boot.AddComponent<MainScript>();
 

@@ -98,4 +98,22 @@ public class Own3Tests
 		Assert.True(toggles[1].value);
 		Assert.Equal(2, groupChanges);
 	}
+
+	// As GemConfirmWindowCompornent buys gems: the listener waits for verification of the purchase,
+	// and billing answers unpaid, so nothing ever reaches verification.
+	[Fact]
+	public void GemPurchaseAnswersUnpaidAndNeverReachesVerification()
+	{
+		GameObject go = new GameObject("GoogleIABEventListener");
+		MhtbGoogleIABEventListener listener = go.AddComponent<MhtbGoogleIABEventListener>();
+		listener.Initialize("gem_100");
+		bool verified = false;
+		listener.SetPurchaseCompleteAwaitingVerificationEvent((receipt, signature) => verified = true);
+
+		Prime31.GoogleIAB.purchaseProduct("gem_100", "7");
+		PlayerLoop.RunFrame();
+
+		Assert.False(verified);
+		Object.DestroyImmediate(go);
+	}
 }
