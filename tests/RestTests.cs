@@ -1,8 +1,3 @@
-// This test uses GameManager and BattleStateManager, which are in the build only once the game's
-// core compiles (src/Game.csproj's Compile Remove list no longer names them). Until then the test
-// project would not compile with it, so it stands behind this symbol: drop the #if (and its
-// #endif) when exclude.py keeps those files in the build.
-#if GAME_CORE_IN_BUILD
 using UnityEngine;
 using Xunit;
 
@@ -53,4 +48,3 @@ public class RestTests
 		Assert.Empty(battle.GetEventList());
 	}
 }
-#endif
