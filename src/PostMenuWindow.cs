@@ -561,7 +561,7 @@ public class PostMenuWindow : SubMenuWindow
                 // removed, and Reposition then closes the gaps.
                 if (item.userData.id == m_userPostId)
                 {
-                    NGUITools.Destroy(target_transform);
+                    table.Remove(target_transform);
                 }
             }
             table.Reposition();
