@@ -84,12 +84,12 @@ public class CharaStoryComponent : BaseMonoBehaviour
                     frameSprite.spriteName = frameSprite.spriteName.Replace("off", "on");
                     iconSprite.spriteName = storyParam.resource_name + "_thum_on";
 
-                    UIUtility.SetActive(storyItem, "Lock", false);
-                    UIUtility.SetActive(storyItem, "LockLabel", false);
-                    UIUtility.SetActive(storyItem, "Money", false);
+                    storyItem.SetActive("Lock", false);
+                    storyItem.SetActive("LockLabel", false);
+                    storyItem.SetActive("Money", false);
                     storyItem.SetLabel("Button/Label", paramManager.GetMessage("IDC_TEXT_0001199"));
-                    UIUtility.SetActive(storyItem, "cmn_btn_01_off", true);
-                    UIUtility.SetActive(storyItem, "cmn_btn_02_off", false);
+                    storyItem.SetActive("cmn_btn_01_off", true);
+                    storyItem.SetActive("cmn_btn_02_off", false);
 
                     GameObject backObj = storyItem.transform.FindPath("Background", true);
                     if (backObj != null)
@@ -109,8 +109,8 @@ public class CharaStoryComponent : BaseMonoBehaviour
 
                     storyItem.SetLabel("Money/MoenyLabel", "×" + NumberUtility.AddComma(storyParam.money_price));
                     storyItem.SetLabel("Button/Label", paramManager.GetMessage("IDC_TEXT_0001202"));
-                    UIUtility.SetActive(storyItem, "cmn_btn_01_off", false);
-                    UIUtility.SetActive(storyItem, "cmn_btn_02_off", true);
+                    storyItem.SetActive("cmn_btn_01_off", false);
+                    storyItem.SetActive("cmn_btn_02_off", true);
                     
                     GameObject backObj = storyItem.transform.FindPath("Background", true);
                     if (backObj != null)
@@ -203,7 +203,7 @@ public class CharaStoryComponent : BaseMonoBehaviour
 
         // The static lock icon is hidden while the SpriteStudio animation stands in for it on the
         // same row.
-        UIUtility.SetActive(lineObj, "Lock", false);
+        lineObj.SetActive("Lock", false);
         m_animeObj = ResourceUtility.InstantiatePrefab("SpriteStudio/Story/storyLock", true);
         m_animeObj.transform.SetParent(lineObj.transform);
         m_animeObj.transform.localPosition = new Vector3(35f, 125f, 0f);
