@@ -976,36 +976,10 @@ public partial class StageClearComponent : BaseMonoBehaviour
 		m_bgObjectGroup.SetActive(true);
 
 		// 王冠拡大
-		m_clownSprite.gameObject.SetActive(true);
-		{
-			float duration = 0.6f;
-			float currentTime = duration <= 0f ? 1f : 0f;
-			while( currentTime < 1f ) {
-				currentTime += Time.deltaTime / duration;
-
-				float size = Mathf.Lerp( 5.0f, 1.0f, Mathf.Min( currentTime, 1f ) );
-				m_clownSprite.transform.localScale = new Vector3( size, size, size );
-				m_clownSprite.alpha = currentTime;
-
-				yield return null;
-			}
-		}
+		yield return _UpdateScaleIn( m_clownSprite, 0.6f );
 
 		// 勝者拡大
-		m_winnerSprite.gameObject.SetActive(true);
-		{
-			float duration = 0.4f;
-			float currentTime = duration <= 0f ? 1f : 0f;
-			while( currentTime < 1f ) {
-				currentTime += Time.deltaTime / duration;
-
-				float size = Mathf.Lerp( 5.0f, 1.0f, Mathf.Min( currentTime, 1f ) );
-				m_winnerSprite.transform.localScale = new Vector3( size, size, size );
-				m_winnerSprite.alpha = currentTime;
-
-				yield return null;
-			}
-		}
+		yield return _UpdateScaleIn( m_winnerSprite, 0.4f );
 
 		// 戦術ポイント(数字を回してから確定)
 		m_totalPointGroup.SetActive(true);
@@ -1038,6 +1012,25 @@ public partial class StageClearComponent : BaseMonoBehaviour
 		// 獲得アイテムへ
 		m_coroutine = _UpdateItemResult();
 		StartCoroutine( m_coroutine );
+	}
+
+	//-------------------------------------------------------------------------
+	/**
+	 * スプライトを表示して、5倍から等倍へ縮めながらフェードインする
+	 */
+	//-------------------------------------------------------------------------
+	private IEnumerator _UpdateScaleIn( UISprite sprite, float duration ) {
+		sprite.gameObject.SetActive(true);
+		float currentTime = duration <= 0f ? 1f : 0f;
+		while( currentTime < 1f ) {
+			currentTime += Time.deltaTime / duration;
+
+			float size = Mathf.Lerp( 5.0f, 1.0f, Mathf.Min( currentTime, 1f ) );
+			sprite.transform.localScale = new Vector3( size, size, size );
+			sprite.alpha = currentTime;
+
+			yield return null;
+		}
 	}
 
 	//-------------------------------------------------------------------------
