@@ -14,12 +14,7 @@ public class ActionParamBase
 		{
 			return null;
 		}
-		ActionParamBase ret = new ActionParamBase();
-		ret.damage_group_id = param.damage_group_id;
-		ret.bullet_id = param.bullet_id;
-		ret.target_type = param.target_type;
-		ret.length = param.length;
-		return ret;
+		return _Generate(param.damage_group_id, param.bullet_id, param.target_type, param.length);
 	}
 
 	public static ActionParamBase Generate(ItemActionParam param)
@@ -28,11 +23,16 @@ public class ActionParamBase
 		{
 			return null;
 		}
+		return _Generate(param.damage_group_id, param.bullet_id, param.target_type, param.length);
+	}
+
+	private static ActionParamBase _Generate(int damage_group_id, int bullet_id, int target_type, int length)
+	{
 		ActionParamBase ret = new ActionParamBase();
-		ret.damage_group_id = param.damage_group_id;
-		ret.bullet_id = param.bullet_id;
-		ret.target_type = param.target_type;
-		ret.length = param.length;
+		ret.damage_group_id = damage_group_id;
+		ret.bullet_id = bullet_id;
+		ret.target_type = target_type;
+		ret.length = length;
 		return ret;
 	}
 }
