@@ -20,21 +20,9 @@ public class MhtbToggle : MonoBehaviour
 	#region メンバ変数
 	private bool m_value = false;
 
-	// 情報：オフ時のラベル色
-	private Color m_defaultColor = Color.white;
-	private Color m_defaultEffectColor = Color.black;
-	private Color m_defaultGradientTop = Color.white;
-	private Color m_defaultGradientBottom = Color.white;
-	private bool m_defaultApplyGradient = false;
-	private bool m_isDefaultColorSet = false;
-
-	// 情報：オン時のラベル色
-	private Color m_pressedColor = Color.white;
-	private Color m_pressedEffectColor = Color.black;
-	private Color m_pressedGradientTop = Color.white;
-	private Color m_pressedGradientBottom = Color.white;
-	private bool m_pressedApplyGradient = false;
-	private bool m_isPressedColorSet = false;
+	// 情報：オフ時・オン時のラベル色(null なら未設定で、ラベルは自分の色のまま)
+	private LabelColor m_defaultColor = null;
+	private LabelColor m_pressedColor = null;
 	#endregion // メンバ変数
 
 	/// <summary>
@@ -75,12 +63,7 @@ public class MhtbToggle : MonoBehaviour
 	/// </summary>
 	public void SetDefaultLabelColor(Color color, Color effectColor, Color gradientTop = default(Color), Color gradientBottom = default(Color), bool applyGradient = false)
 	{
-		m_defaultColor = color;
-		m_defaultEffectColor = effectColor;
-		m_defaultGradientTop = gradientTop;
-		m_defaultGradientBottom = gradientBottom;
-		m_defaultApplyGradient = applyGradient;
-		m_isDefaultColorSet = true;
+		m_defaultColor = new LabelColor(color, effectColor, gradientTop, gradientBottom, applyGradient);
 	}
 
 	/// <summary>
@@ -88,12 +71,7 @@ public class MhtbToggle : MonoBehaviour
 	/// </summary>
 	public void SetPressedLabelColor(Color color, Color effectColor, Color gradientTop = default(Color), Color gradientBottom = default(Color), bool applyGradient = false)
 	{
-		m_pressedColor = color;
-		m_pressedEffectColor = effectColor;
-		m_pressedGradientTop = gradientTop;
-		m_pressedGradientBottom = gradientBottom;
-		m_pressedApplyGradient = applyGradient;
-		m_isPressedColorSet = true;
+		m_pressedColor = new LabelColor(color, effectColor, gradientTop, gradientBottom, applyGradient);
 	}
 
 	/// <summary>
@@ -102,29 +80,15 @@ public class MhtbToggle : MonoBehaviour
 	public void UpdateAnimation()
 	{
 		// Labels keep their own colours until a colour set for the current state is given.
-		if (m_value ? !m_isPressedColorSet : !m_isDefaultColorSet)
+		LabelColor labelColor = m_value ? m_pressedColor : m_defaultColor;
+		if (labelColor == null)
 		{
 			return;
 		}
 
 		foreach (UILabel label in GetComponentsInChildren<UILabel>(true))
 		{
-			if (m_value)
-			{
-				label.color = m_pressedColor;
-				label.effectColor = m_pressedEffectColor;
-				label.gradientTop = m_pressedGradientTop;
-				label.gradientBottom = m_pressedGradientBottom;
-				label.applyGradient = m_pressedApplyGradient;
-			}
-			else
-			{
-				label.color = m_defaultColor;
-				label.effectColor = m_defaultEffectColor;
-				label.gradientTop = m_defaultGradientTop;
-				label.gradientBottom = m_defaultGradientBottom;
-				label.applyGradient = m_defaultApplyGradient;
-			}
+			labelColor.Apply(label);
 		}
 	}
 	#endregion // public methods
@@ -149,4 +113,32 @@ public class MhtbToggle : MonoBehaviour
 		}
 	}
 	#endregion // NGUI event
+
+	// ラベル色(色, 縁取り色, グラデーション上, グラデーション下, グラデーション有効)
+	private class LabelColor
+	{
+		private readonly Color m_color;
+		private readonly Color m_effectColor;
+		private readonly Color m_gradientTop;
+		private readonly Color m_gradientBottom;
+		private readonly bool m_applyGradient;
+
+		public LabelColor(Color color, Color effectColor, Color gradientTop, Color gradientBottom, bool applyGradient)
+		{
+			m_color = color;
+			m_effectColor = effectColor;
+			m_gradientTop = gradientTop;
+			m_gradientBottom = gradientBottom;
+			m_applyGradient = applyGradient;
+		}
+
+		public void Apply(UILabel label)
+		{
+			label.color = m_color;
+			label.effectColor = m_effectColor;
+			label.gradientTop = m_gradientTop;
+			label.gradientBottom = m_gradientBottom;
+			label.applyGradient = m_applyGradient;
+		}
+	}
 }
