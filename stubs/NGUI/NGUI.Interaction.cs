@@ -5,6 +5,18 @@ using UnityEngine;
 
 public class UIWidgetContainer : MonoBehaviour
 {
+	/// <summary>The active children, in sibling order: what a grid or a table lays out.</summary>
+	protected List<Transform> _GetActiveChildren()
+	{
+		Transform myTrans = transform;
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < myTrans.childCount; ++i)
+		{
+			Transform t = myTrans.GetChild(i);
+			if (t != null && t.gameObject.activeSelf) list.Add(t);
+		}
+		return list;
+	}
 }
 
 /// <summary>
@@ -303,13 +315,7 @@ public class UIGrid : UIWidgetContainer
 	/// <summary>The active children, in sibling order unless the sorting says otherwise.</summary>
 	public List<Transform> GetChildList()
 	{
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (t != null && t.gameObject.activeSelf) list.Add(t);
-		}
+		List<Transform> list = _GetActiveChildren();
 		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
@@ -388,14 +394,7 @@ public class UITable : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (t != null && t.gameObject.activeSelf) list.Add(t);
-		}
-		return list;
+		return _GetActiveChildren();
 	}
 
 	protected virtual void Start()
