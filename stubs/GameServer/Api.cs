@@ -16,6 +16,8 @@ namespace GameServer
 	public sealed class Request
 	{
 		public string Path;
+		/// <summary>The host and port the request was sent to, for the addresses that the answer gives back.</summary>
+		public string Host;
 		public Dictionary<string, string> Form = new Dictionary<string, string>();
 		/// <summary>The user whose session id the request carries; null before sign-in.</summary>
 		public User User;

@@ -1,0 +1,44 @@
+// The game server stand-in's resource files and api/resource/list_info_top, the list that ResourceDownloadScene
+// downloads from. The files are asset bundles the game reads under their names; the art is not here, so each is served
+// blank: the tutorial's opening story in the tutorial phase, and the heroes' stories of the master data in the main one.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public static class Resource
+	{
+		/// <summary>Where the files are served, under the game's host.</summary>
+		public const string PATH = "resource/";
+		private const int VERSION = 1;
+		// AssetBundleUtility.ASSETBUNDLE_EXTENSION
+		private const string EXTENSION = ".unity3d";
+		// ResourceDownloadDefine.PHASE
+		private const int PHASE_TUTORIAL = 0;
+
+		// each file's id is its place in the list
+		private static List<(int phase, string name)> _Files()
+		{
+			// TutorialDefine.Constants.RESOURCE_NAME_MAIN_STORY_1
+			List<(int, string)> files = new List<(int, string)> { (PHASE_TUTORIAL, "story_main_01") };
+			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
+			return files;
+		}
+
+		public static bool Exists(string fileName) => _Files().Any(file => file.name + EXTENSION == fileName);
+
+		/// <summary>The phase's files newer than the version the game has.</summary>
+		[Api("api/resource/list_info_top")]
+		public static object ListInfoTop(Request request)
+		{
+			int phase = User.Int(request.Form.GetValueOrDefault("phase"));
+			bool isNew = User.Int(request.Form.GetValueOrDefault("resource_version")) < VERSION;
+			List<(int phase, string name)> files = _Files();
+			return new Dictionary<string, object> {
+				{ "resource_version", VERSION },
+				{ "resource_list", files.Where(file => isNew && file.phase == phase).Select(file => new Dictionary<string, object> {
+					{ "resource_id", files.IndexOf(file) + 1 }, { "resource_name", file.name + EXTENSION }, { "resource_version", VERSION },
+					{ "resource_path", "http://" + request.Host + "/" + PATH + file.name + EXTENSION } }).ToList() } };
+		}
+	}
+}
