@@ -37,7 +37,11 @@ public class OnlineServerTests : IDisposable
 		ManualResetEventSlim listening = new ManualResetEventSlim();
 		m_server.OutputDataReceived += (sender, line) => { if (line.Data != null && line.Data.Contains("listening")) listening.Set(); };
 		m_server.BeginOutputReadLine();
-		Assert.True(listening.Wait(10000));
+		if (!listening.Wait(10000))
+		{
+			m_server.Kill();
+			Assert.Fail("The online server stand-in did not start.");
+		}
 		// The game's GAME_NETWROK_NODE_ROOT_URL (internal to the game), on this test's port.
 		m_url = "ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket";
 	}
