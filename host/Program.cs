@@ -2,21 +2,33 @@
 // the empty GoogleIABEventListener that MainScript and the gem purchase window look up by name, then runs the
 // engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
 // command line runs out. Each time SceneManager's current scene changes, its class is printed.
+// It does the player's part too, from commands on standard input, one a line, before it goes on with the frames:
+// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it),
+// tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
+// type NAME TEXT (the value of that input field, as typing sets it) and screen (what the screen shows).
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public static class Host
 {
-	/// <summary>Runs the boot scene for at most <paramref name="frames"/> frames; returns the frames run.</summary>
-	public static int Run(int frames, Action<SceneCtrl> onSceneChanged)
+	/// <summary>Runs the boot scene, first through the commands, then up to <paramref name="frames"/> frames in all; returns the frames run.</summary>
+	public static int Run(int frames, Action<SceneCtrl> onSceneChanged, TextReader commands = null, TextWriter output = null)
 	{
+		output = output ?? Console.Out;
 		new GameObject("GoogleIABEventListener");
 		GameObject boot = new GameObject("MainScript");
 		boot.AddComponent<MainScript>();
 
 		SceneCtrl shown = null;
 		int frame = 0;
-		while (frame < frames && !PlayerLoop.quitRequested)
+		void Step()
 		{
 			PlayerLoop.RunFrame();
 			frame++;
@@ -27,13 +39,130 @@ public static class Host
 				onSceneChanged(scene);
 			}
 		}
+
+		string line;
+		while (commands != null && !PlayerLoop.quitRequested && (line = commands.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			string command = words.Length > 0 ? words[0] : "";
+			if (command == "wait" && words.Length == 2 && int.TryParse(words[1], out int count))
+			{
+				// as a player waits: the frames take their time, and what the game waits for outside (a request) has it
+				Stopwatch clock = Stopwatch.StartNew();
+				float start = Time.realtimeSinceStartup;
+				for (; count > 0 && !PlayerLoop.quitRequested; count--)
+				{
+					Step();
+					Thread.Sleep(Math.Max(0, (int)((Time.realtimeSinceStartup - start) * 1000 - clock.ElapsedMilliseconds)));
+				}
+			}
+			else if (command == "tap" && words.Length == 2)
+			{
+				_Tap(words[1], output);
+			}
+			else if (command == "type" && words.Length >= 2)
+			{
+				_Type(words[1], words.Length > 2 ? words[2] : "", output);
+			}
+			else if (command == "screen")
+			{
+				_Screen(output);
+			}
+			else if (command != "")
+			{
+				output.WriteLine("[host] unknown command: " + line);
+			}
+		}
+		while (frame < frames && !PlayerLoop.quitRequested)
+		{
+			Step();
+		}
 		return frame;
+	}
+
+	// NGUI's touch on the object: pressed, let go, clicked; or the handler that the prefab's button would call
+	private static void _Tap(string name, TextWriter output)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target != null)
+		{
+			UICamera.Notify(target, "OnPress", true);
+			UICamera.Notify(target, "OnPress", false);
+			UICamera.Notify(target, "OnClick", null);
+			return;
+		}
+		int dot = name.LastIndexOf('.');
+		MonoBehaviour screen = dot < 0 ? null : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.enabled && b.GetType().Name == name.Substring(0, dot));
+		MethodInfo handler = screen?.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes);
+		if (handler == null)
+		{
+			output.WriteLine("[host] nothing to tap: " + name);
+			return;
+		}
+		try
+		{
+			handler.Invoke(screen, null);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogException(e.InnerException ?? e);
+		}
+	}
+
+	private static void _Type(string name, string text, TextWriter output)
+	{
+		UIInput input = GameObject.Find(name)?.GetComponent<UIInput>();
+		if (input == null)
+		{
+			output.WriteLine("[host] no input field: " + name);
+			return;
+		}
+		input.value = text;
+	}
+
+	// the scene, the open windows (the game names its window prefabs so), each active label's path and text, and
+	// each active object that takes a click
+	private static void _Screen(TextWriter output)
+	{
+		output.WriteLine("[screen] scene " + GameManager.GetInstance()?.GetSceneManager()?.GetScene()?.GetType().Name);
+		Transform[] shown = UnityEngine.Object.FindObjectsOfType<Transform>();
+		bool IsWindow(Transform t) => t.name.Contains("Window");
+		output.WriteLine("[screen] windows: " + string.Join(", ", shown.Where(t => IsWindow(t) && !_Above(t).Any(IsWindow)).Select(t => t.name)));
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
+		{
+			output.WriteLine("[screen] label " + string.Join("/", _Above(label.transform).Reverse().Append(label.transform).Select(t => t.name)) + ": " + label.text.Replace("\n", "\\n"));
+		}
+		foreach (Transform button in shown.Where(t => t.GetComponents<MonoBehaviour>().Any(b => b.enabled && _TakesClick(b.GetType()))))
+		{
+			output.WriteLine("[screen] button " + button.name);
+		}
+	}
+
+	private static IEnumerable<Transform> _Above(Transform t)
+	{
+		for (Transform parent = t.parent; parent != null; parent = parent.parent)
+		{
+			yield return parent;
+		}
+	}
+
+	private static bool _TakesClick(Type type)
+	{
+		for (; type != typeof(MonoBehaviour); type = type.BaseType)
+		{
+			if (type.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, Type.EmptyTypes) != null)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public static int Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
-		int ran = Run(frames, scene => Console.WriteLine("[host] frame " + Time.frameCount + ": scene " + scene.GetType().Name));
+		TextReader commands = Console.IsInputRedirected ? Console.In : null;
+		int ran = Run(frames, scene => Console.WriteLine("[host] frame " + Time.frameCount + ": scene " + scene.GetType().Name), commands);
 		Console.WriteLine("[host] ran " + ran + " frames");
 		return 0;
 	}

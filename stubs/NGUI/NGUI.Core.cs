@@ -588,4 +588,9 @@ public class UIRoot : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
+	/// <summary>Sends a touch's message (OnPress, OnClick) to the object touched, if it is active, as NGUI does.</summary>
+	public static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (NGUITools.GetActive(go)) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+	}
 }

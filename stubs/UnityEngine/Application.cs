@@ -376,13 +376,15 @@ namespace UnityEngine
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				GameObject prefab = new GameObject(name, false);
+				prefab.m_blank = true;
 				prefab.AddComponent<PlaceholderPrefab>();
 				asset = prefab;
 			}
 			else if (typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject prefab = new GameObject(name, false);
-				asset = typeof(Transform) == type ? prefab.transform : prefab.AddComponent(type);
+				prefab.m_blank = true;
+				asset = typeof(Transform) == type ? prefab.transform : prefab._AddComponent(type, true);
 			}
 			else if (type == typeof(Texture) || type == typeof(Texture2D))
 			{
@@ -410,7 +412,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Marks a blank placeholder that stands in for an editor-made prefab which is not here. Like every
+	/// Marks a blank placeholder that stands in for an editor-made prefab which is not here (see Blank for its shape). Like every
 	/// prefab's own scripts, it is a MonoBehaviour, so code that runs coroutines on a prefab's behaviour has one.
 	/// </summary>
 	public sealed class PlaceholderPrefab : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Object (fake null, Instantiate, Destroy), GameObject, Component, Behaviour and the attributes.
+// Stand-in for the Unity engine: Object (fake null, Instantiate, Destroy), GameObject (with SendMessage), Component, Behaviour and the attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,6 +123,7 @@ namespace UnityEngine
 			copy.m_activeSelf = source.m_activeSelf;
 			copy.m_tag = source.m_tag;
 			copy.m_layer = source.m_layer;
+			copy.m_blank = source.m_blank;
 			Transform t = copy.m_transform;
 			t.m_localPosition = source.m_transform.m_localPosition;
 			t.m_localRotation = source.m_transform.m_localRotation;
@@ -357,6 +358,8 @@ namespace UnityEngine
 		internal string m_tag = "Untagged";
 		internal int m_layer;
 		internal bool m_inScene;	// false for an asset (a prefab from Resources)
+		internal bool m_blank;		// made from a placeholder prefab: it takes the shape asked of it (see Blank)
+		private HashSet<string> m_sought;	// the names a blank object was searched by
 
 		public GameObject() : this("New Game Object")
 		{
@@ -530,7 +533,10 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-		internal Component AddComponent(Type componentType)
+		internal Component AddComponent(Type componentType) => _AddComponent(componentType, false);
+
+		// a behaviour that a blank object has (fromPrefab) comes with its fields set as the editor sets them, before Awake
+		internal Component _AddComponent(Type componentType, bool fromPrefab)
 		{
 			foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
 			{
@@ -542,6 +548,10 @@ namespace UnityEngine
 			Component component = (Component)Activator.CreateInstance(componentType, true);
 			component.m_gameObject = this;
 			m_components.Add(component);
+			if (fromPrefab)
+			{
+				Blank.Fill(component);
+			}
 			Behaviour behaviour = component as Behaviour;
 			if ((object)behaviour != null && activeInHierarchy)
 			{
@@ -563,7 +573,7 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			return null;
+			return m_blank && Blank.CanAdd(type) ? _AddComponent(type, true) : null;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -572,18 +582,24 @@ namespace UnityEngine
 
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
+			Component found = _FindInChildren(type, includeInactive);
+			return (object)found == null && m_blank && Blank.CanAdd(type) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
+		}
+
+		private Component _FindInChildren(Type type, bool includeInactive)
+		{
 			if (!includeInactive && !activeInHierarchy)
 			{
 				return null;
 			}
-			Component found = GetComponent(type);
+			Component found = m_components.FirstOrDefault(type.IsInstanceOfType);
 			if ((object)found != null)
 			{
 				return found;
 			}
 			foreach (Transform child in m_transform.m_children)
 			{
-				found = child.m_gameObject.GetComponentInChildren(type, includeInactive);
+				found = child.m_gameObject._FindInChildren(type, includeInactive);
 				if ((object)found != null)
 				{
 					return found;
@@ -600,6 +616,10 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
+			if (typeof(T) == typeof(Transform))
+			{
+				_Seek();
+			}
 			List<T> list = new List<T>();
 			_CollectInChildren(list, includeInactive);
 			return list.ToArray();
@@ -634,6 +654,47 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
+		}
+
+		// Calls the method of that name on each behaviour of the object, with the value when it takes one, as Unity does.
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (MonoBehaviour behaviour in m_components.OfType<MonoBehaviour>().ToArray())
+			{
+				MethodInfo method = null;
+				for (Type type = behaviour.GetType(); method == null && type != typeof(MonoBehaviour); type = type.BaseType)
+				{
+					method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length <= 1);
+				}
+				if (method == null)
+				{
+					continue;
+				}
+				received = true;
+				try
+				{
+					method.Invoke(behaviour, method.GetParameters().Length == 0 ? null : new[] { value });
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException ?? e);
+				}
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		// A blank object searched by a name has an object of that name below it (Blank.NameSought), made once.
+		internal void _Seek()
+		{
+			string name = m_blank ? Blank.NameSought() : null;
+			if (name != null && !name.Contains('/') && !m_transform._InTree(name) && (m_sought ??= new HashSet<string>()).Add(name))
+			{
+				Blank.Child(this, name);
+			}
 		}
 
 		// Finds an active object by name, or by a path "a/b/c" ("/a/b" starts at a root).
@@ -740,6 +801,12 @@ namespace UnityEngine
 		internal virtual void _OnDisable()
 		{
 		}
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver,
 	}
 
 	// ---- attributes ----

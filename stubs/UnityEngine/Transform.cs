@@ -89,7 +89,20 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => m_children.Count;
+		public int childCount
+		{
+			get
+			{
+				m_gameObject._Seek();
+				return m_children.Count;
+			}
+		}
+
+		// whether this object or one below it has the name
+		internal bool _InTree(string name)
+		{
+			return m_gameObject.m_name == name || m_children.Exists(child => child._InTree(name));
+		}
 
 		public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -153,7 +166,7 @@ namespace UnityEngine
 
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-		// a direct child by name, or a path "a/b/c" below this one; inactive children are found too
+		// a direct child by name, or a path "a/b/c" below this one; inactive children are found too; a blank object has it
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -171,6 +184,10 @@ namespace UnityEngine
 						next = child;
 						break;
 					}
+				}
+				if ((object)next == null && t.m_gameObject.m_blank)
+				{
+					next = Blank.Child(t.m_gameObject, part).m_transform;
 				}
 				if ((object)next == null)
 				{

@@ -1,0 +1,336 @@
+// Stand-in for the Unity engine: the shape of a blank placeholder prefab, one that the editor made and that is not here.
+// An object instantiated from a placeholder prefab, and every object under it, is blank. It has what the game's code
+// asks of it, as the loaded prefab would: the behaviours asked for (GameObject.GetComponent), the children looked up
+// by name (Transform.Find, and the searches of the game's own that go through GetComponentsInChildren<Transform> or
+// childCount), and in each behaviour that comes onto it the references the editor sets. What is asked is read from
+// the game's code itself: the name a search was given, the length an array field is read to.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+
+namespace UnityEngine
+{
+	internal static class Blank
+	{
+		// A behaviour made for a field has its own fields filled in turn, down to this depth, and not when its class
+		// is being filled above it already (a class holding its own class).
+		private const int MAX_DEPTH = 4;
+		private static readonly List<Type> s_filling = new List<Type>();
+
+		internal static bool CanAdd(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
+
+		internal static GameObject Child(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name, false);
+			child.m_blank = true;
+			child.m_transform.SetParent(parent.m_transform, false);
+			return child;
+		}
+
+		/// <summary>
+		/// Sets, as the editor would, each null field of the behaviour that the editor shows (public or [SerializeField])
+		/// and that holds an engine object: a blank child named after the field, carrying the field's type. An array or
+		/// a List gets the length that the code reading it needs. The stand-ins' own classes keep their fields.
+		/// </summary>
+		internal static void Fill(Component component)
+		{
+			Type componentType = component.GetType();
+			if (s_filling.Count >= MAX_DEPTH || s_filling.Contains(componentType))
+			{
+				return;
+			}
+			s_filling.Add(componentType);
+			try
+			{
+				for (Type type = componentType; type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+				{
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
+						{
+							continue;
+						}
+						object value = _Value(component.m_gameObject, field);
+						if (value != null)
+						{
+							field.SetValue(component, value);
+						}
+					}
+				}
+			}
+			finally
+			{
+				s_filling.Remove(componentType);
+			}
+		}
+
+		private static object _Value(GameObject parent, FieldInfo field)
+		{
+			Type type = field.FieldType;
+			bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+			Type element = type.IsArray ? type.GetElementType() : isList ? type.GetGenericArguments()[0] : type;
+			if (element != typeof(GameObject) && element != typeof(Transform) && !CanAdd(element))
+			{
+				return null;
+			}
+			if (element == type)
+			{
+				return _Make(parent, field.Name, type);
+			}
+			int length = ArrayLength(field);
+			IList items = type.IsArray ? Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(type);
+			for (int i = 0; i < length; i++)
+			{
+				object item = _Make(parent, field.Name + i, element);
+				if (type.IsArray)
+				{
+					items[i] = item;
+				}
+				else
+				{
+					items.Add(item);
+				}
+			}
+			return items;
+		}
+
+		private static object _Make(GameObject parent, string name, Type type)
+		{
+			GameObject child = Child(parent, name);
+			return type == typeof(GameObject) ? child : type == typeof(Transform) ? child.m_transform : child._AddComponent(type, true);
+		}
+
+		// ---- what the game's code asks ----
+
+		/// <summary>
+		/// The length that the code of the field's class reads an array field to: one past the highest constant index it
+		/// reads, or the constant bound (a number, an enum's count) of a loop whose counter indexes it. 0 when the code
+		/// does not say.
+		/// </summary>
+		internal static int ArrayLength(FieldInfo field)
+		{
+			int length = 0;
+			foreach (MethodBase method in _Methods(field.DeclaringType))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 0; i + 2 < code.Count; i++)
+				{
+					if (code[i].opCode != OpCodes.Ldfld || !_Is(method, code[i], field))
+					{
+						continue;
+					}
+					// the index: a constant, a local, or a local kept in a field (an iterator's)
+					int next = code[i + 1].opCode == OpCodes.Ldarg_0 && code[i + 2].opCode == OpCodes.Ldfld ? i + 3 : i + 2;
+					if (next >= code.Count || !code[next].opCode.Name.StartsWith("ldelem"))
+					{
+						continue;
+					}
+					int? constant = _Constant(code[i + 1]);
+					length = Math.Max(length, constant.HasValue ? constant.Value + 1 : _LoopBound(code, code[next - 1]));
+				}
+			}
+			return length;
+		}
+
+		// the bound N of "counter < N" (or N + 1 of "counter <= N") in the method
+		private static int _LoopBound(List<Instruction> code, Instruction counter)
+		{
+			int bound = 0;
+			for (int j = 0; j + 2 < code.Count; j++)
+			{
+				int? n = _Constant(code[j + 1]);
+				if (!n.HasValue || code[j].opCode != counter.opCode || code[j].operand != counter.operand)
+				{
+					continue;
+				}
+				string compare = code[j + 2].opCode.Name;
+				if (compare == "clt" || compare.StartsWith("blt") || compare.StartsWith("bge"))
+				{
+					bound = Math.Max(bound, n.Value);
+				}
+				else if (compare == "cgt" || compare.StartsWith("ble") || compare.StartsWith("bgt"))
+				{
+					bound = Math.Max(bound, n.Value + 1);
+				}
+			}
+			return bound;
+		}
+
+		/// <summary>
+		/// The name that a search of the game's by name was given, read from the code that called it: the innermost game
+		/// method on the stack that takes a string parameter called a name, and the literal that its callers passed in
+		/// it. Null when it is not a literal, when the engine was called by another stand-in, or when the search is a
+		/// nested call of itself (the outer call asked).
+		/// </summary>
+		internal static string NameSought()
+		{
+			StackFrame[] frames = new StackTrace(2, false).GetFrames();
+			MethodBase callee = null;
+			int argument = -1;
+			foreach (StackFrame frame in frames)
+			{
+				MethodBase method = frame.GetMethod();
+				if (callee == null && method?.DeclaringType?.Namespace == "UnityEngine" && method.Module.Assembly == typeof(Object).Assembly)
+				{
+					continue;
+				}
+				if (callee == null)
+				{
+					// the search is the game's, the engine's caller
+					if (method == null || method.Module.Assembly == typeof(Object).Assembly)
+					{
+						return null;
+					}
+					ParameterInfo name = method.GetParameters().FirstOrDefault(p => p.ParameterType == typeof(string) && p.Name.ToLowerInvariant().Contains("name"));
+					if (name == null || frames.Count(f => f.GetMethod() == method) > 1)
+					{
+						return null;
+					}
+					callee = method;
+					argument = name.Position + (method.IsStatic ? 0 : 1);
+					continue;
+				}
+				// the call into the callee nearest where this frame stands, and what pushed the argument
+				if (method == null)
+				{
+					return null;
+				}
+				List<Instruction> code = _Code(method);
+				int call = -1;
+				for (int i = 0; i < code.Count; i++)
+				{
+					if (code[i].opCode.FlowControl == FlowControl.Call && _Is(method, code[i], callee) && (call < 0 || Math.Abs(code[i].offset - frame.GetILOffset()) < Math.Abs(code[call].offset - frame.GetILOffset())))
+					{
+						call = i;
+					}
+				}
+				int pushed = call - (callee.GetParameters().Length + (callee.IsStatic ? 0 : 1) - argument);
+				if (call < 0 || pushed < 0)
+				{
+					return null;
+				}
+				Instruction push = code[pushed];
+				if (push.opCode == OpCodes.Ldstr)
+				{
+					return method.Module.ResolveString(push.operand);
+				}
+				int? forwarded = _Argument(push);
+				if (!forwarded.HasValue)
+				{
+					return null;
+				}
+				callee = method;
+				argument = forwarded.Value;
+			}
+			return null;
+		}
+
+		// ---- reading the game's IL ----
+
+		internal struct Instruction
+		{
+			internal int offset;
+			internal OpCode opCode;
+			internal int operand;
+		}
+
+		private static readonly Dictionary<short, OpCode> s_opCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+		private static readonly Dictionary<MethodBase, List<Instruction>> s_code = new Dictionary<MethodBase, List<Instruction>>();
+
+		private static List<Instruction> _Code(MethodBase method)
+		{
+			List<Instruction> code;
+			if (s_code.TryGetValue(method, out code))
+			{
+				return code;
+			}
+			code = new List<Instruction>();
+			byte[] il = method.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+			for (int at = 0; at < il.Length;)
+			{
+				Instruction instruction = new Instruction { offset = at };
+				short value = il[at++];
+				if (value == 0xFE)
+				{
+					value = (short)(0xFE00 | il[at++]);
+				}
+				instruction.opCode = s_opCodes[value];
+				switch (instruction.opCode.OperandType)
+				{
+					case OperandType.InlineNone:
+						break;
+					case OperandType.ShortInlineI:
+						instruction.operand = (sbyte)il[at++];
+						break;
+					case OperandType.ShortInlineBrTarget:
+					case OperandType.ShortInlineVar:
+						instruction.operand = il[at++];
+						break;
+					case OperandType.InlineVar:
+						instruction.operand = BitConverter.ToUInt16(il, at);
+						at += 2;
+						break;
+					case OperandType.InlineI8:
+					case OperandType.InlineR:
+						at += 8;
+						break;
+					case OperandType.InlineSwitch:
+						at += 4 + 4 * BitConverter.ToInt32(il, at);
+						break;
+					default:
+						instruction.operand = BitConverter.ToInt32(il, at);
+						at += 4;
+						break;
+				}
+				code.Add(instruction);
+			}
+			s_code[method] = code;
+			return code;
+		}
+
+		// the class's methods, with those the compiler made for its lambdas and iterators
+		private static IEnumerable<MethodBase> _Methods(Type type)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			return type.GetMethods(all).Cast<MethodBase>().Concat(type.GetConstructors(all)).Concat(type.GetNestedTypes(BindingFlags.NonPublic).SelectMany(_Methods));
+		}
+
+		// whether the instruction's token names the member
+		private static bool _Is(MethodBase method, Instruction instruction, MemberInfo member)
+		{
+			try
+			{
+				MemberInfo resolved = method.Module.ResolveMember(instruction.operand, method.DeclaringType?.GetGenericArguments(), method.IsGenericMethod ? method.GetGenericArguments() : null);
+				return resolved.MetadataToken == member.MetadataToken && resolved.Module == member.Module;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
+		}
+
+		private static int? _Constant(Instruction instruction)
+		{
+			string name = instruction.opCode.Name;
+			if (name == "ldc.i4" || name == "ldc.i4.s")
+			{
+				return instruction.operand;
+			}
+			return name.StartsWith("ldc.i4.") ? (name == "ldc.i4.m1" ? -1 : name[7] - '0') : (int?)null;
+		}
+
+		private static int? _Argument(Instruction instruction)
+		{
+			string name = instruction.opCode.Name;
+			if (name == "ldarg" || name == "ldarg.s")
+			{
+				return instruction.operand;
+			}
+			return name.StartsWith("ldarg.") ? name[6] - '0' : (int?)null;
+		}
+	}
+}
