@@ -83,7 +83,7 @@ public static class Host
 	// NGUI's touch on the object: pressed, let go, clicked; or the handler that the prefab's button would call
 	private static void _Tap(string name, TextWriter output)
 	{
-		GameObject target = GameObject.Find(name);
+		GameObject target = _Find(name);
 		if (target != null)
 		{
 			UICamera.Notify(target, "OnPress", true);
@@ -109,9 +109,15 @@ public static class Host
 		}
 	}
 
+	// the newest active object of that name (the one on top), or the active one at that path
+	private static GameObject _Find(string name)
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject ?? GameObject.Find(name);
+	}
+
 	private static void _Type(string name, string text, TextWriter output)
 	{
-		UIInput input = GameObject.Find(name)?.GetComponent<UIInput>();
+		UIInput input = _Find(name)?.GetComponent<UIInput>();
 		if (input == null)
 		{
 			output.WriteLine("[host] no input field: " + name);
