@@ -412,8 +412,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Marks a blank placeholder that stands in for an editor-made prefab which is not here (see Blank for its shape). Like every
-	/// prefab's own scripts, it is a MonoBehaviour, so code that runs coroutines on a prefab's behaviour has one.
+	/// Marks a blank placeholder that stands in for an editor-made prefab which is not here (Blank gives its shape).
+	/// Like every prefab's own scripts, it is a MonoBehaviour, so code that runs coroutines on a prefab's behaviour has one.
 	/// </summary>
 	public sealed class PlaceholderPrefab : MonoBehaviour
 	{

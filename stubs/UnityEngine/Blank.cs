@@ -174,14 +174,19 @@ namespace UnityEngine
 			foreach (StackFrame frame in frames)
 			{
 				MethodBase method = frame.GetMethod();
-				if (callee == null && method?.DeclaringType?.Namespace == "UnityEngine" && method.Module.Assembly == typeof(Object).Assembly)
+				if (method == null)
 				{
-					continue;
+					return null;
 				}
+				bool standIn = method.Module.Assembly == typeof(Object).Assembly;
 				if (callee == null)
 				{
-					// the search is the game's, the engine's caller
-					if (method == null || method.Module.Assembly == typeof(Object).Assembly)
+					// past the engine's own frames, the search is the game's
+					if (standIn && method.DeclaringType?.Namespace == "UnityEngine")
+					{
+						continue;
+					}
+					if (standIn)
 					{
 						return null;
 					}
@@ -195,10 +200,6 @@ namespace UnityEngine
 					continue;
 				}
 				// the call into the callee nearest where this frame stands, and what pushed the argument
-				if (method == null)
-				{
-					return null;
-				}
 				List<Instruction> code = _Code(method);
 				int call = -1;
 				for (int i = 0; i < code.Count; i++)
