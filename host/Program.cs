@@ -23,6 +23,8 @@ public static class Host
 	{
 		output = output ?? Console.Out;
 		new GameObject("GoogleIABEventListener");
+		// the boot scene's window manager, which the windows open in; the editor set its grid and back filter: blank here
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("WindowManager")).GetComponent<WindowManager>();
 		GameObject boot = new GameObject("MainScript");
 		boot.AddComponent<MainScript>();
 

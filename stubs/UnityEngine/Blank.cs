@@ -199,18 +199,19 @@ namespace UnityEngine
 					argument = name.Position + (method.IsStatic ? 0 : 1);
 					continue;
 				}
-				// the call into the callee nearest where this frame stands, and what pushed the argument
+				// the call into the callee where this frame stands: the frame tells the start of its statement, so the
+				// first such call from there (or the last one before, if none follows), and what pushed the argument
 				List<Instruction> code = _Code(method);
 				int call = -1;
 				for (int i = 0; i < code.Count; i++)
 				{
-					if (code[i].opCode.FlowControl == FlowControl.Call && _Is(method, code[i], callee) && (call < 0 || Math.Abs(code[i].offset - frame.GetILOffset()) < Math.Abs(code[call].offset - frame.GetILOffset())))
+					if (code[i].opCode.FlowControl == FlowControl.Call && _Is(method, code[i], callee) && (call < 0 || code[call].offset < frame.GetILOffset()))
 					{
 						call = i;
 					}
 				}
-				int pushed = call - (callee.GetParameters().Length + (callee.IsStatic ? 0 : 1) - argument);
-				if (call < 0 || pushed < 0)
+				int pushed = call < 0 ? -1 : _Pusher(method, code, call, callee.GetParameters().Length + (callee.IsStatic ? 0 : 1) - 1 - argument);
+				if (pushed < 0)
 				{
 					return null;
 				}
@@ -298,6 +299,39 @@ namespace UnityEngine
 		{
 			const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 			return type.GetMethods(all).Cast<MethodBase>().Concat(type.GetConstructors(all)).Concat(type.GetNestedTypes(BindingFlags.NonPublic).SelectMany(_Methods));
+		}
+
+		// the instruction that pushed the value lying below the top of the stack by that many values just before code[at],
+		// walking back over what each instruction pops and pushes (an argument may take several, a delegate made in place)
+		private static int _Pusher(MethodBase method, List<Instruction> code, int at, int belowTop)
+		{
+			for (int i = at - 1; i >= 0; i--)
+			{
+				OpCode opCode = code[i].opCode;
+				MethodBase called = null;
+				if (opCode.StackBehaviourPop == StackBehaviour.Varpop || opCode.StackBehaviourPush == StackBehaviour.Varpush)
+				{
+					try
+					{
+						called = method.Module.ResolveMethod(code[i].operand, method.DeclaringType?.GetGenericArguments(), method.IsGenericMethod ? method.GetGenericArguments() : null);
+					}
+					catch (ArgumentException)
+					{
+						return -1;
+					}
+				}
+				int pushes = opCode.StackBehaviourPush == StackBehaviour.Push0 ? 0 : opCode.StackBehaviourPush == StackBehaviour.Push1_push1 ? 2
+					: called != null && opCode != OpCodes.Newobj && (called as MethodInfo)?.ReturnType == typeof(void) ? 0 : 1;
+				int pops = opCode.StackBehaviourPop == StackBehaviour.Pop0 ? 0 : called != null
+					? called.GetParameters().Length + (called.IsStatic || opCode == OpCodes.Newobj ? 0 : 1)
+					: opCode.StackBehaviourPop.ToString().Split('_').Length;
+				if (belowTop < pushes)
+				{
+					return pushes == 1 ? i : -1;
+				}
+				belowTop += pops - pushes;
+			}
+			return -1;
 		}
 
 		// whether the instruction's token names the member

@@ -622,6 +622,11 @@ namespace UnityEngine
 			}
 			List<T> list = new List<T>();
 			_CollectInChildren(list, includeInactive);
+			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren)
+			if (list.Count == 0 && m_blank && Blank.CanAdd(typeof(T)) && (includeInactive || activeInHierarchy))
+			{
+				list.Add((T)(object)_AddComponent(typeof(T), true));
+			}
 			return list.ToArray();
 		}
 
