@@ -1,7 +1,7 @@
 // The start: Unity's part for this game. It makes the boot scene's objects, a GameObject carrying MainScript and
-// the empty GoogleIABEventListener that MainScript and the gem purchase window look up by name, then runs the
-// engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
-// command line runs out. Each time SceneManager's current scene changes, its class is printed.
+// the empty GoogleIABEventListener that MainScript and the gem purchase window look up by name, and the WindowManager
+// that the windows open in, then runs the engine stand-in's frames (30 a second on its clock) until the game quits or
+// the frame count given on the command line runs out. Each time SceneManager's current scene changes, its class is printed.
 // It does the player's part too, from commands on standard input, one a line, before it goes on with the frames:
 // wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it),
 // tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
@@ -134,7 +134,7 @@ public static class Host
 	{
 		output.WriteLine("[screen] scene " + GameManager.GetInstance()?.GetSceneManager()?.GetScene()?.GetType().Name);
 		Transform[] shown = UnityEngine.Object.FindObjectsOfType<Transform>();
-		bool IsWindow(Transform t) => t.name.Contains("Window");
+		bool IsWindow(Transform t) => t.name.Contains("Window") && t.GetComponents<WindowManager>().Length == 0;
 		output.WriteLine("[screen] windows: " + string.Join(", ", shown.Where(t => IsWindow(t) && !_Above(t).Any(IsWindow)).Select(t => t.name)));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 		{

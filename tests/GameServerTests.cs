@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
@@ -8,22 +10,38 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// The game's own network code against the game server stand-in, started in-process; the game's HTTP goes to it
-// through the proxy setting, as http_proxy does for the host.
+// The game's own code against the game server stand-in, started in-process; the game's HTTP goes to it through the
+// proxy setting, as http_proxy and https_proxy send it there for the host.
 [Collection("PlayerLoop")]
-public class GameServerTests
+public class GameServerTests : IDisposable
 {
 	private static readonly Server s_server = Server.Start(0);
+	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
+	private readonly string m_data = Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid());
+	private readonly string m_id = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
+	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
 
-	static GameServerTests()
+	public GameServerTests()
 	{
 		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_data);
+	}
+
+	// the proxy as it was, and none of the test's objects left for the next test's screen
+	public void Dispose()
+	{
+		HttpClient.DefaultProxy = m_proxy;
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
+		{
+			UnityEngine.Object.Destroy(root.gameObject);
+		}
+		PlayerLoop.RunFrame();
 	}
 
 	private static void _RunUntil(Func<bool> done)
 	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.Elapsed < TimeSpan.FromSeconds(20))
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
 		{
 			PlayerLoop.RunFrame();
 			Thread.Sleep(1);
@@ -31,59 +49,100 @@ public class GameServerTests
 		Assert.True(done());
 	}
 
-	private static string _Request(string api, Dictionary<string, string> fields)
+	// a user of the stand-in, signed in by the game as the title does
+	private User _SignedIn()
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
-		foreach (KeyValuePair<string, string> field in fields)
-		{
-			form.AddField(field.Key, field.Value);
-		}
-		string answer = null;
-		GameManager.GetInstance().GetNetwork().RequestConnection(api, form, json => answer = json, null, false);
-		_RunUntil(() => answer != null);
-		return answer;
-	}
-
-	// A new user signed up (the form as SignUpWindow sends it) and signed in by NetworkUtility, as TitleScene does.
-	private static string _SignUpAndIn(string id, string password, string name)
-	{
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-server-test-" + Guid.NewGuid()));
 		new GameManager().Initialize(new GameObject("Main"));
-		byte[] key = Encrypt.GetCsrfToken();
-		byte[] iv = Encrypt.GetCsrfToken();
-		_Request("api/system/sign_up", new Dictionary<string, string> {
-			{ "login_id", id }, { "password", Encrypt.EncryptString(password, key) }, { "user_name", name }, { "language_type", "1" },
-			{ "encrypt", Convert.ToBase64String(iv) }, { "encrypt_iv", Encrypt.EncryptString(Convert.ToBase64String(key), iv) } });
-		string signedIn = null;
-		NetworkUtility.RequestLogin(id, password, json => signedIn = json, null);
-		_RunUntil(() => signedIn != null);
-		GameDataManager.GetInstance().GetSystemData().SignInSync(signedIn);
-		GameDataManager.GetInstance().GetBattleData().SignInSync(signedIn);
-		return signedIn;
+		Users.SignUp(m_id, "secret1", "Cid", 1);
+		string json = null;
+		NetworkUtility.RequestLogin(m_id, "secret1", answer => json = answer, null);
+		_RunUntil(() => json != null);
+		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
+		return Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+	}
+
+	private static void _Tap(string name)
+	{
+		UICamera.Notify(UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject, "OnClick", null);
+	}
+
+	// The start as the README gives it, with the host's input: the title's taps (version check, language, agreement),
+	// the sign-up window, whose register tap does nothing while a field is empty, then sign-in, the master data, the
+	// resource download and the main menu, which shows the stand-in's answers and opens the new user's tutorial.
+	[Fact]
+	public void ANewUserTapsThroughTheTitleIntoTheMainMenuAndItsTutorial()
+	{
+		StringWriter output = new StringWriter();
+		string input = "wait 300\ntap CollisionPanel\nwait 30\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\ntap SelectListItem(Clone)\n"
+			+ "tap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 30\ntap m_btnSignUp\nwait 30\n"
+			+ "type m_inputId " + m_id + "\ntype m_inputPassword secret1\ntype m_inputCheckPassword secret1\ntap m_btnRegister\nwait 30\nscreen\n"
+			+ "type m_inputUserName Ann\ntap m_btnRegister\nwait 300\nscreen";
+
+		Host.Run(0, scene => { }, new StringReader(input), output);
+
+		string[] screens = output.ToString().Split("[screen] scene ");
+		User user = Users.SignIn(m_id, "secret1");
+		Assert.StartsWith("TitleScene", screens[1]);
+		Assert.Contains("SignUpWindow(Clone)", screens[1].Split('\n')[1]);
+		Assert.StartsWith("MainMenuScene", screens[2]);
+		Assert.Contains("/m_playerName: Ann\n", screens[2]);
+		Assert.Contains("/m_gold: " + NumberUtility.AddComma(User.Int(user.Row["money"])) + "\n", screens[2]);
+		Assert.Contains("/m_gem: " + NumberUtility.AddComma(User.Int(user.MagicStone["free_magic_stone"])) + "\n", screens[2]);
+		Assert.Contains("label TutorialMessage(Clone)/m_messageLabel: ", screens[2]);
+		Assert.True(File.Exists(Path.Combine(m_data, "story_main_01.unity3d")));
 	}
 
 	[Fact]
-	public void ANewUserSignsUpAndSignsInWithANewSession()
+	public void AWrongPasswordIsRefusedWithTheStandInsMessageAndNothingIsSaved()
 	{
-		_SignUpAndIn("alice" + Guid.NewGuid().ToString("N"), "secret1", "Alice");
-
-		Assert.Equal(32, GameDataManager.GetInstance().GetSystemData().GetSessionId().Length);
-		Assert.Equal("Alice", GameDataManager.GetInstance().GetBattleData().GetUserName());
-		Assert.Equal("secret1", SaveDataUtility.GetString("Password", ""));
-	}
-
-	[Fact]
-	public void AWrongPasswordIsRefusedAndNothingIsSaved()
-	{
-		string id = "bob" + Guid.NewGuid().ToString("N");
-		_SignUpAndIn(id, "secret1", "Bob");
+		_SignedIn();
 		SaveDataUtility.DeleteKey("LoginId");
 		bool refused = false;
 
-		NetworkUtility.RequestLogin(id, "secret2", json => Assert.Fail(json), () => refused = true);
+		NetworkUtility.RequestLogin(m_id, "secret2", json => Assert.Fail(json), () => refused = true);
 
 		_RunUntil(() => refused);
 		Assert.False(SaveDataUtility.HasKey("LoginId"));
+		Assert.Equal("wrong ID or password", UnityEngine.Object.FindObjectsOfType<UILabel>().Last(label => label.name == "Message").text);
+	}
+
+	// A call with a session that is no longer the user's asks the game to sign in again (T5); it does, with the saved
+	// login, and the call is answered under the new session.
+	[Fact]
+	public void ACallWithAnOldSessionSignsInAgainAndIsAnswered()
+	{
+		_SignedIn();
+		GameSystemData system = GameDataManager.GetInstance().GetSystemData();
+		system.SignInSync(new Dictionary<string, object> { { "session_id", "old" } });
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", system.GetSessionId());
+		string json = null;
+
+		GameManager.GetInstance().GetNetwork().RequestConnection("api/top/init", form, answer => json = answer, null, false);
+
+		_RunUntil(() => json != null);
+		Assert.NotEqual("old", system.GetSessionId());
+		Assert.Equal("Cid", ((Dictionary<string, object>)((Dictionary<string, object>)MiniJSON.Json.Deserialize(json))["user"])["name"]);
+	}
+
+	// The tutorial's last step: the hero choice (CharaSelectMenuComponent, a hero in each of its two phases, then the
+	// confirmation) makes them the user's heroes, with their weapons, stories and party, and ends the tutorial.
+	[Fact]
+	public void TheTutorialsHeroChoiceGivesTheUserItsHeroesAndPartyAndEndsTheTutorial()
+	{
+		User user = _SignedIn();
+		CharaSelectMenuComponent.Show();
+		PlayerLoop.RunFrame();
+
+		_Tap("m_btnOk");
+		_Tap("m_btnOk");
+		_Tap("PositiveButton");
+
+		_RunUntil(() => user.Table("user_party").Count > 0);
+		Assert.Equal(new[] { 1000000, 1000800 }, user.Table("user_hero").Select(hero => User.Int(hero["hero_id"])));
+		Assert.Equal(user.Table("user_weapon").Select(weapon => weapon["id"]), user.Table("user_hero").Select(hero => hero["user_weapon_id"]));
+		Assert.Equal(1000000, User.Int(user.Table("user_party")[0]["leader_hero_id"]));
+		Assert.Equal(TutorialApi.TUTORIAL_END, User.Int(user.Row["tutorial_chapter"]));
+		Assert.Equal(2, user.Table("user_hero_story").Count);
 	}
 }

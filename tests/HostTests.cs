@@ -13,14 +13,19 @@ public class HostTests
 	public void TheTitleShowsItsVersionAndATapOnItsScreenRunsTheVersionCheck()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid()));
-		// the store's address leads to a closed port of this machine, unless a proxy here was set already
-		if (HttpClient.DefaultProxy.GetProxy(new Uri("https://play.google.com/"))?.IsLoopback != true)
-		{
-			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
-		}
+		// the store's address leads to a closed port of this machine (the proxy setting is read at each request)
+		IWebProxy proxy = HttpClient.DefaultProxy;
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
 		StringWriter output = new StringWriter();
 
-		Host.Run(0, scene => { }, new StringReader("wait 270\nscreen\ntap CollisionPanel\nwait 35\ntap CollisionPanel\nwait 30\nscreen"), output);
+		try
+		{
+			Host.Run(0, scene => { }, new StringReader("wait 270\nscreen\ntap CollisionPanel\nwait 35\ntap CollisionPanel\nwait 30\nscreen"), output);
+		}
+		finally
+		{
+			HttpClient.DefaultProxy = proxy;
+		}
 
 		string[] screens = output.ToString().Split("[screen] scene ");
 		Assert.Contains("label Title(Clone)/m_versionLabel: Ver 1.1.7", screens[1]);

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -12,7 +13,17 @@ namespace UnityEngine
 	// One request on the thread pool; the frame loop only reads what it has set.
 	internal sealed class HttpJob
 	{
-		private static readonly HttpClient s_client = new HttpClient();
+		private static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { Proxy = new CurrentProxy() });
+
+		// the proxy setting (http_proxy, or HttpClient.DefaultProxy) as it stands at each request, not only at the first
+		private sealed class CurrentProxy : IWebProxy
+		{
+			public ICredentials Credentials { get; set; }
+
+			public Uri GetProxy(Uri destination) => HttpClient.DefaultProxy.GetProxy(destination);
+
+			public bool IsBypassed(Uri host) => HttpClient.DefaultProxy.IsBypassed(host);
+		}
 
 		private volatile bool m_isDone;
 		internal byte[] m_bytes = new byte[0];
