@@ -22,9 +22,8 @@ public static class Host
 	public static int Run(int frames, Action<SceneCtrl> onSceneChanged, TextReader commands = null, TextWriter output = null)
 	{
 		output = output ?? Console.Out;
-		new GameObject("GoogleIABEventListener");
-		GameObject boot = new GameObject("MainScript");
-		boot.AddComponent<MainScript>();
+		UnityEngine.SceneManagement.SceneManager.sceneBuilder = index => _MakeBootScene();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 
 		SceneCtrl shown = null;
 		int frame = 0;
@@ -132,7 +131,7 @@ public static class Host
 	{
 		output.WriteLine("[screen] scene " + GameManager.GetInstance()?.GetSceneManager()?.GetScene()?.GetType().Name);
 		Transform[] shown = UnityEngine.Object.FindObjectsOfType<Transform>();
-		bool IsWindow(Transform t) => t.name.Contains("Window");
+		bool IsWindow(Transform t) => t.name.Contains("Window") && t.name != "WindowManager";
 		output.WriteLine("[screen] windows: " + string.Join(", ", shown.Where(t => IsWindow(t) && !_Above(t).Any(IsWindow)).Select(t => t.name)));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 		{
@@ -162,6 +161,18 @@ public static class Host
 			}
 		}
 		return false;
+	}
+
+	// The boot scene's objects: MainScript, the billing listener's object, and the scene's WindowManager (an editor-made
+	// object: blank, as a placeholder prefab is).
+	private static void _MakeBootScene()
+	{
+		new GameObject("GoogleIABEventListener");
+		GameObject boot = new GameObject("MainScript");
+		boot.AddComponent<MainScript>();
+		GameObject windowManager = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("WindowManager"));
+		windowManager.name = "WindowManager";
+		windowManager.GetComponent<WindowManager>();
 	}
 
 	public static int Main(string[] args)

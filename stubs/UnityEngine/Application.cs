@@ -450,12 +450,24 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	// Engine scenes are not written here: loading one is logged and nothing else changes.
+	// Engine scenes are not written here: the program that runs the engine (the host) makes a scene's objects.
+	// Loading a scene destroys every object of the scene, then has the host make the new scene's objects.
 	public class SceneManager
 	{
+		/// <summary>Makes the objects of the scene of that build index; set by the host.</summary>
+		public static System.Action<int> sceneBuilder;
+
 		public static void LoadScene(int sceneBuildIndex)
 		{
 			Debug.Log("SceneManager.LoadScene: " + sceneBuildIndex);
+			foreach (GameObject go in PlayerLoop.s_gameObjects.ToArray())
+			{
+				if (go.transform.parent == null)
+				{
+					Object.DestroyImmediate(go);
+				}
+			}
+			sceneBuilder?.Invoke(sceneBuildIndex);
 		}
 	}
 }
