@@ -1,7 +1,7 @@
 // The start: Unity's part for this game. It makes the boot scene's objects, a GameObject carrying MainScript and
-// the empty GoogleIABEventListener that MainScript and the gem purchase window look up by name, and the WindowManager
-// that the windows open in, then runs the engine stand-in's frames (30 a second on its clock) until the game quits or
-// the frame count given on the command line runs out. Each time SceneManager's current scene changes, its class is printed.
+// the empty GoogleIABEventListener that MainScript and the gem purchase window look up by name, then runs the
+// engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
+// command line runs out. Each time SceneManager's current scene changes, its class is printed.
 // It does the player's part too, from commands on standard input, one a line, before it goes on with the frames:
 // wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it),
 // tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
@@ -22,11 +22,8 @@ public static class Host
 	public static int Run(int frames, Action<SceneCtrl> onSceneChanged, TextReader commands = null, TextWriter output = null)
 	{
 		output = output ?? Console.Out;
-		new GameObject("GoogleIABEventListener");
-		// the boot scene's window manager, which the windows open in; the editor set its grid and back filter: blank here
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("WindowManager")).GetComponent<WindowManager>();
-		GameObject boot = new GameObject("MainScript");
-		boot.AddComponent<MainScript>();
+		UnityEngine.SceneManagement.SceneManager.sceneBuilder = index => _MakeBootScene();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 
 		SceneCtrl shown = null;
 		int frame = 0;
@@ -134,7 +131,7 @@ public static class Host
 	{
 		output.WriteLine("[screen] scene " + GameManager.GetInstance()?.GetSceneManager()?.GetScene()?.GetType().Name);
 		Transform[] shown = UnityEngine.Object.FindObjectsOfType<Transform>();
-		bool IsWindow(Transform t) => t.name.Contains("Window") && t.GetComponents<WindowManager>().Length == 0;
+		bool IsWindow(Transform t) => t.name.Contains("Window") && t.name != "WindowManager";
 		output.WriteLine("[screen] windows: " + string.Join(", ", shown.Where(t => IsWindow(t) && !_Above(t).Any(IsWindow)).Select(t => t.name)));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 		{
@@ -164,6 +161,18 @@ public static class Host
 			}
 		}
 		return false;
+	}
+
+	// The boot scene's objects: MainScript, the billing listener's object, and the scene's WindowManager (an editor-made
+	// object: blank, as a placeholder prefab is).
+	private static void _MakeBootScene()
+	{
+		new GameObject("GoogleIABEventListener");
+		GameObject boot = new GameObject("MainScript");
+		boot.AddComponent<MainScript>();
+		GameObject windowManager = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("WindowManager"));
+		windowManager.name = "WindowManager";
+		windowManager.GetComponent<WindowManager>();
 	}
 
 	public static int Main(string[] args)
