@@ -23,6 +23,24 @@ namespace UnityEngine
 
 		internal static bool CanAdd(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
 
+		/// <summary>
+		/// The game's menu behaviour that a scene prefab carries, named after it: for "CharacterScene" the class
+		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; null when none.
+		/// </summary>
+		internal static Type MenuOf(string prefabName)
+		{
+			const string SUFFIX = "MenuComponent";
+			if (!prefabName.EndsWith("Scene"))
+			{
+				return null;
+			}
+			return AppDomain.CurrentDomain.GetAssemblies().Where(assembly => assembly != typeof(Object).Assembly)
+				.SelectMany(assembly => { try { return assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+				.Where(type => typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && type.Name.Length > SUFFIX.Length && type.Name.EndsWith(SUFFIX)
+					&& prefabName.StartsWith(type.Name.Substring(0, type.Name.Length - SUFFIX.Length)))
+				.OrderByDescending(type => type.Name.Length).FirstOrDefault();
+		}
+
 		internal static GameObject Child(GameObject parent, string name)
 		{
 			GameObject child = new GameObject(name, false);
