@@ -133,6 +133,10 @@ namespace GameServer
 			return user;
 		}
 
+		public static IEnumerable<User> All() => s_byLoginId.Values;
+
+		public static User ById(int id) => s_byLoginId.Values.FirstOrDefault(user => user.Id == id);
+
 		public static User BySession(string sessionId) => string.IsNullOrEmpty(sessionId) ? null : s_byLoginId.Values.FirstOrDefault(user => user.SessionId == sessionId);
 	}
 }

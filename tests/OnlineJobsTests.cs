@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+// The online jobs through the game's own code against the game server stand-in (in-process) and, for the matched
+// battle, the online battle server stand-in (node): records and rewards, the auto battle, matching and the battle.
+[Collection("PlayerLoop")]
+public class OnlineJobsTests : IDisposable
+{
+	private static readonly Server s_server = Server.Start(0);
+	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
+	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
+
+	public OnlineJobsTests()
+	{
+		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "online-jobs-test-" + Guid.NewGuid()));
+	}
+
+	public void Dispose()
+	{
+		HttpClient.DefaultProxy = m_proxy;
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
+		{
+			UnityEngine.Object.Destroy(root.gameObject);
+		}
+		PlayerLoop.RunFrame();
+	}
+
+	private static void _RunUntil(Func<bool> done)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
+		{
+			PlayerLoop.RunFrame();
+			Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+
+	// A user past the tutorial and its heroes' first stories, with a party of two heroes and the battles open (the dungeons 200300 and 200500 begun).
+	private static User _Player(string name)
+	{
+		User user = Users.SignUp(name + Guid.NewGuid().ToString("N").Substring(0, 8), "secret1", name, 1);
+		user.Row["tutorial_chapter"] = TutorialApi.TUTORIAL_END;
+		user.AddHero(1000000);
+		user.AddHero(1000800);
+		user.Table("user_hero_story").ForEach(story => story["status"] = 1);
+		user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
+		user.AddRow("user_dungeon", new Dictionary<string, object> { { "dungeon_id", 200300 }, { "status", 1 } });
+		user.AddRow("user_dungeon", new Dictionary<string, object> { { "dungeon_id", 200500 }, { "status", 1 } });
+		return user;
+	}
+
+	// the game's request under the user's session, and its answer
+	private static Dictionary<string, object> _Call(User user, string path, Dictionary<string, object> fields)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", user.SessionId);
+		foreach (KeyValuePair<string, object> field in fields)
+		{
+			form.AddField(field.Key, field.Value.ToString());
+		}
+		string json = null;
+		GameManager.GetInstance().GetNetwork().RequestConnection(path, form, answer => json = answer, null, false);
+		_RunUntil(() => json != null);
+		return (Dictionary<string, object>)MiniJSON.Json.Deserialize(json);
+	}
+
+	// The battle's end on the user's side: its points, then the result screen, which sends the result.
+	private static void _ResultScreen(User user, int matchingId, GameDefines.BATTLE_TYPE type, params User[] ranked)
+	{
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+		battleData.Initialize();
+		battleData.OnlineMatchingStart("{\"online_matching_id\":" + matchingId + "}").MoveNext();
+		battleData.SetBattleType(type);
+		battleData.SetUserId(user.Id);
+		for (int i = 0; i < ranked.Length; i++)
+		{
+			CharacterDefine.PLAYER_TYPE playerType = (CharacterDefine.PLAYER_TYPE)(i + 1);
+			battleData.SetPlayerTypeByUserId(playerType, ranked[i].Id);
+			battleData.SetUserName(playerType, ranked[i].Row["name"].ToString());
+			battleData.AddBattlePoint(BattlePointIdDefines.BATTLE_POINT_ID.ID_FIRST_GET_POINT, 100 * (ranked.Length - i), playerType, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER);
+			if (ranked[i] == user)
+			{
+				battleData.SetPlayerType(playerType);
+			}
+		}
+		// the result screen's effect, downloaded as its asset bundle
+		Directory.CreateDirectory(Application.persistentDataPath);
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "sfx0009400" + AssetBundleUtility.ASSETBUNDLE_EXTENSION), "");
+		BattleResultComponent.StartCutIn(null);
+	}
+
+	// Runs the host as the user, on a new device (language, terms) signed in with the saved login, to the main menu, then the input given.
+	private static string _Host(User user, string input)
+	{
+		SaveDataUtility.SetString("LoginId", user.LoginId);
+		SaveDataUtility.SetString("Password", user.Password);
+		StringWriter output = new StringWriter();
+		Host.Run(0, scene => { }, new StringReader("wait 300\ntap CollisionPanel\nwait 30\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\n"
+			+ "tap SelectListItem(Clone)\ntap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 300\n" + input), output);
+		File.WriteAllText(Path.Combine(Path.GetTempPath(), "online-jobs-host.txt"), output.ToString());
+		return output.ToString();
+	}
+
+	// Records and rewards: two users matched, a result sent from the first one's result screen: the ratings change by
+	// rank, the records count the battle; the record screen shows it, the reward list its band, and the reward that
+	// the first user's rating reached waits in its posts.
+	[Fact]
+	public void AResultChangesRatingsAndRecordsWhichTheRecordScreenShowsAndSendsTheRewardReached()
+	{
+		new GameManager().Initialize(new GameObject("Main"));
+		User ann = _Player("Ann"), bob = _Player("Bob");
+		int room = User.Int(_Call(ann, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
+		Assert.Equal(room, User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString()));
+		GameManager.GetInstance().GetGameDataManager().GetSystemData().SignInSync(new Dictionary<string, object> { { "session_id", ann.SessionId } });
+
+		_ResultScreen(ann, room, GameDefines.BATTLE_TYPE.BATTLE_TYPE_NORMAL, ann, bob);
+
+		_RunUntil(() => User.Int(ann.Row["rating"]) != 0);
+		Assert.Equal(new[] { 30, 10 }, new[] { ann, bob }.Select(user => User.Int(user.Row["rating"])));
+		Assert.Equal(1, User.Int(bob.Table("central_battle_record_total")[0]["rank_2"]));
+		Assert.Equal(500, User.Int(ann.Table("user_post").Single()["count"]));
+
+		string screen = _Host(ann, "tap BtnBattleRecord\nwait 150\nscreen\n");
+		Assert.Contains("/m_ratingLabel: 30\n", screen);
+		Assert.Contains("/CountPopup: 1\n", screen);
+	}
+}
