@@ -131,8 +131,14 @@ public class OnlineJobsTests : IDisposable
 		Assert.Equal(1, User.Int(bob.Table("central_battle_record_total")[0]["rank_2"]));
 		Assert.Equal(500, User.Int(ann.Table("user_post").Single()["count"]));
 
-		string screen = _Host(ann, "tap BtnBattleRecord\nwait 150\nscreen\n");
-		Assert.Contains("/m_ratingLabel: 30\n", screen);
-		Assert.Contains("/CountPopup: 1\n", screen);
+		string[] screens = _Host(ann, "tap BtnBattle\nwait 90\nscreen\ntap m_btnBattleBonus\nwait 60\nscreen\ntap BtnBattleRecord\nwait 90\nscreen\n").Split("[screen] scene ");
+		Assert.Contains("BattleScene(Clone)/m_lblRating: 30\n", screens[1]);
+		Assert.Contains("BattleMenuButton(Clone)/m_title: Arena: Four Corners\n", screens[1]);
+		Assert.Contains("BattleRewardListItem(Clone)/m_lblAttachItemName: 500 gold\n", screens[2]);
+		Assert.Contains("BattleRewardListItem(Clone)/m_lblTitle: Reach rating 10\n", screens[2]);
+		Assert.Contains("/CountPopup: 1\n", screens[3]);
+		Assert.Contains("BattleRecordScene(Clone)/m_totalBattleCountLabel: 1 times\n", screens[3]);
+		Assert.Contains("BattleRecordScene(Clone)/m_ratingLabel: 30\n", screens[3]);
+		Assert.Contains("BattleRecordScene(Clone)/m_victoryOrDefeteCountLabel: [f5dba4]1st [-]1 times", screens[3]);
 	}
 }
