@@ -23,6 +23,17 @@ public class OnlineJobsTests : IDisposable
 	{
 		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "online-jobs-test-" + Guid.NewGuid()));
+		// the battle's asset bundles as the resource download stores them, blank (models, panels, effects)
+		Directory.CreateDirectory(Application.persistentDataPath);
+		foreach (string bundle in new[] { "sfx0009400", "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002"  })
+		{
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, bundle + AssetBundleUtility.ASSETBUNDLE_EXTENSION), new byte[0]);
+		}
+		// the heroes' AI (personalities 1 and 2), downloaded as made-up state machines of one state
+		foreach (string personality in new[] { "sm0000001", "sm0000002" })
+		{
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, personality + ".sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}");
+		}
 	}
 
 	public void Dispose()
@@ -60,6 +71,19 @@ public class OnlineJobsTests : IDisposable
 		return user;
 	}
 
+	// The game as after the title: the master data loaded and the user signed in.
+	private static void _Game(User user)
+	{
+		new GameManager().Initialize(new GameObject("Main"));
+		string json = null;
+		bool loaded = false;
+		GameManager.GetInstance().GetNetwork().DecompressResponse((string)ClientData.ListInfo(new Request()), text => json = text);
+		ParameterManager.GetInstance().LoadParameterByNetworkSync(json, true, () => loaded = true);
+		_RunUntil(() => loaded);
+		GameManager.GetInstance().GetGameDataManager().GetSystemData().SignInSync(new Dictionary<string, object> { { "session_id", user.SessionId } });
+		GameManager.GetInstance().GetGameDataManager().GetBattleData().SetUserId(user.Id);
+	}
+
 	// the game's request under the user's session, and its answer
 	private static Dictionary<string, object> _Call(User user, string path, Dictionary<string, object> fields)
 	{
@@ -94,9 +118,6 @@ public class OnlineJobsTests : IDisposable
 				battleData.SetPlayerType(playerType);
 			}
 		}
-		// the result screen's effect, downloaded as its asset bundle
-		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "sfx0009400" + AssetBundleUtility.ASSETBUNDLE_EXTENSION), "");
 		BattleResultComponent.StartCutIn(null);
 	}
 
@@ -140,5 +161,33 @@ public class OnlineJobsTests : IDisposable
 		Assert.Contains("BattleRecordScene(Clone)/m_totalBattleCountLabel: 1 times\n", screens[3]);
 		Assert.Contains("BattleRecordScene(Clone)/m_ratingLabel: 30\n", screens[3]);
 		Assert.Contains("BattleRecordScene(Clone)/m_victoryOrDefeteCountLabel: [f5dba4]1st [-]1 times", screens[3]);
+	}
+
+	// The auto battle: the stand-in's answer holds the stage's map, the action order and the parties of the player and
+	// of other users, all played by the AI (the run to the end is not reached here: the battle's start production does
+	// not end in the engine stand-in); its result, sent from the result screen, changes the player's auto battle rating.
+	[Fact]
+	public void AnAutoBattleOfStoredPartiesRunsByItselfToItsResult()
+	{
+		User other = _Player("Cid"), ann = _Player("Ann");
+		_Game(ann);
+		DungeonStageParam stage = new DungeonStageParam { id = 3001001, dungeon_id = 300100, name = "STAGE_NAME_3001001" };
+
+		AutoBattleScene.GenerateScene(stage, new DungeonParam { id = 300100, dungeon_type = 5 });
+
+		CharacterManager characters = GameManager.GetInstance().GetCharacterManager();
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+		_RunUntil(() => characters.GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2).Count == 2);
+		Assert.Equal(GameDefines.BATTLE_TYPE.BATTLE_TYPE_AUTO, battleData.GetBattleType());
+		Assert.Equal(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, battleData.GetPlayerType());
+		Assert.Equal(new[] { "Ann", "Cid" }, new[] { 1, 2 }.Select(type => battleData.GetUserName((CharacterDefine.PLAYER_TYPE)type)));
+		Assert.Equal(other.Id, battleData.GetUserId(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2));
+		Assert.Equal(new Vector2(4, 4), GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetHeroStartPos(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER));
+		Assert.All(characters.GetAllHeroList().Where(hero => hero.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER), hero => Assert.IsType<ChrAiManipurator>(hero.GetOperator().GetManipurator()));
+
+		// its result, from the result screen: the player's auto battle rating changes, the stored party's does not
+		_ResultScreen(ann, battleData.GetOnlineMatchingId(), GameDefines.BATTLE_TYPE.BATTLE_TYPE_AUTO, ann, other);
+		_RunUntil(() => OnlineApi.Rating(ann, OnlineApi.BATTLE_TYPE_AUTO) != 0);
+		Assert.Equal(new[] { 30, 0 }, new[] { ann, other }.Select(user => OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
 	}
 }
