@@ -5,8 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Threading;
 using GameServer;
+using SocketIO;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +23,8 @@ public class OnlineJobsTests : IDisposable
 
 	public OnlineJobsTests()
 	{
-		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
+		// the game server stand-in for the game's host; this machine's online battle server is reached directly
+		HttpClient.DefaultProxy = new WebProxy(s_server.Url, true);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "online-jobs-test-" + Guid.NewGuid()));
 		// the battle's asset bundles as the resource download stores them, blank (models, panels, effects)
 		Directory.CreateDirectory(Application.persistentDataPath);
@@ -46,11 +49,13 @@ public class OnlineJobsTests : IDisposable
 		PlayerLoop.RunFrame();
 	}
 
+	// the frames, with the game's update as MainScript.Update runs it
 	private static void _RunUntil(Func<bool> done)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
 		{
+			GameManager.GetInstance()?.Update();
 			PlayerLoop.RunFrame();
 			Thread.Sleep(1);
 		}
@@ -189,5 +194,83 @@ public class OnlineJobsTests : IDisposable
 		_ResultScreen(ann, battleData.GetOnlineMatchingId(), GameDefines.BATTLE_TYPE.BATTLE_TYPE_AUTO, ann, other);
 		_RunUntil(() => OnlineApi.Rating(ann, OnlineApi.BATTLE_TYPE_AUTO) != 0);
 		Assert.Equal(new[] { 30, 0 }, new[] { ann, other }.Select(user => OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
+	}
+
+	// the online battle server stand-in on a free port, which the game server stand-in gives as the node's address
+	private static Process _OnlineServer()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!File.Exists(Path.Combine(root.FullName, "stubs", "OnlineServer", "server.js")))
+		{
+			root = root.Parent;
+		}
+		Process server = Process.Start(new ProcessStartInfo("node", "stubs/OnlineServer/server.js " + port) { WorkingDirectory = root.FullName, RedirectStandardOutput = true });
+		ManualResetEventSlim listening = new ManualResetEventSlim();
+		server.OutputDataReceived += (sender, line) => { if (line.Data != null && line.Data.Contains("listening")) listening.Set(); };
+		server.BeginOutputReadLine();
+		Assert.True(listening.Wait(10000));
+		Environment.SetEnvironmentVariable("ONLINE_SERVER_PORT", port.ToString());
+		return server;
+	}
+
+	// Matching and the online battle between two clients: Ann through OnlineMatchingScene, Bob through the same
+	// requests and his own Socket.IO client. The room of the two fills its other two seats with stored parties, which
+	// the room is told of as left once the battle begins (so the game plays them); the start sync waits for both
+	// players; a move of Bob's reaches Ann's battle; Bob leaving mid-battle has Ann's game play his hero.
+	[Fact]
+	public void TwoUsersAreMatchedIntoARoomOfFourAndTheirBattleSyncsMovesAndALeaving()
+	{
+		Process node = _OnlineServer();
+		try
+		{
+			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
+			_Game(ann);
+			GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+			DungeonStageParam stage = ParameterManager.GetInstance().GetStageParam(3000001);
+			OnlineMatchingScene.GenerateScene(stage, null, new List<HeroStatusCalculator>());
+			_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
+
+			int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
+			string address = _Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString();
+			SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
+			other.Initialize(address);
+			other.Connect();
+			_RunUntil(() => other.socket.IsConnected);
+			other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+
+			_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
+			Assert.Equal(room, battleData.GetOnlineMatchingId());
+			Assert.Equal(4, battleData.GetMatchingNum());
+			Assert.Equal(new[] { "Ann", "Bob", "Dan", "Cid" }, new[] { 1, 2, 3, 4 }.Select(type => battleData.GetUserName((CharacterDefine.PLAYER_TYPE)type)));
+			Assert.IsType<NetworkOperator>(GameManager.GetInstance().GetCharacterManager().GetPlayerCtrl(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2).GetOperator());
+
+			// the start sync: Ann's alone is not answered; with Bob's, both count, and the two stored parties as left
+			GameNetworkSocketIO socket = GameManager.GetInstance().GetNetworkSocketIO();
+			socket.RequestBattleStartSync();
+			_RunUntil(() => battleData.GetDisconnectNum() == 2);
+			Assert.Equal(0, battleData.GetBattleStartSyncNum());
+			other.Emit("s_battle_start_sync", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+			_RunUntil(() => battleData.GetBattleStartSyncNum() + battleData.GetDisconnectNum() == 4);
+
+			other.Emit("s_dungeon_action", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + ",\"log\":{\"PLAYER_TYPE\":2,\"HERO_TYPE\":1,\"ACT_COUNT\":1,\"INPUT_TYPE\":" + (int)InputDefines.INPUT_TYPE.INPUT_TYPE_FRONT
+				+ ",\"TARGET_POS_X\":4,\"TARGET_POS_Y\":3,\"TARGET_CHARACTER_HANDLE\":-1,\"SEED\":0,\"IS_DECIDE_OBJECT_USE\":false,\"OBJECT_USE_X\":-1,\"OBJECT_USE_Y\":-1}}"));
+			_RunUntil(() => battleData.GetActionId() == 1);
+			Assert.Equal(InputDefines.INPUT_TYPE.INPUT_TYPE_FRONT, battleData.GetInputType(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER, 1));
+			Assert.Equal(new[] { 4, 3 }, battleData.GetTargetPos(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER));
+
+			other.Close();
+			_RunUntil(() => battleData.GetDisconnectNum() == 3);
+			Assert.IsType<HeroOperator>(GameManager.GetInstance().GetCharacterManager().GetPlayerCtrl(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2).GetOperator());
+		}
+		finally
+		{
+			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
+			node.Kill();
+			node.WaitForExit();
+		}
 	}
 }
