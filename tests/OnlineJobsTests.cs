@@ -28,7 +28,7 @@ public class OnlineJobsTests : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "online-jobs-test-" + Guid.NewGuid()));
 		// the battle's asset bundles as the resource download stores them, blank (models, panels, effects)
 		Directory.CreateDirectory(Application.persistentDataPath);
-		foreach (string bundle in new[] { "sfx0009400", "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002"  })
+		foreach (string bundle in new[] { "sfx0009400", "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002", "bgm_m04", "game_start", "map0000000", "sfx0035100", "sfx0036600", "sfx0037200", "so0000202", "so0000247", "congratulations", "so0000251", "bgm_m05", "map0000100", "pa8000000", "pa8000001", "pa8000002", "pa8000003", "sfx0028300", "so0000123"  })
 		{
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, bundle + AssetBundleUtility.ASSETBUNDLE_EXTENSION), new byte[0]);
 		}
@@ -50,10 +50,10 @@ public class OnlineJobsTests : IDisposable
 	}
 
 	// the frames, with the game's update as MainScript.Update runs it
-	private static void _RunUntil(Func<bool> done)
+	private static void _RunUntil(Func<bool> done, int seconds = 20)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
+		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
 		{
 			GameManager.GetInstance()?.Update();
 			PlayerLoop.RunFrame();
@@ -169,14 +169,13 @@ public class OnlineJobsTests : IDisposable
 	}
 
 	// The auto battle: the stand-in's answer holds the stage's map, the action order and the parties of the player and
-	// of other users, all played by the AI (the run to the end is not reached here: the battle's start production does
-	// not end in the engine stand-in); its result, sent from the result screen, changes the player's auto battle rating.
+	// of other users, all played by the AI, through its ten turns to the result screen.
 	[Fact]
 	public void AnAutoBattleOfStoredPartiesRunsByItselfToItsResult()
 	{
-		User other = _Player("Cid"), ann = _Player("Ann");
+		User eve = _Player("Eve"), dan = _Player("Dan"), other = _Player("Cid"), ann = _Player("Ann");
 		_Game(ann);
-		DungeonStageParam stage = new DungeonStageParam { id = 3001001, dungeon_id = 300100, name = "STAGE_NAME_3001001" };
+		DungeonStageParam stage = ParameterManager.GetInstance().GetStageParam(3001001);
 
 		AutoBattleScene.GenerateScene(stage, new DungeonParam { id = 300100, dungeon_type = 5 });
 
@@ -189,11 +188,14 @@ public class OnlineJobsTests : IDisposable
 		Assert.Equal(other.Id, battleData.GetUserId(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2));
 		Assert.Equal(new Vector2(4, 4), GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetHeroStartPos(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER));
 		Assert.All(characters.GetAllHeroList().Where(hero => hero.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER), hero => Assert.IsType<ChrAiManipurator>(hero.GetOperator().GetManipurator()));
-
-		// its result, from the result screen: the player's auto battle rating changes, the stored party's does not
-		_ResultScreen(ann, battleData.GetOnlineMatchingId(), GameDefines.BATTLE_TYPE.BATTLE_TYPE_AUTO, ann, other);
-		_RunUntil(() => OnlineApi.Rating(ann, OnlineApi.BATTLE_TYPE_AUTO) != 0);
-		Assert.Equal(new[] { 30, 0 }, new[] { ann, other }.Select(user => OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
+		// it runs by itself to the result screen, which sends the result: the player's auto battle rating changes by its
+		// rank, the stored parties' users' do not
+		_RunUntil(() => OnlineApi.Rooms[ann.AutoBattleRoom].Log != null, 300);
+		Assert.NotNull(BattleResultComponent.GetInstance());
+		Dictionary<string, object> record = ann.Table("central_battle_record_total").Single();
+		int rank = Enumerable.Range(1, 4).Single(place => User.Int(record["rank_" + place]) == 1);
+		Assert.Equal(Math.Max(0, OnlineApi.RATING_STEP * (5 - 2 * rank)), OnlineApi.Rating(ann, OnlineApi.BATTLE_TYPE_AUTO));
+		Assert.All(new[] { other, dan, eve }, user => Assert.Equal(0, OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
 	}
 
 	// the online battle server stand-in on a free port, which the game server stand-in gives as the node's address

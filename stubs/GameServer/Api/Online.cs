@@ -130,10 +130,13 @@ namespace GameServer
 			{
 				throw new ApiException(ApiException.TO_TOP, "no party");
 			}
-			Room room = _Open(BATTLE_TYPE_AUTO, stageId);
-			room.Players.Add(request.User.Id);
-			room.Seats.Add(request.User.Id);
+			Room room = new Room { Id = Rooms.Count + 1, BattleType = BATTLE_TYPE_AUTO, StageId = stageId, Players = { request.User.Id }, Seats = { request.User.Id } };
 			_Fill(room);
+			if (room.Seats.Count < SEATS)
+			{
+				throw new ApiException(ApiException.TO_TOP, "not enough stored parties for the seats");
+			}
+			Rooms[room.Id] = room;
 			request.User.AutoBattleRoom = room.Id;
 			return _Battle(room, true);
 		}
