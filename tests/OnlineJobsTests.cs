@@ -267,6 +267,11 @@ public class OnlineJobsTests : IDisposable
 			other.Close();
 			_RunUntil(() => battleData.GetDisconnectNum() == 3);
 			Assert.IsType<HeroOperator>(GameManager.GetInstance().GetCharacterManager().GetPlayerCtrl(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2).GetOperator());
+
+			// to the result screen (Ann's own moves, when she gives none in time, are the game's idle input)
+			_RunUntil(() => OnlineApi.Rooms[room].Log != null, 300);
+			Assert.NotNull(BattleResultComponent.GetInstance());
+			Assert.Equal(1, User.Int(bob.Table("central_battle_record_total").Single()["disconnect_count"]));
 		}
 		finally
 		{
