@@ -134,7 +134,6 @@ public class OnlineJobsTests : IDisposable
 		StringWriter output = new StringWriter();
 		Host.Run(0, scene => { }, new StringReader("wait 300\ntap CollisionPanel\nwait 30\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\n"
 			+ "tap SelectListItem(Clone)\ntap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 300\n" + input), output);
-		File.WriteAllText(Path.Combine(Path.GetTempPath(), "online-jobs-host.txt"), output.ToString());
 		return output.ToString();
 	}
 
