@@ -101,13 +101,6 @@ namespace GameServer
 			return new Dictionary<string, object> { { "online_matching_id", room.Id } };
 		}
 
-		[Api("api/online/matching/update")]
-		public static object Update(Request request)
-		{
-			Room room = _Room(request);
-			return new Dictionary<string, object> { { "online_matching_id", room.Id }, { "user_num", room.Seats.Count } };
-		}
-
 		/// <summary>The battle of the full room: the stage's map, the action order and each seat's party.</summary>
 		[Api("api/online/matching/finish")]
 		public static object Finish(Request request)
