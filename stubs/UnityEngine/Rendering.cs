@@ -277,8 +277,10 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
+		private Transform m_rootBone;
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
+		// a blank model's skin has no skeleton of its own: its root bone is where it is
+		public Transform rootBone { get => m_rootBone ?? (gameObject.m_blank ? transform : null); set => m_rootBone = value; }
 	}
 
 	public enum CameraClearFlags
