@@ -75,7 +75,8 @@ namespace UnityEngine
 			Type element = type.IsArray ? type.GetElementType() : isList ? type.GetGenericArguments()[0] : type;
 			if (element != typeof(GameObject) && element != typeof(Transform) && !CanAdd(element))
 			{
-				return null;
+				// Unity's serializer leaves no array or List null: one that the editor did not fill is empty
+				return type.IsArray ? Array.CreateInstance(element, 0) : isList ? Activator.CreateInstance(type) : null;
 			}
 			if (element == type)
 			{
