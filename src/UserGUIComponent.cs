@@ -376,10 +376,7 @@ public class UserGUIComponent : BaseMonoBehaviour
         surpriseCtrl.onEffectedSurprise.Add(this._OnEffectSurprise);
         surpriseCtrl.onUpdateSurpriseTurn.Add(this._OnUpdateSurpriseTurn);
 
-        // When the battle data reports PLAYER_1, this side is treated as PLAYER_2. Any other value
-        // is kept as is.
-        CharacterDefine.PLAYER_TYPE otherPlayer = (gdBattleData.GetPlayerType() == CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1) ? CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2 : gdBattleData.GetPlayerType();
-        CharacterDefine.PLAYER_TYPE loginPlayerType = otherPlayer;
+        CharacterDefine.PLAYER_TYPE loginPlayerType = gdBattleData.GetPlayerType();
 
         // プレイヤーのタイプを格納
         m_playerType = loginPlayerType;
