@@ -33,6 +33,8 @@ public class DungeonJobsTests : IDisposable
 			File.WriteAllBytes(Path.Combine(data, bundle + ".unity3d"), new byte[0]);
 		}
 		// the attack's action event file (ActionEventCtrl): the hit at the action's start
+		// the enemy's AI (ChrAI, personality 9): it targets the nearest foe and attacks
+		File.WriteAllText(Path.Combine(data, "sm0000009.sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}");
 		File.WriteAllText(Path.Combine(data, "ae_attack.ae"), "{\"eventList\": [{\"actionId\": 5, \"begin\": 0, \"end\": 0}]}");
 		new GameManager().Initialize(new GameObject("Main"));
 		// the boot scene's WindowManager, as the host makes it
@@ -84,6 +86,19 @@ public class DungeonJobsTests : IDisposable
 		PlayerLoop.RunFrame();
 	}
 
+	// The game's frames until done, the player touching the screen now and then as the popups ask (the enemy's
+	// analysis, the tarot card, the clear screen); the cut-ins take their time on the engine's clock.
+	private static void _Play(Func<bool> done)
+	{
+		for (int frame = 0; frame < 6000 && !done(); frame++)
+		{
+			Input.s_mouseButtonsDown[0] = frame % 30 == 0;
+			_Frame();
+			Thread.Sleep(frame % 10 == 0 ? 1 : 0);
+		}
+		Assert.True(done());
+	}
+
 	// The stage start as the party screen gives it: the stand-in's list opens the first stage, the start marks it
 	// played and answers its floor, whose map the game builds with the party's heroes and the enemy on its panels.
 	private void _Start()
@@ -121,7 +136,6 @@ public class DungeonJobsTests : IDisposable
 	private static void _TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE type)
 	{
 		DungeonBehavourButton button = UnityEngine.Object.FindObjectsOfType<DungeonBehavourButton>().Last(b => b.GetBehaviourType() == type);
-		foreach (var b in UnityEngine.Object.FindObjectsOfType<DungeonBehavourButton>()) Console.WriteLine("BTN " + b.GetBehaviourType() + " " + b.gameObject.activeInHierarchy + " " + string.Join("|", b.GetComponentsInChildren<ButtonHandler>(true).Select(h => h.gameObject.name + ":" + typeof(ButtonHandler).GetField("m_isTapEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(h))));
 		UICamera.Notify(button.gameObject, "OnClick", null);
 		for (int frame = 0; frame < 5; frame++)
 		{
@@ -136,15 +150,75 @@ public class DungeonJobsTests : IDisposable
 	public void TheHerosNormalAttackDamagesTheEnemyInFront()
 	{
 		_Start();
-		for (int i = 0; i < 9000 && !_PlayerWaitsForInput(); i++) { _Frame(); if (i % 60 == 0) Input.s_mouseButtonsDown[0] = true; if (i % 600 == 0) Console.WriteLine("DBG " + string.Join(",", BattleStateManager.GetInstance().GetEventList().Select(e => e.GetType().Name + ":" + e.GetEventState())) + " " + BattleStateManager.GetInstance().GetChrBattleState() + " " + BattleStateManager.GetInstance().GetCurrentCharacter()?.GetHeroType()); }
-		_RunUntil(_PlayerWaitsForInput);
+		_Play(_PlayerWaitsForInput);
 		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
 		int hp = enemy.GetStatus().GetHpValue();
-		var sk = BattleStateManager.GetInstance().GetCurrentCharacter().GetSkillParam(CharacterDefine.SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK); Console.WriteLine("SK " + sk?.id + " " + sk?.damage_group_id + " " + ParameterManager.GetInstance().GetDamageParamListByGroupId(1).Count + " " + ParameterManager.GetInstance().GetActionSkillParam(110)?.damage_group_id);
 
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
-		for (int i = 0; i < 600; i++) { _Frame(); if (i % 60 == 0) Console.WriteLine("DBG2 " + enemy.GetStatus().GetHpValue() + " " + BattleUIManager.GetInstance().GetBattleUIState() + " " + string.Join(",", BattleStateManager.GetInstance().GetEventList().Select(e => e.GetType().Name + ":" + e.GetEventState())) + " " + BattleStateManager.GetInstance().GetChrBattleState() + " " + BattleStateManager.GetInstance().GetCurrentCharacter()?.GetHeroType()); }
 
-		_RunUntil(() => enemy.GetStatus().GetHpValue() < hp);
+		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+	}
+
+	// Stage clear: the last enemy falls, the floor ends, and the clear screen reports the stage to the stand-in, which
+	// marks it cleared and pays the stage's money and experience to the user and the party's heroes.
+	[Fact]
+	public void DefeatingTheLastEnemyClearsTheStageWithItsRewards()
+	{
+		Dictionary<string, object> hero = m_user.AddHero(1000000);
+		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		int money = User.Int(m_user.Row["money"]);
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => User.Int(m_user.Table("user_dungeon_stage")[0]["status"]) == DungeonApi.STATUS_CLEAR);
+		Assert.Equal(money + 300, User.Int(m_user.Row["money"]));
+		// 120 experience takes the level-1 hero past the level-2 row (100)
+		Assert.Equal(new[] { 120, 2 }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]) });
+		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200130)["status"]));
+	}
+
+	private static void _Tap(string name)
+	{
+		UICamera.Notify(UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject, "OnClick", null);
+	}
+
+	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
+	// so the game offers the gem shop instead (declined here) and takes none; the retire button reports the failure.
+	[Fact]
+	public void TheLeaderFallsAndTheContinueWithoutGemsIsRefusedThenTheStageFails()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
+		UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Single().MagicStoneContinue();
+		_Frame();
+		_Tap("NegativeButton");
+		_Tap("m_ratireBtnHandler");
+
+		_Play(() => m_user.PlayingStageId == 0);
+		Assert.Equal(100, User.Int(m_user.MagicStone["free_magic_stone"]));
+		Assert.Equal(DungeonApi.STATUS_PLAYED, User.Int(m_user.Table("user_dungeon_stage")[0]["status"]));
+	}
+
+	// The stand-in's rules: a stage that is not open does not start; a continue with too few gems is refused and
+	// takes none, one with enough takes the free gems first.
+	[Fact]
+	public void AClosedStageDoesNotStartAndAContinueNeedsItsGems()
+	{
+		Request request = new Request { User = m_user, Form = { ["dungeon_stage_id"] = "200130" } };
+		DungeonApi.ListInfo(request);
+
+		Assert.Throws<ApiException>(() => DungeonApi.Start(request));
+		request.Form["dungeon_stage_id"] = "200110";
+		DungeonApi.Start(request);
+		Assert.Throws<ApiException>(() => DungeonApi.ContinueMagicStone(request));
+		Assert.Equal(100, User.Int(m_user.MagicStone["free_magic_stone"]));
+		m_user.MagicStone["charge_magic_stone"] = 60;
+		DungeonApi.ContinueMagicStone(request);
+		Assert.Equal(new[] { 0, 10 }, new[] { User.Int(m_user.MagicStone["free_magic_stone"]), User.Int(m_user.MagicStone["charge_magic_stone"]) });
 	}
 }

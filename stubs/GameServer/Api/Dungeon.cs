@@ -82,7 +82,6 @@ namespace GameServer
 		{
 			User user = request.User;
 			Dictionary<string, object> stage = _Played(user, User.Int(request.Form.GetValueOrDefault("dungeon_stage_id")));
-			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
 			int next = User.Int(stage["next_dungeon_stage_id"]);
 			if (_Row("dungeon_stage", next) is Dictionary<string, object> nextStage)
 			{
@@ -99,6 +98,7 @@ namespace GameServer
 				hero["level"] = MasterData.Rows("hero_level").Where(level => User.Int(level["exp"]) <= User.Int(hero["experience_point"])).Max(level => User.Int(level["level"]));
 				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", 0 } });
 			}
+			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
 			user.PlayingStageId = 0;
 			return new Dictionary<string, object> { { "hero_list", heroes }, { "sum_exp", exp }, { "sum_money", money }, { "user", user.Row } };
 		}
