@@ -123,6 +123,9 @@ public class DungeonJobsTests : IDisposable
 		Assert.Equal(DungeonApi.STATUS_PLAYED, User.Int(m_user.Table("user_dungeon_stage")[0]["status"]));
 		Assert.Equal(3, characters.GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Count);
 		Assert.Equal(new[] { 2, 1 }, characters.GetAliveEnemiesExceptSurpriseEnemy().Single().GetMapPosition());
+		// both tarot cards come from the stage's rate group (one card, HUKURAMI): a matching card adds half, the
+		// back one a quarter more when it repeats the front
+		Assert.Equal(new[] { 75, 0 }, new[] { BattleStateManager.GetInstance().CalcCardRate(100, BattleDefine.CARD_TYPE.CARD_TYPE_HUKURAMI), BattleStateManager.GetInstance().CalcCardRate(100, BattleDefine.CARD_TYPE.CARD_TYPE_KUBOMI) });
 	}
 
 	private static bool _PlayerWaitsForInput()
