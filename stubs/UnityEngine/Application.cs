@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 [assembly: InternalsVisibleTo("Tests")]
+[assembly: InternalsVisibleTo("Host")]
 
 namespace UnityEngine
 {
