@@ -208,7 +208,7 @@ public class DungeonJobsTests : IDisposable
 	}
 
 	// The stand-in's rules: a stage that is not open does not start; a continue with too few gems is refused and
-	// takes none, one with enough takes the free gems first.
+	// takes none, one with enough takes the free gems first; the items to take along are the bringable ones.
 	[Fact]
 	public void AClosedStageDoesNotStartAndAContinueNeedsItsGems()
 	{
@@ -223,5 +223,7 @@ public class DungeonJobsTests : IDisposable
 		m_user.MagicStone["charge_magic_stone"] = 60;
 		DungeonApi.ContinueMagicStone(request);
 		Assert.Equal(new[] { 0, 10 }, new[] { User.Int(m_user.MagicStone["free_magic_stone"]), User.Int(m_user.MagicStone["charge_magic_stone"]) });
+		m_user.AddRow("user_item", new Dictionary<string, object> { { "item_id", 6000 }, { "count", 2 } });
+		Assert.Equal(6000, User.Int(((List<Dictionary<string, object>>)((Dictionary<string, object>)DungeonItemApi.ListInfo(request))["user_item_list"]).Single()["item_id"]));
 	}
 }
