@@ -1,0 +1,49 @@
+// The game server stand-in's api/ad paths: the ad to show in a scene (master data "ad", as GameNetwork.AdStartCoroutine
+// and GameOverComponent read it: its id and its movie's file name), and the reports of its half and its end. Ads are
+// not shown here (the Tapjoy stand-in shows nothing, and no movie is downloaded), so the game reports none.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public partial class User
+	{
+		public int AdId;
+		public bool AdHalfSeen;
+		/// <summary>The ads seen to the end after their half.</summary>
+		public int AdsSeen;
+	}
+
+	public static class AdApi
+	{
+		[Api("api/ad/start")]
+		public static object Start(Request request)
+		{
+			Dictionary<string, object> ad = TopApi.Current(MasterData.Rows("ad")).FirstOrDefault();
+			request.User.AdId = ad == null ? 0 : User.Int(ad["id"]);
+			request.User.AdHalfSeen = false;
+			return new Dictionary<string, object> { { "ad_id", request.User.AdId.ToString() }, { "name", ad == null ? "" : "ad_" + ad["resource_id"] + ".mp4" } };
+		}
+
+		[Api("api/ad/half_time")]
+		public static object HalfTime(Request request)
+		{
+			request.User.AdHalfSeen |= request.User.AdId != 0 && User.Int(request.Form.GetValueOrDefault("ad_id")) == request.User.AdId;
+			return new Dictionary<string, object> { { "ad_id", request.User.AdId } };
+		}
+
+		/// <summary>An ad counts as seen when its half was reported before and the game says so (is_half_ok).</summary>
+		[Api("api/ad/finish")]
+		public static object Finish(Request request)
+		{
+			User user = request.User;
+			if (user.AdHalfSeen && request.Form.GetValueOrDefault("is_half_ok") == "1" && User.Int(request.Form.GetValueOrDefault("ad_id")) == user.AdId)
+			{
+				user.AdsSeen++;
+			}
+			user.AdId = 0;
+			user.AdHalfSeen = false;
+			return new Dictionary<string, object> { { "user", user.Row } };
+		}
+	}
+}
