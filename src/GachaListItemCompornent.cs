@@ -124,6 +124,7 @@ public class GachaListItemCompornent : BaseMonoBehaviour
 
 	private void OnClickBannar()
 	{
+		GachaDetailWindow.Show(this.m_info.gacha);
 	}
 
 	/// <summary>
