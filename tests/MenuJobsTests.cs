@@ -1,0 +1,268 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+// The main menu's jobs, part 2 (shop, gacha, missions, mail, gem purchase, options and the rest), each from the main
+// menu through the game's own screens and taps, against the game server stand-in started in-process. The user is past
+// the tutorial (its hero choice made, its heroes' first stories seen), as the tutorial leaves a player.
+[Collection("PlayerLoop")]
+public class MenuJobsTests : IDisposable
+{
+	private static readonly Server s_server = Server.Start(0);
+	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
+	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
+	private readonly User m_user;
+
+	public MenuJobsTests()
+	{
+		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menu-jobs-test-" + Guid.NewGuid()));
+		string id = "m" + Guid.NewGuid().ToString("N").Substring(0, 12);
+		m_user = Users.SignUp(id, "secret1", "Ann", 1);
+		Request choice = new Request { User = m_user };
+		choice.Form["hero_id_list"] = "[1000000,1000800]";
+		TutorialApi.SelectHero(choice);
+		m_user.Table("user_hero_story").ForEach(story => story["status"] = 1);
+
+		new GameManager().Initialize(new GameObject("Main"));
+		string json = null;
+		NetworkUtility.RequestLogin(id, "secret1", answer => json = answer, null);
+		_RunUntil(() => json != null);
+		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		bool loaded = false;
+		GameManager.GetInstance().GetNetwork().RequestConnection("api/client_data/list_info", form, data => ParameterManager.GetInstance().LoadParameterByNetworkSync(data, true, () => loaded = true), null, false, null, true);
+		_RunUntil(() => loaded);
+		GameManager.GetInstance().GetSceneManager().GenerateScene(GameDefines.SCENE_TYPE.SCENE_TYPE_MAIN_MENU, new MainMenuSceneAttribute());
+		_RunUntil(() => MainMenuScene.GetInstance() != null && MainMenuScene.GetInstance().Initialized() && !GameManager.GetInstance().GetNetwork().IsAsync());
+		_Frames(30);
+	}
+
+	public void Dispose()
+	{
+		HttpClient.DefaultProxy = m_proxy;
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
+		{
+			UnityEngine.Object.Destroy(root.gameObject);
+		}
+		PlayerLoop.RunFrame();
+	}
+
+	private static void _RunUntil(Func<bool> done)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
+		{
+			PlayerLoop.RunFrame();
+			Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+
+	// frames, and the requests they sent answered
+	private static void _Frames(int count)
+	{
+		for (int i = 0; i < count || GameManager.GetInstance().GetNetwork().IsAsync(); i++)
+		{
+			PlayerLoop.RunFrame();
+			Thread.Sleep(1);
+		}
+	}
+
+	// the host's tap on the newest active object of that name (first: the oldest), then the frames it starts
+	private static void _Tap(string name, bool first = false)
+	{
+		IEnumerable<Transform> named = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name);
+		GameObject target = (first ? named.First() : named.Last()).gameObject;
+		UICamera.Notify(target, "OnPress", true);
+		UICamera.Notify(target, "OnPress", false);
+		UICamera.Notify(target, "OnClick", null);
+		_Frames(10);
+	}
+
+	private static string _Label(string name, bool first = false)
+	{
+		IEnumerable<UILabel> named = UnityEngine.Object.FindObjectsOfType<UILabel>().Where(label => label.name == name);
+		return (first ? named.First() : named.Last()).text;
+	}
+
+	private int _Money() => User.Int(m_user.Row["money"]);
+
+	private int _Gems() => MenuRewards.Gems(m_user);
+
+	[Fact]
+	public void TheShopSellsAPieceOfEquipmentAndAnItemForGoldAndRefusesWhatTheGemsCannotPay()
+	{
+		_Tap("BtnShop");
+		_Tap("m_btnGold");
+		_Tap("m_btnPurchase");
+		_Tap("m_btnPurchase");
+
+		Assert.Equal(10000 - 300, _Money());
+		Assert.Equal(4000, User.Int(m_user.Table("user_armor").Single()["armor_id"]));
+		Assert.Equal("Leather cap", _Label("m_lblProductName"));
+		Assert.Equal("9,700", _Label("m_gold"));
+
+		_Tap("m_btnOK");
+		_Tap("m_tabConsumptionItem");
+		_Tap("m_btnPurchase");
+		_Tap("m_btnPurchase");
+		Assert.Equal(10000 - 300 - 100, _Money());
+		Assert.Equal(1, User.Int(m_user.Table("user_item").Single(item => User.Int(item["item_id"]) == 6000)["count"]));
+
+		// the oak wand costs 500 gems: the stand-in refuses it and the game shows its error window
+		_Tap("m_btnOK");
+		_Tap("m_btnGem");
+		_Tap("m_btnPurchase");
+		_Tap("m_btnPurchase");
+		Assert.Equal("not enough gems", _Label("Message"));
+		Assert.Equal(100, _Gems());
+		Assert.Single(m_user.Table("user_weapon"), weapon => User.Int(weapon["weapon_id"]) == 5000);
+	}
+
+	// A black market offer is bought once: bought again, the stand-in refuses it and the game shows its error window;
+	// new offers cost gems.
+	[Fact]
+	public void ABlackMarketOfferIsBoughtOnceAndNewOffersCostGems()
+	{
+		_Tap("BtnShop");
+		_Tap("m_btnPurchase");
+		_Tap("m_btnPurchase");
+		_Tap("m_btnOK");
+		int money = _Money();
+		int gems = _Gems();
+		_Tap("m_btnPurchase");
+		_Tap("m_btnPurchase");
+
+		Assert.Equal("the offer is not open", _Label("Message"));
+		Assert.Equal((money, gems), (_Money(), _Gems()));
+		Assert.Single(m_user.Table("user_black_market"), offer => User.Int(offer["status"]) == 1);
+
+		_Tap("PositiveButton");
+		_Tap("BtnShop");
+		_Tap("m_blackUpdate");
+		_Tap("PositiveButton");
+		Assert.Equal(gems - ShopApi.UPDATE_MARKET_GEMS, _Gems());
+		Assert.All(m_user.Table("user_black_market"), offer => Assert.Equal(0, User.Int(offer["status"])));
+	}
+
+	// Draws from master data's rates: five prizes twice, then one; each is the user's, paid in gems. A draw beyond the
+	// gems held is stopped by the game before any request.
+	[Fact]
+	public void TheGachaDrawsFiveAndOnePrizesForGemsAndStopsADrawTheGemsCannotPay()
+	{
+		_Tap("BtnGacha");
+		_Tap("m_bannarButton");
+		Assert.NotNull(UnityEngine.Object.FindObjectsOfType<GachaDetailWindow>().SingleOrDefault());
+		_Tap("BtnClose");
+		_Tap("m_button");
+		_Tap("PositiveButton");
+		_RunUntil(() => UnityEngine.Object.FindObjectsOfType<GachaResultMultiWindow>().Any());
+
+		Assert.Equal(100 - 45, _Gems());
+		Assert.Equal(2 + 5, m_user.Table("user_weapon").Count + m_user.Table("user_armor").Count);
+		Assert.Equal("New equipment!", _Label("m_lblMessage"));
+
+		_Tap("m_button");
+		_Tap("PositiveButton");
+		_Frames(200);
+		_Tap("m_button");
+		Assert.Equal("Not enough gems to draw.", _Label("Message"));
+		Assert.Equal(100 - 90, _Gems());
+
+		_Tap("CloseButton");
+		_Tap("BtnClose");
+		_Tap("m_button", true);
+		_Tap("PositiveButton");
+		_RunUntil(() => UnityEngine.Object.FindObjectsOfType<GachaResultEquipWindow>().Any());
+		Assert.Equal(0, _Gems());
+		Assert.Equal(2 + 11, m_user.Table("user_weapon").Count + m_user.Table("user_armor").Count);
+	}
+
+	// The permanent missions (a hero, two heroes) are cleared by the heroes held: one reward, then all the rest; a
+	// received reward is not received again.
+	[Fact]
+	public void MissionRewardsAreReceivedOneThenAllAndOnlyOnce()
+	{
+		_Tap("BtnMission");
+		_Tap("m_permanentBtn");
+		Assert.Equal("2", _Label("m_unreceivedPermanentCountLabel"));
+		_Tap("m_acceptBtn");
+		Assert.Equal(10000 + 1000, _Money());
+		_Tap("m_btnConfirm");
+		_Tap("m_permanentBtn");
+		_Tap("m_allReceibeBtn");
+		_Tap("PositiveButton");
+
+		Assert.Equal(100 + 10, _Gems());
+		Assert.Equal("Received 1 rewards.", _Label("Message"));
+		_Tap("PositiveButton");
+		_Tap("m_permanentBtn");
+		Assert.Equal("0", _Label("m_unreceivedPermanentCountLabel"));
+		Assert.False(UnityEngine.Object.FindObjectsOfType<MhtbButton>().Last(button => button.name == "m_allReceibeBtn").isEnabled);
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		form.AddField("mission_detail_id", 5);
+		GameManager.GetInstance().GetNetwork().RequestConnection("api/mission/receive_reward", form, json => Assert.Fail(json));
+		_Frames(10);
+		Assert.Equal(10000 + 1000, _Money());
+	}
+
+	// The welcome gifts: one received (it leaves the list and the user has it), then all the rest at once.
+	[Fact]
+	public void MailIsReceivedOneThenAllAndLeavesTheList()
+	{
+		_Tap("BtnReceiving");
+		Assert.Equal("4 gifts", _Label("m_unreceiveCount"));
+		_Tap("m_BtnReceive");
+		Assert.Equal(10000 + 1000, _Money());
+		Assert.Equal("3 gifts", _Label("m_unreceiveCount"));
+
+		_Tap("m_btnBulkReceive");
+		Assert.Equal(100 + 20, _Gems());
+		Assert.Equal(3, User.Int(m_user.Table("user_item").Single()["count"]));
+		Assert.Equal(3, m_user.Table("user_weapon").Count);
+		Assert.Equal("0 gifts", _Label("m_unreceiveCount"));
+		Assert.False(UnityEngine.Object.FindObjectsOfType<MhtbButton>().Last(button => button.name == "m_btnBulkReceive").isEnabled);
+	}
+
+	// The gem shop lists the stand-in's goods; a purchase passes the stand-in's check, then the billing stand-in
+	// answers unpaid, so the game's failure path runs: no purchase is sent and no gems are added.
+	[Fact]
+	public void AGemPurchaseEndsUnpaidAndAddsNoGems()
+	{
+		new GameObject("GoogleIABEventListener").AddComponent<MhtbGoogleIABEventListener>();
+		_Tap("BtnPurchase");
+		Assert.Equal("10 gems", _Label("m_lblName", true));
+		_Tap("BuyBtn");
+		TextWriter console = Console.Error;
+		StringWriter errors = new StringWriter();
+		Console.SetError(errors);
+		try
+		{
+			_Tap("BtnPositive");
+		}
+		finally
+		{
+			Console.SetError(console);
+		}
+
+		Assert.Contains("purchase failed [gems_50]", errors.ToString());
+		Assert.Equal(100, _Gems());
+		Assert.Equal(0, User.Int(m_user.MagicStone["charge_magic_stone"]));
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		GameManager.GetInstance().GetNetwork().RequestConnection("api/magic_stone/purchase_android", form, json => Assert.Fail(json));
+		_Frames(10);
+		Assert.Equal("the store's receipt is not verified: nothing was paid", _Label("Message"));
+	}
+}
