@@ -420,7 +420,7 @@ public class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	[SerializeField] string mSpriteName = "";	// a serialized string is never null in Unity, on a prefab or added
 
 	public UIAtlas atlas
 	{
