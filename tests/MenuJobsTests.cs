@@ -265,4 +265,108 @@ public class MenuJobsTests : IDisposable
 		_Frames(10);
 		Assert.Equal("the store's receipt is not verified: nothing was paid", _Label("Message"));
 	}
+
+	// Options: a volume slid (saved as the game reads it back), the credits, a wallpaper of one of the user's heroes
+	// chosen and changed, and the sign-out, which a No leaves signed in and a Yes takes back to the title.
+	[Fact]
+	public void OptionsSaveAVolumeChangeTheWallpaperShowTheCreditsAndSignOut()
+	{
+		_Tap("BtnOption");
+		_Tap("BtnSound");
+		UnityEngine.Object.FindObjectsOfType<UISlider>().Last(slider => slider.transform.parent.name == "Sliderbgm").value = 0.25f;
+		Assert.Equal(0.25f, SaveDataUtility.GetFloat("bgm_volume_key", 1f));
+		_Tap("BtnClose");
+		_Tap("BtnCredit");
+		Assert.Contains("Game Director", _Label("m_label"));
+		_Tap("BtnClose");
+
+		_Tap("BtnBackGround");
+		_Tap("m_btnSelectWallPaper");
+		_Tap("m_btnSelect");
+		Assert.Equal("Mira in the Library", _Label("m_lblWallPaperName"));
+		_Tap("m_btnChange");
+		Assert.Equal(User.Int(MenuRewards.Master("hero", 1000800)["wallpaper_id"]), User.Int(m_user.Row["wallpaper_id"]));
+
+		_Tap("BtnOption");
+		_Tap("BtnSignout");
+		_Tap("NegativeButton");
+		Assert.True(SaveDataUtility.HasKey("LoginId"));
+		_Tap("BtnSignout");
+		_Tap("PositiveButton");
+		_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is TitleScene);
+		Assert.False(SaveDataUtility.HasKey("LoginId"));
+	}
+
+	// An enquete is answered once every question has its choice (the confirm button is off until then); its reward is
+	// given and it leaves the list.
+	[Fact]
+	public void AnEnqueteIsAnsweredWhenEachQuestionHasAChoice()
+	{
+		_Tap("BtnOption");
+		_Tap("BtnQuestionnaire");
+		_Tap("m_btnAnswer");
+		Assert.False(UnityEngine.Object.FindObjectsOfType<MhtbButton>().Last(button => button.name == "m_btnConfirm").isEnabled);
+		_Tap("RadioButton(Clone)");
+		_Tap("m_btnConfirm");
+
+		Assert.Equal("Thank you for your answers.", _Label("Message"));
+		Assert.Equal(10000 + 500, _Money());
+		_Tap("PositiveButton");
+		Assert.Equal("About your play", _Label("m_lblTitle"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<EnqueteListItem>());
+	}
+
+	// The notices, newest first, and one's detail; the help list and a help's pages, turned by touching the screen;
+	// the shop's hint.
+	[Fact]
+	public void NoticesHelpAndHintsShowTheirTexts()
+	{
+		_Tap("BtnOption");
+		_Tap("BtnInfo");
+		Assert.Equal("The armoury gacha", UnityEngine.Object.FindObjectsOfType<UILabel>().First(label => label.name == "m_lblTitle" && label.transform.parent.name == "NoticeListItem(Clone)").text);
+		_Tap("m_noticeItemPrefab");
+		Assert.Equal("Welcome, adventurers.", _Label("m_lblDetail"));
+		_Tap("BtnClose");
+
+		_Tap("BtnOption");
+		_Tap("BtnHelp");
+		_Tap("m_button", true);
+		_Frames(60);
+		Assert.Equal("Goods cost gold or gems.", _Label("m_descLabel"));
+		// a touch for one frame, read as MainScript's GameManager.Update reads it each frame
+		Input.s_touches.Add(new Touch { phase = TouchPhase.Began });
+		FsInput.Update();
+		_Frames(1);
+		Input.s_touches.Clear();
+		FsInput.Update();
+		_Frames(5);
+		Assert.Equal("The black market changes its offers.", _Label("m_descLabel"));
+
+		_Tap("BtnClose");
+		_Tap("BtnShop");
+		_Tap("m_hintBtn");
+		_Frames(30);
+		Assert.Equal("Buy items and equipment.", _Label("m_descLabel"));
+	}
+
+	// Titles (reached by MainMenuScene.OnClickChangeTitleBtn; no button calls it): the two the rating has reached are
+	// listed and one is chosen; one not reached is refused.
+	[Fact]
+	public void ATitleReachedIsChosenAndOneNotReachedIsRefused()
+	{
+		MainMenuScene.GetInstance().OnClickChangeTitleBtn();
+		_Frames(10);
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<TitleListItem>().Length);
+		_Tap("TitleListItem(Clone)");
+		_Tap("m_btnFix");
+		Assert.Equal(2, m_user.TitleId);
+
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		form.AddField("title_id", 3);
+		GameManager.GetInstance().GetNetwork().RequestConnection("api/title/change", form, json => Assert.Fail(json));
+		_Frames(10);
+		Assert.Equal("the title is not the user's", _Label("Message"));
+		Assert.Equal(2, m_user.TitleId);
+	}
 }
