@@ -369,4 +369,16 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal("the title is not the user's", _Label("Message"));
 		Assert.Equal(2, m_user.TitleId);
 	}
+
+	// The ad a loading scene starts with (GameNetwork.AdStartCoroutine): the stand-in answers master data's ad. No
+	// movie is downloaded here and the Tapjoy stand-in shows nothing, so the game reports no half and no end of it.
+	[Fact]
+	public void AnAdStartIsAnsweredWithTheAdOfTheMasterData()
+	{
+		GameManager.GetInstance().GetNetwork().StartCoroutine(GameManager.GetInstance().GetNetwork().AdStartCoroutine(NetworkDefine.AD_SCENE_TYPE.DOWNLOAD));
+
+		_RunUntil(() => GameDataManager.GetInstance().GetInfoData().GetAdId() == 1);
+		Assert.Equal("ad_1.mp4", GameDataManager.GetInstance().GetInfoData().GetAdName());
+		Assert.Equal(1, m_user.AdId);
+	}
 }
