@@ -171,6 +171,8 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal(100 - 45, _Gems());
 		Assert.Equal(2 + 5, m_user.Table("user_weapon").Count + m_user.Table("user_armor").Count);
 		Assert.Equal("New equipment!", _Label("m_lblMessage"));
+		// the draw clears the daily mission "draw a gacha once"
+		Assert.Equal(MissionApi.CLEARED, User.Int(m_user.Table("user_mission_detail").Single(mission => User.Int(mission["mission_detail_id"]) == 1)["status"]));
 
 		_Tap("m_button");
 		_Tap("PositiveButton");
