@@ -3,7 +3,8 @@
 // engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
 // command line runs out. Each time SceneManager's current scene changes, its class is printed.
 // It does the player's part too, from commands on standard input, one a line, before it goes on with the frames:
-// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it),
+// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it; tap alone
+// touches the screen where no object takes it),
 // tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
 // type NAME TEXT (the value of that input field, as typing sets it) and screen (what the screen shows).
 using System;
@@ -55,9 +56,9 @@ public static class Host
 					Thread.Sleep(Math.Max(0, (int)((Time.realtimeSinceStartup - start) * 1000 - clock.ElapsedMilliseconds)));
 				}
 			}
-			else if (command == "tap" && words.Length == 2)
+			else if (command == "tap")
 			{
-				_Tap(words[1], output);
+				_Tap(words.Length > 1 ? words[1] : null, output);
 			}
 			else if (command == "type" && words.Length >= 2)
 			{
@@ -82,6 +83,11 @@ public static class Host
 	// NGUI's touch on the object: pressed, let go, clicked; or the handler that the prefab's button would call
 	private static void _Tap(string name, TextWriter output)
 	{
+		PlayerLoop.Touch();
+		if (name == null)
+		{
+			return;
+		}
 		GameObject target = _Find(name);
 		if (target != null)
 		{

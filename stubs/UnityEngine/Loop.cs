@@ -27,6 +27,13 @@ namespace UnityEngine
 		/// <summary>True once the game has called Application.Quit: the host should stop running frames.</summary>
 		public static bool quitRequested { get; internal set; }
 
+		/// <summary>The player's finger on the screen, as the host sends it: the next frame sees the mouse button pressed and released.</summary>
+		public static void Touch()
+		{
+			Input.s_mouseButtonsDown[0] = true;
+			Input.s_mouseButtonsUp[0] = true;
+		}
+
 		public static void RunFrame()
 		{
 			int rate = Application.targetFrameRate;
