@@ -94,8 +94,6 @@ public static class Host
 			UICamera.Notify(target, "OnPress", true);
 			UICamera.Notify(target, "OnPress", false);
 			UICamera.Notify(target, "OnClick", null);
-			// the same touch on the screen, as the game's own reading of Input sees it in the next frame
-			Input.s_mouseButtonsDown[0] = true;
 			return;
 		}
 		int dot = name.LastIndexOf('.');

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 [assembly: InternalsVisibleTo("Tests")]
-[assembly: InternalsVisibleTo("Host")]
 
 namespace UnityEngine
 {
