@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 
@@ -310,6 +311,15 @@ namespace UnityEngine
 				{
 					Add(asset);
 				}
+			}
+			// a search by a name that nothing has (Blank.NameSought): the newest blank prefab instance in the scene holds an
+			// object of that name, as its prefab would; a name "(Clone)" is given by Instantiate, never a prefab's part
+			string name = typeof(T) == typeof(GameObject) ? Blank.NameSought() : null;
+			GameObject holder = name == null || name.EndsWith("(Clone)") || found.Any(obj => obj.name == name) ? null
+				: PlayerLoop.s_gameObjects.LastOrDefault(go => go.m_blank && !go.m_destroyed && go.activeInHierarchy && !(go.m_transform.m_parent?.m_gameObject.m_blank ?? false));
+			if ((object)holder != null)
+			{
+				found.Add((T)(Object)Blank.Child(holder, name));
 			}
 			return found.ToArray();
 		}
