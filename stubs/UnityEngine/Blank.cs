@@ -231,6 +231,97 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>
+		/// The class of the game's that a blank object asked for an abstract behaviour carries: the first class deriving
+		/// from it that a game method on the stack asks for with GetComponent. Null when none does.
+		/// </summary>
+		internal static Type Concrete(Type type)
+		{
+			foreach (MethodBase method in _GameMethods())
+			{
+				foreach (Instruction instruction in _Code(method).Where(instruction => instruction.opCode.FlowControl == FlowControl.Call))
+				{
+					MethodInfo called = _Called(method, instruction);
+					Type asked = called != null && called.IsGenericMethod && called.Name.StartsWith("GetComponent") ? called.GetGenericArguments()[0] : null;
+					if (asked != null && !asked.IsAbstract && type.IsAssignableFrom(asked))
+					{
+						return asked;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The names by which the game's code tells apart the objects it asked for: the literals that the calling game
+		/// method compares an object's name with (a switch on it). None when it compares none.
+		/// </summary>
+		internal static List<string> NamesCompared()
+		{
+			List<string> names = new List<string>();
+			MethodBase method = _GameMethods().FirstOrDefault();
+			List<Instruction> code = method == null ? new List<Instruction>() : _Code(method);
+			HashSet<int> nameLocals = new HashSet<int>();
+			for (int i = 1; i + 1 < code.Count; i++)
+			{
+				// the name kept in a local, or copied into another
+				if (code[i].opCode.Name.StartsWith("stloc") && (_Called(method, code[i - 1])?.Name == "get_name" || (code[i - 1].opCode.Name.StartsWith("ldloc") && nameLocals.Contains(_Local(code[i - 1])))))
+				{
+					nameLocals.Add(_Local(code[i]));
+				}
+				else if (code[i].opCode == OpCodes.Ldstr && code[i - 1].opCode.Name.StartsWith("ldloc") && nameLocals.Contains(_Local(code[i - 1])) && _Called(method, code[i + 1])?.Name == "op_Equality")
+				{
+					names.Add(method.Module.ResolveString(code[i].operand));
+				}
+			}
+			return names;
+		}
+
+		// the game's methods on the stack, innermost first, past the engine's own frames; none when the engine was
+		// called by another stand-in
+		private static List<MethodBase> _GameMethods()
+		{
+			List<MethodBase> methods = new List<MethodBase>();
+			Assembly game = null;
+			foreach (StackFrame frame in new StackTrace(2, false).GetFrames())
+			{
+				MethodBase method = frame.GetMethod();
+				if (game == null && method?.Module.Assembly == typeof(Object).Assembly && method.DeclaringType?.Namespace == "UnityEngine")
+				{
+					continue;
+				}
+				game ??= method?.Module.Assembly;
+				if (game == typeof(Object).Assembly)
+				{
+					break;
+				}
+				if (method?.Module.Assembly == game)
+				{
+					methods.Add(method);
+				}
+			}
+			return methods;
+		}
+
+		private static MethodInfo _Called(MethodBase method, Instruction instruction)
+		{
+			try
+			{
+				return instruction.opCode.FlowControl != FlowControl.Call ? null
+					: method.Module.ResolveMethod(instruction.operand, method.DeclaringType?.GetGenericArguments(), method.IsGenericMethod ? method.GetGenericArguments() : null) as MethodInfo;
+			}
+			catch (ArgumentException)
+			{
+				return null;
+			}
+		}
+
+		private static int _Local(Instruction instruction)
+		{
+			string name = instruction.opCode.Name;
+			return name.Length == 7 && char.IsDigit(name[6]) ? name[6] - '0' : instruction.operand;
+		}
+
 		// ---- reading the game's IL ----
 
 		internal struct Instruction

@@ -573,7 +573,9 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			return m_blank && Blank.CanAdd(type) ? _AddComponent(type, true) : null;
+			// an abstract behaviour asked of a blank object: the prefab carried a class of the game's deriving from it
+			Type concrete = m_blank && type.IsAbstract ? Blank.Concrete(type) : type;
+			return m_blank && concrete != null && Blank.CanAdd(concrete) ? _AddComponent(concrete, true) : null;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -583,7 +585,15 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
 			Component found = _FindInChildren(type, includeInactive);
-			return (object)found == null && m_blank && Blank.CanAdd(type) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
+			return (object)found == null && m_blank && !_Items(type) && Blank.CanAdd(type) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
+		}
+
+		// A blank prefab's root that carries the game's script: the game's other behaviours below it are the items that
+		// the game's code puts there (none until it does), not parts of the prefab.
+		private bool _Items(Type type)
+		{
+			Assembly standIns = typeof(Object).Assembly;
+			return type.Assembly != standIns && m_components.OfType<PlaceholderPrefab>().Any() && m_components.Any(component => component.GetType().Assembly != standIns);
 		}
 
 		private Component _FindInChildren(Type type, bool includeInactive)
@@ -622,10 +632,12 @@ namespace UnityEngine
 			}
 			List<T> list = new List<T>();
 			_CollectInChildren(list, includeInactive);
-			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren)
-			if (list.Count == 0 && m_blank && Blank.CanAdd(typeof(T)) && (includeInactive || activeInHierarchy))
+			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren), or
+			// one below it for each name that the game's code tells them apart by
+			if (list.Count == 0 && m_blank && !_Items(typeof(T)) && Blank.CanAdd(typeof(T)) && (includeInactive || activeInHierarchy))
 			{
-				list.Add((T)(object)_AddComponent(typeof(T), true));
+				List<string> names = Blank.NamesCompared();
+				list.AddRange(names.Count == 0 ? new[] { (T)(object)_AddComponent(typeof(T), true) } : names.Select(name => (T)(object)Blank.Child(this, name)._AddComponent(typeof(T), true)));
 			}
 			return list.ToArray();
 		}
