@@ -1,0 +1,140 @@
+// The game server stand-in's api/dungeon paths: the dungeon list (DungeonSelectMenuComponent), a stage's start with
+// its floors and maps (DungeonScene), the stage clear with its rewards and experience (StageClearComponent), the
+// game over and the continue with gems (GameOverComponent). The user's dungeons and stages open as they are cleared.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServer
+{
+	public partial class User
+	{
+		/// <summary>The stage being played (api/dungeon/start), 0 when none.</summary>
+		public int PlayingStageId;
+	}
+
+	public static class DungeonApi
+	{
+		/// <summary>USER_STAGE_STATUS: NEW, PLAYED (not cleared) and CLEAR.</summary>
+		public const int STATUS_NEW = 1, STATUS_PLAYED = 2, STATUS_CLEAR = 3;
+		/// <summary>The gems that a continue costs.</summary>
+		public const int CONTINUE_MAGIC_STONE = 150;
+
+		private static Dictionary<string, object> _Row(string table, int id) => MasterData.Rows(table).FirstOrDefault(row => User.Int(row["id"]) == id);
+
+		/// <summary>The user's record of a stage (or dungeon), made with status NEW on the first look.</summary>
+		private static Dictionary<string, object> _Record(User user, string table, string key, int id, int dungeonId)
+		{
+			return user.Table(table).FirstOrDefault(row => User.Int(row[key]) == id)
+				?? user.AddRow(table, new Dictionary<string, object> { ["dungeon_id"] = dungeonId, [key] = id, ["status"] = STATUS_NEW });
+		}
+
+		/// <summary>Each dungeon's first stage is open from the start; the next ones open as their previous stage is cleared.</summary>
+		[Api("api/dungeon/list_info")]
+		public static object ListInfo(Request request)
+		{
+			User user = request.User;
+			List<Dictionary<string, object>> dungeons = TopApi.Current(MasterData.Rows("dungeon"));
+			List<Dictionary<string, object>> stages = MasterData.Rows("dungeon_stage");
+			foreach (Dictionary<string, object> dungeon in dungeons)
+			{
+				Dictionary<string, object> first = stages.Where(stage => User.Int(stage["dungeon_id"]) == User.Int(dungeon["id"])).OrderBy(stage => User.Int(stage["stage_order"])).FirstOrDefault();
+				if (first != null)
+				{
+					_Record(user, "user_dungeon", "dungeon_id", User.Int(dungeon["id"]), User.Int(dungeon["id"]));
+					_Record(user, "user_dungeon_stage", "dungeon_stage_id", User.Int(first["id"]), User.Int(dungeon["id"]));
+				}
+			}
+			return new Dictionary<string, object> {
+				{ "dungeon_list", dungeons }, { "dungeon_stage_list", stages },
+				{ "dungeon_stage_treasure_item_list", MasterData.Rows("dungeon_stage_treasure_item") },
+				{ "user_dungeon_list", user.Table("user_dungeon") }, { "user_dungeon_stage_list", user.Table("user_dungeon_stage") } };
+		}
+
+		/// <summary>A stage the user has opened: its floors, each floor's map by its order, and the user's party as it plays.</summary>
+		[Api("api/dungeon/start")]
+		public static object Start(Request request)
+		{
+			User user = request.User;
+			int stageId = User.Int(request.Form.GetValueOrDefault("dungeon_stage_id"));
+			Dictionary<string, object> record = user.Table("user_dungeon_stage").FirstOrDefault(row => User.Int(row["dungeon_stage_id"]) == stageId)
+				?? throw new ApiException(ApiException.TO_TOP, "the stage is not open");
+			if (User.Int(record["status"]) == STATUS_NEW)
+			{
+				record["status"] = STATUS_PLAYED;
+			}
+			user.PlayingStageId = stageId;
+			List<Dictionary<string, object>> floors = MasterData.Rows("dungeon_stage_floor").Where(floor => User.Int(floor["dungeon_stage_id"]) == stageId).ToList();
+			return new Dictionary<string, object> {
+				{ "user", user.Row }, { "user_party", user.Table("user_party").FirstOrDefault(party => User.Int(party["party_number"]) == 1) ?? new Dictionary<string, object>() },
+				{ "user_hero_list", user.Table("user_hero") }, { "user_weapon_list", user.Table("user_weapon") }, { "user_armor_list", user.Table("user_armor") },
+				{ "user_dungeon_item_list", user.Table("user_dungeon_item") }, { "user_recipe_list", user.Table("user_recipe") }, { "user_collection_list", user.Table("user_collection") },
+				{ "dungeon_stage_floor_list", floors }, { "dungeon_continue_need_magic_stone_num", CONTINUE_MAGIC_STONE },
+				{ "map_list", floors.ToDictionary(floor => floor["floor_order"].ToString(), floor => JsonSerializer.Deserialize<JsonElement>((string)_Row("dungeon_stage_floor_map", User.Int(floor["dungeon_stage_floor_map_group_id"]))["map_data"])) } };
+		}
+
+		/// <summary>
+		/// The stage played is cleared and the next one opens; the stage's money and experience go to the user and to
+		/// each of the party's heroes, who level up by the hero level table.
+		/// </summary>
+		[Api("api/dungeon/result")]
+		public static object Result(Request request)
+		{
+			User user = request.User;
+			Dictionary<string, object> stage = _Played(user, User.Int(request.Form.GetValueOrDefault("dungeon_stage_id")));
+			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
+			int next = User.Int(stage["next_dungeon_stage_id"]);
+			if (_Row("dungeon_stage", next) is Dictionary<string, object> nextStage)
+			{
+				_Record(user, "user_dungeon_stage", "dungeon_stage_id", next, User.Int(nextStage["dungeon_id"]));
+			}
+			int exp = User.Int(stage["clear_exp"]), money = User.Int(stage["clear_money"]);
+			user.Row["money"] = User.Int(user.Row["money"]) + money;
+			Dictionary<string, object> party = user.Table("user_party").FirstOrDefault(row => User.Int(row["party_number"]) == 1);
+			List<object> heroes = new List<object>();
+			foreach (Dictionary<string, object> hero in user.Table("user_hero").Where(hero => party != null && new[] { "leader_hero_id", "first_party_hero_id", "second_party_hero_id" }.Any(key => User.Int(party[key]) == User.Int(hero["hero_id"]))))
+			{
+				int before = User.Int(hero["level"]), beforeExp = User.Int(hero["experience_point"]);
+				hero["experience_point"] = beforeExp + exp;
+				hero["level"] = MasterData.Rows("hero_level").Where(level => User.Int(level["exp"]) <= User.Int(hero["experience_point"])).Max(level => User.Int(level["level"]));
+				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", 0 } });
+			}
+			user.PlayingStageId = 0;
+			return new Dictionary<string, object> { { "hero_list", heroes }, { "sum_exp", exp }, { "sum_money", money }, { "user", user.Row } };
+		}
+
+		/// <summary>The stage played ends unfinished; it keeps its status.</summary>
+		[Api("api/dungeon/failed")]
+		public static object Failed(Request request)
+		{
+			_Played(request.User, request.User.PlayingStageId);
+			request.User.PlayingStageId = 0;
+			return new Dictionary<string, object> { { "user", request.User.Row } };
+		}
+
+		/// <summary>A continue costs gems, free ones first; with too few the continue is refused.</summary>
+		[Api("api/dungeon/continue_magic_stone")]
+		public static object ContinueMagicStone(Request request)
+		{
+			User user = request.User;
+			_Played(user, user.PlayingStageId);
+			int free = User.Int(user.MagicStone["free_magic_stone"]), charged = User.Int(user.MagicStone["charge_magic_stone"]);
+			if (free + charged < CONTINUE_MAGIC_STONE)
+			{
+				throw new ApiException(ApiException.TO_TOP, "not enough gems to continue");
+			}
+			user.MagicStone["free_magic_stone"] = System.Math.Max(0, free - CONTINUE_MAGIC_STONE);
+			user.MagicStone["charge_magic_stone"] = charged - System.Math.Max(0, CONTINUE_MAGIC_STONE - free);
+			return new Dictionary<string, object> { { "user_magic_stone", user.MagicStone } };
+		}
+
+		private static Dictionary<string, object> _Played(User user, int stageId)
+		{
+			if (user.PlayingStageId == 0 || stageId != user.PlayingStageId)
+			{
+				throw new ApiException(ApiException.TO_TOP, "no such stage being played");
+			}
+			return _Row("dungeon_stage", stageId);
+		}
+	}
+}
