@@ -278,6 +278,38 @@ namespace UnityEngine
 			return names;
 		}
 
+		private static HashSet<Type> s_prefabScripts;
+
+		/// <summary>
+		/// Whether the game's code takes the class from an object that it has just instantiated (GetComponent on the
+		/// instance, in the same method): the class is a prefab's own script.
+		/// </summary>
+		internal static bool IsPrefabScript(Type type)
+		{
+			if (s_prefabScripts == null)
+			{
+				s_prefabScripts = new HashSet<Type>();
+				foreach (MethodBase method in type.Assembly.GetTypes().SelectMany(_Methods).Where(method => method.GetMethodBody() != null))
+				{
+					List<Instruction> code = _Code(method);
+					for (int i = 0, instantiated = -10; i < code.Count; i++)
+					{
+						MethodInfo called = _Called(method, code[i]);
+						if (called != null && called.Name.StartsWith("Instantiate"))
+						{
+							instantiated = i;
+						}
+						// the instance kept in a local and loaded again, or cast, before GetComponent
+						else if (called != null && called.IsGenericMethod && called.Name == "GetComponent" && i - instantiated <= 4)
+						{
+							s_prefabScripts.Add(called.GetGenericArguments()[0]);
+						}
+					}
+				}
+			}
+			return s_prefabScripts.Contains(type);
+		}
+
 		// the game's methods on the stack, innermost first, past the engine's own frames; none when the engine was
 		// called by another stand-in
 		private static List<MethodBase> _GameMethods()

@@ -588,12 +588,11 @@ namespace UnityEngine
 			return (object)found == null && m_blank && !_Items(type) && Blank.CanAdd(type) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
 		}
 
-		// A blank prefab's root that carries the game's script: the game's other behaviours below it are the items that
-		// the game's code puts there (none until it does), not parts of the prefab.
+		// A blank prefab's root that carries the game's script, asked for a class that is another prefab's script: those
+		// below it are the prefabs that the game's code puts there (none until it does), not parts of this one.
 		private bool _Items(Type type)
 		{
-			Assembly standIns = typeof(Object).Assembly;
-			return type.Assembly != standIns && m_components.OfType<PlaceholderPrefab>().Any() && m_components.Any(component => component.GetType().Assembly != standIns);
+			return m_components.OfType<PlaceholderPrefab>().Any() && m_components.Any(component => component.GetType().Assembly == type.Assembly) && Blank.IsPrefabScript(type);
 		}
 
 		private Component _FindInChildren(Type type, bool includeInactive)
