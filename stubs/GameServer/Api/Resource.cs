@@ -21,6 +21,8 @@ namespace GameServer
 		{
 			// TutorialDefine.Constants.RESOURCE_NAME_MAIN_STORY_1
 			List<(int, string)> files = new List<(int, string)> { (PHASE_TUTORIAL, "story_main_01") };
+			// the tutorial battle's models, map, panels and effects
+			files.AddRange(new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" }.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			return files;
 		}
