@@ -145,4 +145,35 @@ public class GameServerTests : IDisposable
 		Assert.Equal(TutorialApi.TUTORIAL_END, User.Int(user.Row["tutorial_chapter"]));
 		Assert.Equal(2, user.Table("user_hero_story").Count);
 	}
+
+	private static string _Request(string path, params (string key, object value)[] fields)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		foreach ((string key, object value) in fields)
+		{
+			form.AddField(key, value.ToString());
+		}
+		string json = null;
+		GameManager.GetInstance().GetNetwork().RequestConnection(path, form, answer => json = answer, null, false);
+		_RunUntil(() => json != null);
+		return json;
+	}
+
+	// The tutorial's first battle (TutorialHelper's PHASE1 stage) cleared as the game sends it takes the new user to the
+	// tutorial's next chapter, and a second clear of it does not take the user further.
+	[Fact]
+	public void TheTutorialsFirstStageClearedTakesTheUserToTheNextChapterOnce()
+	{
+		User user = _SignedIn();
+		_Request("api/dungeon/list_info");
+
+		foreach (int pass in new[] { 1, 2 })
+		{
+			_Request("api/dungeon/start", ("dungeon_stage_id", 200110));
+			_Request("api/dungeon/result", ("dungeon_stage_id", 200110));
+		}
+
+		Assert.Equal((int)TutorialDefine.TUTORIAL_CHAPTER.BEGIN_GACHA, User.Int(user.Row["tutorial_chapter"]));
+	}
 }

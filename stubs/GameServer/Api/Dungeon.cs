@@ -83,6 +83,7 @@ namespace GameServer
 			User user = request.User;
 			Dictionary<string, object> stage = _Played(user, User.Int(request.Form.GetValueOrDefault("dungeon_stage_id")));
 			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
+			TutorialApi.StageCleared(user, user.PlayingStageId);
 			int next = User.Int(stage["next_dungeon_stage_id"]);
 			if (_Row("dungeon_stage", next) is Dictionary<string, object> nextStage)
 			{

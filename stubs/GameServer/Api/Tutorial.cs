@@ -1,5 +1,6 @@
 // The game server stand-in's api/tutorial paths: the tutorial's chapter (UserParam.tutorial_chapter, read by the main
-// menu), the hero choice at its end (CharaSelectMenuComponent) and the skill frame of a weapon.
+// menu), which a tutorial stage's clear advances, the hero choice at its end (CharaSelectMenuComponent) and the skill
+// frame of a weapon.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -12,6 +13,19 @@ namespace GameServer
 		public const int TUTORIAL_END = 5;
 		// a weapon has four action skills (UserWeaponParam.action_skill_id_1 to _4)
 		private const int MAX_SKILL_FRAMES = 4;
+
+		/// <summary>The tutorial's stages, one a chapter from the first (TutorialHelper's PHASE1 and PHASE2).</summary>
+		private static readonly int[] TUTORIAL_STAGES = { 200110, 200120 };
+
+		/// <summary>A tutorial stage cleared in its own chapter takes the user to the next chapter (the main menu's TutorialWindow).</summary>
+		public static void StageCleared(User user, int stageId)
+		{
+			int chapter = System.Array.IndexOf(TUTORIAL_STAGES, stageId) + User.TUTORIAL_FIRST_CHAPTER;
+			if (chapter >= User.TUTORIAL_FIRST_CHAPTER && User.Int(user.Row["tutorial_chapter"]) == chapter)
+			{
+				user.Row["tutorial_chapter"] = chapter + 1;
+			}
+		}
 
 		[Api("api/tutorial/go_chapter")]
 		public static object GoChapter(Request request)
