@@ -179,7 +179,7 @@ public class DungeonJobsTests : IDisposable
 		Assert.Equal(money + 300, User.Int(m_user.Row["money"]));
 		// 120 experience takes the level-1 hero past the level-2 row (100)
 		Assert.Equal(new[] { 120, 2 }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]) });
-		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200130)["status"]));
+		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200120)["status"]));
 	}
 
 	private static void _Tap(string name)

@@ -99,6 +99,7 @@ namespace GameServer
 				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", 0 } });
 			}
 			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
+			TutorialApi.StageCleared(user, user.PlayingStageId);
 			user.PlayingStageId = 0;
 			return new Dictionary<string, object> { { "hero_list", heroes }, { "sum_exp", exp }, { "sum_money", money }, { "user", user.Row } };
 		}
