@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+// The dungeon's jobs through the game's own code against the game server stand-in, started in-process: the list
+// and the start of a stage, a battle turn, the stage clear, the game over and the refused continue.
+[Collection("PlayerLoop")]
+public class DungeonJobsTests : IDisposable
+{
+	private static readonly Server s_server = Server.Start(0);
+	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
+	private readonly string m_id = "d" + Guid.NewGuid().ToString("N").Substring(0, 12);
+	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
+	private User m_user;
+
+	public DungeonJobsTests()
+	{
+		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
+		string data = Path.Combine(Path.GetTempPath(), "dungeon-test-" + m_id);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+		// the dungeon's asset bundles as the resource download stores them, blank (models, textures)
+		Directory.CreateDirectory(data);
+		foreach (string bundle in new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" })
+		{
+			File.WriteAllBytes(Path.Combine(data, bundle + ".unity3d"), new byte[0]);
+		}
+		// the attack's action event file (ActionEventCtrl): the hit at the action's start
+		// the enemy's AI (ChrAI, personality 9): it targets the nearest foe and attacks
+		File.WriteAllText(Path.Combine(data, "sm0000009.sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}");
+		File.WriteAllText(Path.Combine(data, "ae_attack.ae"), "{\"eventList\": [{\"actionId\": 5, \"begin\": 0, \"end\": 0}]}");
+		new GameManager().Initialize(new GameObject("Main"));
+		// the boot scene's WindowManager, as the host makes it
+		((GameObject)UnityEngine.Object.Instantiate(Resources.Load("WindowManager"))).GetComponent<WindowManager>();
+		Users.SignUp(m_id, "secret1", "Cid", 1);
+		string json = null;
+		NetworkUtility.RequestLogin(m_id, "secret1", answer => json = answer, null);
+		_RunUntil(() => json != null);
+		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
+		m_user = Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		bool loaded = false;
+		GameManager.GetInstance().GetNetwork().DecompressResponse((string)ClientData.ListInfo(new Request()), text => json = text);
+		ParameterManager.GetInstance().LoadParameterByNetworkSync(json, true, () => loaded = true);
+		_RunUntil(() => loaded);
+	}
+
+	public void Dispose()
+	{
+		HttpClient.DefaultProxy = m_proxy;
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
+		{
+			UnityEngine.Object.Destroy(root.gameObject);
+		}
+		PlayerLoop.RunFrame();
+	}
+
+	private static void _RunUntil(Func<bool> done, int seconds = 20)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
+		{
+			_Frame();
+			Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+
+	// a frame, with the game's managers updated as MainScript.Update does
+	private static void _Frame()
+	{
+		try
+		{
+			GameManager.GetInstance().Update();
+		}
+		catch (Exception e)
+		{
+			UnityEngine.Debug.LogException(e);
+		}
+		PlayerLoop.RunFrame();
+	}
+
+	// The game's frames until done, the player touching the screen now and then as the popups ask (the enemy's
+	// analysis, the tarot card, the clear screen); the cut-ins take their time on the engine's clock.
+	private static void _Play(Func<bool> done)
+	{
+		for (int frame = 0; frame < 6000 && !done(); frame++)
+		{
+			Input.s_mouseButtonsDown[0] = frame % 30 == 0;
+			_Frame();
+			Thread.Sleep(frame % 10 == 0 ? 1 : 0);
+		}
+		Assert.True(done());
+	}
+
+	// The stage start as the party screen gives it: the stand-in's list opens the first stage, the start marks it
+	// played and answers its floor, whose map the game builds with the party's heroes and the enemy on its panels.
+	private void _Start()
+	{
+		DungeonApi.ListInfo(new Request { User = m_user });
+		ParameterManager parameters = ParameterManager.GetInstance();
+		Dictionary<string, object> stage = MasterData.Rows("dungeon_stage")[0];
+		DungeonStageParam stageParam = parameters.LoadParamByJSON<DungeonStageParam>(stage);
+		DungeonParam dungeonParam = parameters.LoadParamByJSON<DungeonParam>(MasterData.Rows("dungeon")[0]);
+		UserDungeonStageParam userStage = parameters.LoadParamByJSON<UserDungeonStageParam>(m_user.Table("user_dungeon_stage")[0]);
+		GameDataManager.GetInstance().GetDungeonData().SetTutorialUserPartyParam(TutorialHelper.GetUserPartyParam(userStage.dungeon_id, userStage.dungeon_stage_id));
+		DungeonScene.GenerateScene(dungeonParam, stageParam, userStage);
+		_RunUntil(() => BattleStateManager.GetInstance().GetMainState() == GameDefines.BATTLE_MAIN_STATE.BATTLE_MAIN_STATE_BATTLE_UPDATE);
+	}
+
+	[Fact]
+	public void TheStartBuildsTheStagesMapWithThePartyAndTheEnemy()
+	{
+		_Start();
+
+		CharacterManager characters = CharacterManager.GetInstance();
+		Assert.Equal(DungeonApi.STATUS_PLAYED, User.Int(m_user.Table("user_dungeon_stage")[0]["status"]));
+		Assert.Equal(3, characters.GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Count);
+		Assert.Equal(new[] { 2, 1 }, characters.GetAliveEnemiesExceptSurpriseEnemy().Single().GetMapPosition());
+		// both tarot cards come from the stage's rate group (one card, HUKURAMI): a matching card adds half, the
+		// back one a quarter more when it repeats the front
+		Assert.Equal(new[] { 75, 0 }, new[] { BattleStateManager.GetInstance().CalcCardRate(100, BattleDefine.CARD_TYPE.CARD_TYPE_HUKURAMI), BattleStateManager.GetInstance().CalcCardRate(100, BattleDefine.CARD_TYPE.CARD_TYPE_KUBOMI) });
+	}
+
+	private static bool _PlayerWaitsForInput()
+	{
+		BattleStateManager battle = BattleStateManager.GetInstance();
+		return battle.IsEventEmpty() && battle.GetChrBattleState() == GameDefines.BATTLE_CHR_STATE.BATTLE_CHR_STATE_WAIT_INPUT
+			&& battle.GetCurrentCharacter().GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER;
+	}
+
+	// the player's taps on a behaviour button of the turn (the first picks it and its nearest target, the second does it)
+	private static void _TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE type)
+	{
+		DungeonBehavourButton button = UnityEngine.Object.FindObjectsOfType<DungeonBehavourButton>().Last(b => b.GetBehaviourType() == type);
+		UICamera.Notify(button.gameObject, "OnClick", null);
+		for (int frame = 0; frame < 5; frame++)
+		{
+			_Frame();
+		}
+		UICamera.Notify(button.gameObject, "OnClick", null);
+	}
+
+	// The player's turn: the normal attack button, tapped twice, strikes the enemy in front with the weapon's skill,
+	// whose damage row the damage rules turn into lost hit points.
+	[Fact]
+	public void TheHerosNormalAttackDamagesTheEnemyInFront()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		int hp = enemy.GetStatus().GetHpValue();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+	}
+
+	// Stage clear: the last enemy falls, the floor ends, and the clear screen reports the stage to the stand-in, which
+	// marks it cleared and pays the stage's money and experience to the user and the party's heroes.
+	[Fact]
+	public void DefeatingTheLastEnemyClearsTheStageWithItsRewards()
+	{
+		Dictionary<string, object> hero = m_user.AddHero(1000000);
+		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		int money = User.Int(m_user.Row["money"]);
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => User.Int(m_user.Table("user_dungeon_stage")[0]["status"]) == DungeonApi.STATUS_CLEAR);
+		Assert.Equal(money + 300, User.Int(m_user.Row["money"]));
+		// 120 experience takes the level-1 hero past the level-2 row (100)
+		Assert.Equal(new[] { 120, 2 }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]) });
+		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200120)["status"]));
+	}
+
+	private static void _Tap(string name)
+	{
+		UICamera.Notify(UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject, "OnClick", null);
+	}
+
+	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
+	// so the game offers the gem shop instead (declined here) and takes none; the retire button reports the failure.
+	[Fact]
+	public void TheLeaderFallsAndTheContinueWithoutGemsIsRefusedThenTheStageFails()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
+		UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Single().MagicStoneContinue();
+		_Frame();
+		_Tap("NegativeButton");
+		_Tap("m_ratireBtnHandler");
+
+		_Play(() => m_user.PlayingStageId == 0);
+		Assert.Equal(100, User.Int(m_user.MagicStone["free_magic_stone"]));
+		Assert.Equal(DungeonApi.STATUS_PLAYED, User.Int(m_user.Table("user_dungeon_stage")[0]["status"]));
+	}
+
+	// The stand-in's rules: a stage that is not open does not start; a continue with too few gems is refused and
+	// takes none, one with enough takes the free gems first; the items to take along are the bringable ones.
+	[Fact]
+	public void AClosedStageDoesNotStartAndAContinueNeedsItsGems()
+	{
+		Request request = new Request { User = m_user, Form = { ["dungeon_stage_id"] = "200130" } };
+		DungeonApi.ListInfo(request);
+
+		Assert.Throws<ApiException>(() => DungeonApi.Start(request));
+		request.Form["dungeon_stage_id"] = "200110";
+		DungeonApi.Start(request);
+		Assert.Throws<ApiException>(() => DungeonApi.ContinueMagicStone(request));
+		Assert.Equal(100, User.Int(m_user.MagicStone["free_magic_stone"]));
+		m_user.MagicStone["charge_magic_stone"] = 60;
+		DungeonApi.ContinueMagicStone(request);
+		Assert.Equal(new[] { 0, 10 }, new[] { User.Int(m_user.MagicStone["free_magic_stone"]), User.Int(m_user.MagicStone["charge_magic_stone"]) });
+		m_user.AddRow("user_item", new Dictionary<string, object> { { "item_id", 6000 }, { "count", 2 } });
+		Assert.Equal(6000, User.Int(((List<Dictionary<string, object>>)((Dictionary<string, object>)DungeonItemApi.ListInfo(request))["user_item_list"]).Single()["item_id"]));
+	}
+}
