@@ -162,6 +162,21 @@ public class DungeonJobsTests : IDisposable
 		_Play(() => enemy.GetStatus().GetHpValue() < hp);
 	}
 
+	// A move: the move button, then the panel touched twice (the first marks it, the second moves there, as the
+	// manipulator's panel tap adds the move); the leader walks there on the map.
+	[Fact]
+	public void TheLeaderMovesToATouchedPanel()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_MOVE);
+		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 3, 1 }));
+
+		_Play(() => leader.GetMapPosition()[0] == 3 && leader.GetMapPosition()[1] == 1);
+	}
+
 	// Stage clear: the last enemy falls, the floor ends, and the clear screen reports the stage to the stand-in, which
 	// marks it cleared and pays the stage's money and experience to the user and the party's heroes.
 	[Fact]
