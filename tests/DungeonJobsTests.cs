@@ -101,14 +101,16 @@ public class DungeonJobsTests : IDisposable
 
 	// The stage start as the party screen gives it: the stand-in's list opens the first stage, the start marks it
 	// played and answers its floor, whose map the game builds with the party's heroes and the enemy on its panels.
-	private void _Start()
+	private void _Start(int stageId = 200110)
 	{
 		DungeonApi.ListInfo(new Request { User = m_user });
 		ParameterManager parameters = ParameterManager.GetInstance();
-		Dictionary<string, object> stage = MasterData.Rows("dungeon_stage")[0];
+		Dictionary<string, object> stage = MasterData.Rows("dungeon_stage").Single(row => User.Int(row["id"]) == stageId);
 		DungeonStageParam stageParam = parameters.LoadParamByJSON<DungeonStageParam>(stage);
 		DungeonParam dungeonParam = parameters.LoadParamByJSON<DungeonParam>(MasterData.Rows("dungeon")[0]);
-		UserDungeonStageParam userStage = parameters.LoadParamByJSON<UserDungeonStageParam>(m_user.Table("user_dungeon_stage")[0]);
+		Dictionary<string, object> record = m_user.Table("user_dungeon_stage").SingleOrDefault(row => User.Int(row["dungeon_stage_id"]) == stageId)
+			?? m_user.AddRow("user_dungeon_stage", new Dictionary<string, object> { ["dungeon_id"] = stage["dungeon_id"], ["dungeon_stage_id"] = stageId, ["status"] = DungeonApi.STATUS_NEW });
+		UserDungeonStageParam userStage = parameters.LoadParamByJSON<UserDungeonStageParam>(record);
 		GameDataManager.GetInstance().GetDungeonData().SetTutorialUserPartyParam(TutorialHelper.GetUserPartyParam(userStage.dungeon_id, userStage.dungeon_stage_id));
 		DungeonScene.GenerateScene(dungeonParam, stageParam, userStage);
 		_RunUntil(() => BattleStateManager.GetInstance().GetMainState() == GameDefines.BATTLE_MAIN_STATE.BATTLE_MAIN_STATE_BATTLE_UPDATE);
@@ -175,6 +177,26 @@ public class DungeonJobsTests : IDisposable
 		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 3, 1 }));
 
 		_Play(() => leader.GetMapPosition()[0] == 3 && leader.GetMapPosition()[1] == 1);
+	}
+
+	// A skill of the weapon's first slot (on a stage past the tutorial, with the user's own hero): its button, tapped
+	// twice, strikes the nearest enemy by its damage group and fires its bullet, whose own damage row hits where it flies.
+	[Fact]
+	public void TheHerosSkillFiresABulletThatDamagesTheEnemy()
+	{
+		m_user.AddHero(1000000);
+		m_user.Table("user_weapon").Single()["action_skill_id_1"] = 120;
+		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
+		_Start(200130);
+		// the skills start half cooled; the cool-down cleared as an equipment change clears it
+		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single().GetStatus().ResetCtValue();
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		int hp = enemy.GetStatus().GetHpValue();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_SKILL_1);
+
+		_Play(() => enemy.GetStatus().GetHpValue() < hp);
 	}
 
 	// Stage clear: the last enemy falls, the floor ends, and the clear screen reports the stage to the stand-in, which
