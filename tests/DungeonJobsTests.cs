@@ -164,19 +164,28 @@ public class DungeonJobsTests : IDisposable
 		_Play(() => enemy.GetStatus().GetHpValue() < hp);
 	}
 
-	// A move: the move button, then the panel touched twice (the first marks it, the second moves there, as the
-	// manipulator's panel tap adds the move); the leader walks there on the map.
-	[Fact]
-	public void TheLeaderMovesToATouchedPanel()
+	// The user's own hero as the party's leader, for a stage past the tutorial.
+	private void _Leader()
 	{
-		_Start();
+		m_user.AddHero(1000000);
+		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
+	}
+
+	// A move: the move button, then the panel touched twice (the first marks it, the second moves there, as the
+	// manipulator's panel tap adds the move); the leader walks onto a poison panel, whose effect poisons it.
+	[Fact]
+	public void TheLeaderMovesOntoAPoisonPanelAndIsPoisoned()
+	{
+		_Leader();
+		_Start(200130);
 		_Play(_PlayerWaitsForInput);
 		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
 
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_MOVE);
 		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 3, 1 }));
 
-		_Play(() => leader.GetMapPosition()[0] == 3 && leader.GetMapPosition()[1] == 1);
+		_Play(() => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_POISON));
+		Assert.Equal(new[] { 3, 1 }, leader.GetMapPosition());
 	}
 
 	// A skill of the weapon's first slot (on a stage past the tutorial, with the user's own hero): its button, tapped
@@ -184,9 +193,8 @@ public class DungeonJobsTests : IDisposable
 	[Fact]
 	public void TheHerosSkillFiresABulletThatDamagesTheEnemy()
 	{
-		m_user.AddHero(1000000);
+		_Leader();
 		m_user.Table("user_weapon").Single()["action_skill_id_1"] = 120;
-		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
 		_Start(200130);
 		// the skills start half cooled; the cool-down cleared as an equipment change clears it
 		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single().GetStatus().ResetCtValue();
