@@ -208,7 +208,7 @@ public class DungeonJobsTests : IDisposable
 	}
 
 	// Stage clear: the last enemy falls, the floor ends, and the clear screen reports the stage to the stand-in, which
-	// marks it cleared and pays the stage's money and experience to the user and the party's heroes.
+	// marks it cleared and pays the stage's money and experience to the user and the party's heroes, and the treasure.
 	[Fact]
 	public void DefeatingTheLastEnemyClearsTheStageWithItsRewards()
 	{
@@ -222,6 +222,8 @@ public class DungeonJobsTests : IDisposable
 
 		_Play(() => User.Int(m_user.Table("user_dungeon_stage")[0]["status"]) == DungeonApi.STATUS_CLEAR);
 		Assert.Equal(money + 300, User.Int(m_user.Row["money"]));
+		// the floor's treasure box, opened as the floor begins, gave its one item (treasure_item_rate 1: item 6000)
+		Assert.Equal(1, User.Int(m_user.Table("user_item").Single(item => User.Int(item["item_id"]) == 6000)["count"]));
 		// 120 experience takes the level-1 hero past the level-2 row (100)
 		Assert.Equal(new[] { 120, 2 }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]) });
 		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200120)["status"]));

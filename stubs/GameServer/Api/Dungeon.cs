@@ -75,7 +75,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The stage played is cleared and the next one opens; the stage's money and experience go to the user and to
-		/// each of the party's heroes, who level up by the hero level table.
+		/// each of the party's heroes, who level up by the hero level table; the treasures opened (item_list: each
+		/// treasure_item_rate row and the times it came) go to the user by their type (item, weapon, armor, money).
 		/// </summary>
 		[Api("api/dungeon/result")]
 		public static object Result(Request request)
@@ -86,6 +87,15 @@ namespace GameServer
 			if (_Row("dungeon_stage", next) is Dictionary<string, object> nextStage)
 			{
 				_Record(user, "user_dungeon_stage", "dungeon_stage_id", next, User.Int(nextStage["dungeon_id"]));
+			}
+			foreach (JsonElement got in JsonSerializer.Deserialize<JsonElement>(request.Form.GetValueOrDefault("item_list") ?? "[]").EnumerateArray())
+			{
+				Dictionary<string, object> rate = _Row("treasure_item_rate", got.GetProperty("treasure_item_rate_id").GetInt32());
+				int kind = User.Int(rate["treasure_item_type"]), id = User.Int(rate[kind == MenuRewards.WEAPON ? "weapon_id" : kind == MenuRewards.ARMOR ? "armor_id" : "item_id"]);
+				for (int time = 0; time < got.GetProperty("count").GetInt32(); time++)
+				{
+					MenuRewards.Give(user, kind == MenuRewards.WEAPON || kind == MenuRewards.ARMOR || kind == MenuRewards.GOLD ? kind : MenuRewards.ITEM, id, User.Int(rate["count"]));
+				}
 			}
 			int exp = User.Int(stage["clear_exp"]), money = User.Int(stage["clear_money"]);
 			user.Row["money"] = User.Int(user.Row["money"]) + money;
