@@ -94,6 +94,11 @@ namespace UnityEngine
 			Type type = field.FieldType;
 			bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
 			Type element = type.IsArray ? type.GetElementType() : isList ? type.GetGenericArguments()[0] : type;
+			if (type == typeof(AnimationCurve))
+			{
+				// the serializer leaves no curve null either: one with no keys
+				return new AnimationCurve();
+			}
 			if (element != typeof(GameObject) && element != typeof(Transform) && !CanAdd(element))
 			{
 				// Unity's serializer leaves no array or List null: one that the editor did not fill is empty
@@ -101,7 +106,8 @@ namespace UnityEngine
 			}
 			if (element == type)
 			{
-				return _Make(parent, field.Name, type);
+				// the parent that the code reads of it (field.transform.parent) is a part of the prefab of its own, not the root
+				return _Make(_ParentRead(field) ? Child(parent, field.Name + "Parent") : parent, field.Name, type);
 			}
 			int length = ArrayLength(field);
 			IList items = type.IsArray ? Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(type);
@@ -118,6 +124,27 @@ namespace UnityEngine
 				}
 			}
 			return items;
+		}
+
+		// whether the code of the field's class reads the field's parent (field.transform.parent, field.parent)
+		private static bool _ParentRead(FieldInfo field)
+		{
+			foreach (MethodBase method in _Methods(field.DeclaringType))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 0; i + 1 < code.Count; i++)
+				{
+					if (code[i].opCode == OpCodes.Ldfld && _Is(method, code[i], field))
+					{
+						int next = _Called(method, code[i + 1])?.Name == "get_transform" ? i + 2 : i + 1;
+						if (next < code.Count && _Called(method, code[next])?.Name == "get_parent")
+						{
+							return true;
+						}
+					}
+				}
+			}
+			return false;
 		}
 
 		private static object _Make(GameObject parent, string name, Type type)
