@@ -188,6 +188,29 @@ public class DungeonJobsTests : IDisposable
 		Assert.Equal(new[] { 3, 1 }, leader.GetMapPosition());
 	}
 
+	// A surprise: the floor's surprise turn (3) comes, its roulette draws from the floor's rate group (the fog),
+	// and the fog blinds everyone on the floor. The leader walks off toward the far corner and waits the turns out.
+	[Fact]
+	public void TheFloorsSurpriseTurnDrawsTheFogThatBlindsAll()
+	{
+		// the main menu's top/init unlocks the surprise roulette for a user who has opened dungeon 200300
+		GameDataManager.GetInstance().GetUserData().isUnlockedSurpriseRoulette = true;
+		_Leader();
+		_Start(200130);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
+		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 0, 5 }));
+		Func<bool> blind = () => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_BLINDNESS);
+		for (int turn = 0; turn < 5 && !blind(); turn++)
+		{
+			_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+			_Play(() => blind() || _PlayerWaitsForInput());
+		}
+
+		Assert.True(blind());
+		Assert.Equal(1, GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetSurpriseRouletteCtrl().GetSurpriseId());
+	}
+
 	// A skill of the weapon's first slot (on a stage past the tutorial, with the user's own hero): its button, tapped
 	// twice, strikes the nearest enemy by its damage group and fires its bullet, whose own damage row hits where it flies.
 	[Fact]
