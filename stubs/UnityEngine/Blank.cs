@@ -160,9 +160,14 @@ namespace UnityEngine
 		/// reads, or the constant bound (a number, an enum's count) of a loop whose counter indexes it. 0 when the code
 		/// does not say.
 		/// </summary>
-		internal static int ArrayLength(FieldInfo field)
+		internal static int ArrayLength(FieldInfo field) => ArrayLength(field, true);
+
+		// Without a bound of its own, an array read at the same counter as another array field of the class (arrays
+		// kept side by side: a gauge and its sprite per hero) has that one's length.
+		private static int ArrayLength(FieldInfo field, bool bySide)
 		{
 			int length = 0;
+			List<Instruction> counters = new List<Instruction>();
 			foreach (MethodBase method in _Methods(field.DeclaringType))
 			{
 				List<Instruction> code = _Code(method);
@@ -172,14 +177,33 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					// the index: a constant, a local, or a local kept in a field (an iterator's)
-					int next = code[i + 1].opCode == OpCodes.Ldarg_0 && code[i + 2].opCode == OpCodes.Ldfld ? i + 3 : i + 2;
+					// the index: a constant, a local, or a local kept in a field (an iterator's, a closure's in it)
+					int next = _AfterLoads(code, i + 1);
 					if (next >= code.Count || !code[next].opCode.Name.StartsWith("ldelem"))
 					{
 						continue;
 					}
 					int? constant = _Constant(code[i + 1]);
 					length = Math.Max(length, constant.HasValue ? constant.Value + 1 : _LoopBound(code, code[next - 1]));
+					counters.Add(code[next - 1]);
+				}
+			}
+			if (length == 0 && bySide && counters.Count > 0)
+			{
+				foreach (FieldInfo side in field.DeclaringType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => f != field && f.FieldType.IsArray))
+				{
+					foreach (MethodBase method in _Methods(field.DeclaringType))
+					{
+						List<Instruction> code = _Code(method);
+						for (int i = 0; i + 2 < code.Count; i++)
+						{
+							int next = code[i].opCode == OpCodes.Ldfld && _Is(method, code[i], side) ? _AfterLoads(code, i + 1) : -1;
+							if (next > 0 && next < code.Count && code[next].opCode.Name.StartsWith("ldelem") && counters.Any(c => c.opCode == code[next - 1].opCode && c.operand == code[next - 1].operand && c.opCode != OpCodes.Ldc_I4))
+							{
+								length = Math.Max(length, ArrayLength(side, false));
+							}
+						}
+					}
 				}
 			}
 			return length;
@@ -191,12 +215,17 @@ namespace UnityEngine
 			int bound = 0;
 			for (int j = 0; j + 2 < code.Count; j++)
 			{
-				int? n = _Constant(code[j + 1]);
-				if (!n.HasValue || code[j].opCode != counter.opCode || code[j].operand != counter.operand)
+				if (code[j].opCode != counter.opCode || code[j].operand != counter.operand)
 				{
 					continue;
 				}
-				string compare = code[j + 2].opCode.Name;
+				int compareAt = j + 2;
+				int? n = _Constant(code[j + 1]) ?? _ArrayMade(code, j + 1, ref compareAt);
+				if (!n.HasValue || compareAt >= code.Count)
+				{
+					continue;
+				}
+				string compare = code[compareAt].opCode.Name;
 				if (compare == "clt" || compare.StartsWith("blt") || compare.StartsWith("bge"))
 				{
 					bound = Math.Max(bound, n.Value);
@@ -207,6 +236,43 @@ namespace UnityEngine
 				}
 			}
 			return bound;
+		}
+
+		// the place after the loads of one value from code[at] on: a constant or a local, or this and the fields down to it
+		private static int _AfterLoads(List<Instruction> code, int at)
+		{
+			if (at >= code.Count || code[at].opCode != OpCodes.Ldarg_0)
+			{
+				return at + 1;
+			}
+			while (at + 1 < code.Count && code[at + 1].opCode == OpCodes.Ldfld)
+			{
+				at++;
+			}
+			return at + 1;
+		}
+
+		// the constant length N of "new T[N]" kept in the array whose length is read at code[at] ("array.Length": a local,
+		// or a local kept in a field), with the place of the comparison after it; null when none
+		private static int? _ArrayMade(List<Instruction> code, int at, ref int compareAt)
+		{
+			int array = _AfterLoads(code, at) - 1;
+			if (array + 2 >= code.Count || code[array + 1].opCode != OpCodes.Ldlen)
+			{
+				return null;
+			}
+			for (int m = 1; m + 1 < code.Count; m++)
+			{
+				bool stored = code[array].opCode == OpCodes.Ldfld ? code[m + 1].opCode == OpCodes.Stfld && code[m + 1].operand == code[array].operand
+					: code[array].opCode.Name.StartsWith("ldloc") && code[m + 1].opCode.Name.StartsWith("stloc") && _Local(code[m + 1]) == _Local(code[array]);
+				if (code[m].opCode == OpCodes.Newarr && stored && _Constant(code[m - 1]).HasValue)
+				{
+					// after the length's ldlen and conv.i4
+					compareAt = array + 3;
+					return _Constant(code[m - 1]);
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
