@@ -244,11 +244,13 @@ public class DungeonJobsTests : IDisposable
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
 
 		_Play(() => User.Int(m_user.Table("user_dungeon_stage")[0]["status"]) == DungeonApi.STATUS_CLEAR);
+		// the clear screen plays the hero's level-up on its roulette
+		_Play(() => UnityEngine.Object.FindObjectsOfType<LevelUpRouletteDefine.LevelUpRoulette>().Any());
 		Assert.Equal(money + 300, User.Int(m_user.Row["money"]));
 		// the floor's treasure box, opened as the floor begins, gave its one item (treasure_item_rate 1: item 6000)
 		Assert.Equal(1, User.Int(m_user.Table("user_item").Single(item => User.Int(item["item_id"]) == 6000)["count"]));
-		// 120 experience takes the level-1 hero past the level-2 row (100)
-		Assert.Equal(new[] { 120, 2 }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]) });
+		// 120 experience takes the level-1 hero past the level-2 row (100), whose growth points the roulette showed
+		Assert.Equal(new[] { 120, 2, DungeonApi.LEVEL_UP_POINT }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]), User.Int(hero["levelup_point"]) });
 		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200120)["status"]));
 	}
 

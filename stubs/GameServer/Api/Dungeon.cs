@@ -19,6 +19,8 @@ namespace GameServer
 		public const int STATUS_NEW = 1, STATUS_PLAYED = 2, STATUS_CLEAR = 3;
 		/// <summary>The gems that a continue costs.</summary>
 		public const int CONTINUE_MAGIC_STONE = 150;
+		/// <summary>The growth points that a level gained gives a hero.</summary>
+		public const int LEVEL_UP_POINT = 3;
 
 		private static Dictionary<string, object> _Row(string table, int id) => MasterData.Rows(table).FirstOrDefault(row => User.Int(row["id"]) == id);
 
@@ -106,7 +108,10 @@ namespace GameServer
 				int before = User.Int(hero["level"]), beforeExp = User.Int(hero["experience_point"]);
 				hero["experience_point"] = beforeExp + exp;
 				hero["level"] = MasterData.Rows("hero_level").Where(level => User.Int(level["exp"]) <= User.Int(hero["experience_point"])).Max(level => User.Int(level["level"]));
-				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", 0 } });
+				// each level gained gives its growth points (the clear screen's level-up roulette shows each)
+				List<int> points = Enumerable.Repeat(LEVEL_UP_POINT, User.Int(hero["level"]) - before).ToList();
+				hero["levelup_point"] = User.Int(hero["levelup_point"]) + points.Sum();
+				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", points.Sum() }, { "levelup_point_detail", points } });
 			}
 			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
 			TutorialApi.StageCleared(user, user.PlayingStageId);
