@@ -377,6 +377,7 @@ public class BattleStateManager
 		// インデックス0のキャラをターンにセット
 		CharacterCtrl chara = characterManager.GetCharacterByHandle(m_turnChrHandleList[0]);
 		if (chara != null) {
+			chara.GetActionCtrl().ResetOwnerTurnProperty();
 			GameDefines.BATTLE_ACTION_INFO info;
 			info = new GameDefines.BATTLE_ACTION_INFO();
 			info.chrHandle = chara.GetChrHandle();
