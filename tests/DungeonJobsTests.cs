@@ -254,6 +254,24 @@ public class DungeonJobsTests : IDisposable
 		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200120)["status"]));
 	}
 
+	// Floors: the first floor's enemy falls, the next floor comes with its own enemy, and the leader's normal attack,
+	// whose turn starts afresh there (its cool-down counted down), strikes it too; its fall clears the stage.
+	[Fact]
+	public void TheSecondFloorComesAfterTheFirstAndItsEnemyFallsToo()
+	{
+		_Leader();
+		_Start(200130);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl first = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+		_Play(() => first.IsDead() && _PlayerWaitsForInput() && CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Count == 1);
+		Assert.Equal(2, GameManager.GetInstance().GetDungeonMapManager().GetCurrentFloor());
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200130)["status"]) == DungeonApi.STATUS_CLEAR);
+	}
+
 	private static void _Tap(string name)
 	{
 		UICamera.Notify(UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject, "OnClick", null);
