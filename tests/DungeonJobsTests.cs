@@ -297,6 +297,29 @@ public class DungeonJobsTests : IDisposable
 		Assert.Equal(DungeonApi.STATUS_PLAYED, User.Int(m_user.Table("user_dungeon_stage")[0]["status"]));
 	}
 
+	// The battle's rules on stage 200130's map: the targets a skill may pick reach as far as its length (the normal
+	// attack the panels next to the hero, the bullet skill three ahead); skills start half cooled and a use cools
+	// one for its turns; a plain panel has no effect, the poison panel's effect is its node.
+	[Fact]
+	public void TargetsReachTheSkillsLengthCoolDownsCountAndPanelsHaveTheirEffects()
+	{
+		_Leader();
+		m_user.Table("user_weapon").Single()["action_skill_id_1"] = 120;
+		_Start(200130);
+		CharacterCtrl leader = CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single();
+		Func<int, int> reach = skill => DamageUtility.GetSelectableDamagePosList(skill, leader.GetChrHandle()).Max(info => Math.Max(Math.Abs(info.targetPos[0] - 2), info.targetPos[1]));
+
+		Assert.Equal(new[] { 1, 3 }, new[] { reach(100), reach(120) });
+		ChrStatus status = leader.GetStatus();
+		// the bullet skill's 2 cool turns: half of 2 + 1 at the start, 2 + 1 after a use
+		Assert.Equal(new[] { 0, 2 }, new[] { status.GetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK), status.GetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_1) });
+		status.SetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_1);
+		Assert.Equal(3, status.GetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_1));
+		DungeonMapCtrl map = GameManager.GetInstance().GetDungeonMapManager().GetActiveMap();
+		Assert.Null(map.GetMapPanel(0, 0).OnPanelEffect(leader));
+		Assert.IsType<PanelNode_Poison>(map.GetMapPanel(3, 1).OnPanelEffect(leader));
+	}
+
 	// The stand-in's rules: a stage that is not open does not start; a continue with too few gems is refused and
 	// takes none, one with enough takes the free gems first; the items to take along are the bringable ones.
 	[Fact]
