@@ -101,14 +101,16 @@ public class DungeonJobsTests : IDisposable
 
 	// The stage start as the party screen gives it: the stand-in's list opens the first stage, the start marks it
 	// played and answers its floor, whose map the game builds with the party's heroes and the enemy on its panels.
-	private void _Start()
+	private void _Start(int stageId = 200110)
 	{
 		DungeonApi.ListInfo(new Request { User = m_user });
 		ParameterManager parameters = ParameterManager.GetInstance();
-		Dictionary<string, object> stage = MasterData.Rows("dungeon_stage")[0];
+		Dictionary<string, object> stage = MasterData.Rows("dungeon_stage").Single(row => User.Int(row["id"]) == stageId);
 		DungeonStageParam stageParam = parameters.LoadParamByJSON<DungeonStageParam>(stage);
 		DungeonParam dungeonParam = parameters.LoadParamByJSON<DungeonParam>(MasterData.Rows("dungeon")[0]);
-		UserDungeonStageParam userStage = parameters.LoadParamByJSON<UserDungeonStageParam>(m_user.Table("user_dungeon_stage")[0]);
+		Dictionary<string, object> record = m_user.Table("user_dungeon_stage").SingleOrDefault(row => User.Int(row["dungeon_stage_id"]) == stageId)
+			?? m_user.AddRow("user_dungeon_stage", new Dictionary<string, object> { ["dungeon_id"] = stage["dungeon_id"], ["dungeon_stage_id"] = stageId, ["status"] = DungeonApi.STATUS_NEW });
+		UserDungeonStageParam userStage = parameters.LoadParamByJSON<UserDungeonStageParam>(record);
 		GameDataManager.GetInstance().GetDungeonData().SetTutorialUserPartyParam(TutorialHelper.GetUserPartyParam(userStage.dungeon_id, userStage.dungeon_stage_id));
 		DungeonScene.GenerateScene(dungeonParam, stageParam, userStage);
 		_RunUntil(() => BattleStateManager.GetInstance().GetMainState() == GameDefines.BATTLE_MAIN_STATE.BATTLE_MAIN_STATE_BATTLE_UPDATE);
@@ -162,8 +164,74 @@ public class DungeonJobsTests : IDisposable
 		_Play(() => enemy.GetStatus().GetHpValue() < hp);
 	}
 
+	// The user's own hero as the party's leader, for a stage past the tutorial.
+	private void _Leader()
+	{
+		m_user.AddHero(1000000);
+		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
+	}
+
+	// A move: the move button, then the panel touched twice (the first marks it, the second moves there, as the
+	// manipulator's panel tap adds the move); the leader walks onto a poison panel, whose effect poisons it.
+	[Fact]
+	public void TheLeaderMovesOntoAPoisonPanelAndIsPoisoned()
+	{
+		_Leader();
+		_Start(200130);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_MOVE);
+		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 3, 1 }));
+
+		_Play(() => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_POISON));
+		Assert.Equal(new[] { 3, 1 }, leader.GetMapPosition());
+	}
+
+	// A surprise: the floor's surprise turn (3) comes, its roulette draws from the floor's rate group (the fog),
+	// and the fog blinds everyone on the floor. The leader walks off toward the far corner and waits the turns out.
+	[Fact]
+	public void TheFloorsSurpriseTurnDrawsTheFogThatBlindsAll()
+	{
+		// the main menu's top/init unlocks the surprise roulette for a user who has opened dungeon 200300
+		GameDataManager.GetInstance().GetUserData().isUnlockedSurpriseRoulette = true;
+		_Leader();
+		_Start(200130);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
+		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 0, 5 }));
+		Func<bool> blind = () => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_BLINDNESS);
+		for (int turn = 0; turn < 5 && !blind(); turn++)
+		{
+			_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+			_Play(() => blind() || _PlayerWaitsForInput());
+		}
+
+		Assert.True(blind());
+		Assert.Equal(1, GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetSurpriseRouletteCtrl().GetSurpriseId());
+	}
+
+	// A skill of the weapon's first slot (on a stage past the tutorial, with the user's own hero): its button, tapped
+	// twice, strikes the nearest enemy by its damage group and fires its bullet, whose own damage row hits where it flies.
+	[Fact]
+	public void TheHerosSkillFiresABulletThatDamagesTheEnemy()
+	{
+		_Leader();
+		m_user.Table("user_weapon").Single()["action_skill_id_1"] = 120;
+		_Start(200130);
+		// the skills start half cooled; the cool-down cleared as an equipment change clears it
+		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single().GetStatus().ResetCtValue();
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		int hp = enemy.GetStatus().GetHpValue();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_SKILL_1);
+
+		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+	}
+
 	// Stage clear: the last enemy falls, the floor ends, and the clear screen reports the stage to the stand-in, which
-	// marks it cleared and pays the stage's money and experience to the user and the party's heroes.
+	// marks it cleared and pays the stage's money and experience to the user and the party's heroes, and the treasure.
 	[Fact]
 	public void DefeatingTheLastEnemyClearsTheStageWithItsRewards()
 	{
@@ -176,10 +244,32 @@ public class DungeonJobsTests : IDisposable
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
 
 		_Play(() => User.Int(m_user.Table("user_dungeon_stage")[0]["status"]) == DungeonApi.STATUS_CLEAR);
+		// the clear screen plays the hero's level-up on its roulette
+		_Play(() => UnityEngine.Object.FindObjectsOfType<LevelUpRouletteDefine.LevelUpRoulette>().Any());
 		Assert.Equal(money + 300, User.Int(m_user.Row["money"]));
-		// 120 experience takes the level-1 hero past the level-2 row (100)
-		Assert.Equal(new[] { 120, 2 }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]) });
+		// the floor's treasure box, opened as the floor begins, gave its one item (treasure_item_rate 1: item 6000)
+		Assert.Equal(1, User.Int(m_user.Table("user_item").Single(item => User.Int(item["item_id"]) == 6000)["count"]));
+		// 120 experience takes the level-1 hero past the level-2 row (100), whose growth points the roulette showed
+		Assert.Equal(new[] { 120, 2, DungeonApi.LEVEL_UP_POINT }, new[] { User.Int(hero["experience_point"]), User.Int(hero["level"]), User.Int(hero["levelup_point"]) });
 		Assert.Equal(DungeonApi.STATUS_NEW, User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200120)["status"]));
+	}
+
+	// Floors: the first floor's enemy falls, the next floor comes with its own enemy, and the leader's normal attack,
+	// whose turn starts afresh there (its cool-down counted down), strikes it too; its fall clears the stage.
+	[Fact]
+	public void TheSecondFloorComesAfterTheFirstAndItsEnemyFallsToo()
+	{
+		_Leader();
+		_Start(200130);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl first = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+		_Play(() => first.IsDead() && _PlayerWaitsForInput() && CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Count == 1);
+		Assert.Equal(2, GameManager.GetInstance().GetDungeonMapManager().GetCurrentFloor());
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200130)["status"]) == DungeonApi.STATUS_CLEAR);
 	}
 
 	private static void _Tap(string name)
@@ -205,6 +295,29 @@ public class DungeonJobsTests : IDisposable
 		_Play(() => m_user.PlayingStageId == 0);
 		Assert.Equal(100, User.Int(m_user.MagicStone["free_magic_stone"]));
 		Assert.Equal(DungeonApi.STATUS_PLAYED, User.Int(m_user.Table("user_dungeon_stage")[0]["status"]));
+	}
+
+	// The battle's rules on stage 200130's map: the targets a skill may pick reach as far as its length (the normal
+	// attack the panels next to the hero, the bullet skill three ahead); skills start half cooled and a use cools
+	// one for its turns; a plain panel has no effect, the poison panel's effect is its node.
+	[Fact]
+	public void TargetsReachTheSkillsLengthCoolDownsCountAndPanelsHaveTheirEffects()
+	{
+		_Leader();
+		m_user.Table("user_weapon").Single()["action_skill_id_1"] = 120;
+		_Start(200130);
+		CharacterCtrl leader = CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single();
+		Func<int, int> reach = skill => DamageUtility.GetSelectableDamagePosList(skill, leader.GetChrHandle()).Max(info => Math.Max(Math.Abs(info.targetPos[0] - 2), info.targetPos[1]));
+
+		Assert.Equal(new[] { 1, 3 }, new[] { reach(100), reach(120) });
+		ChrStatus status = leader.GetStatus();
+		// the bullet skill's 2 cool turns: half of 2 + 1 at the start, 2 + 1 after a use
+		Assert.Equal(new[] { 0, 2 }, new[] { status.GetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_NORMAL_ATTACK), status.GetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_1) });
+		status.SetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_1);
+		Assert.Equal(3, status.GetSkillCtCount(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_1));
+		DungeonMapCtrl map = GameManager.GetInstance().GetDungeonMapManager().GetActiveMap();
+		Assert.Null(map.GetMapPanel(0, 0).OnPanelEffect(leader));
+		Assert.IsType<PanelNode_Poison>(map.GetMapPanel(3, 1).OnPanelEffect(leader));
 	}
 
 	// The stand-in's rules: a stage that is not open does not start; a continue with too few gems is refused and

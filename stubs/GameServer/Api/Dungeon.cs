@@ -19,6 +19,8 @@ namespace GameServer
 		public const int STATUS_NEW = 1, STATUS_PLAYED = 2, STATUS_CLEAR = 3;
 		/// <summary>The gems that a continue costs.</summary>
 		public const int CONTINUE_MAGIC_STONE = 150;
+		/// <summary>The growth points that a level gained gives a hero.</summary>
+		public const int LEVEL_UP_POINT = 3;
 
 		private static Dictionary<string, object> _Row(string table, int id) => MasterData.Rows(table).FirstOrDefault(row => User.Int(row["id"]) == id);
 
@@ -75,7 +77,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The stage played is cleared and the next one opens; the stage's money and experience go to the user and to
-		/// each of the party's heroes, who level up by the hero level table.
+		/// each of the party's heroes, who level up by the hero level table; the treasures opened (item_list: each
+		/// treasure_item_rate row and the times it came) go to the user by their type (item, weapon, armor, money).
 		/// </summary>
 		[Api("api/dungeon/result")]
 		public static object Result(Request request)
@@ -87,6 +90,15 @@ namespace GameServer
 			{
 				_Record(user, "user_dungeon_stage", "dungeon_stage_id", next, User.Int(nextStage["dungeon_id"]));
 			}
+			foreach (JsonElement got in JsonSerializer.Deserialize<JsonElement>(request.Form.GetValueOrDefault("item_list") ?? "[]").EnumerateArray())
+			{
+				Dictionary<string, object> rate = _Row("treasure_item_rate", got.GetProperty("treasure_item_rate_id").GetInt32());
+				int kind = User.Int(rate["treasure_item_type"]), id = User.Int(rate[kind == MenuRewards.WEAPON ? "weapon_id" : kind == MenuRewards.ARMOR ? "armor_id" : "item_id"]);
+				for (int time = 0; time < got.GetProperty("count").GetInt32(); time++)
+				{
+					MenuRewards.Give(user, kind == MenuRewards.WEAPON || kind == MenuRewards.ARMOR || kind == MenuRewards.GOLD ? kind : MenuRewards.ITEM, id, User.Int(rate["count"]));
+				}
+			}
 			int exp = User.Int(stage["clear_exp"]), money = User.Int(stage["clear_money"]);
 			user.Row["money"] = User.Int(user.Row["money"]) + money;
 			Dictionary<string, object> party = user.Table("user_party").FirstOrDefault(row => User.Int(row["party_number"]) == 1);
@@ -96,7 +108,10 @@ namespace GameServer
 				int before = User.Int(hero["level"]), beforeExp = User.Int(hero["experience_point"]);
 				hero["experience_point"] = beforeExp + exp;
 				hero["level"] = MasterData.Rows("hero_level").Where(level => User.Int(level["exp"]) <= User.Int(hero["experience_point"])).Max(level => User.Int(level["level"]));
-				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", 0 } });
+				// each level gained gives its growth points (the clear screen's level-up roulette shows each)
+				List<int> points = Enumerable.Repeat(LEVEL_UP_POINT, User.Int(hero["level"]) - before).ToList();
+				hero["levelup_point"] = User.Int(hero["levelup_point"]) + points.Sum();
+				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", points.Sum() }, { "levelup_point_detail", points } });
 			}
 			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
 			TutorialApi.StageCleared(user, user.PlayingStageId);
