@@ -23,6 +23,24 @@ namespace UnityEngine
 
 		internal static bool CanAdd(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
 
+		/// <summary>
+		/// The game's menu behaviour that a scene prefab carries, named after it: for "CharacterScene" the class
+		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; null when none.
+		/// </summary>
+		internal static Type MenuOf(string prefabName)
+		{
+			const string SUFFIX = "MenuComponent";
+			if (!prefabName.EndsWith("Scene"))
+			{
+				return null;
+			}
+			return AppDomain.CurrentDomain.GetAssemblies().Where(assembly => assembly != typeof(Object).Assembly)
+				.SelectMany(assembly => { try { return assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+				.Where(type => typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && type.Name.Length > SUFFIX.Length && type.Name.EndsWith(SUFFIX)
+					&& prefabName.StartsWith(type.Name.Substring(0, type.Name.Length - SUFFIX.Length)))
+				.OrderByDescending(type => type.Name.Length).FirstOrDefault();
+		}
+
 		internal static GameObject Child(GameObject parent, string name)
 		{
 			GameObject child = new GameObject(name, false);
@@ -33,7 +51,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Sets, as the editor would, each null field of the behaviour that the editor shows (public or [SerializeField])
-		/// and that holds an engine object: a blank child named after the field, carrying the field's type. An array or
+		/// or that the game binds by its name ([Inject]), and that holds an engine object: a blank child named after the field, carrying the field's type. An array or
 		/// a List gets the length that the code reading it needs. The stand-ins' own classes keep their fields.
 		/// </summary>
 		internal static void Fill(Component component)
@@ -50,7 +68,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
+						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) && !_Injected(field)) || field.GetValue(component) != null)
 						{
 							continue;
 						}
@@ -67,6 +85,9 @@ namespace UnityEngine
 				s_filling.Remove(componentType);
 			}
 		}
+
+		// a field that the game binds at its start to the prefab's object of the field's name (the game's [Inject])
+		private static bool _Injected(FieldInfo field) => field.GetCustomAttributes(false).Any(attribute => attribute.GetType().Name == "Inject");
 
 		private static object _Value(GameObject parent, FieldInfo field)
 		{

@@ -112,6 +112,11 @@ namespace UnityEngine
 			}
 			PlayerLoop._AddTree(root);
 			root._Activate();
+			Type menu = root.m_blank ? Blank.MenuOf(sourceRoot.m_name) : null;
+			if (menu != null && !root.m_components.Any(menu.IsInstanceOfType))
+			{
+				root._AddComponent(menu, true);
+			}
 			return map[original];
 		}
 
