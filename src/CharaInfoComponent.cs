@@ -213,7 +213,7 @@ public class CharaInfoComponent : BaseMonoBehaviour
 				
 				m_lblExp.SetText( currentExperience + "／" + needExperience );
 
-				var expBarForeground = m_expBar.transform.FindDeepComponent<UISprite>("fg");
+				var expBarForeground = m_expBar.transform.FindDeepComponent<UISprite>("fg", true);
 
 				// Skipped when need is zero or negative, which avoids dividing by zero; the bar
 				// then keeps its previous width.
@@ -242,7 +242,7 @@ public class CharaInfoComponent : BaseMonoBehaviour
 				
 				m_lblExp.SetText( currentExperience + "／" + needExperience );
 
-				var expBarForeground = m_expBar.transform.FindDeepComponent<UISprite>("fg");
+				var expBarForeground = m_expBar.transform.FindDeepComponent<UISprite>("fg", true);
 				if( needExperience > 0 ) {
 					int percentage = Mathf.RoundToInt( ( float)currentExperience / ( float )needExperience * 690);
 					expBarForeground.width = percentage;

@@ -51,6 +51,7 @@ namespace GameServer
 			{
 				MagicStone[field.Key] = field.Value;
 			}
+			_GiveStarterBelongings();
 		}
 
 		public List<Dictionary<string, object>> Table(string name)
@@ -74,7 +75,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Gives the user a hero of the master data at level 1, with its initial weapon carrying the hero's skill, and
-		/// the hero's stories that open at that level, not yet seen (status 0).
+		/// the hero's stories that open at that level, not yet seen (status 0), or locked until bought when they cost.
 		/// </summary>
 		public Dictionary<string, object> AddHero(int heroId)
 		{
@@ -94,7 +95,7 @@ namespace GameServer
 				{ "user_attachment_id", 0 }, { "head_armor_hidden_flag", 0 } });
 			foreach (Dictionary<string, object> story in MasterData.Rows("hero_story").Where(row => Int(row.GetValueOrDefault("hero_id")) == heroId && Int(row.GetValueOrDefault("unlock_level")) <= 1))
 			{
-				AddRow("user_hero_story", new Dictionary<string, object> { { "story_id", Int(story["id"]) }, { "status", 0 } });
+				AddRow("user_hero_story", new Dictionary<string, object> { { "story_id", Int(story["id"]) }, { "status", Int(story.GetValueOrDefault("money_price")) > 0 ? STORY_LOCKED : 0 } });
 			}
 			return userHero;
 		}
