@@ -420,7 +420,7 @@ public class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	[SerializeField] string mSpriteName = "";	// a prefab's sprite has a name; a blank one, an empty one
 
 	public UIAtlas atlas
 	{
