@@ -231,6 +231,7 @@ public class PartyMenuComponent : SubMenuComponent
 	public override void Start()
 	{
 		isTweenAlpha = true;
+		_instance = this;
 		base.Start();
 		GameManager.GetInstance().GetHelpManager().CheckRead(HelpDefine.SCENE_TYPE.SCENE_TYPE_PARTY, 0, 0, null, 1f);
 		m_isInit = false;
@@ -263,7 +264,7 @@ public class PartyMenuComponent : SubMenuComponent
 	public void Initialize(string json)
 	{
 		// Initialize arrives as the network callback started in Start. It does nothing if no
-		// instance was registered through ChangeScene.
+		// instance was registered (Start or ChangeScene).
 		if (_instance == null)
 		{
 			return;
