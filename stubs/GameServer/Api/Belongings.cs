@@ -1,5 +1,6 @@
 // The game server stand-in's belongings paths (BelongingsMenuComponent and its windows): the list, selling, the
 // frame extension, and the equipment's upgrade (enhance), skills, skill frames and correction values.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,7 +12,7 @@ namespace GameServer
 		private void _GiveStarterBelongings()
 		{
 			AddRow("user_weapon", new Dictionary<string, object> {
-				{ "weapon_id", 1000 }, { "skill_frame_num", 1 }, { "action_skill_id_1", 100 }, { "action_skill_id_2", 0 }, { "action_skill_id_3", 0 }, { "action_skill_id_4", 0 },
+				{ "weapon_id", 1100 }, { "skill_frame_num", 1 }, { "action_skill_id_1", 100 }, { "action_skill_id_2", 0 }, { "action_skill_id_3", 0 }, { "action_skill_id_4", 0 },
 				{ "action_skill_id_1_use", 1 }, { "action_skill_id_2_use", 0 }, { "action_skill_id_3_use", 0 }, { "action_skill_id_4_use", 0 },
 				{ "strengthening", 0 }, { "correction_value", 0 }, { "date_of_acquisition", Users.Now() } });
 			foreach (int armorId in new[] { 4000, 4100 })
@@ -23,6 +24,104 @@ namespace GameServer
 			GiveItem(6000, 5);
 			GiveItem(6100, 3);
 			GiveItem(10050, 1);
+		}
+	}
+
+	public static class BelongingsApi
+	{
+		// the sell path's categories (BelongingsSellBaseComponent): 1 item, 2 weapon, 3 armour
+		private static readonly string[] SELL_TABLES = { null, "user_item", "user_weapon", "user_armor" };
+		private static readonly string[] SELL_MASTERS = { null, "item", "weapon", "armor" };
+		private static readonly string[] SELL_KEYS = { null, "item_id", "weapon_id", "armor_id" };
+		// the frames one extension adds, for its gems, and the extensions a user may make
+		private const int FRAMES_PER_EXTENSION = 10;
+		private const int GEMS_PER_EXTENSION = 50;
+		private const int MAX_FRAMES = 200;
+
+		[Api("api/user_belongings/list_info")]
+		public static object ListInfo(Request request)
+		{
+			return _Lists(request.User);
+		}
+
+		/// <summary>Each piece sold leaves the user, who is paid its sell_money; a piece a hero wears is not sold.</summary>
+		[Api("api/user_belongings/sell")]
+		public static object Sell(Request request)
+		{
+			User user = request.User;
+			List<Dictionary<string, string>> goods = System.Text.Json.JsonSerializer.Deserialize<List<Dictionary<string, string>>>(request.Form.GetValueOrDefault("goods_list") ?? "[]");
+			int money = 0;
+			foreach (Dictionary<string, string> piece in goods)
+			{
+				int category = User.Int(piece.GetValueOrDefault("category")), id = User.Int(piece.GetValueOrDefault("id")), count = User.Int(piece.GetValueOrDefault("count"));
+				if (category < 1 || category > 3 || count < 1 || (category > 1 && _Worn(user, id)))
+				{
+					throw new ApiException(ApiException.TO_TOP, "this cannot be sold");
+				}
+				Dictionary<string, object> row = user.Find(SELL_TABLES[category], id);
+				if (category == 1 ? !user.TakeItem(User.Int(row["item_id"]), count) : !user.Table(SELL_TABLES[category]).Remove(row))
+				{
+					throw new ApiException(ApiException.TO_TOP, "fewer than that");
+				}
+				money += User.Int(HeroApi.Master(SELL_MASTERS[category], User.Int(row[SELL_KEYS[category]]))["sell_money"]) * count;
+			}
+			user.Row["money"] = User.Int(user.Row["money"]) + money;
+			return _Lists(user);
+		}
+
+		/// <summary>More belongings frames, for gems (free ones first).</summary>
+		[Api("api/user_belongings/frame_extend")]
+		public static object FrameExtend(Request request)
+		{
+			User user = request.User;
+			int free = User.Int(user.MagicStone["free_magic_stone"]), charged = User.Int(user.MagicStone["charge_magic_stone"]);
+			if (free + charged < GEMS_PER_EXTENSION || User.Int(user.Row["max_item_num"]) + FRAMES_PER_EXTENSION > MAX_FRAMES)
+			{
+				throw new ApiException(ApiException.TO_TOP, "the frames cannot be extended");
+			}
+			user.MagicStone["free_magic_stone"] = Math.Max(0, free - GEMS_PER_EXTENSION);
+			user.MagicStone["charge_magic_stone"] = charged - Math.Max(0, GEMS_PER_EXTENSION - free);
+			user.Row["max_item_num"] = User.Int(user.Row["max_item_num"]) + FRAMES_PER_EXTENSION;
+			return _Lists(user);
+		}
+
+		/// <summary>Raises the equipment's strengthening by one, for the next strengthening row's items and price.</summary>
+		[Api("api/user_equipment/enhance")]
+		public static object Enhance(Request request)
+		{
+			User user = request.User;
+			bool weapon = request.Form.GetValueOrDefault("category") == "1";
+			Dictionary<string, object> row = user.Find(weapon ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
+			Dictionary<string, object> equipment = HeroApi.Master(weapon ? "weapon" : "armor", User.Int(row[weapon ? "weapon_id" : "armor_id"]));
+			int next = User.Int(row["strengthening"]) + 1;
+			Dictionary<string, object> step = MasterData.Rows(weapon ? "weapon_strengthening" : "armor_strengthening").FirstOrDefault(r =>
+				User.Int(r["group_id"]) == User.Int(equipment[weapon ? "weapon_strengthening_group_id" : "armor_strengthening_group_id"]) && User.Int(r["strengthening"]) == next);
+			if (step == null || next > User.Int(equipment["max_strengthening"]) || User.Int(user.Row["money"]) < User.Int(step["price"])
+				|| Enumerable.Range(1, 5).Any(i => User.Int(step["item_id_" + i]) != 0 && !user.Table("user_item").Any(item => User.Int(item["item_id"]) == User.Int(step["item_id_" + i]) && User.Int(item["count"]) >= User.Int(step["item_id_" + i + "_count"]))))
+			{
+				throw new ApiException(ApiException.TO_TOP, "this cannot be upgraded");
+			}
+			for (int i = 1; i <= 5; i++)
+			{
+				user.TakeItem(User.Int(step["item_id_" + i]), User.Int(step["item_id_" + i + "_count"]));
+			}
+			user.Pay(User.Int(step["price"]));
+			row["strengthening"] = next;
+			return _Lists(user);
+		}
+
+		private static bool _Worn(User user, int id)
+		{
+			return user.Table("user_hero").Any(hero => new[] { "user_weapon_id", "user_head_armor_id", "user_body_armor_id", "user_accessory_id", "user_attachment_id" }.Any(slot => User.Int(hero[slot]) == id));
+		}
+
+		// what BelongingsMenuComponent reads: the lists, the user, the gems and the frame extension's terms
+		private static Dictionary<string, object> _Lists(User user)
+		{
+			return new Dictionary<string, object> {
+				{ "user", user.Row }, { "user_magic_stone", user.MagicStone }, { "user_hero_list", user.Table("user_hero") }, { "user_item_list", user.Table("user_item") },
+				{ "user_weapon_list", user.Table("user_weapon") }, { "user_armor_list", user.Table("user_armor") },
+				{ "need_magic_stone_count_for_frame_extend", GEMS_PER_EXTENSION }, { "frame_extend_count", (MAX_FRAMES - User.Int(user.Row["max_item_num"])) / FRAMES_PER_EXTENSION } };
 		}
 	}
 }
