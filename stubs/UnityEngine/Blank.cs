@@ -163,7 +163,7 @@ namespace UnityEngine
 			int bound = 0;
 			for (int j = 0; j + 2 < code.Count; j++)
 			{
-				int? n = _Constant(code[j + 1]);
+				int? n = _Bound(code, j + 1);
 				if (!n.HasValue || code[j].opCode != counter.opCode || code[j].operand != counter.operand)
 				{
 					continue;
@@ -367,6 +367,28 @@ namespace UnityEngine
 			{
 				return false;
 			}
+		}
+
+		// a constant, or a local that the method sets once to a constant (int count = 4; ... i < count)
+		private static int? _Bound(List<Instruction> code, int at)
+		{
+			int? local = _Local(code[at], "ldloc");
+			if (!local.HasValue)
+			{
+				return _Constant(code[at]);
+			}
+			List<int> stores = Enumerable.Range(1, code.Count - 1).Where(k => _Local(code[k], "stloc") == local).ToList();
+			return stores.Count == 1 ? _Constant(code[stores[0] - 1]) : null;
+		}
+
+		private static int? _Local(Instruction instruction, string prefix)
+		{
+			string name = instruction.opCode.Name;
+			if (name == prefix || name == prefix + ".s")
+			{
+				return instruction.operand;
+			}
+			return name.Length == prefix.Length + 2 && name.StartsWith(prefix + ".") && char.IsDigit(name[prefix.Length + 1]) ? name[prefix.Length + 1] - '0' : (int?)null;
 		}
 
 		private static int? _Constant(Instruction instruction)
