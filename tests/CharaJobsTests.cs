@@ -1,0 +1,183 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using GameServer;
+using MiniJSON;
+using UnityEngine;
+using Xunit;
+
+// The hero, party and belongings jobs as the game joins the game server stand-in: the game's requests (GameNetwork,
+// with the screens' form fields) and the game's reading of the answers (ParameterManager), and the rules they rest on.
+[Collection("PlayerLoop")]
+public class CharaJobsTests : IDisposable
+{
+	private static readonly Server s_server = Server.Start(0);
+	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
+	private readonly User m_user;
+	private readonly List<Dictionary<string, object>> m_heroes;
+
+	public CharaJobsTests()
+	{
+		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "chara-jobs-" + Guid.NewGuid()));
+		new GameManager().Initialize(new GameObject("Main"));
+		string id = "c" + Guid.NewGuid().ToString("N").Substring(0, 12);
+		Users.SignUp(id, "secret1", "Dee", 1);
+		string json = null;
+		NetworkUtility.RequestLogin(id, "secret1", answer => json = answer, null);
+		_RunUntil(() => json != null);
+		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
+		m_user = Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		m_heroes = new List<Dictionary<string, object>> { m_user.AddHero(1000000), m_user.AddHero(1000800) };
+		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
+	}
+
+	public void Dispose()
+	{
+		HttpClient.DefaultProxy = m_proxy;
+	}
+
+	private static void _RunUntil(Func<bool> done)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
+		{
+			PlayerLoop.RunFrame();
+			Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+
+	// the game's request with the session and the fields; the answer read as the game reads it, or null when refused
+	private static Dictionary<string, object> _Request(string path, params (string, object)[] fields)
+	{
+		GameSystemData system = GameManager.GetInstance().GetGameDataManager().GetSystemData();
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", system.GetSessionId());
+		form.AddField("master_version", system.GetMasterVersion());
+		foreach ((string key, object value) in fields)
+		{
+			form.AddField(key, value.ToString());
+		}
+		string json = null;
+		bool refused = false;
+		GameManager.GetInstance().GetNetwork().RequestConnection(path, form, answer => json = answer, () => refused = true, false);
+		_RunUntil(() => json != null || refused);
+		return refused ? null : (Dictionary<string, object>)Json.Deserialize(json);
+	}
+
+	private static List<T> _List<T>(Dictionary<string, object> answer, string key) where T : class, new()
+	{
+		return GameManager.GetInstance().GetParamManager().LoadParamListByJSON<T>(answer[key] as IList);
+	}
+
+	[Fact]
+	public void TheHeroScreenListsTheHeroesWithTheirEquipmentStoriesAndBelongings()
+	{
+		Dictionary<string, object> answer = _Request("api/user_hero_info/get_user_hero_info");
+
+		List<UserHeroParam> heroes = _List<UserHeroParam>(answer, "user_hero_list");
+		Assert.Equal(new[] { 1000000, 1000800 }, heroes.Select(hero => hero.hero_id));
+		Assert.All(heroes, hero => Assert.Contains(_List<UserWeaponParam>(answer, "user_weapon_list"), weapon => weapon.id == hero.user_weapon_id));
+		Assert.Equal(new[] { 1, 2 }, _List<UserArmorParam>(answer, "user_armor_list").Select(armor => armor.armor_type));
+		Assert.Contains(_List<UserItemParam>(answer, "user_item_list"), item => item.item_id == 10050 && item.count == 1);
+		Assert.Equal(1000800, _List<UserPartyParam>(answer, "user_party")[0].first_party_hero_id);
+	}
+
+	// CharaPointAssignmentComponent sends the points added; a reset holds them apart, its commit gives them back for
+	// the reset item, which it takes
+	[Fact]
+	public void StatPointsAreAssignedFromTheHerosPointsOnlyAndAResetGivesThemBackForItsItem()
+	{
+		int heroId = User.Int(m_heroes[0]["id"]), str = User.Int(m_heroes[0]["str_point"]);
+		m_heroes[0]["levelup_point"] = 3;
+
+		UserHeroParam hero = GameManager.GetInstance().GetParamManager().LoadParamByJSON<UserHeroParam>(
+			(IDictionary)_Request("api/character_status/change_character_status", ("user_hero_id", heroId), ("str_point", 2), ("vit_point", 0), ("int_point", 0), ("agi_point", 0), ("dex_point", 0))["user_hero"]);
+		Assert.Equal((str + 2, 1), (hero.str_point, hero.levelup_point));
+		Assert.Null(_Request("api/character_status/change_character_status", ("user_hero_id", heroId), ("str_point", 1), ("vit_point", 1)));
+		Assert.Equal(str + 2, User.Int(m_heroes[0]["str_point"]));
+
+		Dictionary<string, object> reset = _Request("api/character_status/reset_character_status", ("user_hero_id", heroId));
+		Assert.Equal((1L, 2L), ((long)reset["levelup_point"], (long)reset["re_levelup_point"]));
+		_Request("api/character_status/commit_character_status", ("user_hero_id", heroId), ("is_confirm", "1"));
+		Assert.Equal((str, 3), (User.Int(m_heroes[0]["str_point"]), User.Int(m_heroes[0]["levelup_point"])));
+		Assert.DoesNotContain(m_user.Table("user_item"), item => User.Int(item["item_id"]) == 10050);
+		Assert.Null(_Request("api/character_status/commit_character_status", ("user_hero_id", heroId), ("is_confirm", "1")));
+	}
+
+	// CharaEquipComponent sends the hero, the EQUIP_CATEGORY and the piece; a piece goes in its own slot only
+	[Fact]
+	public void EquippingPutsAPieceInItsSlotAndTakesItOffTheHeroWhoWoreIt()
+	{
+		int headId = User.Int(m_user.Table("user_armor").First(armor => User.Int(armor["armor_type"]) == 1)["id"]);
+		int spareSword = User.Int(m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1100)["id"]);
+
+		_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[1]["id"]), ("category", 2), ("id", headId));
+		List<UserHeroParam> heroes = _List<UserHeroParam>(_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[0]["id"]), ("category", 2), ("id", headId)), "user_hero_list");
+		Assert.Equal((headId, 0), (heroes[0].user_head_armor_id, heroes[1].user_head_armor_id));
+
+		Assert.Null(_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[0]["id"]), ("category", 3), ("id", headId)));
+		Assert.Null(_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[1]["id"]), ("category", 1), ("id", spareSword)));
+		Assert.NotNull(_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[0]["id"]), ("category", 1), ("id", spareSword)));
+	}
+
+	[Fact]
+	public void AStoryIsBoughtWithMoneyAndOneThatCostsMoreIsRefused()
+	{
+		Dictionary<string, object> answer = _Request("api/story/purchase", ("hero_story_id", 3), ("purchase_type", "1"));
+
+		Assert.Equal(7000, GameManager.GetInstance().GetParamManager().LoadParamByJSON<UserParam>((IDictionary)answer["user"]).money);
+		Assert.Contains(_List<UserHeroStoryParam>(answer, "user_hero_story_list"), story => story.story_id == 3 && story.status == (int)MenuDefine.OPEN_STATUS.STATUS_OPENED);
+		Assert.Null(_Request("api/story/purchase", ("hero_story_id", 4), ("purchase_type", "1")));
+		Assert.Null(_Request("api/story/purchase", ("hero_story_id", 3), ("purchase_type", "1")));
+		Assert.Equal(7000, User.Int(m_user.Row["money"]));
+	}
+
+	// PartyMenuComponent._ReqeustEditParty sends the party number and the hero ids in order
+	[Fact]
+	public void APartysMembersAndOrderAreSavedAndAHeroTwiceIsRefused()
+	{
+		UserPartyParam party = GameManager.GetInstance().GetParamManager().LoadParamByJSON<UserPartyParam>(
+			(IDictionary)_Request("api/party/edit_party", ("party_number", 1), ("hero_id_leader", 1000800), ("hero_id_first", 1000000), ("hero_id_second", 0))["user_party"]);
+
+		Assert.Equal((1000800, 1000000, 0), (party.leader_hero_id, party.first_party_hero_id, party.second_party_hero_id));
+		Assert.Null(_Request("api/party/edit_party", ("party_number", 1), ("hero_id_leader", 1000800), ("hero_id_first", 1000800), ("hero_id_second", 0)));
+		Assert.Equal(1000800, User.Int(m_user.Table("user_party")[0]["leader_hero_id"]));
+	}
+
+	// BelongingsSellBaseComponent sends the goods as JSON, categories 1 item, 2 weapon, 3 armour
+	[Fact]
+	public void ASalePaysForThePiecesSoldAndAWornPieceIsNotSold()
+	{
+		int herbs = User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == 6000)["id"]);
+		string goods = Json.Serialize(new List<object> { new Dictionary<string, object> { { "id", herbs.ToString() }, { "count", "3" }, { "category", "1" } } });
+
+		Dictionary<string, object> answer = _Request("api/user_belongings/sell", ("goods_list", goods));
+		Assert.Equal(10015, GameManager.GetInstance().GetParamManager().LoadParamByJSON<UserParam>((IDictionary)answer["user"]).money);
+		Assert.Equal(2, _List<UserItemParam>(answer, "user_item_list").First(item => item.item_id == 6000).count);
+
+		string worn = Json.Serialize(new List<object> { new Dictionary<string, object> { { "id", m_heroes[0]["user_weapon_id"].ToString() }, { "count", "1" }, { "category", "2" } } });
+		Assert.Null(_Request("api/user_belongings/sell", ("goods_list", worn)));
+		Assert.Equal(10015, User.Int(m_user.Row["money"]));
+	}
+
+	// BelongingsUpgradeConfirmWindow sends category 1 and the weapon; each step costs its strengthening row
+	[Fact]
+	public void AnUpgradeRaisesTheLevelForItsItemsAndPriceAndIsRefusedWithoutThem()
+	{
+		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1100);
+
+		_Request("api/user_equipment/enhance", ("category", 1), ("id", sword["id"]));
+		_Request("api/user_equipment/enhance", ("category", 1), ("id", sword["id"]));
+		Assert.Equal((2, 10000 - 500 - 1000), (User.Int(sword["strengthening"]), User.Int(m_user.Row["money"])));
+		Assert.Null(_Request("api/user_equipment/enhance", ("category", 1), ("id", sword["id"])));
+		Assert.Equal(2, User.Int(sword["strengthening"]));
+	}
+}
