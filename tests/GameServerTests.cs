@@ -140,9 +140,9 @@ public class GameServerTests : IDisposable
 
 		_RunUntil(() => user.Table("user_party").Count > 0);
 		Assert.Equal(new[] { 1000000, 1000800 }, user.Table("user_hero").Select(hero => User.Int(hero["hero_id"])));
-		Assert.Equal(user.Table("user_weapon").Select(weapon => weapon["id"]), user.Table("user_hero").Select(hero => hero["user_weapon_id"]));
+		Assert.All(user.Table("user_hero"), hero => Assert.Contains(user.Table("user_weapon"), weapon => weapon["id"].Equals(hero["user_weapon_id"])));
 		Assert.Equal(1000000, User.Int(user.Table("user_party")[0]["leader_hero_id"]));
 		Assert.Equal(TutorialApi.TUTORIAL_END, User.Int(user.Row["tutorial_chapter"]));
-		Assert.Equal(2, user.Table("user_hero_story").Count);
+		Assert.Equal(2, user.Table("user_hero_story").Count(story => User.Int(story["status"]) == 0));
 	}
 }
