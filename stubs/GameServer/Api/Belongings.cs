@@ -74,13 +74,11 @@ namespace GameServer
 		public static object FrameExtend(Request request)
 		{
 			User user = request.User;
-			int free = User.Int(user.MagicStone["free_magic_stone"]), charged = User.Int(user.MagicStone["charge_magic_stone"]);
-			if (free + charged < GEMS_PER_EXTENSION || User.Int(user.Row["max_item_num"]) + FRAMES_PER_EXTENSION > MAX_FRAMES)
+			if (User.Int(user.Row["max_item_num"]) + FRAMES_PER_EXTENSION > MAX_FRAMES)
 			{
 				throw new ApiException(ApiException.TO_TOP, "the frames cannot be extended");
 			}
-			user.MagicStone["free_magic_stone"] = Math.Max(0, free - GEMS_PER_EXTENSION);
-			user.MagicStone["charge_magic_stone"] = charged - Math.Max(0, GEMS_PER_EXTENSION - free);
+			user.PayGems(GEMS_PER_EXTENSION);
 			user.Row["max_item_num"] = User.Int(user.Row["max_item_num"]) + FRAMES_PER_EXTENSION;
 			return _Lists(user);
 		}

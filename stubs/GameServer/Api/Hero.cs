@@ -1,6 +1,7 @@
 // The game server stand-in's hero screen paths (CharaMenuComponent and its tabs, PartyMenuComponent's load): the
 // user's heroes with their equipment, stories and belongings, the stat points assigned, reset and committed, the
 // equipment put on and taken off, and the head armour shown or hidden.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -51,6 +52,18 @@ namespace GameServer
 				throw new ApiException(ApiException.TO_TOP, "not enough money");
 			}
 			Row["money"] = Int(Row["money"]) - money;
+		}
+
+		/// <summary>Pays the gems, the free ones first; a refusal when the user has fewer.</summary>
+		public void PayGems(int gems)
+		{
+			int free = Int(MagicStone["free_magic_stone"]), charged = Int(MagicStone["charge_magic_stone"]);
+			if (free + charged < gems)
+			{
+				throw new ApiException(ApiException.TO_TOP, "not enough gems");
+			}
+			MagicStone["free_magic_stone"] = Math.Max(0, free - gems);
+			MagicStone["charge_magic_stone"] = charged - Math.Max(0, gems - free);
 		}
 	}
 
