@@ -180,4 +180,26 @@ public class CharaJobsTests : IDisposable
 		Assert.Null(_Request("api/user_equipment/enhance", ("category", 1), ("id", sword["id"])));
 		Assert.Equal(2, User.Int(sword["strengthening"]));
 	}
+
+	// TrainingListItemComponent opens a room for gems, TrainingSettingWindow starts a menu for money, TrainingDetailWindow
+	// finishes it (on time, or at once for gems) or stops it; a training ends with its experience, levels and points
+	[Fact]
+	public void ATrainingEndsWithItsExperienceAndLevelPointsAndNotBeforeItsTime()
+	{
+		int heroId = User.Int(m_heroes[0]["id"]);
+		_Request("api/training/open", ("training_id", 1));
+		Assert.Null(_Request("api/training/open", ("training_id", 2)));
+		_Request("api/training/start", ("training_id", 1), ("training_menu_id", 1), ("user_hero_id", heroId));
+		Assert.Null(_Request("api/training/finish", ("training_id", 1)));
+
+		Dictionary<string, object> answer = _Request("api/training/quick_finish", ("training_id", 1));
+		Assert.Equal((1L, 2L, 3L), ((long)answer["before_level"], (long)answer["after_level"], (long)answer["level_up_point"]));
+		Assert.Equal((150, 3), _List<UserHeroParam>(answer, "user_hero_list").Where(hero => hero.id == heroId).Select(hero => (hero.experience_point, hero.levelup_point)).Single());
+		Assert.Equal((9900, 100 - 10 - 5), (User.Int(m_user.Row["money"]), User.Int(m_user.MagicStone["free_magic_stone"])));
+
+		_Request("api/training/start", ("training_id", 1), ("training_menu_id", 2), ("user_hero_id", heroId));
+		_Request("api/training/boost", ("boost_type", 2));
+		Assert.Equal(0, _List<UserTrainingParam>(_Request("api/training/stop", ("training_id", 1)), "user_training_list")[0].training_menu_id);
+		Assert.Equal(150, User.Int(m_heroes[0]["experience_point"]));
+	}
 }
