@@ -202,4 +202,18 @@ public class CharaJobsTests : IDisposable
 		Assert.Equal(0, _List<UserTrainingParam>(_Request("api/training/stop", ("training_id", 1)), "user_training_list")[0].training_menu_id);
 		Assert.Equal(150, User.Int(m_heroes[0]["experience_point"]));
 	}
+
+	// AlchemyConfirmWindow sends the recipe and the key material; the recipe's materials and price make its result
+	[Fact]
+	public void AlchemyMakesTheRecipesResultFromItsMaterialsAndPriceAndNotWithoutThem()
+	{
+		Assert.Equal(1, _List<RecipeParam>(_Request("api/recipe/list_info"), "recipe_list").Single(recipe => recipe.id == _List<UserRecipeParam>(_Request("api/recipe/list_info"), "user_recipe_list")[0].recipe_id).id);
+
+		Dictionary<string, object> answer = _Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 0));
+		Assert.Equal(1100, _List<UserWeaponParam>(answer, "user_weapon_list").Single(weapon => weapon.id == (long)answer["id"]).weapon_id);
+		Assert.Equal((9800, 3), (User.Int(m_user.Row["money"]), User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == 6000)["count"])));
+		_Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 6100));
+		Assert.Null(_Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 0)));
+		Assert.Equal(9600, User.Int(m_user.Row["money"]));
+	}
 }

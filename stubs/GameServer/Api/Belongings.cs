@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public partial class User
 	{
-		/// <summary>What a new user starts with besides the heroes: a spare sword, head and body armour, materials.</summary>
+		/// <summary>What a new user starts with besides the heroes: a spare sword, head and body armour, materials, a recipe.</summary>
 		private void _GiveStarterBelongings()
 		{
 			AddRow("user_weapon", new Dictionary<string, object> {
@@ -24,6 +24,7 @@ namespace GameServer
 			GiveItem(6000, 5);
 			GiveItem(6100, 3);
 			GiveItem(10050, 1);
+			AddRow("user_recipe", new Dictionary<string, object> { { "recipe_id", 1 } });
 		}
 	}
 
