@@ -216,4 +216,22 @@ public class CharaJobsTests : IDisposable
 		Assert.Null(_Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 0)));
 		Assert.Equal(9600, User.Int(m_user.Row["money"]));
 	}
+
+	// BelongingsSkillFrameChangeWindow opens a frame for its stone; the ticket's skill goes only into an open frame;
+	// BelongingsDetailComponent draws a new correction value for its stone
+	[Fact]
+	public void AFrameStoneOpensASkillFrameThatATicketsSkillThenFills()
+	{
+		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1100);
+
+		Assert.Null(_Request("api/user_equipment/grant_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 2), ("item_id", 10100)));
+		_Request("api/user_equipment/change_skill_frame", ("user_weapon_id", sword["id"]));
+		UserWeaponParam granted = _List<UserWeaponParam>(_Request("api/user_equipment/grant_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 2), ("item_id", 10100)), "user_weapon_list").Single(weapon => weapon.id == User.Int(sword["id"]));
+		Assert.Equal((2, 200, true), (granted.skill_frame_num, granted.action_skill_id_2, granted.action_skill_id_2_use));
+		Assert.Null(_Request("api/user_equipment/change_skill_frame", ("user_weapon_id", sword["id"])));
+
+		_Request("api/user_equipment/change_correction_value", ("category", 1), ("id", sword["id"]));
+		Assert.InRange(User.Int(sword["correction_value"]), -10, 10);
+		Assert.Equal(1, User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == BelongingsApi.CORRECTION_ITEM_ID)["count"]));
+	}
 }

@@ -8,7 +8,8 @@ namespace GameServer
 {
 	public partial class User
 	{
-		/// <summary>What a new user starts with besides the heroes: a spare sword, head and body armour, materials, a recipe.</summary>
+		/// <summary>What a new user starts with besides the heroes: a spare sword, head and body armour, materials,
+		/// the stones of a skill frame and of a correction value, a skill ticket, a recipe.</summary>
 		private void _GiveStarterBelongings()
 		{
 			AddRow("user_weapon", new Dictionary<string, object> {
@@ -24,6 +25,9 @@ namespace GameServer
 			GiveItem(6000, 5);
 			GiveItem(6100, 3);
 			GiveItem(10050, 1);
+			GiveItem(BelongingsApi.FRAME_ITEM_ID, 1);
+			GiveItem(BelongingsApi.CORRECTION_ITEM_ID, 2);
+			GiveItem(10100, 1);
 			AddRow("user_recipe", new Dictionary<string, object> { { "recipe_id", 1 } });
 		}
 	}
@@ -38,6 +42,15 @@ namespace GameServer
 		private const int FRAMES_PER_EXTENSION = 10;
 		private const int GEMS_PER_EXTENSION = 50;
 		private const int MAX_FRAMES = 200;
+		// the items that a skill frame and a correction value cost (BelongingsSkillFrameChangeWindow, BelongingsDetailComponent)
+		public const int FRAME_ITEM_ID = 10040;
+		public const int CORRECTION_ITEM_ID = 10060;
+		private const int MAX_SKILL_FRAMES = 4;
+		private const int MAX_CORRECTION = 10;
+		// CharacterDefine.SKILL_RECORD_TYPE
+		private const int SKILL_ACTION = 1;
+		private const int SKILL_PASSIVE = 2;
+		private static readonly Random s_random = new Random();
 
 		[Api("api/user_belongings/list_info")]
 		public static object ListInfo(Request request)
@@ -106,6 +119,56 @@ namespace GameServer
 			}
 			user.Pay(User.Int(step["price"]));
 			row["strengthening"] = next;
+			return _Lists(user);
+		}
+
+		/// <summary>One more skill frame of a weapon (up to four), for a frame stone (BelongingsSkillFrameChangeWindow).</summary>
+		[Api("api/user_equipment/change_skill_frame")]
+		public static object ChangeSkillFrame(Request request)
+		{
+			User user = request.User;
+			Dictionary<string, object> weapon = user.Find("user_weapon", User.Int(request.Form.GetValueOrDefault("user_weapon_id")));
+			if (User.Int(weapon["skill_frame_num"]) >= MAX_SKILL_FRAMES || !user.TakeItem(FRAME_ITEM_ID, 1))
+			{
+				throw new ApiException(ApiException.TO_TOP, "no frame to add");
+			}
+			weapon["skill_frame_num"] = User.Int(weapon["skill_frame_num"]) + 1;
+			return _Lists(user);
+		}
+
+		/// <summary>A new correction value drawn for the weapon (1) or armour (2), for a correction stone.</summary>
+		[Api("api/user_equipment/change_correction_value")]
+		public static object ChangeCorrectionValue(Request request)
+		{
+			User user = request.User;
+			Dictionary<string, object> row = user.Find(request.Form.GetValueOrDefault("category") == "1" ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
+			if (!user.TakeItem(CORRECTION_ITEM_ID, 1))
+			{
+				throw new ApiException(ApiException.TO_TOP, "no correction stone");
+			}
+			row["correction_value"] = s_random.Next(-MAX_CORRECTION, MAX_CORRECTION + 1);
+			return _Lists(user);
+		}
+
+		/// <summary>
+		/// A skill ticket's skill (ItemParam skill_type and skill_id) into a weapon's open frame (skill_index, from 1) or, an
+		/// action skill only for a weapon, a passive one only for armour (category 1 weapon, 2 armour).
+		/// </summary>
+		[Api("api/user_equipment/grant_skill")]
+		public static object GrantSkill(Request request)
+		{
+			User user = request.User;
+			bool weapon = request.Form.GetValueOrDefault("category") == "1";
+			Dictionary<string, object> row = user.Find(weapon ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
+			Dictionary<string, object> ticket = HeroApi.Master("item", User.Int(request.Form.GetValueOrDefault("item_id")));
+			int index = User.Int(request.Form.GetValueOrDefault("skill_index"));
+			if (User.Int(ticket["skill_type"]) != (weapon ? SKILL_ACTION : SKILL_PASSIVE) || (weapon && (index < 1 || index > User.Int(row["skill_frame_num"])))
+				|| !user.TakeItem(User.Int(ticket["id"]), 1))
+			{
+				throw new ApiException(ApiException.TO_TOP, "this skill cannot go there");
+			}
+			row[weapon ? "action_skill_id_" + index : "passive_skill_id"] = User.Int(ticket["skill_id"]);
+			row[weapon ? "action_skill_id_" + index + "_use" : "passive_skill_id_use"] = 1;
 			return _Lists(user);
 		}
 
