@@ -38,9 +38,9 @@ namespace GameServer
 		private static readonly string[] SELL_TABLES = { null, "user_item", "user_weapon", "user_armor" };
 		private static readonly string[] SELL_MASTERS = { null, "item", "weapon", "armor" };
 		private static readonly string[] SELL_KEYS = { null, "item_id", "weapon_id", "armor_id" };
-		// the frames one extension adds, for its gems, and the extensions a user may make
+		// the frames one extension adds (frame_extend_count), for its gems (the game offers it from 5), up to the most frames
 		private const int FRAMES_PER_EXTENSION = 10;
-		private const int GEMS_PER_EXTENSION = 50;
+		private const int GEMS_PER_EXTENSION = 5;
 		private const int MAX_FRAMES = 200;
 		// the items that a skill frame and a correction value cost (BelongingsSkillFrameChangeWindow, BelongingsDetailComponent)
 		public const int FRAME_ITEM_ID = 10040;
@@ -183,7 +183,7 @@ namespace GameServer
 			return new Dictionary<string, object> {
 				{ "user", user.Row }, { "user_magic_stone", user.MagicStone }, { "user_hero_list", user.Table("user_hero") }, { "user_item_list", user.Table("user_item") },
 				{ "user_weapon_list", user.Table("user_weapon") }, { "user_armor_list", user.Table("user_armor") },
-				{ "need_magic_stone_count_for_frame_extend", GEMS_PER_EXTENSION }, { "frame_extend_count", (MAX_FRAMES - User.Int(user.Row["max_item_num"])) / FRAMES_PER_EXTENSION } };
+				{ "need_magic_stone_count_for_frame_extend", GEMS_PER_EXTENSION }, { "frame_extend_count", FRAMES_PER_EXTENSION } };
 		}
 	}
 }
