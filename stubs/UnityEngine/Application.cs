@@ -268,6 +268,8 @@ namespace UnityEngine
 	public class Resources
 	{
 		private static readonly Dictionary<(string, Type), Object> s_loaded = new Dictionary<(string, Type), Object>();
+		// the names of the placeholder prefabs made so far (Blank.CanAdd)
+		internal static readonly HashSet<string> s_prefabNames = new HashSet<string>();
 
 		public static Object Load(string path) => _Load(path, _TypeByPath(path));
 
@@ -378,6 +380,7 @@ namespace UnityEngine
 				GameObject prefab = new GameObject(name, false);
 				prefab.m_blank = true;
 				prefab.AddComponent<PlaceholderPrefab>();
+				s_prefabNames.Add(name);
 				asset = prefab;
 			}
 			else if (typeof(Component).IsAssignableFrom(type))

@@ -23,6 +23,11 @@ namespace UnityEngine
 
 		internal static bool CanAdd(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
 
+		// asked of a blank object: a behaviour that is the script of a prefab named after it (MenuItemWrapper) is not on
+		// the instance of another prefab (a grid's other children asked whether they are one)
+		internal static bool CanAdd(Type type, GameObject asked) => CanAdd(type)
+			&& !(Resources.s_prefabNames.Contains(type.Name) && asked.m_name.EndsWith("(Clone)") && asked.m_name != type.Name + "(Clone)");
+
 		/// <summary>
 		/// The game's menu behaviour that a scene prefab carries, named after it: for "CharacterScene" the class
 		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; null when none.

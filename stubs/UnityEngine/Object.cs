@@ -578,7 +578,7 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			return m_blank && Blank.CanAdd(type) ? _AddComponent(type, true) : null;
+			return m_blank && Blank.CanAdd(type, this) ? _AddComponent(type, true) : null;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -588,7 +588,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
 			Component found = _FindInChildren(type, includeInactive);
-			return (object)found == null && m_blank && Blank.CanAdd(type) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
+			return (object)found == null && m_blank && Blank.CanAdd(type, this) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
 		}
 
 		private Component _FindInChildren(Type type, bool includeInactive)
@@ -628,7 +628,7 @@ namespace UnityEngine
 			List<T> list = new List<T>();
 			_CollectInChildren(list, includeInactive);
 			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren)
-			if (list.Count == 0 && m_blank && Blank.CanAdd(typeof(T)) && (includeInactive || activeInHierarchy))
+			if (list.Count == 0 && m_blank && Blank.CanAdd(typeof(T), this) && (includeInactive || activeInHierarchy))
 			{
 				list.Add((T)(object)_AddComponent(typeof(T), true));
 			}
