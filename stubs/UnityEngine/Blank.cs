@@ -134,8 +134,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The length that the code of the field's class reads an array field to: one past the highest constant index it
-		/// reads, or the constant bound (a number, an enum's count) of a loop whose counter indexes it. 0 when the code
-		/// does not say.
+		/// reads, or the constant bound (a number, an enum's count) of a loop whose counter indexes it, or one past the
+		/// highest constant passed to the method parameter that indexes it. 0 when the code does not say.
 		/// </summary>
 		internal static int ArrayLength(FieldInfo field)
 		{
@@ -156,10 +156,30 @@ namespace UnityEngine
 						continue;
 					}
 					int? constant = _Constant(code[i + 1]);
-					length = Math.Max(length, constant.HasValue ? constant.Value + 1 : _LoopBound(code, code[next - 1]));
+					int? parameter = _Argument(code[i + 1]);
+					length = Math.Max(length, constant.HasValue ? constant.Value + 1
+						: parameter.HasValue ? _PassedBound(field.DeclaringType, method, parameter.Value) : _LoopBound(code, code[next - 1]));
 				}
 			}
 			return length;
+		}
+
+		// an index that is the method's parameter: one past the highest constant that the class's calls of it pass there
+		private static int _PassedBound(Type type, MethodBase callee, int argument)
+		{
+			int bound = 0;
+			int depth = callee.GetParameters().Length + (callee.IsStatic ? 0 : 1) - 1 - argument;
+			foreach (MethodBase method in _Methods(type))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 0; i < code.Count; i++)
+				{
+					int pushed = code[i].opCode.FlowControl == FlowControl.Call && _Is(method, code[i], callee) ? _Pusher(method, code, i, depth) : -1;
+					int? n = pushed < 0 ? null : _Constant(code[pushed]);
+					bound = Math.Max(bound, n.HasValue ? n.Value + 1 : 0);
+				}
+			}
+			return bound;
 		}
 
 		// the bound N of "counter < N" (or N + 1 of "counter <= N") in the method
