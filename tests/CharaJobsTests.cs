@@ -207,7 +207,8 @@ public class CharaJobsTests : IDisposable
 	[Fact]
 	public void AlchemyMakesTheRecipesResultFromItsMaterialsAndPriceAndNotWithoutThem()
 	{
-		Assert.Equal(1, _List<RecipeParam>(_Request("api/recipe/list_info"), "recipe_list").Single(recipe => recipe.id == _List<UserRecipeParam>(_Request("api/recipe/list_info"), "user_recipe_list")[0].recipe_id).id);
+		Dictionary<string, object> list = _Request("api/recipe/list_info");
+		Assert.All(_List<UserRecipeParam>(list, "user_recipe_list"), known => Assert.Contains(_List<RecipeParam>(list, "recipe_list"), recipe => recipe.id == known.recipe_id));
 
 		Dictionary<string, object> answer = _Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 0));
 		Assert.Equal(1100, _List<UserWeaponParam>(answer, "user_weapon_list").Single(weapon => weapon.id == (long)answer["id"]).weapon_id);

@@ -19,8 +19,8 @@ namespace GameServer
 		// each file's id is its place in the list
 		private static List<(int phase, string name)> _Files()
 		{
-			// TutorialDefine.Constants.RESOURCE_NAME_MAIN_STORY_1
-			List<(int, string)> files = new List<(int, string)> { (PHASE_TUTORIAL, "story_main_01") };
+			// TutorialDefine.Constants.RESOURCE_NAME_MAIN_STORY_1; the alchemy's animation (AlchemyEffectComponent)
+			List<(int, string)> files = new List<(int, string)> { (PHASE_TUTORIAL, "story_main_01"), (PHASE_TUTORIAL + 1, "alchemyss") };
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			return files;
 		}
