@@ -117,7 +117,7 @@ public class CharaJobsTests : IDisposable
 	public void EquippingPutsAPieceInItsSlotAndTakesItOffTheHeroWhoWoreIt()
 	{
 		int headId = User.Int(m_user.Table("user_armor").First(armor => User.Int(armor["armor_type"]) == 1)["id"]);
-		int spareSword = User.Int(m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1100)["id"]);
+		int spareSword = User.Int(m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1200)["id"]);
 
 		_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[1]["id"]), ("category", 2), ("id", headId));
 		List<UserHeroParam> heroes = _List<UserHeroParam>(_Request("api/user_equipment/change_user_hero_equipment", ("user_hero_id", m_heroes[0]["id"]), ("category", 2), ("id", headId)), "user_hero_list");
@@ -172,7 +172,7 @@ public class CharaJobsTests : IDisposable
 	[Fact]
 	public void AnUpgradeRaisesTheLevelForItsItemsAndPriceAndIsRefusedWithoutThem()
 	{
-		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1100);
+		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1200);
 
 		_Request("api/user_equipment/enhance", ("category", 1), ("id", sword["id"]));
 		_Request("api/user_equipment/enhance", ("category", 1), ("id", sword["id"]));
@@ -211,7 +211,7 @@ public class CharaJobsTests : IDisposable
 		Assert.All(_List<UserRecipeParam>(list, "user_recipe_list"), known => Assert.Contains(_List<RecipeParam>(list, "recipe_list"), recipe => recipe.id == known.recipe_id));
 
 		Dictionary<string, object> answer = _Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 0));
-		Assert.Equal(1100, _List<UserWeaponParam>(answer, "user_weapon_list").Single(weapon => weapon.id == (long)answer["id"]).weapon_id);
+		Assert.Equal(1200, _List<UserWeaponParam>(answer, "user_weapon_list").Single(weapon => weapon.id == (long)answer["id"]).weapon_id);
 		Assert.Equal((9800, 3), (User.Int(m_user.Row["money"]), User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == 6000)["count"])));
 		_Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 6100));
 		Assert.Null(_Request("api/recipe/Alchemy", ("recipe_id", 1), ("key_item_id", 0)));
@@ -223,7 +223,7 @@ public class CharaJobsTests : IDisposable
 	[Fact]
 	public void AFrameStoneOpensASkillFrameThatATicketsSkillThenFills()
 	{
-		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1100);
+		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1200);
 
 		Assert.Null(_Request("api/user_equipment/grant_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 2), ("item_id", 10100)));
 		_Request("api/user_equipment/change_skill_frame", ("user_weapon_id", sword["id"]));

@@ -13,7 +13,7 @@ namespace GameServer
 		private void _GiveStarterBelongings()
 		{
 			AddRow("user_weapon", new Dictionary<string, object> {
-				{ "weapon_id", 1100 }, { "skill_frame_num", 1 }, { "action_skill_id_1", 100 }, { "action_skill_id_2", 0 }, { "action_skill_id_3", 0 }, { "action_skill_id_4", 0 },
+				{ "weapon_id", 1200 }, { "skill_frame_num", 1 }, { "action_skill_id_1", 100 }, { "action_skill_id_2", 0 }, { "action_skill_id_3", 0 }, { "action_skill_id_4", 0 },
 				{ "action_skill_id_1_use", 1 }, { "action_skill_id_2_use", 0 }, { "action_skill_id_3_use", 0 }, { "action_skill_id_4_use", 0 },
 				{ "strengthening", 0 }, { "correction_value", 0 }, { "date_of_acquisition", Users.Now() } });
 			foreach (int armorId in new[] { 4000, 4100 })
