@@ -45,6 +45,8 @@ public class DungeonJobsTests : IDisposable
 		_RunUntil(() => json != null);
 		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
 		m_user = Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		// the new user's starter belongings aside: the dungeon's tests count their own
+		new[] { "user_weapon", "user_armor", "user_item" }.ToList().ForEach(table => m_user.Table(table).Clear());
 		bool loaded = false;
 		GameManager.GetInstance().GetNetwork().DecompressResponse((string)ClientData.ListInfo(new Request()), text => json = text);
 		ParameterManager.GetInstance().LoadParameterByNetworkSync(json, true, () => loaded = true);

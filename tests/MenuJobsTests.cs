@@ -27,6 +27,8 @@ public class MenuJobsTests : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menu-jobs-test-" + Guid.NewGuid()));
 		string id = "m" + Guid.NewGuid().ToString("N").Substring(0, 12);
 		m_user = Users.SignUp(id, "secret1", "Ann", 1);
+		// the new user's starter belongings aside: the jobs here count their own
+		new[] { "user_weapon", "user_armor", "user_item" }.ToList().ForEach(table => m_user.Table(table).Clear());
 		Request choice = new Request { User = m_user };
 		choice.Form["hero_id_list"] = "[1000000,1000800]";
 		TutorialApi.SelectHero(choice);

@@ -23,6 +23,11 @@ namespace UnityEngine
 
 		internal static bool CanAdd(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
 
+		// asked of a blank object: a behaviour that is the script of a prefab named after it (MenuItemWrapper) is not on
+		// the instance of another prefab (a grid's other children asked whether they are one)
+		internal static bool CanAdd(Type type, GameObject asked) => CanAdd(type)
+			&& !(Resources.s_prefabNames.Contains(type.Name) && asked.m_name.EndsWith("(Clone)") && asked.m_name != type.Name + "(Clone)");
+
 		/// <summary>
 		/// The game's menu behaviour that a scene prefab carries, named after it: for "CharacterScene" the class
 		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; null when none.
@@ -157,8 +162,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The length that the code of the field's class reads an array field to: one past the highest constant index it
-		/// reads, or the constant bound (a number, an enum's count) of a loop whose counter indexes it. 0 when the code
-		/// does not say.
+		/// reads, or the constant bound (a number, an enum's count) of a loop whose counter indexes it, or one past the
+		/// highest constant passed to the method parameter that indexes it. 0 when the code does not say.
 		/// </summary>
 		internal static int ArrayLength(FieldInfo field) => ArrayLength(field, true);
 
@@ -184,7 +189,9 @@ namespace UnityEngine
 						continue;
 					}
 					int? constant = _Constant(code[i + 1]);
-					length = Math.Max(length, constant.HasValue ? constant.Value + 1 : _LoopBound(code, code[next - 1]));
+					int? parameter = _Argument(code[i + 1]);
+					length = Math.Max(length, constant.HasValue ? constant.Value + 1
+						: Math.Max(parameter.HasValue ? _PassedBound(field.DeclaringType, method, parameter.Value) : 0, _LoopBound(code, code[next - 1])));
 					counters.Add(code[next - 1]);
 				}
 			}
@@ -209,6 +216,24 @@ namespace UnityEngine
 			return length;
 		}
 
+		// an index that is the method's parameter: one past the highest constant that the class's calls of it pass there
+		private static int _PassedBound(Type type, MethodBase callee, int argument)
+		{
+			int bound = 0;
+			int depth = callee.GetParameters().Length + (callee.IsStatic ? 0 : 1) - 1 - argument;
+			foreach (MethodBase method in _Methods(type))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 0; i < code.Count; i++)
+				{
+					int pushed = code[i].opCode.FlowControl == FlowControl.Call && _Is(method, code[i], callee) ? _Pusher(method, code, i, depth) : -1;
+					int? n = pushed < 0 ? null : _Constant(code[pushed]);
+					bound = Math.Max(bound, n.HasValue ? n.Value + 1 : 0);
+				}
+			}
+			return bound;
+		}
+
 		// the bound N of "counter < N" (or N + 1 of "counter <= N") in the method
 		private static int _LoopBound(List<Instruction> code, Instruction counter)
 		{
@@ -220,7 +245,7 @@ namespace UnityEngine
 					continue;
 				}
 				int compareAt = j + 2;
-				int? n = _Constant(code[j + 1]) ?? _ArrayMade(code, j + 1, ref compareAt);
+				int? n = _Bound(code, j + 1) ?? _ArrayMade(code, j + 1, ref compareAt);
 				if (!n.HasValue || compareAt >= code.Count)
 				{
 					continue;
@@ -584,6 +609,28 @@ namespace UnityEngine
 			{
 				return false;
 			}
+		}
+
+		// a constant, or a local that the method sets once to a constant (int count = 4; ... i < count)
+		private static int? _Bound(List<Instruction> code, int at)
+		{
+			int? local = _Local(code[at], "ldloc");
+			if (!local.HasValue)
+			{
+				return _Constant(code[at]);
+			}
+			List<int> stores = Enumerable.Range(1, code.Count - 1).Where(k => _Local(code[k], "stloc") == local).ToList();
+			return stores.Count == 1 ? _Constant(code[stores[0] - 1]) : null;
+		}
+
+		private static int? _Local(Instruction instruction, string prefix)
+		{
+			string name = instruction.opCode.Name;
+			if (name == prefix || name == prefix + ".s")
+			{
+				return instruction.operand;
+			}
+			return name.Length == prefix.Length + 2 && name.StartsWith(prefix + ".") && char.IsDigit(name[prefix.Length + 1]) ? name[prefix.Length + 1] - '0' : (int?)null;
 		}
 
 		private static int? _Constant(Instruction instruction)

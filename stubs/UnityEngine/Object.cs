@@ -580,7 +580,7 @@ namespace UnityEngine
 			}
 			// an abstract behaviour asked of a blank object: the prefab carried a class of the game's deriving from it
 			Type concrete = m_blank && type.IsAbstract ? Blank.Concrete(type) : type;
-			return m_blank && concrete != null && Blank.CanAdd(concrete) ? _AddComponent(concrete, true) : null;
+			return m_blank && concrete != null && Blank.CanAdd(concrete, this) ? _AddComponent(concrete, true) : null;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -590,7 +590,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
 			Component found = _FindInChildren(type, includeInactive);
-			return (object)found == null && m_blank && !_Items(type) && Blank.CanAdd(type) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
+			return (object)found == null && m_blank && !_Items(type) && Blank.CanAdd(type, this) && (includeInactive || activeInHierarchy) ? _AddComponent(type, true) : found;
 		}
 
 		// A blank prefab's root that carries the game's script, asked for a class that is another prefab's script: those
@@ -638,7 +638,7 @@ namespace UnityEngine
 			_CollectInChildren(list, includeInactive);
 			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren), or
 			// one below it for each name that the game's code tells them apart by
-			if (list.Count == 0 && m_blank && !_Items(typeof(T)) && Blank.CanAdd(typeof(T)) && (includeInactive || activeInHierarchy))
+			if (list.Count == 0 && m_blank && !_Items(typeof(T)) && Blank.CanAdd(typeof(T), this) && (includeInactive || activeInHierarchy))
 			{
 				List<string> names = Blank.NamesCompared();
 				list.AddRange(names.Count == 0 ? new[] { (T)(object)_AddComponent(typeof(T), true) } : names.Select(name => (T)(object)Blank.Child(this, name)._AddComponent(typeof(T), true)));
