@@ -27,9 +27,10 @@ namespace UnityEngine
 		/// <summary>True once the game has called Application.Quit: the host should stop running frames.</summary>
 		public static bool quitRequested { get; internal set; }
 
-		/// <summary>The player's finger on the screen, as the host sends it: the next frame sees the mouse button pressed and released.</summary>
+		/// <summary>The player's finger on the screen, as the host sends it: the next frame sees the mouse button pressed, held and released.</summary>
 		public static void Touch()
 		{
+			Input.s_mouseButtons[0] = true;
 			Input.s_mouseButtonsDown[0] = true;
 			Input.s_mouseButtonsUp[0] = true;
 		}
@@ -99,7 +100,8 @@ namespace UnityEngine
 			}
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			s_coroutines.RemoveAll(c => c.m_done);
-			// a press or a release is seen for one frame only
+			// a touch (its press, hold and release) is seen for one frame only
+			Array.Clear(Input.s_mouseButtons);
 			Array.Clear(Input.s_mouseButtonsDown);
 			Array.Clear(Input.s_mouseButtonsUp);
 		}
