@@ -90,6 +90,8 @@ public class GameServerTests : IDisposable
 		Assert.Contains("/m_gem: " + NumberUtility.AddComma(User.Int(user.MagicStone["free_magic_stone"])) + "\n", screens[2]);
 		Assert.Contains("label TutorialMessage(Clone)/m_messageLabel: ", screens[2]);
 		Assert.True(File.Exists(Path.Combine(m_data, "story_main_01.unity3d")));
+		// the battle's data files come with their text: the enemy's AI that ChrAI reads
+		Assert.Contains("\"StateList\"", File.ReadAllText(Path.Combine(m_data, "sm0000009.sm")));
 	}
 
 	[Fact]

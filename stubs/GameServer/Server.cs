@@ -140,7 +140,7 @@ namespace GameServer
 			string path = Uri.UnescapeDataString(uri.AbsolutePath.TrimStart('/'));
 			if (path.StartsWith(Resource.PATH))
 			{
-				return Resource.Exists(path.Substring(Resource.PATH.Length)) ? (200, "") : (404, "");
+				return Resource.Content(path.Substring(Resource.PATH.Length)) is string content ? (200, content) : (404, "");
 			}
 			if (!s_handlers.TryGetValue(path, out MethodInfo handler))
 			{

@@ -1,6 +1,8 @@
 // The game server stand-in's resource files and api/resource/list_info_top, the list that ResourceDownloadScene
 // downloads from. The files are asset bundles the game reads under their names; the art is not here, so each is served
 // blank: the tutorial's opening story in the tutorial phase, and the heroes' stories of the master data in the main one.
+// The battle's data files are made up: the enemy's AI (ChrAI, personality 9: the nearest foe, attacked) and the attack's
+// action event (ActionEventCtrl: the hit at the action's start).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,6 +18,10 @@ namespace GameServer
 		// ResourceDownloadDefine.PHASE
 		private const int PHASE_TUTORIAL = 0;
 
+		private static readonly Dictionary<string, string> s_dataFiles = new Dictionary<string, string> {
+			{ "sm0000009.sm", "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}" },
+			{ "ae_attack.ae", "{\"eventList\": [{\"actionId\": 5, \"begin\": 0, \"end\": 0}]}" } };
+
 		// each file's id is its place in the list
 		private static List<(int phase, string name)> _Files()
 		{
@@ -23,11 +29,15 @@ namespace GameServer
 			List<(int, string)> files = new List<(int, string)> { (PHASE_TUTORIAL, "story_main_01") };
 			// the tutorial battle's models, map, panels and effects
 			files.AddRange(new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" }.Select(name => (PHASE_TUTORIAL, name)));
+			files.AddRange(s_dataFiles.Keys.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			return files;
 		}
 
-		public static bool Exists(string fileName) => _Files().Any(file => file.name + EXTENSION == fileName);
+		/// <summary>The file's content: a data file's text, a bundle blank; null when it is not listed.</summary>
+		public static string Content(string fileName) => s_dataFiles.GetValueOrDefault(fileName) ?? (_Files().Any(file => file.name + EXTENSION == fileName) ? "" : null);
+
+		private static string _FileName(string name) => s_dataFiles.ContainsKey(name) ? name : name + EXTENSION;
 
 		/// <summary>The phase's files newer than the version the game has.</summary>
 		[Api("api/resource/list_info_top")]
@@ -39,8 +49,8 @@ namespace GameServer
 			return new Dictionary<string, object> {
 				{ "resource_version", VERSION },
 				{ "resource_list", files.Where(file => isNew && file.phase == phase).Select(file => new Dictionary<string, object> {
-					{ "resource_id", files.IndexOf(file) + 1 }, { "resource_name", file.name + EXTENSION }, { "resource_version", VERSION },
-					{ "resource_path", "http://" + request.Host + "/" + PATH + file.name + EXTENSION } }).ToList() } };
+					{ "resource_id", files.IndexOf(file) + 1 }, { "resource_name", _FileName(file.name) }, { "resource_version", VERSION },
+					{ "resource_path", "http://" + request.Host + "/" + PATH + _FileName(file.name) } }).ToList() } };
 		}
 	}
 }
