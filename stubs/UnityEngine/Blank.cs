@@ -417,7 +417,8 @@ namespace UnityEngine
 			return names;
 		}
 
-		private static HashSet<Type> s_prefabScripts;
+		private static readonly HashSet<Type> s_prefabScripts = new HashSet<Type>();
+		private static readonly HashSet<Assembly> s_scannedAssemblies = new HashSet<Assembly>();
 
 		/// <summary>
 		/// Whether the game's code takes the class from an object that it has just instantiated (GetComponent on the
@@ -425,9 +426,9 @@ namespace UnityEngine
 		/// </summary>
 		internal static bool IsPrefabScript(Type type)
 		{
-			if (s_prefabScripts == null)
+			// the code of the class's own assembly, read once (the first class asked may come from another one)
+			if (s_scannedAssemblies.Add(type.Assembly))
 			{
-				s_prefabScripts = new HashSet<Type>();
 				foreach (MethodBase method in type.Assembly.GetTypes().SelectMany(_Methods).Where(method => method.GetMethodBody() != null))
 				{
 					List<Instruction> code = _Code(method);
@@ -439,7 +440,8 @@ namespace UnityEngine
 							instantiated = i;
 						}
 						// the instance kept in a local and loaded again, or cast, before GetComponent
-						else if (called != null && called.IsGenericMethod && called.Name == "GetComponent" && i - instantiated <= 4)
+						// (the game's own classes: a widget or an engine part is every prefab's)
+						else if (called != null && called.IsGenericMethod && called.Name == "GetComponent" && i - instantiated <= 4 && called.GetGenericArguments()[0].Assembly != typeof(Object).Assembly)
 						{
 							s_prefabScripts.Add(called.GetGenericArguments()[0]);
 						}
