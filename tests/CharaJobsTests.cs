@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Threading;
 using GameServer;
 using MiniJSON;
 using UnityEngine;
@@ -43,16 +41,7 @@ public class CharaJobsTests : IDisposable
 		HttpClient.DefaultProxy = m_proxy;
 	}
 
-	private static void _RunUntil(Func<bool> done)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
-		{
-			PlayerLoop.RunFrame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
+	private static void _RunUntil(Func<bool> done) => Frames.RunUntil(done);
 
 	// the game's request with the session and the fields; the answer read as the game reads it, or null when refused
 	private static Dictionary<string, object> _Request(string path, params (string, object)[] fields)

@@ -63,16 +63,7 @@ public class DungeonJobsTests : IDisposable
 		PlayerLoop.RunFrame();
 	}
 
-	private static void _RunUntil(Func<bool> done, int seconds = 20)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
-		{
-			_Frame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
+	private static void _RunUntil(Func<bool> done, int seconds = 20) => Frames.RunUntil(done, _Frame, seconds);
 
 	// a frame, with the game's managers updated as MainScript.Update does
 	private static void _Frame()

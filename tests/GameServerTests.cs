@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -38,16 +36,7 @@ public class GameServerTests : IDisposable
 		PlayerLoop.RunFrame();
 	}
 
-	private static void _RunUntil(Func<bool> done)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
-		{
-			PlayerLoop.RunFrame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
+	private static void _RunUntil(Func<bool> done) => Frames.RunUntil(done);
 
 	// a user of the stand-in, signed in by the game as the title does
 	private User _SignedIn()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -59,16 +58,7 @@ public class MenuJobsTests : IDisposable
 		PlayerLoop.RunFrame();
 	}
 
-	private static void _RunUntil(Func<bool> done)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
-		{
-			PlayerLoop.RunFrame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
+	private static void _RunUntil(Func<bool> done) => Frames.RunUntil(done);
 
 	// frames, and the requests they sent answered
 	private static void _Frames(int count)

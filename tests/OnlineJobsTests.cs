@@ -50,17 +50,7 @@ public class OnlineJobsTests : IDisposable
 	}
 
 	// the frames, with the game's update as MainScript.Update runs it
-	private static void _RunUntil(Func<bool> done, int seconds = 20)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
-		{
-			GameManager.GetInstance()?.Update();
-			PlayerLoop.RunFrame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
+	private static void _RunUntil(Func<bool> done, int seconds = 20) => Frames.RunUntil(done, () => { GameManager.GetInstance()?.Update(); PlayerLoop.RunFrame(); }, seconds);
 
 	// A user past the tutorial and its heroes' first stories, with a party of two heroes and the battles open (the dungeons 200300 and 200500 begun).
 	private static User _Player(string name)
