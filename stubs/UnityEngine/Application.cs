@@ -314,16 +314,22 @@ namespace UnityEngine
 					Add(asset);
 				}
 			}
-			// a search by a name that nothing has (Blank.NameSought): the newest blank prefab instance in the scene holds an
-			// object of that name, as its prefab would; a name "(Clone)" is given by Instantiate, never a prefab's part
+			// a search by a name that nothing shown has (Blank.NameSought): the newest blank prefab instance in the scene holds
+			// an object of that name, as its prefab would; a name "(Clone)" is given by Instantiate, never a prefab's part
 			string name = typeof(T) == typeof(GameObject) ? Blank.NameSought() : null;
-			GameObject holder = name == null || name.EndsWith("(Clone)") || found.Any(obj => obj.name == name) ? null
+			GameObject holder = name == null || name.EndsWith("(Clone)") || found.Any(obj => obj.name == name && _Shown(obj)) ? null
 				: PlayerLoop.s_gameObjects.LastOrDefault(go => go.m_blank && !go.m_destroyed && go.activeInHierarchy && !(go.m_transform.m_parent?.m_gameObject.m_blank ?? false));
 			if ((object)holder != null)
 			{
 				found.Add((T)(Object)Blank.Child(holder, name));
 			}
-			return found.ToArray();
+			// Unity gives no order; the shown ones first, as the game's code takes the first of a name for the one shown
+			return found.OrderBy(obj => _Shown(obj) ? 0 : 1).ToArray();
+		}
+
+		private static bool _Shown(Object obj)
+		{
+			return (obj as GameObject ?? (obj as Component)?.m_gameObject)?.activeInHierarchy ?? false;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

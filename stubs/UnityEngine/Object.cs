@@ -712,10 +712,26 @@ namespace UnityEngine
 		internal void _Seek()
 		{
 			string name = m_blank ? Blank.NameSought() : null;
-			if (name != null && !name.Contains('/') && !m_transform._InTree(name) && (m_sought ??= new HashSet<string>()).Add(name))
+			if (name != null && !name.Contains('/') && !m_transform._InTree(name) && (m_sought ??= new HashSet<string>()).Add(name) && !_MovedHere(name))
 			{
 				Blank.Child(this, name);
 			}
+		}
+
+		// the object of that name that a search from an object above made below that one, not knowing where it sits:
+		// a search from here tells that it sits here (one object, as in the prefab)
+		private bool _MovedHere(string name)
+		{
+			for (Transform above = m_transform.m_parent; (object)above != null; above = above.m_parent)
+			{
+				Transform sought = above.m_children.Find(child => child.m_gameObject.m_name == name);
+				if ((object)sought != null && above.m_gameObject.m_sought != null && above.m_gameObject.m_sought.Contains(name))
+				{
+					sought.SetParent(m_transform, false);
+					return true;
+				}
+			}
+			return false;
 		}
 
 		// Finds an active object by name, or by a path "a/b/c" ("/a/b" starts at a root).
