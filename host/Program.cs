@@ -19,8 +19,12 @@ using Debug = UnityEngine.Debug;
 
 public static class Host
 {
-	/// <summary>Runs the boot scene, first through the commands, then up to <paramref name="frames"/> frames in all; returns the frames run.</summary>
-	public static int Run(int frames, Action<SceneCtrl> onSceneChanged, TextReader commands = null, TextWriter output = null)
+	/// <summary>
+	/// Runs the boot scene, first through the commands, then up to <paramref name="frames"/> frames in all; returns the frames run.
+	/// A wait's frames take their time on the engine's clock, or, not in <paramref name="realTime"/> (a test), follow each other
+	/// at once, the wait lasting until the game's requests are answered.
+	/// </summary>
+	public static int Run(int frames, Action<SceneCtrl> onSceneChanged, TextReader commands = null, TextWriter output = null, bool realTime = true)
 	{
 		output = output ?? Console.Out;
 		UnityEngine.SceneManagement.SceneManager.sceneBuilder = index => _MakeBootScene();
@@ -50,10 +54,10 @@ public static class Host
 				// as a player waits: the frames take their time, and what the game waits for outside (a request) has it
 				Stopwatch clock = Stopwatch.StartNew();
 				float start = Time.realtimeSinceStartup;
-				for (; count > 0 && !PlayerLoop.quitRequested; count--)
+				for (; (count > 0 || (!realTime && GameManager.GetInstance()?.GetNetwork()?.IsAsync() == true)) && !PlayerLoop.quitRequested; count--)
 				{
 					Step();
-					Thread.Sleep(Math.Max(0, (int)((Time.realtimeSinceStartup - start) * 1000 - clock.ElapsedMilliseconds)));
+					Thread.Sleep(realTime ? Math.Max(0, (int)((Time.realtimeSinceStartup - start) * 1000 - clock.ElapsedMilliseconds)) : 1);
 				}
 			}
 			else if (command == "tap")

@@ -55,19 +55,32 @@ public class GameServerTests : IDisposable
 		UICamera.Notify(UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject, "OnClick", null);
 	}
 
+	// a tutorial battle: the enemy's analysis closed, the tarot card's fall, the normal attack (pick, then do) until
+	// the clear screen, which ends on touches
+	private static readonly string s_battle = "tap\nwait 60\ntap\nwait 3000\n"
+		+ string.Concat(Enumerable.Repeat("tap m_gridBehaviourButtons/SkillIconBtn(Clone)\nwait 5\ntap m_gridBehaviourButtons/SkillIconBtn(Clone)\nwait 100\n", 16))
+		+ string.Concat(Enumerable.Repeat("tap\nwait 150\n", 4));
+
 	// The start as the README gives it, with the host's input: the title's taps (version check, language, agreement),
 	// the sign-up window, whose register tap does nothing while a field is empty, then sign-in, the master data, the
-	// resource download and the main menu, which shows the stand-in's answers and opens the new user's tutorial.
+	// resource download and the main menu, which shows the stand-in's answers and opens the new user's tutorial; the
+	// tutorial's taps (its messages, chapter 1's and 2's stages and battles, chapter 3's hero choice) to its end.
 	[Fact]
 	public void ANewUserTapsThroughTheTitleIntoTheMainMenuAndItsTutorial()
 	{
 		StringWriter output = new StringWriter();
-		string input = "wait 300\ntap CollisionPanel\nwait 30\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\ntap SelectListItem(Clone)\n"
+		string input = "wait 300\ntap CollisionPanel\nwait 300\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\ntap SelectListItem(Clone)\n"
 			+ "tap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 30\ntap m_btnSignUp\nwait 30\n"
 			+ "type m_inputId " + m_id + "\ntype m_inputPassword secret1\ntype m_inputCheckPassword secret1\ntap m_btnRegister\nwait 30\nscreen\n"
-			+ "type m_inputUserName Ann\ntap m_btnRegister\nwait 300\nscreen";
+			+ "type m_inputUserName Ann\ntap m_btnRegister\nwait 300\nscreen\n"
+			+ "tap m_btn\nwait 30\ntap m_btn\nwait 30\ntap m_btn\nwait 60\ntap BtnDungeon\nwait 90\ntap m_btn\nwait 30\ntap DungeonPanel(Clone)\nwait 60\n"
+			+ "tap StagePanel(Clone)\nwait 60\ntap m_decide\nwait 90\ntap m_btn\nwait 30\ntap m_btn\nwait 30\ntap m_btn\nwait 30\n"
+			+ "tap m_startButton\nwait 30\ntap PositiveButton\nwait 350\n" + s_battle
+			+ "wait 300\ntap m_btn\nwait 60\ntap m_btn\nwait 60\ntap BtnDungeon\nwait 90\ntap DungeonPanel(Clone)\nwait 60\ntap m_grid/StagePanel(Clone)\nwait 60\n"
+			+ "tap m_decide\nwait 90\ntap m_btn\nwait 30\ntap m_startButton\nwait 30\ntap PositiveButton\nwait 350\n" + s_battle
+			+ "wait 300\nscreen\ntap m_btn\nwait 60\ntap m_btnOk\nwait 60\ntap m_btn\nwait 60\ntap m_btnOk\nwait 60\ntap PositiveButton\nwait 90\nscreen\ntap m_btn\nwait 300\nscreen";
 
-		Host.Run(0, scene => { }, new StringReader(input), output);
+		Host.Run(0, scene => { }, new StringReader(input), output, false);
 
 		string[] screens = output.ToString().Split("[screen] scene ");
 		User user = Users.SignIn(m_id, "secret1");
@@ -75,12 +88,18 @@ public class GameServerTests : IDisposable
 		Assert.Contains("SignUpWindow(Clone)", screens[1].Split('\n')[1]);
 		Assert.StartsWith("MainMenuScene", screens[2]);
 		Assert.Contains("/m_playerName: Ann\n", screens[2]);
-		Assert.Contains("/m_gold: " + NumberUtility.AddComma(User.Int(user.Row["money"])) + "\n", screens[2]);
 		Assert.Contains("/m_gem: " + NumberUtility.AddComma(User.Int(user.MagicStone["free_magic_stone"])) + "\n", screens[2]);
 		Assert.Contains("label TutorialMessage(Clone)/m_messageLabel: ", screens[2]);
 		Assert.True(File.Exists(Path.Combine(m_data, "story_main_01.unity3d")));
 		// the battle's data files come with their text: the enemy's AI that ChrAI reads
 		Assert.Contains("\"StateList\"", File.ReadAllText(Path.Combine(m_data, "sm0000009.sm")));
+		// the hero choice's message, its last one, the heroes chosen, then the first stories and the money of the two stages
+		Assert.Contains("label TutorialMessage(Clone)/m_messageLabel: " + ParameterManager.GetInstance().GetMessage("TUTORIAL_MSG_011") + "\n", screens[3]);
+		Assert.Contains("label TutorialMessage(Clone)/m_messageLabel: " + ParameterManager.GetInstance().GetMessage("TUTORIAL_MSG_014") + "\n", screens[4]);
+		Assert.Equal(2, user.Table("user_hero").Count);
+		Assert.Equal(TutorialApi.TUTORIAL_END, User.Int(user.Row["tutorial_chapter"]));
+		Assert.Contains("FirstStoryWindow(Clone)", screens[5].Split('\n')[1]);
+		Assert.Contains("/m_gold: " + NumberUtility.AddComma(User.Int(user.Row["money"])) + "\n", screens[5]);
 	}
 
 	[Fact]
