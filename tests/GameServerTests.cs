@@ -29,6 +29,11 @@ public class GameServerTests : IDisposable
 	public void Dispose()
 	{
 		HttpClient.DefaultProxy = m_proxy;
+		_Quit();
+	}
+
+	private void _Quit()
+	{
 		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
 		{
 			UnityEngine.Object.Destroy(root.gameObject);
@@ -100,6 +105,14 @@ public class GameServerTests : IDisposable
 		Assert.Equal(TutorialApi.TUTORIAL_END, User.Int(user.Row["tutorial_chapter"]));
 		Assert.Contains("FirstStoryWindow(Clone)", screens[5].Split('\n')[1]);
 		Assert.Contains("/m_gold: " + NumberUtility.AddComma(User.Int(user.Row["money"])) + "\n", screens[5]);
+
+		// a second start: the saved login signs in, and the main menu opens with no tutorial
+		_Quit();
+		output = new StringWriter();
+		Host.Run(0, scene => { }, new StringReader("wait 300\ntap CollisionPanel\nwait 300\ntap CollisionPanel\nwait 300\nscreen"), output, false);
+		Assert.StartsWith("[screen] scene MainMenuScene", output.ToString());
+		Assert.Contains("/m_playerName: Ann\n", output.ToString());
+		Assert.DoesNotContain("Tutorial", output.ToString());
 	}
 
 	[Fact]
