@@ -77,7 +77,7 @@ public class GameServerTests : IDisposable
 		string input = "wait 300\ntap CollisionPanel\nwait 300\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\ntap SelectListItem(Clone)\n"
 			+ "tap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 30\ntap m_btnSignUp\nwait 30\n"
 			+ "type m_inputId " + m_id + "\ntype m_inputPassword secret1\ntype m_inputCheckPassword secret1\ntap m_btnRegister\nwait 30\nscreen\n"
-			+ "type m_inputUserName Ann\ntap m_btnRegister\nwait 300\nscreen\n"
+			+ "type m_inputUserName Ann\ntap m_btnRegister\nwait 900\nscreen\n"
 			+ "tap m_btn\nwait 30\ntap m_btn\nwait 30\ntap m_btn\nwait 60\ntap BtnDungeon\nwait 90\ntap m_btn\nwait 30\ntap DungeonPanel(Clone)\nwait 60\n"
 			+ "tap StagePanel(Clone)\nwait 60\ntap m_decide\nwait 90\ntap m_btn\nwait 30\ntap m_btn\nwait 30\ntap m_btn\nwait 30\n"
 			+ "tap m_startButton\nwait 30\ntap PositiveButton\nwait 350\n" + s_battle
