@@ -271,6 +271,8 @@ public class MainMenuScene : SceneCtrl
         BindClickAction( "BtnSubWindowPurchase", new System.Action( OnClickGemPurchaseBtn ), SeDefine.Constants.SE_ID_DECIDE );
 
         BindClickAction( "BtnBattleRecord", new System.Action( OnClickBattleRecordBtn ), SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnStamp",		new System.Action(OnClickStampBtn),			SeDefine.Constants.SE_ID_DECIDE );
+        BindClickAction( "BtnChangeTitle",	new System.Action(OnClickChangeTitleBtn),	SeDefine.Constants.SE_ID_DECIDE );
 
         BindClickAction( "BannarRightBtn",	new System.Action(OnClickRightBannerBtn),	SeDefine.Constants.SE_ID_DECIDE );
         BindClickAction( "BannarLeftBtn",	new System.Action(OnClickLeftBannerBtn),	SeDefine.Constants.SE_ID_DECIDE );
