@@ -30,19 +30,20 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The game's menu behaviour that a scene prefab carries, named after it: for "CharacterScene" the class
-		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; null when none.
+		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; for a window prefab
+		/// ("StampWindow"), the behaviour of its own name; null when none.
 		/// </summary>
 		internal static Type MenuOf(string prefabName)
 		{
 			const string SUFFIX = "MenuComponent";
-			if (!prefabName.EndsWith("Scene"))
+			if (!prefabName.EndsWith("Scene") && !prefabName.EndsWith("Window"))
 			{
 				return null;
 			}
 			return AppDomain.CurrentDomain.GetAssemblies().Where(assembly => assembly != typeof(Object).Assembly)
 				.SelectMany(assembly => { try { return assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-				.Where(type => typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && type.Name.Length > SUFFIX.Length && type.Name.EndsWith(SUFFIX)
-					&& prefabName.StartsWith(type.Name.Substring(0, type.Name.Length - SUFFIX.Length)))
+				.Where(type => typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && (prefabName.EndsWith("Window") ? type.Name == prefabName
+					: type.Name.Length > SUFFIX.Length && type.Name.EndsWith(SUFFIX) && prefabName.StartsWith(type.Name.Substring(0, type.Name.Length - SUFFIX.Length))))
 				.OrderByDescending(type => type.Name.Length).FirstOrDefault();
 		}
 
