@@ -327,11 +327,10 @@ public class MenuJobsTests : IDisposable
 		_Tap("m_button", true);
 		_Frames(60);
 		Assert.Equal("Goods cost gold or gems.", _Label("m_descLabel"));
-		// a touch for one frame, read as MainScript's GameManager.Update reads it each frame
-		Input.s_touches.Add(new Touch { phase = TouchPhase.Began });
+		// the host's screen touch, read as MainScript's GameManager.Update reads it each frame
+		PlayerLoop.Touch();
 		FsInput.Update();
 		_Frames(1);
-		Input.s_touches.Clear();
 		FsInput.Update();
 		_Frames(5);
 		Assert.Equal("The black market changes its offers.", _Label("m_descLabel"));
@@ -343,14 +342,15 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal("Buy items and equipment.", _Label("m_descLabel"));
 	}
 
-	// Titles (reached by MainMenuScene.OnClickChangeTitleBtn; no button calls it): the two the rating has reached are
-	// listed and one is chosen; one not reached is refused.
+	// Titles: the two the rating has reached are listed; the change button is off until one is chosen; one not reached
+	// is refused.
 	[Fact]
 	public void ATitleReachedIsChosenAndOneNotReachedIsRefused()
 	{
-		MainMenuScene.GetInstance().OnClickChangeTitleBtn();
-		_Frames(10);
+		_Tap("BtnChangeTitle");
 		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<TitleListItem>().Length);
+		_Tap("m_btnFix");
+		Assert.Equal(0, m_user.TitleId);
 		_Tap("TitleListItem(Clone)");
 		_Tap("m_btnFix");
 		Assert.Equal(2, m_user.TitleId);
@@ -362,6 +362,20 @@ public class MenuJobsTests : IDisposable
 		_Frames(10);
 		Assert.Equal("the title is not the user's", _Label("Message"));
 		Assert.Equal(2, m_user.TitleId);
+	}
+
+	// The stamp card: a stamp a day, its reward sent to the mailbox; opened again the same day, it takes no second one.
+	[Fact]
+	public void TheStampCardTakesOneStampADayAndMailsItsReward()
+	{
+		int posts = m_user.Table("user_post").Count;
+		_Tap("BtnStamp");
+		Assert.Equal(StampApi.CARD_STAMPS, UnityEngine.Object.FindObjectsOfType<StampListItemCompornent>().Length);
+		Assert.Equal(posts + 1, m_user.Table("user_post").Count);
+		_Tap("m_confirmBtn");
+		_Tap("BtnStamp");
+		Assert.Equal(1, m_user.StampCount);
+		Assert.Equal(posts + 1, m_user.Table("user_post").Count);
 	}
 
 	// The ad a loading scene starts with (GameNetwork.AdStartCoroutine): the stand-in answers master data's ad. No
