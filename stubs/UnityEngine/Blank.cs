@@ -84,6 +84,13 @@ namespace UnityEngine
 						}
 					}
 				}
+				// NGUI: a scroll view holds the grid that it scrolls, one of each made for the behaviour
+				List<Component> made = componentType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.Select(field => field.GetValue(component) as Component).Where(part => part != null && part.m_gameObject.m_blank && part.transform.parent == component.transform).ToList();
+				if (made.Count(part => part is UIScrollView) == 1 && made.Count(part => part is UIGrid) == 1)
+				{
+					made.OfType<UIGrid>().First().transform.SetParent(made.OfType<UIScrollView>().First().transform, false);
+				}
 			}
 			finally
 			{
