@@ -30,19 +30,20 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The game's menu behaviour that a scene prefab carries, named after it: for "CharacterScene" the class
-		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; null when none.
+		/// "…MenuComponent" whose stem ("Chara") begins the prefab's name, the longest such stem; for a window prefab
+		/// ("StampWindow"), the behaviour of its own name; null when none.
 		/// </summary>
 		internal static Type MenuOf(string prefabName)
 		{
 			const string SUFFIX = "MenuComponent";
-			if (!prefabName.EndsWith("Scene"))
+			if (!prefabName.EndsWith("Scene") && !prefabName.EndsWith("Window"))
 			{
 				return null;
 			}
 			return AppDomain.CurrentDomain.GetAssemblies().Where(assembly => assembly != typeof(Object).Assembly)
 				.SelectMany(assembly => { try { return assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-				.Where(type => typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && type.Name.Length > SUFFIX.Length && type.Name.EndsWith(SUFFIX)
-					&& prefabName.StartsWith(type.Name.Substring(0, type.Name.Length - SUFFIX.Length)))
+				.Where(type => typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && (prefabName.EndsWith("Window") ? type.Name == prefabName
+					: type.Name.Length > SUFFIX.Length && type.Name.EndsWith(SUFFIX) && prefabName.StartsWith(type.Name.Substring(0, type.Name.Length - SUFFIX.Length))))
 				.OrderByDescending(type => type.Name.Length).FirstOrDefault();
 		}
 
@@ -83,6 +84,13 @@ namespace UnityEngine
 							field.SetValue(component, value);
 						}
 					}
+				}
+				// NGUI: a scroll view holds the grid that it scrolls, one of each made for the behaviour
+				List<Component> made = componentType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.Select(field => field.GetValue(component) as Component).Where(part => part != null && part.m_gameObject.m_blank && part.transform.parent == component.transform).ToList();
+				if (made.Count(part => part is UIScrollView) == 1 && made.Count(part => part is UIGrid) == 1)
+				{
+					made.OfType<UIGrid>().First().transform.SetParent(made.OfType<UIScrollView>().First().transform, false);
 				}
 			}
 			finally
