@@ -198,7 +198,7 @@ namespace UnityEngine
 					int? constant = _Constant(code[i + 1]);
 					int? parameter = _Argument(code[i + 1]);
 					length = Math.Max(length, constant.HasValue ? constant.Value + 1
-						: Math.Max(parameter.HasValue ? _PassedBound(field.DeclaringType, method, parameter.Value) : 0, _LoopBound(code, code[next - 1])));
+						: Math.Max(parameter.HasValue ? _PassedBound(field.DeclaringType, method, parameter.Value) : 0, _LoopBound(method, code, code[next - 1])));
 					counters.Add(code[next - 1]);
 				}
 			}
@@ -241,8 +241,9 @@ namespace UnityEngine
 			return bound;
 		}
 
-		// the bound N of "counter < N" (or N + 1 of "counter <= N") in the method
-		private static int _LoopBound(List<Instruction> code, Instruction counter)
+		// the bound N of "counter < N" (or N + 1 of "counter <= N") in the method; without one, a counter kept beside a
+		// foreach over a List has that List's length
+		private static int _LoopBound(MethodBase method, List<Instruction> code, Instruction counter)
 		{
 			int bound = 0;
 			for (int j = 0; j + 2 < code.Count; j++)
@@ -252,7 +253,7 @@ namespace UnityEngine
 					continue;
 				}
 				int compareAt = j + 2;
-				int? n = _Bound(code, j + 1) ?? _ArrayMade(code, j + 1, ref compareAt);
+				int? n = _Bound(code, j + 1) ?? _ArrayMade(code, j + 1, ref compareAt) ?? _ListCount(method, code, j + 1, ref compareAt);
 				if (!n.HasValue || compareAt >= code.Count)
 				{
 					continue;
@@ -267,7 +268,51 @@ namespace UnityEngine
 					bound = Math.Max(bound, n.Value + 1);
 				}
 			}
-			return bound;
+			int enumerated = code.FindLastIndex(Math.Max(0, code.IndexOf(counter)), instruction => _Called(method, instruction)?.Name == "GetEnumerator");
+			return bound == 0 && enumerated > 0 ? _ListLength(method, code, enumerated - 1) : bound;
+		}
+
+		// "list.Count" read at code[at]: the length that the code tells of that List, with the place of the comparison after it
+		private static int? _ListCount(MethodBase method, List<Instruction> code, int at, ref int compareAt)
+		{
+			int list = _AfterLoads(code, at) - 1;
+			if (list + 2 >= code.Count || _Called(method, code[list + 1])?.Name != "get_Count")
+			{
+				return null;
+			}
+			compareAt = list + 2;
+			return _ListLength(method, code, list);
+		}
+
+		// the length that the code tells of the List loaded at code[load] (a local of the method, or a field read in any
+		// method of the class): the most Adds made to it one after another, or one past the highest constant index read
+		private static int _ListLength(MethodBase method, List<Instruction> code, int load)
+		{
+			bool isField = code[load].opCode == OpCodes.Ldfld;
+			if (!isField && !_Local(code[load], "ldloc").HasValue)
+			{
+				return 0;
+			}
+			FieldInfo field = isField ? method.Module.ResolveField(code[load].operand, method.DeclaringType?.GetGenericArguments(), null) : null;
+			Type outer = method.DeclaringType;
+			while (outer.DeclaringType != null)
+			{
+				outer = outer.DeclaringType;
+			}
+			int length = 0;
+			foreach (MethodBase other in isField ? _Methods(outer) : new[] { method })
+			{
+				List<Instruction> body = _Code(other);
+				Func<int, bool> isList = at => at >= 0 && (isField ? body[at].opCode == OpCodes.Ldfld && _Is(other, body[at], field) : _Local(body[at], "ldloc") == _Local(code[load], "ldloc"));
+				for (int i = 0, run = 0; i + 2 < body.Count; i++)
+				{
+					int? index = isList(i) ? _Constant(body[i + 1]) : null;
+					length = Math.Max(length, index.HasValue && _Called(other, body[i + 2])?.Name == "get_Item" ? index.Value + 1 : 0);
+					run = _Called(other, body[i])?.Name == "Add" && isList(_Pusher(other, body, i, 1)) ? run + 1 : body[i].opCode.FlowControl == FlowControl.Cond_Branch || body[i].opCode.FlowControl == FlowControl.Branch ? 0 : run;
+					length = Math.Max(length, run);
+				}
+			}
+			return length;
 		}
 
 		// the place after the loads of one value from code[at] on: a constant or a local, or this and the fields down to it
