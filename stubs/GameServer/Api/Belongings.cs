@@ -1,5 +1,5 @@
 // The game server stand-in's belongings paths (BelongingsMenuComponent and its windows): the list, selling, the
-// frame extension, and the equipment's upgrade (enhance), skills, skill frames and correction values.
+// frame extension, and the equipment's upgrade (enhance), skills (granted, drawn again), skill frames and correction values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,6 +47,9 @@ namespace GameServer
 		public const int FRAME_ITEM_ID = 10040;
 		public const int CORRECTION_ITEM_ID = 10060;
 		private const int MAX_SKILL_FRAMES = 4;
+		// a skill's re-roll (AlchemySkillSlotComponent): its ticket, or else its gems
+		private const int REROLL_ITEM_ID = 10070;
+		private const int REROLL_GEMS = 5;
 		private const int MAX_CORRECTION = 10;
 		// CharacterDefine.SKILL_RECORD_TYPE
 		private const int SKILL_ACTION = 1;
@@ -171,6 +174,49 @@ namespace GameServer
 			row[weapon ? "action_skill_id_" + index : "passive_skill_id"] = User.Int(ticket["skill_id"]);
 			row[weapon ? "action_skill_id_" + index + "_use" : "passive_skill_id_use"] = 1;
 			return _Lists(user);
+		}
+
+		/// <summary>What a re-roll of a weapon's skill (AlchemySkillSlotComponent) can land on: the master's action skills of
+		/// the weapon's rarity or below (id: the master weapon).</summary>
+		[Api("api/user_equipment/get_skill_list")]
+		public static object GetSkillList(Request request)
+		{
+			if (request.Form.GetValueOrDefault("category") != "1")
+			{
+				throw new ApiException(ApiException.TO_TOP, "only a weapon's skills are drawn again");
+			}
+			return new Dictionary<string, object> { { "target_skill_id_list", _RerollSkills(User.Int(request.Form.GetValueOrDefault("id"))) } };
+		}
+
+		/// <summary>A weapon's skill in an open frame (skill_index, from 1) drawn again from those, for a re-roll ticket
+		/// (cost_type 1) or gems (2).</summary>
+		[Api("api/user_equipment/change_skill")]
+		public static object ChangeSkill(Request request)
+		{
+			User user = request.User;
+			Dictionary<string, object> weapon = user.Find("user_weapon", User.Int(request.Form.GetValueOrDefault("id")));
+			int index = User.Int(request.Form.GetValueOrDefault("skill_index"));
+			if (request.Form.GetValueOrDefault("category") != "1" || index < 1 || index > User.Int(weapon["skill_frame_num"])
+				|| (request.Form.GetValueOrDefault("cost_type") == "1" && !user.TakeItem(REROLL_ITEM_ID, 1)))
+			{
+				throw new ApiException(ApiException.TO_TOP, "this skill cannot be drawn again");
+			}
+			if (request.Form.GetValueOrDefault("cost_type") != "1")
+			{
+				user.PayGems(REROLL_GEMS);
+			}
+			List<int> skills = _RerollSkills(User.Int(weapon["weapon_id"]));
+			weapon["action_skill_id_" + index] = skills[s_random.Next(skills.Count)];
+			Dictionary<string, object> answer = _Lists(user);
+			answer["premium"] = 0;
+			answer["expectation"] = 0;
+			return answer;
+		}
+
+		private static List<int> _RerollSkills(int weaponId)
+		{
+			int rarity = User.Int(HeroApi.Master("weapon", weaponId)["rarity"]);
+			return MasterData.Rows("action_skill").Where(skill => User.Int(skill["rarity"]) <= rarity).Select(skill => User.Int(skill["id"])).ToList();
 		}
 
 		private static bool _Worn(User user, int id)
