@@ -224,4 +224,19 @@ public class CharaJobsTests : IDisposable
 		Assert.InRange(User.Int(sword["correction_value"]), -10, 10);
 		Assert.Equal(1, User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == BelongingsApi.CORRECTION_ITEM_ID)["count"]));
 	}
+
+	// BelongingsDetailComponent asks the skills a re-roll can land on; AlchemySkillSlotComponent draws one into an open
+	// frame for the re-roll ticket (cost_type 1) or gems (2)
+	[Fact]
+	public void AReRollDrawsAListedSkillIntoAnOpenFrameForGemsAndNotWithoutItsTicket()
+	{
+		Dictionary<string, object> sword = m_user.Table("user_weapon").First(weapon => User.Int(weapon["weapon_id"]) == 1200);
+		List<object> skills = (List<object>)_Request("api/user_equipment/get_skill_list", ("category", 1), ("id", 1200))["target_skill_id_list"];
+
+		Assert.Null(_Request("api/user_equipment/change_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 1), ("cost_type", 1)));
+		Assert.Null(_Request("api/user_equipment/change_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 2), ("cost_type", 2)));
+		Dictionary<string, object> answer = _Request("api/user_equipment/change_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 1), ("cost_type", 2));
+		Assert.Contains((long)_List<UserWeaponParam>(answer, "user_weapon_list").Single(weapon => weapon.id == User.Int(sword["id"])).action_skill_id_1, skills);
+		Assert.Equal(95, GameManager.GetInstance().GetParamManager().LoadParamByJSON<UserMagicStoneParam>(answer["user_magic_stone"] as IDictionary).free_magic_stone);
+	}
 }
