@@ -25,7 +25,7 @@ namespace UnityEngine
 
 		// asked of a blank object: a behaviour that is the script of a prefab named after it (MenuItemWrapper) is not on
 		// the instance of another prefab (a grid's other children asked whether they are one)
-		internal static bool CanAdd(Type type, GameObject asked) => CanAdd(type)
+		internal static bool CanAdd(Type type, GameObject asked) => CanAdd(type) && !OnlyAdded(type)
 			&& !(Resources.s_prefabNames.Contains(type.Name) && asked.m_name.EndsWith("(Clone)") && asked.m_name != type.Name + "(Clone)");
 
 		/// <summary>
@@ -470,6 +470,8 @@ namespace UnityEngine
 		}
 
 		private static readonly HashSet<Type> s_prefabScripts = new HashSet<Type>();
+		private static readonly HashSet<Type> s_addedScripts = new HashSet<Type>();
+		private static readonly Dictionary<Type, bool> s_onlyAdded = new Dictionary<Type, bool>();
 		private static readonly HashSet<Assembly> s_scannedAssemblies = new HashSet<Assembly>();
 
 		/// <summary>
@@ -497,10 +499,28 @@ namespace UnityEngine
 						{
 							s_prefabScripts.Add(called.GetGenericArguments()[0]);
 						}
+						else if (called != null && called.IsGenericMethod && called.Name == "AddComponent" && called.GetGenericArguments()[0].Assembly == type.Assembly && type.Assembly != typeof(Object).Assembly)
+						{
+							s_addedScripts.Add(called.GetGenericArguments()[0]);
+						}
 					}
 				}
 			}
 			return s_prefabScripts.Contains(type);
+		}
+
+		/// <summary>
+		/// Whether the class is one of the game's that its code adds itself (AddComponent), that is no prefab's script and
+		/// that no behaviour holds in a field the editor sets: no prefab carries it (a model that the code puts on an anchor).
+		/// </summary>
+		internal static bool OnlyAdded(Type type)
+		{
+			if (!s_onlyAdded.TryGetValue(type, out bool only))
+			{
+				s_onlyAdded[type] = only = !IsPrefabScript(type) && s_addedScripts.Contains(type) && !type.Assembly.GetTypes().Any(holder => typeof(Component).IsAssignableFrom(holder)
+					&& holder.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(field => field.FieldType == type && (field.IsPublic || field.IsDefined(typeof(SerializeField)))));
+			}
+			return only;
 		}
 
 		// the game's methods on the stack, innermost first, past the engine's own frames; none when the engine was
