@@ -3,8 +3,8 @@
 // engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
 // command line runs out. Each time SceneManager's current scene changes, its class is printed.
 // It does the player's part too, from commands on standard input, one a line, before it goes on with the frames:
-// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it; tap alone
-// touches the screen where no object takes it),
+// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it; tap NAME N
+// on the Nth of that name or path, as screen lists them; tap alone touches the screen where no object takes it),
 // tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
 // type NAME TEXT (the value of that input field, as typing sets it) and screen (what the screen shows).
 using System;
@@ -62,7 +62,7 @@ public static class Host
 			}
 			else if (command == "tap")
 			{
-				_Tap(words.Length > 1 ? words[1] : null, output);
+				_Tap(words.Length > 1 ? words[1] : null, output, words.Length > 2 && int.TryParse(words[2], out int nth) ? nth : 0);
 			}
 			else if (command == "type" && words.Length >= 2)
 			{
@@ -85,14 +85,14 @@ public static class Host
 	}
 
 	// NGUI's touch on the object: pressed, let go, clicked; or the handler that the prefab's button would call
-	private static void _Tap(string name, TextWriter output)
+	private static void _Tap(string name, TextWriter output, int nth = 0)
 	{
 		PlayerLoop.Touch();
 		if (name == null)
 		{
 			return;
 		}
-		GameObject target = _Find(name);
+		GameObject target = _Find(name, nth);
 		if (target != null)
 		{
 			UICamera.Notify(target, "OnPress", true);
@@ -118,9 +118,13 @@ public static class Host
 		}
 	}
 
-	// the newest active object of that name (the one on top), or the active one at that path
-	private static GameObject _Find(string name)
+	// the newest active object of that name (the one on top), or the active one at that path; or the nth of that name or path
+	private static GameObject _Find(string name, int nth = 0)
 	{
+		if (nth > 0)
+		{
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ("/" + string.Join("/", _Above(t).Reverse().Append(t).Select(a => a.name))).EndsWith("/" + name)).ElementAtOrDefault(nth - 1)?.gameObject;
+		}
 		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject ?? GameObject.Find(name);
 	}
 
