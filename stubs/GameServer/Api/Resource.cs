@@ -31,6 +31,8 @@ namespace GameServer
 			files.AddRange(new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" }.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(s_dataFiles.Keys.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
+			// each hero's own body and head (a party of the user's heroes after the tutorial)
+			files.AddRange(MasterData.Rows("hero").SelectMany(row => new[] { row["initial_body_model"].ToString(), row["initial_head_model"].ToString() }).Distinct().Where(name => files.All(file => file.Item2 != name)).Select(name => (PHASE_TUTORIAL + 1, name)).ToList());
 			return files;
 		}
 
