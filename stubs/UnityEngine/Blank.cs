@@ -118,7 +118,7 @@ namespace UnityEngine
 			IList items = type.IsArray ? Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(type);
 			for (int i = 0; i < length; i++)
 			{
-				object item = _Make(parent, field.Name + i, element);
+				object item = _Make(_ParentRead(field) ? Child(parent, field.Name + i + "Parent") : parent, field.Name + i, element);
 				if (type.IsArray)
 				{
 					items[i] = item;
@@ -131,7 +131,8 @@ namespace UnityEngine
 			return items;
 		}
 
-		// whether the code of the field's class reads the field's parent (field.transform.parent, field.parent)
+		// whether the code of the field's class reads the field's parent (field.transform.parent, field.parent), or an
+		// element's (field[i].gameObject.transform.parent): each element then sits in a part of its own (a row)
 		private static bool _ParentRead(FieldInfo field)
 		{
 			foreach (MethodBase method in _Methods(field.DeclaringType))
@@ -141,7 +142,10 @@ namespace UnityEngine
 				{
 					if (code[i].opCode == OpCodes.Ldfld && _Is(method, code[i], field))
 					{
-						int next = _Called(method, code[i + 1])?.Name == "get_transform" ? i + 2 : i + 1;
+						// an element: its index (a local, a constant, or a field of an iterator or a closure), then ldelem
+						int next = Enumerable.Range(i + 2, 3).FirstOrDefault(j => j < code.Count && code[j].opCode.Name.StartsWith("ldelem"), i) + 1;
+						next += next < code.Count && _Called(method, code[next])?.Name == "get_gameObject" ? 1 : 0;
+						next += next < code.Count && _Called(method, code[next])?.Name == "get_transform" ? 1 : 0;
 						if (next < code.Count && _Called(method, code[next])?.Name == "get_parent")
 						{
 							return true;
