@@ -248,7 +248,9 @@ public class DungeonJobsTests : IDisposable
 	}
 
 	// Floors: the first floor's enemy falls, the next floor comes with its own enemy, and the leader's normal attack,
-	// whose turn starts afresh there (its cool-down counted down), strikes it too; its fall clears the stage.
+	// whose turn starts afresh there (its cool-down counted down), strikes it too; its fall clears the stage. The clear
+	// screen counts the leader's experience up to its level-up roulette (the empty buddies' rows hidden), and a touch
+	// held after it ends the screen.
 	[Fact]
 	public void TheSecondFloorComesAfterTheFirstAndItsEnemyFallsToo()
 	{
@@ -263,6 +265,9 @@ public class DungeonJobsTests : IDisposable
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
 
 		_Play(() => User.Int(m_user.Table("user_dungeon_stage").Single(row => User.Int(row["dungeon_stage_id"]) == 200130)["status"]) == DungeonApi.STATUS_CLEAR);
+		_Play(() => UnityEngine.Object.FindObjectsOfType<LevelUpRouletteDefine.LevelUpRoulette>().Any());
+		// the touch held on every frame
+		_Play(() => !(Input.s_mouseButtons[0] = UnityEngine.Object.FindObjectsOfType<StageClearComponent>().Any()));
 	}
 
 	private static void _Tap(string name)
