@@ -170,18 +170,18 @@ namespace GameServer
 
 		public static int Rating(User user, int battleType)
 		{
-			return battleType == BATTLE_TYPE_AUTO ? User.Int(_AiMatching(user)["ai_rating"]) : User.Int(user.Row["rating"]);
+			return battleType == BATTLE_TYPE_AUTO ? User.Int(AiMatching(user)["ai_rating"]) : User.Int(user.Row["rating"]);
 		}
 
 		private static void _SetRating(User user, int battleType, int rating)
 		{
-			Dictionary<string, object> row = battleType == BATTLE_TYPE_AUTO ? _AiMatching(user) : user.Row;
+			Dictionary<string, object> row = battleType == BATTLE_TYPE_AUTO ? AiMatching(user) : user.Row;
 			row[battleType == BATTLE_TYPE_AUTO ? "ai_rating" : "rating"] = rating;
 			row["update_at"] = Users.Now();
 		}
 
-		// the user's auto battle rating (CentralAiMatchingParam), made at the first
-		private static Dictionary<string, object> _AiMatching(User user)
+		/// <summary>The user's auto battle rating (CentralAiMatchingParam), made at the first.</summary>
+		public static Dictionary<string, object> AiMatching(User user)
 		{
 			List<Dictionary<string, object>> rows = user.Table("central_ai_matching");
 			return rows.Count > 0 ? rows[0] : user.AddRow("central_ai_matching", new Dictionary<string, object> { { "ai_rating", 0 }, { "last_battle_date", Users.Now() } });
@@ -317,7 +317,7 @@ namespace GameServer
 				user.AddRow("user_post", new Dictionary<string, object> {
 					{ "post_id", User.Int(reward["post_id"]) }, { "post_admin_id", 0 }, { "post_embed", reward["start_range"].ToString() }, { "count", User.Int(reward["count"]) },
 					{ "message_type", 0 }, { "appended_item_type", User.Int(reward["treasure_item_type"]) }, { "item_id", User.Int(reward["item_id"]) },
-					{ "expiry_type", User.Int(reward["expiry_type"]) }, { "end_time", DateTime.Now.AddDays(User.Int(reward["recived_at"])).ToString("yyyy-MM-dd HH:mm:ss") }, { "recived_at", null } });
+					{ "expiry_type", User.Int(reward["expiry_type"]) }, { "end_time", DateTime.Now.AddDays(User.Int(reward["recived_at"])).ToString("yyyy-MM-dd HH:mm:ss") }, { "recived_at", "" } });
 			}
 		}
 	}
