@@ -14,6 +14,7 @@ namespace GameServer
 			return new Dictionary<string, object> {
 				{ "user", user.Row },
 				{ "user_magic_stone", user.MagicStone },
+				{ "central_ai_matching", OnlineApi.AiMatching(user) },
 				{ "banner_list", Current(MasterData.Rows("banner")) },
 				{ "user_hero_story_list", user.Table("user_hero_story") },
 				// posts not yet received; missions achieved (USER_MISSION_STATUS.ACHIEVED) with the reward not yet taken
