@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using GameServer;
 using MiniJSON;
 using UnityEngine;
@@ -13,32 +10,17 @@ using Xunit;
 // The hero, party and belongings jobs as the game joins the game server stand-in: the game's requests (GameNetwork,
 // with the screens' form fields) and the game's reading of the answers (ParameterManager), and the rules they rest on.
 [Collection("PlayerLoop")]
-public class CharaJobsTests : IDisposable
+public class CharaJobsTests : StandInTest
 {
-	private static readonly Server s_server = Server.Start(0);
-	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
 	private readonly User m_user;
 	private readonly List<Dictionary<string, object>> m_heroes;
 
 	public CharaJobsTests()
 	{
-		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "chara-jobs-" + Guid.NewGuid()));
 		new GameManager().Initialize(new GameObject("Main"));
-		string id = "c" + Guid.NewGuid().ToString("N").Substring(0, 12);
-		Users.SignUp(id, "secret1", "Dee", 1);
-		string json = null;
-		NetworkUtility.RequestLogin(id, "secret1", answer => json = answer, null);
-		_RunUntil(() => json != null);
-		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
-		m_user = Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		m_user = SignIn("c" + Guid.NewGuid().ToString("N").Substring(0, 12), "Dee");
 		m_heroes = new List<Dictionary<string, object>> { m_user.AddHero(1000000), m_user.AddHero(1000800) };
 		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
-	}
-
-	public void Dispose()
-	{
-		HttpClient.DefaultProxy = m_proxy;
 	}
 
 	private static void _RunUntil(Func<bool> done) => Frames.RunUntil(done);

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -13,54 +11,29 @@ using Xunit;
 // The dungeon's jobs through the game's own code against the game server stand-in, started in-process: the list
 // and the start of a stage, a battle turn, the stage clear, the game over and the refused continue.
 [Collection("PlayerLoop")]
-public class DungeonJobsTests : IDisposable
+public class DungeonJobsTests : StandInTest
 {
-	private static readonly Server s_server = Server.Start(0);
-	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
-	private readonly string m_id = "d" + Guid.NewGuid().ToString("N").Substring(0, 12);
-	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
 	private User m_user;
 
 	public DungeonJobsTests()
 	{
-		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
-		string data = Path.Combine(Path.GetTempPath(), "dungeon-test-" + m_id);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
 		// the dungeon's asset bundles as the resource download stores them, blank (models, textures)
-		Directory.CreateDirectory(data);
+		Directory.CreateDirectory(m_data);
 		foreach (string bundle in new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" })
 		{
-			File.WriteAllBytes(Path.Combine(data, bundle + ".unity3d"), new byte[0]);
+			File.WriteAllBytes(Path.Combine(m_data, bundle + ".unity3d"), new byte[0]);
 		}
 		// the attack's action event file (ActionEventCtrl): the hit at the action's start
 		// the enemy's AI (ChrAI, personality 9): it targets the nearest foe and attacks
-		File.WriteAllText(Path.Combine(data, "sm0000009.sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}");
-		File.WriteAllText(Path.Combine(data, "ae_attack.ae"), "{\"eventList\": [{\"actionId\": 5, \"begin\": 0, \"end\": 0}]}");
+		File.WriteAllText(Path.Combine(m_data, "sm0000009.sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}");
+		File.WriteAllText(Path.Combine(m_data, "ae_attack.ae"), "{\"eventList\": [{\"actionId\": 5, \"begin\": 0, \"end\": 0}]}");
 		new GameManager().Initialize(new GameObject("Main"));
 		// the boot scene's WindowManager, as the host makes it
 		((GameObject)UnityEngine.Object.Instantiate(Resources.Load("WindowManager"))).GetComponent<WindowManager>();
-		Users.SignUp(m_id, "secret1", "Cid", 1);
-		string json = null;
-		NetworkUtility.RequestLogin(m_id, "secret1", answer => json = answer, null);
-		_RunUntil(() => json != null);
-		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
-		m_user = Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		m_user = SignIn("d" + Guid.NewGuid().ToString("N").Substring(0, 12), "Cid", _Frame);
 		// the new user's starter belongings aside: the dungeon's tests count their own
 		new[] { "user_weapon", "user_armor", "user_item" }.ToList().ForEach(table => m_user.Table(table).Clear());
-		bool loaded = false;
-		GameManager.GetInstance().GetNetwork().DecompressResponse((string)ClientData.ListInfo(new Request()), text => json = text);
-		ParameterManager.GetInstance().LoadParameterByNetworkSync(json, true, () => loaded = true);
-		_RunUntil(() => loaded);
-	}
-
-	public void Dispose()
-	{
-		HttpClient.DefaultProxy = m_proxy;
-		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
-		{
-			UnityEngine.Object.Destroy(root.gameObject);
-		}
-		PlayerLoop.RunFrame();
+		LoadMasterData(_Frame);
 	}
 
 	private static void _RunUntil(Func<bool> done, int seconds = 20) => Frames.RunUntil(done, _Frame, seconds);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -11,35 +9,9 @@ using Xunit;
 // The game's own code against the game server stand-in, started in-process; the game's HTTP goes to it through the
 // proxy setting, as http_proxy and https_proxy send it there for the host.
 [Collection("PlayerLoop")]
-public class GameServerTests : IDisposable
+public class GameServerTests : StandInTest
 {
-	private static readonly Server s_server = Server.Start(0);
-	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
-	private readonly string m_data = Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid());
 	private readonly string m_id = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
-	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
-
-	public GameServerTests()
-	{
-		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_data);
-	}
-
-	// the proxy as it was, and none of the test's objects left for the next test's screen
-	public void Dispose()
-	{
-		HttpClient.DefaultProxy = m_proxy;
-		_Quit();
-	}
-
-	private void _Quit()
-	{
-		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
-		{
-			UnityEngine.Object.Destroy(root.gameObject);
-		}
-		PlayerLoop.RunFrame();
-	}
 
 	private static void _RunUntil(Func<bool> done) => Frames.RunUntil(done);
 
@@ -47,12 +19,7 @@ public class GameServerTests : IDisposable
 	private User _SignedIn()
 	{
 		new GameManager().Initialize(new GameObject("Main"));
-		Users.SignUp(m_id, "secret1", "Cid", 1);
-		string json = null;
-		NetworkUtility.RequestLogin(m_id, "secret1", answer => json = answer, null);
-		_RunUntil(() => json != null);
-		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
-		return Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
+		return SignIn(m_id, "Cid");
 	}
 
 	private static void _Tap(string name)
@@ -107,7 +74,7 @@ public class GameServerTests : IDisposable
 		Assert.Contains("/m_gold: " + NumberUtility.AddComma(User.Int(user.Row["money"])) + "\n", screens[5]);
 
 		// a second start: the saved login signs in, and the main menu opens with no tutorial
-		_Quit();
+		Quit();
 		output = new StringWriter();
 		Host.Run(0, scene => { }, new StringReader("wait 300\ntap CollisionPanel\nwait 300\ntap CollisionPanel\nwait 300\nscreen"), output, false);
 		Assert.StartsWith("[screen] scene MainMenuScene", output.ToString());

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -13,17 +11,12 @@ using Xunit;
 // menu through the game's own screens and taps, against the game server stand-in started in-process. The user is past
 // the tutorial (its hero choice made, its heroes' first stories seen), as the tutorial leaves a player.
 [Collection("PlayerLoop")]
-public class MenuJobsTests : IDisposable
+public class MenuJobsTests : StandInTest
 {
-	private static readonly Server s_server = Server.Start(0);
-	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
-	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
 	private readonly User m_user;
 
 	public MenuJobsTests()
 	{
-		HttpClient.DefaultProxy = new WebProxy(s_server.Url);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menu-jobs-test-" + Guid.NewGuid()));
 		string id = "m" + Guid.NewGuid().ToString("N").Substring(0, 12);
 		m_user = Users.SignUp(id, "secret1", "Ann", 1);
 		// the new user's starter belongings aside: the jobs here count their own
@@ -46,16 +39,6 @@ public class MenuJobsTests : IDisposable
 		GameManager.GetInstance().GetSceneManager().GenerateScene(GameDefines.SCENE_TYPE.SCENE_TYPE_MAIN_MENU, new MainMenuSceneAttribute());
 		_RunUntil(() => MainMenuScene.GetInstance() != null && MainMenuScene.GetInstance().Initialized() && !GameManager.GetInstance().GetNetwork().IsAsync());
 		_Frames(30);
-	}
-
-	public void Dispose()
-	{
-		HttpClient.DefaultProxy = m_proxy;
-		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
-		{
-			UnityEngine.Object.Destroy(root.gameObject);
-		}
-		PlayerLoop.RunFrame();
 	}
 
 	private static void _RunUntil(Func<bool> done) => Frames.RunUntil(done);

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
-using System.Threading;
 using GameServer;
 using SocketIO;
 using UnityEngine;
@@ -15,38 +12,13 @@ using Xunit;
 // The online jobs through the game's own code against the game server stand-in (in-process) and, for the matched
 // battle, the online battle server stand-in (node): records and rewards, the auto battle, matching and the battle.
 [Collection("PlayerLoop")]
-public class OnlineJobsTests : IDisposable
+public class OnlineJobsTests : StandInTest
 {
-	private static readonly Server s_server = Server.Start(0);
-	private readonly IWebProxy m_proxy = HttpClient.DefaultProxy;
-	private readonly Transform[] m_before = UnityEngine.Object.FindObjectsOfType<Transform>();
-
-	public OnlineJobsTests()
+	// the game server stand-in for the game's host; this machine's online battle server is reached directly
+	public OnlineJobsTests() : base(true)
 	{
-		// the game server stand-in for the game's host; this machine's online battle server is reached directly
-		HttpClient.DefaultProxy = new WebProxy(s_server.Url, true);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "online-jobs-test-" + Guid.NewGuid()));
-		// the battle's asset bundles as the resource download stores them, blank (models, panels, effects)
-		Directory.CreateDirectory(Application.persistentDataPath);
-		foreach (string bundle in new[] { "sfx0009400", "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002", "bgm_m04", "game_start", "map0000000", "sfx0035100", "sfx0036600", "sfx0037200", "so0000202", "so0000247", "congratulations", "so0000251", "bgm_m05", "map0000100", "pa8000000", "pa8000001", "pa8000002", "pa8000003", "sfx0028300", "so0000123"  })
-		{
-			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, bundle + AssetBundleUtility.ASSETBUNDLE_EXTENSION), new byte[0]);
-		}
-		// the heroes' AI (personalities 1 and 2), downloaded as made-up state machines of one state
-		foreach (string personality in new[] { "sm0000001", "sm0000002" })
-		{
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, personality + ".sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}");
-		}
-	}
-
-	public void Dispose()
-	{
-		HttpClient.DefaultProxy = m_proxy;
-		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Except(m_before))
-		{
-			UnityEngine.Object.Destroy(root.gameObject);
-		}
-		PlayerLoop.RunFrame();
+		// the battle's asset bundles (blank: models, panels, effects) and the heroes' AI, as the resource download stores them
+		StoreDownloads();
 	}
 
 	// the frames, with the game's update as MainScript.Update runs it
@@ -70,11 +42,7 @@ public class OnlineJobsTests : IDisposable
 	private static void _Game(User user)
 	{
 		new GameManager().Initialize(new GameObject("Main"));
-		string json = null;
-		bool loaded = false;
-		GameManager.GetInstance().GetNetwork().DecompressResponse((string)ClientData.ListInfo(new Request()), text => json = text);
-		ParameterManager.GetInstance().LoadParameterByNetworkSync(json, true, () => loaded = true);
-		_RunUntil(() => loaded);
+		LoadMasterData();
 		GameManager.GetInstance().GetGameDataManager().GetSystemData().SignInSync(new Dictionary<string, object> { { "session_id", user.SessionId } });
 		GameManager.GetInstance().GetGameDataManager().GetBattleData().SetUserId(user.Id);
 	}
@@ -190,20 +158,7 @@ public class OnlineJobsTests : IDisposable
 	// the online battle server stand-in on a free port, which the game server stand-in gives as the node's address
 	private static Process _OnlineServer()
 	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(root.FullName, "stubs", "OnlineServer", "server.js")))
-		{
-			root = root.Parent;
-		}
-		Process server = Process.Start(new ProcessStartInfo("node", "stubs/OnlineServer/server.js " + port) { WorkingDirectory = root.FullName, RedirectStandardOutput = true });
-		ManualResetEventSlim listening = new ManualResetEventSlim();
-		server.OutputDataReceived += (sender, line) => { if (line.Data != null && line.Data.Contains("listening")) listening.Set(); };
-		server.BeginOutputReadLine();
-		Assert.True(listening.Wait(10000));
+		Process server = StartOnlineServer(out int port);
 		Environment.SetEnvironmentVariable("ONLINE_SERVER_PORT", port.ToString());
 		return server;
 	}

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using SocketIO;
@@ -19,29 +17,7 @@ public class OnlineServerTests : IDisposable
 
 	public OnlineServerTests()
 	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(root.FullName, "stubs", "OnlineServer", "server.js")))
-		{
-			root = root.Parent;
-		}
-		ProcessStartInfo start = new ProcessStartInfo("node", "stubs/OnlineServer/server.js " + port)
-		{
-			WorkingDirectory = root.FullName,
-			RedirectStandardOutput = true,
-		};
-		m_server = Process.Start(start);
-		ManualResetEventSlim listening = new ManualResetEventSlim();
-		m_server.OutputDataReceived += (sender, line) => { if (line.Data != null && line.Data.Contains("listening")) listening.Set(); };
-		m_server.BeginOutputReadLine();
-		if (!listening.Wait(10000))
-		{
-			m_server.Kill();
-			Assert.Fail("The online server stand-in did not start.");
-		}
+		m_server = StandInTest.StartOnlineServer(out int port);
 		// The game's GAME_NETWROK_NODE_ROOT_URL (internal to the game), on this test's port.
 		m_url = "ws://127.0.0.1:" + port + "/socket.io/?EIO=4&transport=websocket";
 	}
