@@ -6,10 +6,12 @@
 // wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it; tap NAME N
 // on the Nth of that name or path, as screen lists them; tap alone touches the screen where no object takes it),
 // tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
-// type NAME TEXT (the value of that input field, as typing sets it) and screen (what the screen shows).
+// type NAME TEXT (the value of that input field, as typing sets it), slide NAME VALUE (the value 0 to 1 that a drag
+// sets on that slider) and screen (what the screen shows).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -67,6 +69,18 @@ public static class Host
 			else if (command == "type" && words.Length >= 2)
 			{
 				_Type(words[1], words.Length > 2 ? words[2] : "", output);
+			}
+			else if (command == "slide" && words.Length == 3 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float at))
+			{
+				UIProgressBar slider = _Find(words[1])?.GetComponent<UIProgressBar>();
+				if (slider == null)
+				{
+					output.WriteLine("[host] no slider: " + words[1]);
+				}
+				else
+				{
+					slider.value = at;
+				}
 			}
 			else if (command == "screen")
 			{
