@@ -247,7 +247,7 @@ namespace UnityEngine
 		}
 
 		// the bound N of "counter < N" (or N + 1 of "counter <= N") in the method; without one, a counter kept beside a
-		// foreach over a List has that List's length
+		// foreach over a List (read before that foreach's MoveNext, in its body) has that List's length
 		private static int _LoopBound(MethodBase method, List<Instruction> code, Instruction counter)
 		{
 			int bound = 0;
@@ -274,7 +274,8 @@ namespace UnityEngine
 				}
 			}
 			int enumerated = code.FindLastIndex(Math.Max(0, code.IndexOf(counter)), instruction => _Called(method, instruction)?.Name == "GetEnumerator");
-			return bound == 0 && enumerated > 0 ? _ListLength(method, code, enumerated - 1) : bound;
+			bool inBody = enumerated > 0 && code.FindIndex(enumerated, instruction => _Called(method, instruction)?.Name == "MoveNext") > code.IndexOf(counter);
+			return bound == 0 && inBody ? _ListLength(method, code, enumerated - 1) : bound;
 		}
 
 		// "list.Count" read at code[at]: the length that the code tells of that List, with the place of the comparison after it
