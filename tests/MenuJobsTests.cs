@@ -330,7 +330,7 @@ public class MenuJobsTests : StandInTest
 	[Fact]
 	public void ATitleReachedIsChosenAndOneNotReachedIsRefused()
 	{
-		m_user.Row["rating"] = 500;
+		m_user.Row["rating"] = 30;
 		_Tap("BtnChangeTitle");
 		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<TitleListItem>().Length);
 		_Tap("m_btnFix");
