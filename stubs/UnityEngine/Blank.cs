@@ -179,8 +179,8 @@ namespace UnityEngine
 		/// </summary>
 		internal static int ArrayLength(FieldInfo field) => ArrayLength(field, true);
 
-		// Without a bound of its own, an array read at the same counter as another array field of the class (arrays
-		// kept side by side: a gauge and its sprite per hero) has that one's length.
+		// An array read at the same counter as another array field of the class (arrays kept side by side: a gauge and
+		// its sprite per hero) has at least that one's length.
 		private static int ArrayLength(FieldInfo field, bool bySide)
 		{
 			int length = 0;
@@ -207,7 +207,7 @@ namespace UnityEngine
 					counters.Add(code[next - 1]);
 				}
 			}
-			if (length == 0 && bySide && counters.Count > 0)
+			if (bySide && counters.Count > 0)
 			{
 				foreach (FieldInfo side in field.DeclaringType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => f != field && f.FieldType.IsArray))
 				{
