@@ -18,7 +18,7 @@ public class CharaJobsTests : StandInTest
 	public CharaJobsTests()
 	{
 		new GameManager().Initialize(new GameObject("Main"));
-		m_user = SignIn("c" + Guid.NewGuid().ToString("N").Substring(0, 12), "Dee");
+		m_user = SignIn(Users.SignUp("c" + Guid.NewGuid().ToString("N").Substring(0, 12), "secret1", "Dee", 1));
 		m_heroes = new List<Dictionary<string, object>> { m_user.AddHero(1000000), m_user.AddHero(1000800) };
 		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
 	}

@@ -30,7 +30,7 @@ public class DungeonJobsTests : StandInTest
 		new GameManager().Initialize(new GameObject("Main"));
 		// the boot scene's WindowManager, as the host makes it
 		((GameObject)UnityEngine.Object.Instantiate(Resources.Load("WindowManager"))).GetComponent<WindowManager>();
-		m_user = SignIn("d" + Guid.NewGuid().ToString("N").Substring(0, 12), "Cid", _Frame);
+		m_user = SignIn(Users.SignUp("d" + Guid.NewGuid().ToString("N").Substring(0, 12), "secret1", "Cid", 1), _Frame);
 		// the new user's starter belongings aside: the dungeon's tests count their own
 		new[] { "user_weapon", "user_armor", "user_item" }.ToList().ForEach(table => m_user.Table(table).Clear());
 		LoadMasterData(_Frame);

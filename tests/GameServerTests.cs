@@ -19,7 +19,7 @@ public class GameServerTests : StandInTest
 	private User _SignedIn()
 	{
 		new GameManager().Initialize(new GameObject("Main"));
-		return SignIn(m_id, "Cid");
+		return SignIn(Users.SignUp(m_id, "secret1", "Cid", 1));
 	}
 
 	private static void _Tap(string name)

@@ -17,8 +17,7 @@ public class MenuJobsTests : StandInTest
 
 	public MenuJobsTests()
 	{
-		string id = "m" + Guid.NewGuid().ToString("N").Substring(0, 12);
-		m_user = Users.SignUp(id, "secret1", "Ann", 1);
+		m_user = Users.SignUp("m" + Guid.NewGuid().ToString("N").Substring(0, 12), "secret1", "Ann", 1);
 		// the new user's starter belongings aside: the jobs here count their own
 		new[] { "user_weapon", "user_armor", "user_item" }.ToList().ForEach(table => m_user.Table(table).Clear());
 		Request choice = new Request { User = m_user };
@@ -27,10 +26,7 @@ public class MenuJobsTests : StandInTest
 		m_user.Table("user_hero_story").ForEach(story => story["status"] = 1);
 
 		new GameManager().Initialize(new GameObject("Main"));
-		string json = null;
-		NetworkUtility.RequestLogin(id, "secret1", answer => json = answer, null);
-		_RunUntil(() => json != null);
-		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
+		SignIn(m_user);
 		WWWForm form = new WWWForm();
 		form.AddField("session_id", GameDataManager.GetInstance().GetSystemData().GetSessionId());
 		bool loaded = false;

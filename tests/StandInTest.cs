@@ -45,12 +45,11 @@ public abstract class StandInTest : IDisposable
 		PlayerLoop.RunFrame();
 	}
 
-	/// <summary>A new user of the stand-in, signed in by the game as the title does; <paramref name="frame"/> as Frames.RunUntil runs it.</summary>
-	protected static User SignIn(string id, string name, Action frame = null)
+	/// <summary>The stand-in's user, signed in by the game as the title does; <paramref name="frame"/> as Frames.RunUntil runs it.</summary>
+	protected static User SignIn(User user, Action frame = null)
 	{
-		Users.SignUp(id, "secret1", name, 1);
 		string json = null;
-		NetworkUtility.RequestLogin(id, "secret1", answer => json = answer, null);
+		NetworkUtility.RequestLogin(user.LoginId, user.Password, answer => json = answer, null);
 		Frames.RunUntil(() => json != null, frame);
 		GameDataManager.GetInstance().GetSystemData().SignInSync(json);
 		return Users.BySession(GameDataManager.GetInstance().GetSystemData().GetSessionId());
