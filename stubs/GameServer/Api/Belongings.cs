@@ -106,8 +106,7 @@ namespace GameServer
 		public static object Enhance(Request request)
 		{
 			User user = request.User;
-			bool weapon = request.Form.GetValueOrDefault("category") == "1";
-			Dictionary<string, object> row = user.Find(weapon ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
+			Dictionary<string, object> row = _Equipment(request, out bool weapon);
 			Dictionary<string, object> equipment = HeroApi.Master(weapon ? "weapon" : "armor", User.Int(row[weapon ? "weapon_id" : "armor_id"]));
 			int next = User.Int(row["strengthening"]) + 1;
 			Dictionary<string, object> step = MasterData.Rows(weapon ? "weapon_strengthening" : "armor_strengthening").FirstOrDefault(r =>
@@ -145,7 +144,7 @@ namespace GameServer
 		public static object ChangeCorrectionValue(Request request)
 		{
 			User user = request.User;
-			Dictionary<string, object> row = user.Find(request.Form.GetValueOrDefault("category") == "1" ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
+			Dictionary<string, object> row = _Equipment(request, out _);
 			if (!user.TakeItem(CORRECTION_ITEM_ID, 1))
 			{
 				throw new ApiException(ApiException.TO_TOP, "no correction stone");
@@ -162,8 +161,7 @@ namespace GameServer
 		public static object GrantSkill(Request request)
 		{
 			User user = request.User;
-			bool weapon = request.Form.GetValueOrDefault("category") == "1";
-			Dictionary<string, object> row = user.Find(weapon ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
+			Dictionary<string, object> row = _Equipment(request, out bool weapon);
 			Dictionary<string, object> ticket = HeroApi.Master("item", User.Int(request.Form.GetValueOrDefault("item_id")));
 			int index = User.Int(request.Form.GetValueOrDefault("skill_index"));
 			if (User.Int(ticket["skill_type"]) != (weapon ? SKILL_ACTION : SKILL_PASSIVE) || (weapon && (index < 1 || index > User.Int(row["skill_frame_num"])))
@@ -211,6 +209,13 @@ namespace GameServer
 			answer["premium"] = 0;
 			answer["expectation"] = 0;
 			return answer;
+		}
+
+		// the user's weapon (category 1) or armour that the request names by its id
+		private static Dictionary<string, object> _Equipment(Request request, out bool weapon)
+		{
+			weapon = request.Form.GetValueOrDefault("category") == "1";
+			return request.User.Find(weapon ? "user_weapon" : "user_armor", User.Int(request.Form.GetValueOrDefault("id")));
 		}
 
 		private static List<int> _RerollSkills(int weaponId)
