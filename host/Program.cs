@@ -137,7 +137,7 @@ public static class Host
 	{
 		if (nth > 0)
 		{
-			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ("/" + string.Join("/", _Above(t).Reverse().Append(t).Select(a => a.name))).EndsWith("/" + name)).ElementAtOrDefault(nth - 1)?.gameObject;
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ("/" + _Path(t)).EndsWith("/" + name)).ElementAtOrDefault(nth - 1)?.gameObject;
 		}
 		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject ?? GameObject.Find(name);
 	}
@@ -163,13 +163,16 @@ public static class Host
 		output.WriteLine("[screen] windows: " + string.Join(", ", shown.Where(t => IsWindow(t) && !_Above(t).Any(IsWindow)).Select(t => t.name)));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 		{
-			output.WriteLine("[screen] label " + string.Join("/", _Above(label.transform).Reverse().Append(label.transform).Select(t => t.name)) + ": " + label.text.Replace("\n", "\\n"));
+			output.WriteLine("[screen] label " + _Path(label.transform) + ": " + label.text.Replace("\n", "\\n"));
 		}
 		foreach (Transform button in shown.Where(t => t.GetComponents<MonoBehaviour>().Any(b => b.enabled && _TakesClick(b.GetType()))))
 		{
 			output.WriteLine("[screen] button " + button.name);
 		}
 	}
+
+	// the object's path from its root, as screen prints it
+	private static string _Path(Transform t) => string.Join("/", _Above(t).Reverse().Append(t).Select(a => a.name));
 
 	private static IEnumerable<Transform> _Above(Transform t)
 	{
