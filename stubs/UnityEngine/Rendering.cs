@@ -396,7 +396,9 @@ namespace UnityEngine
 	}
 
 	// Holds the state it is told to play and its parameters. With no controller's graph here there are no transitions,
-	// every state lasts one second, and a state's tag is taken to be its name.
+	// every state lasts one second, and a state's tag is taken to be its name. On an animator whose Idle state has
+	// been played (a character's), a state played by name goes back to Idle when its second has run, as a
+	// character controller's one-shot states (an item's use, a skill's action) leave for idle at their exit time.
 	public class Animator : Behaviour
 	{
 		private const float StateLength = 1f;
@@ -405,6 +407,7 @@ namespace UnityEngine
 		private float m_stateNormalizedTime;
 		private float m_stateSince;
 		private float m_speed = 1f;
+		private bool m_hasIdle;
 		private readonly Dictionary<string, int> m_integers = new Dictionary<string, int>();
 		private readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
 		private readonly HashSet<string> m_triggers = new HashSet<string>();
@@ -448,10 +451,15 @@ namespace UnityEngine
 			m_state = stateName;
 			m_stateNormalizedTime = normalizedTime;
 			m_stateSince = Time.time;
+			m_hasIdle |= stateName == "Idle";
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			if (m_hasIdle && m_state != null && m_state != "Idle" && _NormalizedTime() >= 1f)
+			{
+				Play("Idle", layerIndex, 0f);
+			}
 			AnimatorStateInfo info = new AnimatorStateInfo();
 			if (m_state != null)
 			{
@@ -487,6 +495,7 @@ namespace UnityEngine
 		public void Rebind()
 		{
 			m_state = null;
+			m_hasIdle = false;
 			m_integers.Clear();
 			m_bools.Clear();
 			m_triggers.Clear();
