@@ -6,11 +6,15 @@ using BelongingsMenuDefines;
 /// <summary>
 /// 持ち込みアイテム一覧ウィンドウ
 /// ダンジョン用アイテムを取得し、BringSortWindow で選んだ並びと絞り込みで表示する
+/// 所持アイテムを選ぶと持ち込み枠へ入れ、持ち込み枠のアイテムを選ぶと所持へ戻す(api/dungeon_item/edit)
 /// </summary>
 public class BringWindow : SubMenuWindow
 {
 	[SerializeField]
 	private UIGrid m_itemGrid;
+
+	[SerializeField]
+	private UIGrid m_bringGrid;
 
 	[SerializeField]
 	private MhtbButton m_btnSort;
@@ -24,6 +28,8 @@ public class BringWindow : SubMenuWindow
 	private BELONGINGS_ITEM_CATEGORY m_subFilter = BELONGINGS_ITEM_CATEGORY.BELONGINGS_ITEM_CATEGORY_NONE;
 	// 情報：所持アイテム
 	private List<UserItemParam> m_userItemList = new List<UserItemParam>();
+	// 情報：持ち込みアイテム(並びが持ち込み枠の順)
+	private List<UserDungeonItemParam> m_userDungeonItemList = new List<UserDungeonItemParam>();
 
 	public static BringWindow Show()
 	{
@@ -75,11 +81,39 @@ public class BringWindow : SubMenuWindow
 		form.AddField("master_version", systemData.GetMasterVersion());
 		network.RequestConnection(BringMenuDefines.Constants.API_PATH_LIST_INFO, form, delegate(string json)
 		{
-			Dictionary<string, object> dict = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
-			ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
-			IList list = dict.Get(NetworkDefine.Constants.API_RESPONSE_USER_ITEM_LIST) as IList;
-			m_userItemList = paramManager.LoadParamListByJSON<UserItemParam>(list);
+			_LoadList(json);
 			_UpdateList();
+		});
+	}
+
+	private void _LoadList(string json)
+	{
+		Dictionary<string, object> dict = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
+		ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
+		IList list = dict.Get(NetworkDefine.Constants.API_RESPONSE_USER_ITEM_LIST) as IList;
+		m_userItemList = paramManager.LoadParamListByJSON<UserItemParam>(list);
+		m_userDungeonItemList = paramManager.LoadParamListByJSON<UserDungeonItemParam>(dict.Get("user_dungeon_item_list") as IList);
+	}
+
+	/// <summary>
+	/// 持ち込み枠を itemIds(アイテムID、枠の順)にする。応答の一覧で表示を更新し、選んだアイテムの詳細を
+	/// 選んだ一覧の場所で出す(所持なら残り数つき)
+	/// </summary>
+	private void _RequestEdit(List<int> itemIds, int itemId, BRING_PLACE_TYPE placeType)
+	{
+		GameNetwork network = GameManager.GetInstance().GetNetwork();
+		GameSystemData systemData = GameManager.GetInstance().GetGameDataManager().GetSystemData();
+		WWWForm form = new WWWForm();
+		form.AddField("session_id", systemData.GetSessionId());
+		form.AddField("master_version", systemData.GetMasterVersion());
+		form.AddField("user_dungeon_item_id_list", MiniJSON.Json.Serialize(itemIds.ConvertAll(id => new Dictionary<string, int> { { "id", id } })));
+		network.RequestConnection(BringMenuDefines.Constants.API_PATH_EDIT, form, delegate(string json)
+		{
+			_LoadList(json);
+			_UpdateList();
+			// 残り数は所持に残った数(持ち込み枠へ入れた分は所持から出ている)
+			UserItemParam userItem = m_userItemList.Find(x => x.item_id == itemId) ?? new UserItemParam { item_id = itemId };
+			m_detail.Initialize(userItem, placeType, userItem.count);
 		});
 	}
 
@@ -108,9 +142,25 @@ public class BringWindow : SubMenuWindow
 			menuItem.SetParent(m_itemGrid.gameObject);
 			menuItem.SetCallback(() =>
 			{
-				m_detail.Initialize(userItem, BRING_PLACE_TYPE.BRING_PLACE_TYPE_BELONGINGS, userItem.count);
+				List<int> itemIds = m_userDungeonItemList.ConvertAll(x => x.item_id);
+				itemIds.Add(userItem.item_id);
+				_RequestEdit(itemIds, userItem.item_id, BRING_PLACE_TYPE.BRING_PLACE_TYPE_BELONGINGS);
 			});
 		}
 		m_itemGrid.Reposition();
+
+		NGUITools.DestroyChildren(m_bringGrid.transform);
+		foreach (UserDungeonItemParam item in m_userDungeonItemList)
+		{
+			UserDungeonItemParam dungeonItem = item;
+			MenuItemComponent menuItem = MenuItemComponent.GenerateByItemId(dungeonItem.item_id);
+			menuItem.SetParent(m_bringGrid.gameObject);
+			menuItem.SetCallback(() =>
+			{
+				List<int> itemIds = m_userDungeonItemList.FindAll(x => x != dungeonItem).ConvertAll(x => x.item_id);
+				_RequestEdit(itemIds, dungeonItem.item_id, BRING_PLACE_TYPE.BRING_PLACE_TYPE_BRING);
+			});
+		}
+		m_bringGrid.Reposition();
 	}
 }

@@ -310,4 +310,61 @@ public class DungeonJobsTests : StandInTest
 		m_user.AddRow("user_item", new Dictionary<string, object> { { "item_id", 6000 }, { "count", 2 } });
 		Assert.Equal(6000, User.Int(((List<Dictionary<string, object>>)((Dictionary<string, object>)DungeonItemApi.ListInfo(request))["user_item_list"]).Single()["item_id"]));
 	}
+
+	// Items: the party screen's bring-item window (BringWindow) lists the potion held; chosen, it goes into the dungeon's
+	// item slots (api/dungeon_item/edit). The start hands the slot to the dungeon's first item button; tapped, with its
+	// nearest target (the hurt leader) confirmed as a second tap on it does, the potion heals the leader by its damage
+	// row (a fixed 50) and its slot is emptied.
+	[Fact]
+	public void APotionBroughtFromThePartyScreenHealsTheLeaderInTheDungeon()
+	{
+		_Leader();
+		m_user.GiveItem(6200, 2);
+		GameManager.GetInstance().GetSceneManager().GenerateScene(GameDefines.SCENE_TYPE.SCENE_TYPE_MAIN_MENU, new MainMenuSceneAttribute());
+		_RunUntil(() => MainMenuScene.GetInstance() != null && MainMenuScene.GetInstance().Initialized() && !GameManager.GetInstance().GetNetwork().IsAsync());
+		BringWindow.Show();
+		_RunUntil(() => UnityEngine.Object.FindObjectsOfType<MenuItemComponent>().Any());
+		_Tap("MenuItem(Clone)");
+		_RunUntil(() => m_user.Table("user_dungeon_item").Any());
+		Assert.Equal(1, User.Int(m_user.Table("user_item").Single(item => User.Int(item["item_id"]) == 6200)["count"]));
+
+		_Start(200130);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
+		leader.GetStatus().SetHpValue(leader.GetStatus().GetMaxHpValue() - 100);
+		DungeonItemButton button = UnityEngine.Object.FindObjectsOfType<DungeonItemButton>().Last(b => b.GetBehaviourType() == BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_ITEM_1);
+		Assert.Equal("Potion", button.item.name);
+		UICamera.Notify(button.gameObject, "OnClick", null);
+		for (int frame = 0; frame < 5; frame++)
+		{
+			_Frame();
+		}
+		((ChrUIManipurator)leader.GetOperator().GetManipurator()).RequestUseItem();
+
+		_Play(() => leader.GetStatus().GetHpValue() == leader.GetStatus().GetMaxHpValue() - 50);
+		Assert.Equal(0, ((DungeonScene)GameManager.GetInstance().GetSceneManager().GetScene()).GetUserDungeonItemList().Single().item_id);
+	}
+
+	// The bring rules: the slots take bringable items as far as the belongings and the slots hold them, or the edit is
+	// refused and nothing moves; the clear keeps in the slots only the items reported left (a used one is gone).
+	[Fact]
+	public void AnEditBeyondTheItemsHeldOrOfAnItemNotToBeBroughtIsRefused()
+	{
+		m_user.GiveItem(6200, 1);
+		m_user.GiveItem(10050, 1);
+		Request request = new Request { User = m_user, Form = { ["user_dungeon_item_id_list"] = "[{\"id\":6200}]", ["dungeon_stage_id"] = "200110" } };
+		DungeonItemApi.Edit(request);
+
+		request.Form["user_dungeon_item_id_list"] = "[{\"id\":6200},{\"id\":6200}]";
+		Assert.Throws<ApiException>(() => DungeonItemApi.Edit(request));
+		request.Form["user_dungeon_item_id_list"] = "[{\"id\":10050}]";
+		Assert.Throws<ApiException>(() => DungeonItemApi.Edit(request));
+		Assert.Equal(6200, User.Int(m_user.Table("user_dungeon_item").Single()["item_id"]));
+		Assert.DoesNotContain(m_user.Table("user_item"), item => User.Int(item["item_id"]) == 6200);
+		DungeonApi.ListInfo(request);
+		DungeonApi.Start(request);
+		request.Form["user_dungeon_item_id_list"] = "[]";
+		DungeonApi.Result(request);
+		Assert.Empty(m_user.Table("user_dungeon_item"));
+	}
 }

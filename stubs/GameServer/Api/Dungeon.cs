@@ -78,7 +78,8 @@ namespace GameServer
 		/// <summary>
 		/// The stage played is cleared and the next one opens; the stage's money and experience go to the user and to
 		/// each of the party's heroes, who level up by the hero level table; the treasures opened (item_list: each
-		/// treasure_item_rate row and the times it came) go to the user by their type (item, weapon, armor, money).
+		/// treasure_item_rate row and the times it came) go to the user by their type (item, weapon, armor, money); the
+		/// dungeon item slots keep the items left.
 		/// </summary>
 		[Api("api/dungeon/result")]
 		public static object Result(Request request)
@@ -99,6 +100,9 @@ namespace GameServer
 					MenuRewards.Give(user, kind == MenuRewards.WEAPON || kind == MenuRewards.ARMOR || kind == MenuRewards.GOLD ? kind : MenuRewards.ITEM, id, User.Int(rate["count"]));
 				}
 			}
+			// the items brought that are left (user_dungeon_item_id_list) stay in their slots; the ones used are gone
+			List<int> left = DungeonItemApi.ItemIds(request.Form.GetValueOrDefault("user_dungeon_item_id_list"));
+			user.Table("user_dungeon_item").RemoveAll(slot => !left.Remove(User.Int(slot["item_id"])));
 			int exp = User.Int(stage["clear_exp"]), money = User.Int(stage["clear_money"]);
 			user.Row["money"] = User.Int(user.Row["money"]) + money;
 			Dictionary<string, object> party = user.Table("user_party").FirstOrDefault(row => User.Int(row["party_number"]) == 1);
