@@ -600,12 +600,10 @@ namespace UnityEngine
 			return m_components.OfType<PlaceholderPrefab>().Any() && m_components.Any(component => component.GetType().Assembly == type.Assembly) && Blank.IsPrefabScript(type);
 		}
 
+		// Unity searches the object it is called on whatever its state, and below it the objects that are active
+		// themselves: the menu under a container that a window turned off is found there (MainMenuScene.GetForemostScreen)
 		private Component _FindInChildren(Type type, bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy)
-			{
-				return null;
-			}
 			Component found = m_components.FirstOrDefault(type.IsInstanceOfType);
 			if ((object)found != null)
 			{
@@ -613,7 +611,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in m_transform.m_children)
 			{
-				found = child.m_gameObject._FindInChildren(type, includeInactive);
+				found = includeInactive || child.m_gameObject.activeSelf ? child.m_gameObject._FindInChildren(type, includeInactive) : null;
 				if ((object)found != null)
 				{
 					return found;
