@@ -475,6 +475,28 @@ namespace UnityEngine
 			return names;
 		}
 
+		/// <summary>
+		/// The behaviours that the code of a class of the game's reads off its own object (GetComponent&lt;X&gt;() on
+		/// itself, its transform or its gameObject).
+		/// </summary>
+		internal static IEnumerable<Type> ReadOffItself(Type type)
+		{
+			foreach (MethodBase method in type.Assembly == typeof(Object).Assembly ? new MethodBase[0] : _Methods(type))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 2; i < code.Count; i++)
+				{
+					MethodInfo called = _Called(method, code[i]);
+					string own = _Called(method, code[i - 1])?.Name;
+					if (called != null && called.IsGenericMethod && called.Name == "GetComponent" && (code[i - 1].opCode == OpCodes.Ldarg_0
+						|| ((own == "get_transform" || own == "get_gameObject") && code[i - 2].opCode == OpCodes.Ldarg_0)))
+					{
+						yield return called.GetGenericArguments()[0];
+					}
+				}
+			}
+		}
+
 		private static readonly HashSet<Type> s_prefabScripts = new HashSet<Type>();
 		private static readonly HashSet<Type> s_addedScripts = new HashSet<Type>();
 		private static readonly Dictionary<Type, bool> s_onlyAdded = new Dictionary<Type, bool>();

@@ -566,6 +566,15 @@ namespace UnityEngine
 					behaviour._OnEnable();
 				}
 			}
+			// a blank object that the game gives a behaviour has the parts that the behaviour reads off its own object, as the
+			// prefab's object had them (the toggle of a sort window's key)
+			if (!fromPrefab && m_blank)
+			{
+				foreach (Type part in Blank.ReadOffItself(componentType))
+				{
+					GetComponent(part);
+				}
+			}
 			return component;
 		}
 
@@ -634,6 +643,10 @@ namespace UnityEngine
 			}
 			List<T> list = new List<T>();
 			_CollectInChildren(list, includeInactive);
+			if (list.Count == 0 && m_blank && _GatherBeside(typeof(T)))
+			{
+				_CollectInChildren(list, includeInactive);
+			}
 			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren), or
 			// one below it for each name that the game's code tells them apart by
 			if (list.Count == 0 && m_blank && !_Items(typeof(T)) && Blank.CanAdd(typeof(T), this) && (includeInactive || activeInHierarchy))
@@ -714,6 +727,18 @@ namespace UnityEngine
 			{
 				Blank.Child(this, name);
 			}
+		}
+
+		// A class that the game only adds itself, asked for below a blank object that has none: the blank objects beside it
+		// that a search by name from the parent made, not knowing where they sit, and that the game gave that class, sit
+		// below it (the sort window's keys, found from its root, sorted from under its toggle group).
+		private bool _GatherBeside(Type type)
+		{
+			Transform parent = m_transform.m_parent;
+			List<Transform> beside = (object)parent == null || parent.m_gameObject.m_sought == null || !Blank.OnlyAdded(type) ? new List<Transform>()
+				: parent.m_children.Where(t => parent.m_gameObject.m_sought.Contains(t.m_gameObject.m_name) && t.m_gameObject.m_components.Any(type.IsInstanceOfType)).ToList();
+			beside.ForEach(t => t.SetParent(m_transform, false));
+			return beside.Count > 0;
 		}
 
 		// the object of that name that a search from an object above made below that one, not knowing where it sits:
