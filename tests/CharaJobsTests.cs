@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GameServer;
 using MiniJSON;
@@ -41,6 +42,18 @@ public class CharaJobsTests : StandInTest
 		GameManager.GetInstance().GetNetwork().RequestConnection(path, form, answer => json = answer, () => refused = true, false);
 		_RunUntil(() => json != null || refused);
 		return refused ? null : (Dictionary<string, object>)Json.Deserialize(json);
+	}
+
+	// the host as the player: the saved login, a new device's language and terms, the main menu, then the input given
+	private string _Host(string input)
+	{
+		m_user.Row["tutorial_chapter"] = TutorialApi.TUTORIAL_END;
+		SaveDataUtility.SetString("LoginId", m_user.LoginId);
+		SaveDataUtility.SetString("Password", m_user.Password);
+		StringWriter output = new StringWriter();
+		Host.Run(0, scene => { }, new StringReader("wait 300\ntap CollisionPanel\nwait 30\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\n"
+			+ "tap SelectListItem(Clone)\ntap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 300\n" + input), output, false);
+		return output.ToString();
 	}
 
 	private static List<T> _List<T>(Dictionary<string, object> answer, string key) where T : class, new()
@@ -220,5 +233,36 @@ public class CharaJobsTests : StandInTest
 		Dictionary<string, object> answer = _Request("api/user_equipment/change_skill", ("category", 1), ("id", sword["id"]), ("skill_index", 1), ("cost_type", 2));
 		Assert.Contains((long)_List<UserWeaponParam>(answer, "user_weapon_list").Single(weapon => weapon.id == User.Int(sword["id"])).action_skill_id_1, skills);
 		Assert.Equal(95, GameManager.GetInstance().GetParamManager().LoadParamByJSON<UserMagicStoneParam>(answer["user_magic_stone"] as IDictionary).free_magic_stone);
+	}
+
+	// BelongingsSortWindow: the key tapped (the preselected newest-first tapped off: on the blank prefab the keys'
+	// toggles are in no group) and decided orders the belongings list by it
+	[Fact]
+	public void TheSortWindowsKeyOrdersTheBelongingsList()
+	{
+		// Mira's wand, of no physical attack, is the newest: first in the list before the sort
+		m_user.Table("user_weapon").Single(weapon => User.Int(weapon["weapon_id"]) == 5000)["create_at"] = "2030-01-01 00:00:00";
+		string screen = _Host("tap BtnInventory\nwait 90\ntap m_sortBtn\nwait 30\ntap Key11\ntap Key12\nwait 5\ntap Decide\nwait 30\nscreen");
+
+		BelongingsMenuComponent menu = UnityEngine.Object.FindObjectsOfType<BelongingsMenuComponent>().Single();
+		List<int> attacks = UnityEngine.Object.FindObjectsOfType<MenuItemWrapper>().Where(icon => icon.transform.parent.name == "m_elementGrid").OrderBy(icon => icon.transform.GetSiblingIndex())
+			.Select(icon => menu.GetElementArray().Single(element => element.handle == icon.handle).phyAtk).ToList();
+		Assert.True(attacks.Distinct().Count() > 1);
+		Assert.Equal(attacks.OrderByDescending(attack => attack), attacks);
+		Assert.Contains("/m_sortLbl: Physical attack\n", screen);
+	}
+
+	// TrainingSettingWindow hides the training list while it is open; when the start closes it, the list is shown again
+	// with the hero in training
+	[Fact]
+	public void TheTrainingListIsShownAgainWithTheHeroWhenTheSettingWindowCloses()
+	{
+		_Request("api/training/open", ("training_id", 1));
+
+		string screen = _Host("tap BtnTraining\nwait 90\ntap TrainingListItem(Clone)/m_training_wait_button\nwait 30\ntap TrainingCharaItem(Clone)/MenuItem(Clone)\nwait 10\n"
+			+ "tap m_trainingButton1\nwait 10\ntap PositiveButton\nwait 60\nscreen");
+
+		Assert.Equal(1, m_user.Table("user_training").Count(training => User.Int(training["user_hero_id"]) != 0));
+		Assert.Matches(@"SubMenuContents/TrainingScene\(Clone\)/m_grid/TrainingListItem\(Clone\)/m_name: \w+  Lv 1\n", screen);
 	}
 }
