@@ -224,6 +224,69 @@ namespace UnityEngine
 						}
 					}
 				}
+				length = Math.Max(length, _DataLength(field.DeclaringType, counters));
+			}
+			return length;
+		}
+
+		// an array of the game's data read at one of the counters (element.skillInfoArray[i], a field or a property of
+		// another class): the constant length that the game makes it with where it sets it (a skill frame's icon per skill)
+		private static int _DataLength(Type type, List<Instruction> counters)
+		{
+			int length = 0;
+			foreach (MethodBase method in _Methods(type))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 0; i + 2 < code.Count; i++)
+				{
+					MemberInfo data = _ArrayRead(method, code[i]);
+					if (data != null && data.DeclaringType != type && code[i + 2].opCode.Name.StartsWith("ldelem")
+						&& counters.Any(c => c.opCode == code[i + 1].opCode && c.operand == code[i + 1].operand && c.opCode != OpCodes.Ldc_I4))
+					{
+						length = Math.Max(length, _MadeLength(data));
+					}
+				}
+			}
+			return length;
+		}
+
+		// the array field read (ldfld) or the array property whose getter is called at the instruction; null when neither
+		private static MemberInfo _ArrayRead(MethodBase method, Instruction instruction)
+		{
+			MethodInfo called = _Called(method, instruction);
+			if (called != null)
+			{
+				return called.Name.StartsWith("get_") && called.ReturnType.IsArray ? called.DeclaringType.GetProperty(called.Name.Substring(4)) : null;
+			}
+			try
+			{
+				FieldInfo field = instruction.opCode == OpCodes.Ldfld ? method.Module.ResolveField(instruction.operand, method.DeclaringType?.GetGenericArguments(), null) : null;
+				return field != null && field.FieldType.IsArray ? field : null;
+			}
+			catch (ArgumentException)
+			{
+				return null;
+			}
+		}
+
+		private static readonly Dictionary<MemberInfo, int> s_madeLengths = new Dictionary<MemberInfo, int>();
+
+		// the highest constant length N of "new T[N]" that the game's code stores in the array field or property
+		private static int _MadeLength(MemberInfo data)
+		{
+			if (!s_madeLengths.TryGetValue(data, out int length))
+			{
+				foreach (MethodBase method in data.DeclaringType.Assembly.GetTypes().SelectMany(_Methods).Where(method => method.GetMethodBody() != null))
+				{
+					List<Instruction> code = _Code(method);
+					for (int i = 2; i < code.Count; i++)
+					{
+						MethodInfo called = _Called(method, code[i]);
+						bool stored = called != null ? called.Name == "set_" + data.Name && called.DeclaringType == data.DeclaringType : code[i].opCode == OpCodes.Stfld && _Is(method, code[i], data);
+						length = Math.Max(length, stored && code[i - 1].opCode == OpCodes.Newarr ? _Constant(code[i - 2]) ?? 0 : 0);
+					}
+				}
+				s_madeLengths[data] = length;
 			}
 			return length;
 		}
