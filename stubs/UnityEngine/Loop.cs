@@ -27,9 +27,10 @@ namespace UnityEngine
 		/// <summary>True once the game has called Application.Quit: the host should stop running frames.</summary>
 		public static bool quitRequested { get; internal set; }
 
-		/// <summary>The player's finger on the screen, as the host sends it: the next frame sees the mouse button pressed, held and released.</summary>
-		public static void Touch()
+		/// <summary>The player's finger on the screen (at that screen point), as the host sends it: the next frame sees the mouse button pressed, held and released.</summary>
+		public static void Touch(Vector3 position = default)
 		{
+			Input.s_mousePosition = position;
 			Input.s_mouseButtons[0] = true;
 			Input.s_mouseButtonsDown[0] = true;
 			Input.s_mouseButtonsUp[0] = true;

@@ -519,8 +519,8 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		private Vector3 m_origin;
-		private Vector3 m_direction;
+		internal Vector3 m_origin;
+		internal Vector3 m_direction;
 
 		internal Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
 

@@ -326,6 +326,15 @@ namespace UnityEngine
 			Vector3 near = transform.position + transform.rotation * _ViewPoint(position, NearClipPlane);
 			return new Ray(near, near - transform.position);
 		}
+
+		// the screen point where the world point shows, its z the distance in front of the camera (ScreenPointToRay's inverse)
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 view = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			// the view point is the screen point scaled and moved: from the screen's corner, a pixel's step
+			Vector3 corner = _ViewPoint(Vector3.zero, view.z), pixel = corner - _ViewPoint(new Vector3(-1f, -1f, 0f), view.z);
+			return new Vector3((view.x - corner.x) / pixel.x, (view.y - corner.y) / pixel.y, view.z);
+		}
 	}
 
 	// ---- animation ----
@@ -631,15 +640,57 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Collider collider => null;
+		internal Collider m_collider;
+		internal float m_distance;
+
+		public Collider collider => m_collider;
 	}
 
-	// Colliders have no shapes here, so a ray hits nothing.
+	// A ray hits the enabled box colliders of the active objects, each box its center and size in its object's
+	// transform, nearest first; a box that the ray starts in is not hit (as in Unity). Other colliders (a mesh
+	// collider, the plain Collider a blank object answers with) have no shape here, so nothing hits them.
 	public class Physics
 	{
-		public static bool Raycast(Ray ray) => false;
+		public static bool Raycast(Ray ray) => RaycastAll(ray).Length > 0;
 
-		public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			// A blank object that the game tags "Map" (a map square's panel or wall, set at the square's x/z at height 0;
+			// ChrManipurator reads a touch of the map by this tag) carries its prefab's collider: the flat square it is.
+			foreach (Transform map in Object.FindObjectsOfType<Transform>())
+			{
+				if (map.gameObject.m_blank && map.gameObject.tag == "Map" && map.GetComponents<Collider>().Length == 0)
+				{
+					map.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0f, 1f);
+				}
+			}
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				// the ray in the box's own space, where its parameter still counts the world's distance
+				Vector3 origin = box.transform.InverseTransformPoint(ray.m_origin);
+				Vector3 direction = box.transform.InverseTransformPoint(ray.m_origin + ray.m_direction) - origin;
+				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+				for (int axis = 0; axis < 3; axis++)
+				{
+					float low = box.center[axis] - Math.Abs(box.size[axis]) * 0.5f, high = box.center[axis] + Math.Abs(box.size[axis]) * 0.5f;
+					if (direction[axis] == 0f)
+					{
+						exit = origin[axis] < low || origin[axis] > high ? float.NegativeInfinity : exit;
+						continue;
+					}
+					float near = (low - origin[axis]) / direction[axis], far = (high - origin[axis]) / direction[axis];
+					enter = Math.Max(enter, Math.Min(near, far));
+					exit = Math.Min(exit, Math.Max(near, far));
+				}
+				if (box.enabled && enter > 0f && enter <= exit)
+				{
+					hits.Add(new RaycastHit { m_collider = box, m_distance = enter });
+				}
+			}
+			hits.Sort((a, b) => a.m_distance.CompareTo(b.m_distance));
+			return hits.ToArray();
+		}
 	}
 
 	// ---- immediate-mode GUI: nothing is drawn, so no button is ever pressed ----
