@@ -3,8 +3,9 @@
 // engine stand-in's frames (30 a second on its clock) until the game quits or the frame count given on the
 // command line runs out. Each time SceneManager's current scene changes, its class is printed.
 // It does the player's part too, from commands on standard input, one a line, before it goes on with the frames:
-// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it; tap NAME N
-// on the Nth of that name or path, as screen lists them; tap alone touches the screen where no object takes it),
+// wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it, or on a
+// map panel where the screen shows it; tap NAME N on the Nth of that name or path, as screen lists them; tap alone
+// touches the screen's corner),
 // tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
 // type NAME TEXT (the value of that input field, as typing sets it), slide NAME VALUE (the value 0 to 1 that a drag
 // sets on that slider) and screen (what the screen shows).
@@ -98,15 +99,22 @@ public static class Host
 		return frame;
 	}
 
-	// NGUI's touch on the object: pressed, let go, clicked; or the handler that the prefab's button would call
+	// NGUI's touch on the object: pressed, let go, clicked; or the handler that the prefab's button would call. An object
+	// that the game has tagged is in the world (a map square's panel or wall, tagged "Map"): the finger lands where the
+	// main camera shows it, and the game reads that screen point itself.
 	private static void _Tap(string name, TextWriter output, int nth = 0)
 	{
-		PlayerLoop.Touch();
-		if (name == null)
+		GameObject target = name == null ? null : _Find(name, nth);
+		Camera main = target == null || target.tag == "Untagged" ? null : UnityEngine.Object.FindObjectsOfType<Camera>().LastOrDefault(c => c.tag == "MainCamera");
+		PlayerLoop.Touch(main == null ? Vector3.zero : main.WorldToScreenPoint(target.transform.position));
+		if (main != null)
+		{
+			output.WriteLine("[host] touch at " + Input.mousePosition + ": " + _Path(target.transform) + " " + target.transform.position);
+		}
+		if (name == null || main != null)
 		{
 			return;
 		}
-		GameObject target = _Find(name, nth);
 		if (target != null)
 		{
 			UICamera.Notify(target, "OnPress", true);
