@@ -137,8 +137,8 @@ public class DungeonJobsTests : StandInTest
 		m_user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 0 }, { "second_party_hero_id", 0 } });
 	}
 
-	// A move: the move button, then the panel touched twice (the first marks it, the second moves there, as the
-	// manipulator's panel tap adds the move); the leader walks onto a poison panel, whose effect poisons it.
+	// A move: the move button, then the poison panel touched twice where the map's camera shows it (the first marks
+	// it, the second moves there; the panel tap is read half a second after the button's); its effect poisons the leader.
 	[Fact]
 	public void TheLeaderMovesOntoAPoisonPanelAndIsPoisoned()
 	{
@@ -148,7 +148,12 @@ public class DungeonJobsTests : StandInTest
 		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
 
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_MOVE);
-		leader.AddAction(ChrActionNode_Move.CreateInstance(new[] { 3, 1 }));
+		for (int touch = 0; touch < 2; touch++)
+		{
+			Thread.Sleep(600);
+			PlayerLoop.Touch(GameManager.GetInstance().GetCameraManager().GetActiveCamera().GetCamera().WorldToScreenPoint(new Vector3(3f, 0f, 1f)));
+			_Frame();
+		}
 
 		_Play(() => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_POISON));
 		Assert.Equal(new[] { 3, 1 }, leader.GetMapPosition());
