@@ -6,7 +6,8 @@
 // wait N (run N frames), tap NAME (a touch on the active object of that name, as NGUI's UICamera sends it, or on a
 // map panel where the screen shows it; tap NAME N on the Nth of that name or path, as screen lists them; tap alone
 // touches the screen's corner),
-// tap Class.Method (a public handler that only the prefab wires, on the open screen's behaviour of that class),
+// tap Class.Method (a handler that only the prefab wires, public or private as a button's message reaches it, on the
+// open screen's behaviour of that class),
 // type NAME TEXT (the value of that input field, as typing sets it), slide NAME VALUE (the value 0 to 1 that a drag
 // sets on that slider) and screen (what the screen shows).
 using System;
@@ -124,7 +125,7 @@ public static class Host
 		}
 		int dot = name.LastIndexOf('.');
 		MonoBehaviour screen = dot < 0 ? null : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.enabled && b.GetType().Name == name.Substring(0, dot));
-		MethodInfo handler = screen?.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes);
+		MethodInfo handler = screen?.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
 		if (handler == null)
 		{
 			output.WriteLine("[host] nothing to tap: " + name);
