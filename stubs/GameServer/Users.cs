@@ -36,12 +36,13 @@ namespace GameServer
 			LoginId = loginId;
 			Password = password;
 			string now = Users.Now();
+			// ad_continue_count: the continues by an ad the user has, as many as the ads shown in an hour (the ad's max_count)
 			foreach (KeyValuePair<string, object> field in new Dictionary<string, object> {
 				{ "id", id }, { "name", name }, { "max_item_num", START_ITEM_FRAMES }, { "max_dungeon_item_num", START_ITEM_FRAMES },
 				{ "user_status", 0 }, { "wallpaper_id", 0 }, { "hero_picture_id", 0 }, { "agreed_terms_of_version", 0 },
 				{ "agreed_billing_terms_of_version", 0 }, { "money", START_MONEY }, { "language_type", languageType }, { "rating", 0 },
 				{ "tutorial_chapter", TUTORIAL_FIRST_CHAPTER }, { "account_ban_type", 0 }, { "boost_type", 0 }, { "support_equipment_notice", 0 },
-				{ "ad_continue_count", 0 }, { "still_ad_disp_flag", 0 }, { "last_login_at", now }, { "create_at", now }, { "update_at", now } })
+				{ "ad_continue_count", TopApi.Current(MasterData.Rows("ad")).Select(ad => Int(ad["max_count"])).FirstOrDefault() }, { "still_ad_disp_flag", 0 }, { "last_login_at", now }, { "create_at", now }, { "update_at", now } })
 			{
 				Row[field.Key] = field.Value;
 			}
