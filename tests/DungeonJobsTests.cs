@@ -249,9 +249,10 @@ public class DungeonJobsTests : StandInTest
 	}
 
 	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
-	// so the game offers the gem shop instead (declined here) and takes none; the retire button reports the failure.
+	// so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of the user's ad
+	// continues (no movie is shown here) and the party comes back; the leader falls again and retires.
 	[Fact]
-	public void TheLeaderFallsAndTheContinueWithoutGemsIsRefusedThenTheStageFails()
+	public void TheLeaderFallsTheGemContinueIsRefusedTheAdContinueRevivesThenTheStageFails()
 	{
 		_Start();
 		_Play(_PlayerWaitsForInput);
@@ -261,6 +262,11 @@ public class DungeonJobsTests : StandInTest
 		UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Single().MagicStoneContinue();
 		_Frame();
 		_Tap("NegativeButton");
+		_Tap("m_adBtnHandler");
+		_Play(_PlayerWaitsForInput);
+		Assert.Equal(2, User.Int(m_user.Row["ad_continue_count"]));
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
 		_Tap("m_ratireBtnHandler");
 
 		_Play(() => m_user.PlayingStageId == 0);

@@ -16,9 +16,14 @@ namespace GameServer
 
 	public static class AdApi
 	{
+		/// <summary>The ad for a scene; a game over's ad (scene CONTINUE, 4) takes one of the user's ad continues.</summary>
 		[Api("api/ad/start")]
 		public static object Start(Request request)
 		{
+			if (request.Form.GetValueOrDefault("scene") == "4")
+			{
+				request.User.Row["ad_continue_count"] = System.Math.Max(0, User.Int(request.User.Row["ad_continue_count"]) - 1);
+			}
 			Dictionary<string, object> ad = TopApi.Current(MasterData.Rows("ad")).FirstOrDefault();
 			request.User.AdId = ad == null ? 0 : User.Int(ad["id"]);
 			request.User.AdHalfSeen = false;
