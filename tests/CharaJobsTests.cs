@@ -252,6 +252,20 @@ public class CharaJobsTests : StandInTest
 		Assert.Contains("/m_sortLbl: Physical attack\n", screen);
 	}
 
+	// BelongingsDetailComponent's skill frame button (a prefab's message): the window opens a frame of the shown weapon for
+	// the Frame Stone held; opened again without one, it says so and its Confirm only closes it
+	[Fact]
+	public void TheSkillFrameButtonOpensAFrameForTheStoneHeldAndThenNoMore()
+	{
+		string open = "tap BelongingsDetailComponent._OnClickSkillFrameChange\nwait 30\nscreen\ntap Confirm\nwait 60\n";
+		string weapon = "tap MenuItem(Clone)\nwait 10\n";
+		string screen = _Host("tap BtnInventory\nwait 90\ntap m_weaponBtn\nwait 10\n" + weapon + open + "screen\ntap m_btnConfirm\nwait 30\n" + weapon + open);
+
+		Assert.Equal(1, m_user.Table("user_weapon").Count(row => User.Int(row["skill_frame_num"]) == 2));
+		Assert.Contains("/m_lblMessage: 1 more skill frame opened.\n", screen);
+		Assert.Contains("/Message: You have no Frame Stone.\n", screen);
+	}
+
 	// TrainingSettingWindow hides the training list while it is open; when the start closes it, the list is shown again
 	// with the hero in training
 	[Fact]
