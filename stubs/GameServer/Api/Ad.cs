@@ -1,6 +1,7 @@
 // The game server stand-in's api/ad paths: the ad to show in a scene (master data "ad", as GameNetwork.AdStartCoroutine
-// and GameOverComponent read it: its id and its movie's file name), and the reports of its half and its end. Ads are
-// not shown here (the Tapjoy stand-in shows nothing, and no movie is downloaded), so the game reports none.
+// and GameOverComponent read it: its id and its movie's file name), and the reports of its half and its end. The movie
+// is served blank in the resource list (Resource.cs); the movie player stand-in shows nothing, and the game counts the
+// ad's 15 s itself before it reports the half and the end.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,6 +17,11 @@ namespace GameServer
 
 	public static class AdApi
 	{
+		public const string MOVIE_EXTENSION = ".mp4";
+
+		/// <summary>The ad's movie file, as the game looks for it in its data folder.</summary>
+		public static string MovieName(Dictionary<string, object> ad) => "ad_" + ad["resource_id"] + MOVIE_EXTENSION;
+
 		/// <summary>The ad for a scene; a game over's ad (scene CONTINUE, 4) takes one of the user's ad continues.</summary>
 		[Api("api/ad/start")]
 		public static object Start(Request request)
@@ -27,7 +33,7 @@ namespace GameServer
 			Dictionary<string, object> ad = TopApi.Current(MasterData.Rows("ad")).FirstOrDefault();
 			request.User.AdId = ad == null ? 0 : User.Int(ad["id"]);
 			request.User.AdHalfSeen = false;
-			return new Dictionary<string, object> { { "ad_id", request.User.AdId.ToString() }, { "name", ad == null ? "" : "ad_" + ad["resource_id"] + ".mp4" } };
+			return new Dictionary<string, object> { { "ad_id", request.User.AdId.ToString() }, { "name", ad == null ? "" : MovieName(ad) } };
 		}
 
 		[Api("api/ad/half_time")]

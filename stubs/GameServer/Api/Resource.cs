@@ -1,6 +1,7 @@
 // The game server stand-in's resource files and api/resource/list_info_top, the list that ResourceDownloadScene
 // downloads from. The files are asset bundles the game reads under their names; the art is not here, so each is served
-// blank: the tutorial's opening story in the tutorial phase, and the heroes' stories of the master data in the main one.
+// blank: the tutorial's opening story in the tutorial phase, and the heroes' stories of the master data in the main one,
+// with the ads' movies (saved under their names, where GameOverComponent and LoadingScene look for the ad's movie).
 // The battle's data files are made up: the enemy's and the heroes' AI (ChrAI, personalities 9, 1 and 2: the nearest foe, attacked) and the attack's
 // action event (ActionEventCtrl: the hit at the action's start).
 using System.Collections.Generic;
@@ -37,14 +38,15 @@ namespace GameServer
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			files.AddRange(s_battleFiles.Concat(s_dataFiles.Keys).Select(name => (PHASE_TUTORIAL + 1, name)));
 			// each hero's own body and head (a party of the user's heroes after the tutorial)
+			files.AddRange(MasterData.Rows("ad").Select(AdApi.MovieName).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			files.AddRange(MasterData.Rows("hero").SelectMany(row => new[] { row["initial_body_model"].ToString(), row["initial_head_model"].ToString() }).Distinct().Where(name => files.All(file => file.Item2 != name)).Select(name => (PHASE_TUTORIAL + 1, name)).ToList());
 			return files;
 		}
 
-		/// <summary>The file's content: a data file's text, a bundle blank; null when it is not listed.</summary>
-		public static string Content(string fileName) => s_dataFiles.GetValueOrDefault(fileName) ?? (_Files().Any(file => file.name + EXTENSION == fileName) ? "" : null);
+		/// <summary>The file's content: a data file's text, a bundle or a movie blank; null when it is not listed.</summary>
+		public static string Content(string fileName) => s_dataFiles.GetValueOrDefault(fileName) ?? (_Files().Any(file => _FileName(file.name) == fileName) ? "" : null);
 
-		private static string _FileName(string name) => s_dataFiles.ContainsKey(name) ? name : name + EXTENSION;
+		private static string _FileName(string name) => s_dataFiles.ContainsKey(name) || name.EndsWith(AdApi.MOVIE_EXTENSION) ? name : name + EXTENSION;
 
 		/// <summary>The phase's files newer than the version the game has.</summary>
 		[Api("api/resource/list_info_top")]
