@@ -1,10 +1,10 @@
-// Stand-in for Easy Movie Texture (MediaPlayerCtrl): the movie player's states and callbacks; there is no decoder here, so a movie told to play ends on the next frame.
+// Stand-in for Easy Movie Texture (MediaPlayerCtrl): the movie player's states and callbacks; there is no decoder here, so a movie told to play shows a blank first frame and ends on the next frame.
 using UnityEngine;
 
 /// <summary>
 /// Movie player component. With no decoder, a loaded movie is READY at once, and a movie that
-/// plays reaches END on the next Update, which calls OnEnd. No frame is ever shown, so
-/// OnVideoFirstFrameReady is not called, and the length and position are 0 ms.
+/// plays reaches END on the next Update, which calls OnEnd. Its first frame (blank, nothing is drawn)
+/// is ready when a loaded movie starts to play (OnVideoFirstFrameReady); the length and position are 0 ms.
 /// </summary>
 public class MediaPlayerCtrl : MonoBehaviour
 {
@@ -46,7 +46,12 @@ public class MediaPlayerCtrl : MonoBehaviour
 		{
 			return;
 		}
+		bool firstFrame = m_currentState == MEDIAPLAYER_STATE.READY;
 		m_currentState = MEDIAPLAYER_STATE.PLAYING;
+		if (firstFrame && OnVideoFirstFrameReady != null)
+		{
+			OnVideoFirstFrameReady();
+		}
 	}
 
 	public void Stop()
