@@ -255,7 +255,8 @@ public class DungeonJobsTests : StandInTest
 
 	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
 	// so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of the user's ad
-	// continues (no movie is shown here) and the party comes back; the leader falls again and retires.
+	// continues; its movie (downloaded blank) runs the game's 15 s, seen to the end, and the party comes back; the leader
+	// falls again and retires.
 	[Fact]
 	public void TheLeaderFallsTheGemContinueIsRefusedTheAdContinueRevivesThenTheStageFails()
 	{
@@ -267,9 +268,11 @@ public class DungeonJobsTests : StandInTest
 		UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Single().MagicStoneContinue();
 		_Frame();
 		_Tap("NegativeButton");
+		File.WriteAllBytes(Path.Combine(m_data, AdApi.MovieName(MasterData.Rows("ad")[0])), new byte[0]);
 		_Tap("m_adBtnHandler");
 		_Play(_PlayerWaitsForInput);
 		Assert.Equal(2, User.Int(m_user.Row["ad_continue_count"]));
+		Assert.Equal(1, m_user.AdsSeen);
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
 		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
 		_Tap("m_ratireBtnHandler");

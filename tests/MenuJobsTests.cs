@@ -358,8 +358,8 @@ public class MenuJobsTests : StandInTest
 		Assert.Equal(posts + 1, m_user.Table("user_post").Count);
 	}
 
-	// The ad a loading scene starts with (GameNetwork.AdStartCoroutine): the stand-in answers master data's ad. No
-	// movie is downloaded here and the Tapjoy stand-in shows nothing, so the game reports no half and no end of it.
+	// The ad a loading scene starts with (GameNetwork.AdStartCoroutine): the stand-in answers master data's ad (its
+	// half and its end, reported after the game over's ad: DungeonJobsTests).
 	[Fact]
 	public void AnAdStartIsAnsweredWithTheAdOfTheMasterData()
 	{
