@@ -31,26 +31,42 @@ namespace GameServer
 				?? user.AddRow(table, new Dictionary<string, object> { ["dungeon_id"] = dungeonId, [key] = id, ["status"] = STATUS_NEW });
 		}
 
-		/// <summary>Each dungeon's first stage is open from the start; the next ones open as their previous stage is cleared.</summary>
+		/// <summary>The dungeons and stages open to the user (_Open).</summary>
 		[Api("api/dungeon/list_info")]
 		public static object ListInfo(Request request)
 		{
 			User user = request.User;
 			List<Dictionary<string, object>> dungeons = TopApi.Current(MasterData.Rows("dungeon"));
 			List<Dictionary<string, object>> stages = MasterData.Rows("dungeon_stage");
-			foreach (Dictionary<string, object> dungeon in dungeons)
-			{
-				Dictionary<string, object> first = stages.Where(stage => User.Int(stage["dungeon_id"]) == User.Int(dungeon["id"])).OrderBy(stage => User.Int(stage["stage_order"])).FirstOrDefault();
-				if (first != null)
-				{
-					_Record(user, "user_dungeon", "dungeon_id", User.Int(dungeon["id"]), User.Int(dungeon["id"]));
-					_Record(user, "user_dungeon_stage", "dungeon_stage_id", User.Int(first["id"]), User.Int(dungeon["id"]));
-				}
-			}
+			_Open(user);
 			return new Dictionary<string, object> {
 				{ "dungeon_list", dungeons }, { "dungeon_stage_list", stages },
 				{ "dungeon_stage_treasure_item_list", MasterData.Rows("dungeon_stage_treasure_item") },
 				{ "user_dungeon_list", user.Table("user_dungeon") }, { "user_dungeon_stage_list", user.Table("user_dungeon_stage") } };
+		}
+
+		/// <summary>
+		/// A dungeon (its record and its first stage) opens when it is the first of its type by dungeon_order or when a
+		/// stage of the one before it is cleared, so dungeons 200300 and 200500 (whose opening the main menu's top/init
+		/// reads as the battles' unlock) open by play; a dungeon's next stages open as their previous stage is cleared.
+		/// </summary>
+		private static void _Open(User user)
+		{
+			List<Dictionary<string, object>> stages = MasterData.Rows("dungeon_stage");
+			foreach (IGrouping<int, Dictionary<string, object>> type in TopApi.Current(MasterData.Rows("dungeon")).GroupBy(dungeon => User.Int(dungeon["dungeon_type"])))
+			{
+				int before = 0;
+				foreach (Dictionary<string, object> dungeon in type.OrderBy(dungeon => User.Int(dungeon["dungeon_order"])))
+				{
+					Dictionary<string, object> first = stages.Where(stage => User.Int(stage["dungeon_id"]) == User.Int(dungeon["id"])).OrderBy(stage => User.Int(stage["stage_order"])).FirstOrDefault();
+					if (first != null && (before == 0 || user.Table("user_dungeon_stage").Any(row => User.Int(row["dungeon_id"]) == before && User.Int(row["status"]) == STATUS_CLEAR)))
+					{
+						_Record(user, "user_dungeon", "dungeon_id", User.Int(dungeon["id"]), User.Int(dungeon["id"]));
+						_Record(user, "user_dungeon_stage", "dungeon_stage_id", User.Int(first["id"]), User.Int(dungeon["id"]));
+					}
+					before = User.Int(dungeon["id"]);
+				}
+			}
 		}
 
 		/// <summary>A stage the user has opened: its floors, each floor's map by its order, and the user's party as it plays.</summary>
@@ -114,6 +130,7 @@ namespace GameServer
 				heroes.Add(new Dictionary<string, object> { { "hero_id", hero["hero_id"] }, { "before_level", before }, { "after_level", hero["level"] }, { "before_exp", beforeExp }, { "after_exp", hero["experience_point"] }, { "level_up_point", points.Sum() }, { "levelup_point_detail", points } });
 			}
 			user.Table("user_dungeon_stage").First(row => User.Int(row["dungeon_stage_id"]) == user.PlayingStageId)["status"] = STATUS_CLEAR;
+			_Open(user);
 			TutorialApi.StageCleared(user, user.PlayingStageId);
 			user.PlayingStageId = 0;
 			return new Dictionary<string, object> { { "hero_list", heroes }, { "sum_exp", exp }, { "sum_money", money }, { "user", user.Row } };
