@@ -310,4 +310,58 @@ public class DungeonJobsTests : StandInTest
 		m_user.AddRow("user_item", new Dictionary<string, object> { { "item_id", 6000 }, { "count", 2 } });
 		Assert.Equal(6000, User.Int(((List<Dictionary<string, object>>)((Dictionary<string, object>)DungeonItemApi.ListInfo(request))["user_item_list"]).Single()["item_id"]));
 	}
+
+	// A surprise drawn: the main menu's top/init arms the surprise roulette for a user who has opened dungeon 200300,
+	// which opens as Old Well is cleared. On its stage's second floor (surprise turn 2) the round's end, the leader only
+	// waiting, spins the roulette, which draws the floor's surprise, the fog, and the fog blinds the leader.
+	[Fact]
+	public void OldWellsClearArmsTheSurpriseWhoseRouletteDrawsTheFogOnTheNextDungeonsFloor()
+	{
+		Request request = new Request { User = m_user, Form = { ["hero_id_list"] = "[1000000]" } };
+		TutorialApi.SelectHero(request);
+		DungeonApi.ListInfo(request);
+		Func<IEnumerable<int>> opened = () => m_user.Table("user_dungeon").Select(row => User.Int(row["dungeon_id"]));
+		Assert.DoesNotContain(200300, opened());
+		// the first stage of the first dungeon and Old Well's stage cleared, as the game sends them
+		foreach (string stage in new[] { "200110", "200210" })
+		{
+			request.Form["dungeon_stage_id"] = stage;
+			DungeonApi.Start(request);
+			DungeonApi.Result(request);
+		}
+		Assert.Contains(200300, opened());
+		GameManager.GetInstance().GetSceneManager().GenerateScene(GameDefines.SCENE_TYPE.SCENE_TYPE_MAIN_MENU, new MainMenuSceneAttribute());
+		_RunUntil(() => MainMenuScene.GetInstance() != null && MainMenuScene.GetInstance().Initialized() && !GameManager.GetInstance().GetNetwork().IsAsync());
+		Assert.True(GameDataManager.GetInstance().GetUserData().isUnlockedSurpriseRoulette);
+		CharacterCtrl leader = _WaitOnTheSecondFloorOf200310();
+
+		_Play(() => UnityEngine.Object.FindObjectsOfType<SurpriseRouletteComponent>().Any());
+		_Play(() => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_BLINDNESS));
+		Assert.Equal(1, GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetSurpriseRouletteCtrl().GetSurpriseId());
+	}
+
+	// Stage 200310 started, its first floor's enemy felled by the leader's attack, and on the second floor (its enemy
+	// far off) the leader's turn waited out; the leader.
+	private CharacterCtrl _WaitOnTheSecondFloorOf200310()
+	{
+		_Start(200310);
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl first = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+		_Play(() => first.IsDead() && _PlayerWaitsForInput() && CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Count == 1);
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+		return BattleStateManager.GetInstance().GetCurrentCharacter();
+	}
+
+	// The game's rule: for a user who has not opened dungeon 200300 the floor's surprise turn passes with no roulette.
+	[Fact]
+	public void WithoutDungeon200300OpenedTheSurpriseTurnPassesWithNoRoulette()
+	{
+		_Leader();
+		_WaitOnTheSecondFloorOf200310();
+
+		_Play(() => BattleStateManager.GetInstance().GetCurrentTurn() == 2 && _PlayerWaitsForInput());
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<SurpriseRouletteComponent>());
+		Assert.Equal(0, GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetSurpriseRouletteCtrl().GetSurpriseId());
+	}
 }
