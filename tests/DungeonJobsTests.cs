@@ -349,8 +349,9 @@ public class DungeonJobsTests : StandInTest
 		CharacterCtrl first = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
 		_Play(() => first.IsDead() && _PlayerWaitsForInput() && CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Count == 1);
+		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
-		return BattleStateManager.GetInstance().GetCurrentCharacter();
+		return leader;
 	}
 
 	// The game's rule: for a user who has not opened dungeon 200300 the floor's surprise turn passes with no roulette.
