@@ -317,9 +317,9 @@ public class DungeonJobsTests : StandInTest
 	}
 
 	// Items: the party screen's bring-item window (BringWindow) lists the potion held; chosen, it goes into the dungeon's
-	// item slots (api/dungeon_item/edit). The start hands the slot to the dungeon's first item button; tapped, with its
-	// nearest target (the hurt leader) confirmed as a second tap on it does, the potion heals the leader by its damage
-	// row (a fixed 50) and its slot is emptied.
+	// item slots (api/dungeon_item/edit). The start hands the slot to the dungeon's first item button; tapped, then the
+	// leader's panel touched twice as in a move (its nearest target, the hurt leader, confirmed), the potion heals the
+	// leader by its damage row (a fixed 50) and its slot is emptied.
 	[Fact]
 	public void APotionBroughtFromThePartyScreenHealsTheLeaderInTheDungeon()
 	{
@@ -340,11 +340,12 @@ public class DungeonJobsTests : StandInTest
 		DungeonItemButton button = UnityEngine.Object.FindObjectsOfType<DungeonItemButton>().Last(b => b.GetBehaviourType() == BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_ITEM_1);
 		Assert.Equal("Potion", button.item.name);
 		UICamera.Notify(button.gameObject, "OnClick", null);
-		for (int frame = 0; frame < 5; frame++)
+		for (int touch = 0; touch < 2; touch++)
 		{
+			Thread.Sleep(600);
+			PlayerLoop.Touch(GameManager.GetInstance().GetCameraManager().GetActiveCamera().GetCamera().WorldToScreenPoint(new Vector3(leader.GetMapPosition()[0], 0f, leader.GetMapPosition()[1])));
 			_Frame();
 		}
-		((ChrUIManipurator)leader.GetOperator().GetManipurator()).RequestUseItem();
 
 		_Play(() => leader.GetStatus().GetHpValue() == leader.GetStatus().GetMaxHpValue() - 50);
 		Assert.Equal(0, ((DungeonScene)GameManager.GetInstance().GetSceneManager().GetScene()).GetUserDungeonItemList().Single().item_id);
