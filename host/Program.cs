@@ -141,15 +141,18 @@ public static class Host
 		}
 	}
 
-	// the newest active object of that name (the one on top), or the active one at that path; or the nth of that name or path
+	// the newest active object of that name that a finger reaches (the one on top; none whose collider the game has
+	// turned off, as an empty item slot's), or the active one at that path; or the nth of that name or path
 	private static GameObject _Find(string name, int nth = 0)
 	{
 		if (nth > 0)
 		{
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ("/" + _Path(t)).EndsWith("/" + name)).ElementAtOrDefault(nth - 1)?.gameObject;
 		}
-		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject ?? GameObject.Find(name);
+		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name && _Reached(t))?.gameObject ?? GameObject.Find(name);
 	}
+
+	private static bool _Reached(Transform t) => t.GetComponents<Collider>().All(collider => collider.enabled);
 
 	private static void _Type(string name, string text, TextWriter output)
 	{
@@ -163,7 +166,7 @@ public static class Host
 	}
 
 	// the scene, the open windows (the game names its window prefabs so), each active label's path and text, and
-	// each active object that takes a click
+	// each active object that takes a click (and that a finger reaches)
 	private static void _Screen(TextWriter output)
 	{
 		output.WriteLine("[screen] scene " + GameManager.GetInstance()?.GetSceneManager()?.GetScene()?.GetType().Name);
@@ -174,7 +177,7 @@ public static class Host
 		{
 			output.WriteLine("[screen] label " + _Path(label.transform) + ": " + label.text.Replace("\n", "\\n"));
 		}
-		foreach (Transform button in shown.Where(t => t.GetComponents<MonoBehaviour>().Any(b => b.enabled && _TakesClick(b.GetType()))))
+		foreach (Transform button in shown.Where(t => _Reached(t) && t.GetComponents<MonoBehaviour>().Any(b => b.enabled && _TakesClick(b.GetType()))))
 		{
 			output.WriteLine("[screen] button " + button.name);
 		}
