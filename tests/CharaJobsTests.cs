@@ -279,4 +279,27 @@ public class CharaJobsTests : StandInTest
 		Assert.Equal(1, m_user.Table("user_training").Count(training => User.Int(training["user_hero_id"]) != 0));
 		Assert.Matches(@"SubMenuContents/TrainingScene\(Clone\)/m_grid/TrainingListItem\(Clone\)/m_name: \w+  Lv 1\n", screen);
 	}
+
+	// the hero screen's support equipment button (CharaMenuComponent._OnClickSupportEquip): the held sword chosen goes
+	// into the support weapon slot, shown there with its rise
+	[Fact]
+	public void TheSupportEquipMenuPutsTheHeldPieceChosenIntoItsSlot()
+	{
+		string screen = _Host("tap BtnCharacter\nwait 90\ntap m_supportEquipButton\nwait 60\ntap m_hasEquipGrid/MenuItemWrapper(Clone)/MenuItem(Clone)\nwait 60\nscreen");
+
+		int sword = User.Int(m_user.Table("user_weapon").Single(weapon => User.Int(weapon["weapon_id"]) == 1200)["id"]);
+		Assert.Equal(sword, User.Int(m_user.Support("user_support_weapon")["support_weapon_id_1"]));
+		Assert.Contains("/m_equippedPanel/SupportEquipListItem(Clone)/m_ItemPanel/MenuItemWrapper(Clone)/MenuItem(Clone)/m_subEquipParamLabel_01: 物攻+1\n", screen);
+	}
+
+	// api/support_equipment/change refuses a piece of another kind than its slot's, and one the user doesn't hold
+	[Fact]
+	public void TheSupportSlotsRefuseAPieceOfAnotherKindOrNotHeld()
+	{
+		int head = User.Int(m_user.Table("user_armor").Single(armor => User.Int(armor["armor_type"]) == 1)["id"]);
+
+		Assert.Null(_Request("api/support_equipment/change", ("support_body_armor", head)));
+		Assert.Null(_Request("api/support_equipment/change", ("support_head_armor", 999999)));
+		Assert.Empty(m_user.Table("user_support_body_armor"));
+	}
 }
