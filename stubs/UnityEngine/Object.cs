@@ -390,7 +390,20 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 
 		public int layer { get => m_layer; set => m_layer = value; }
-		public string tag { get => m_tag; set => m_tag = value; }
+		// A blank object that the game tags "Map" (a map square's panel or wall, set at the square's x/z at height 0;
+		// ChrManipurator reads a touch of the map by this tag) carries its prefab's collider: the flat square it is.
+		public string tag
+		{
+			get => m_tag;
+			set
+			{
+				m_tag = value;
+				if (m_blank && value == "Map" && GetComponents<Collider>().Length == 0)
+				{
+					AddComponent<BoxCollider>().size = new Vector3(1f, 0f, 1f);
+				}
+			}
+		}
 
 		public bool activeSelf => m_activeSelf;
 

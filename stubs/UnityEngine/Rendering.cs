@@ -657,22 +657,14 @@ namespace UnityEngine
 
 	// A ray hits the enabled box colliders of the active objects, each box its center and size in its object's
 	// transform, nearest first; a box that the ray starts in is not hit (as in Unity). Other colliders (a mesh
-	// collider, the plain Collider a blank object answers with) have no shape here, so nothing hits them.
+	// collider, the plain Collider a blank object answers with) have no shape here, so nothing hits them. A blank map
+	// panel's box comes with its tag (GameObject.tag).
 	public class Physics
 	{
 		public static bool Raycast(Ray ray) => RaycastAll(ray).Length > 0;
 
 		public static RaycastHit[] RaycastAll(Ray ray)
 		{
-			// A blank object that the game tags "Map" (a map square's panel or wall, set at the square's x/z at height 0;
-			// ChrManipurator reads a touch of the map by this tag) carries its prefab's collider: the flat square it is.
-			foreach (Transform map in Object.FindObjectsOfType<Transform>())
-			{
-				if (map.gameObject.m_blank && map.gameObject.tag == "Map" && map.GetComponents<Collider>().Length == 0)
-				{
-					map.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 0f, 1f);
-				}
-			}
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
 			{
