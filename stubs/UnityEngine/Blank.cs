@@ -542,8 +542,13 @@ namespace UnityEngine
 		/// The behaviours that the code of a class of the game's reads off its own object (GetComponent&lt;X&gt;() on
 		/// itself, its transform or its gameObject).
 		/// </summary>
-		internal static IEnumerable<Type> ReadOffItself(Type type)
+		internal static List<Type> ReadOffItself(Type type)
 		{
+			if (s_readOffItself.TryGetValue(type, out List<Type> parts))
+			{
+				return parts;
+			}
+			parts = new List<Type>();
 			foreach (MethodBase method in type.Assembly == typeof(Object).Assembly ? new MethodBase[0] : _Methods(type))
 			{
 				List<Instruction> code = _Code(method);
@@ -554,11 +559,15 @@ namespace UnityEngine
 					if (called != null && called.IsGenericMethod && called.Name == "GetComponent" && (code[i - 1].opCode == OpCodes.Ldarg_0
 						|| ((own == "get_transform" || own == "get_gameObject") && code[i - 2].opCode == OpCodes.Ldarg_0)))
 					{
-						yield return called.GetGenericArguments()[0];
+						parts.Add(called.GetGenericArguments()[0]);
 					}
 				}
 			}
+			s_readOffItself[type] = parts;
+			return parts;
 		}
+
+		private static readonly Dictionary<Type, List<Type>> s_readOffItself = new Dictionary<Type, List<Type>>();
 
 		private static readonly HashSet<Type> s_prefabScripts = new HashSet<Type>();
 		private static readonly HashSet<Type> s_addedScripts = new HashSet<Type>();
