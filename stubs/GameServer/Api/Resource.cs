@@ -37,7 +37,7 @@ namespace GameServer
 			files.AddRange(s_dataFiles.Keys.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			files.AddRange(s_battleFiles.Concat(s_dataFiles.Keys).Select(name => (PHASE_TUTORIAL + 1, name)));
-			// each hero's own body and head (a party of the user's heroes after the tutorial)
+			// the ads' movies, then each hero's own body and head (a party of the user's heroes after the tutorial)
 			files.AddRange(MasterData.Rows("ad").Select(AdApi.MovieName).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			files.AddRange(MasterData.Rows("hero").SelectMany(row => new[] { row["initial_body_model"].ToString(), row["initial_head_model"].ToString() }).Distinct().Where(name => files.All(file => file.Item2 != name)).Select(name => (PHASE_TUTORIAL + 1, name)).ToList());
 			return files;
