@@ -148,12 +148,7 @@ public class DungeonJobsTests : StandInTest
 		CharacterCtrl leader = BattleStateManager.GetInstance().GetCurrentCharacter();
 
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_MOVE);
-		for (int touch = 0; touch < 2; touch++)
-		{
-			Thread.Sleep(600);
-			PlayerLoop.Touch(GameManager.GetInstance().GetCameraManager().GetActiveCamera().GetCamera().WorldToScreenPoint(new Vector3(3f, 0f, 1f)));
-			_Frame();
-		}
+		_TouchPanelTwice(3, 1);
 
 		_Play(() => leader.GetActionCtrl().GetConditionCtrl().IsCondition(ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_POISON));
 		Assert.Equal(new[] { 3, 1 }, leader.GetMapPosition());
@@ -253,6 +248,18 @@ public class DungeonJobsTests : StandInTest
 		UICamera.Notify(UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject, "OnClick", null);
 	}
 
+	// a map panel touched twice where the map's camera shows it (the first marks it, the second confirms), each touch
+	// half a second after the one before, as the game reads a panel's tap
+	private static void _TouchPanelTwice(int x, int z)
+	{
+		for (int touch = 0; touch < 2; touch++)
+		{
+			Thread.Sleep(600);
+			PlayerLoop.Touch(GameManager.GetInstance().GetCameraManager().GetActiveCamera().GetCamera().WorldToScreenPoint(new Vector3(x, 0f, z)));
+			_Frame();
+		}
+	}
+
 	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
 	// so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of the user's ad
 	// continues; its movie (downloaded blank) runs the game's 15 s, seen to the end, and the party comes back; the leader
@@ -349,12 +356,7 @@ public class DungeonJobsTests : StandInTest
 		DungeonItemButton button = UnityEngine.Object.FindObjectsOfType<DungeonItemButton>().Last(b => b.GetBehaviourType() == BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_ITEM_1);
 		Assert.Equal("Potion", button.item.name);
 		UICamera.Notify(button.gameObject, "OnClick", null);
-		for (int touch = 0; touch < 2; touch++)
-		{
-			Thread.Sleep(600);
-			PlayerLoop.Touch(GameManager.GetInstance().GetCameraManager().GetActiveCamera().GetCamera().WorldToScreenPoint(new Vector3(leader.GetMapPosition()[0], 0f, leader.GetMapPosition()[1])));
-			_Frame();
-		}
+		_TouchPanelTwice(leader.GetMapPosition()[0], leader.GetMapPosition()[1]);
 
 		_Play(() => leader.GetStatus().GetHpValue() == leader.GetStatus().GetMaxHpValue() - 50);
 		Assert.Equal(0, ((DungeonScene)GameManager.GetInstance().GetSceneManager().GetScene()).GetUserDungeonItemList().Single().item_id);
