@@ -77,7 +77,8 @@ public class NguiTests
 		grid.RemoveAt(0);
 		grid.RefleshPosition();
 
-		Assert.Equal(2, grid.Count());
+		// the inactive row is listed still (no hideInactive), but takes no cell
+		Assert.Equal(3, grid.Count());
 		Assert.Equal(new Vector3(0f, 0f, 0f), rows[1].localPosition);
 		Assert.Equal(new Vector3(0f, -50f, 0f), rows[3].localPosition);
 	}

@@ -5,15 +5,15 @@ using UnityEngine;
 
 public class UIWidgetContainer : MonoBehaviour
 {
-	/// <summary>The active children, in sibling order: what a grid or a table lays out.</summary>
-	protected List<Transform> _GetActiveChildren()
+	/// <summary>The children in sibling order, the inactive ones left out when activeOnly: what a grid or a table lays out.</summary>
+	protected List<Transform> _GetChildren(bool activeOnly)
 	{
 		Transform myTrans = transform;
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < myTrans.childCount; ++i)
 		{
 			Transform t = myTrans.GetChild(i);
-			if (t != null && t.gameObject.activeSelf) list.Add(t);
+			if (t != null && (!activeOnly || t.gameObject.activeSelf)) list.Add(t);
 		}
 		return list;
 	}
@@ -298,6 +298,8 @@ public class UIGrid : UIWidgetContainer
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
 	public int maxPerLine = 0;
+	// Whether GetChildList leaves out the inactive children, as NGUI's; the layout here leaves them out always.
+	public bool hideInactive = false;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	// Kept; there is no spring motion here, so children always move at once.
@@ -312,10 +314,11 @@ public class UIGrid : UIWidgetContainer
 		set { if (value) mReposition = true; }
 	}
 
-	/// <summary>The active children, in sibling order unless the sorting says otherwise.</summary>
-	public List<Transform> GetChildList()
+	/// <summary>The children (the active ones only if hideInactive), in sibling order unless the sorting says otherwise.</summary>
+	public List<Transform> GetChildList() => _Sorted(_GetChildren(hideInactive));
+
+	List<Transform> _Sorted(List<Transform> list)
 	{
-		List<Transform> list = _GetActiveChildren();
 		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
@@ -335,12 +338,12 @@ public class UIGrid : UIWidgetContainer
 	{
 		if (trans == null) return;
 		trans.parent = transform;
-		_ResetPosition(GetChildList());
+		Reposition();
 	}
 
 	public void Reposition()
 	{
-		_ResetPosition(GetChildList());
+		_ResetPosition(_Sorted(_GetChildren(true)));
 	}
 
 	protected virtual void Start()
@@ -394,7 +397,7 @@ public class UITable : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		return _GetActiveChildren();
+		return _GetChildren(true);
 	}
 
 	protected virtual void Start()
