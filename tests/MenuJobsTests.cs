@@ -289,7 +289,7 @@ public class MenuJobsTests : StandInTest
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<EnqueteListItem>());
 	}
 
-	// The notices, newest first, and one's detail; the help list and a help's pages, turned by touching the screen;
+	// The notices, newest first, and one's detail, then back to the list; the help list and a help's pages, turned by touching the screen;
 	// the shop's hint.
 	[Fact]
 	public void NoticesHelpAndHintsShowTheirTexts()
@@ -297,8 +297,11 @@ public class MenuJobsTests : StandInTest
 		_Tap("BtnOption");
 		_Tap("BtnInfo");
 		Assert.Equal("The armoury gacha", UnityEngine.Object.FindObjectsOfType<UILabel>().First(label => label.name == "m_lblTitle" && label.transform.parent.name == "NoticeListItem(Clone)").text);
-		_Tap("m_noticeItemPrefab");
+		_Tap("NoticeListItem(Clone)");
 		Assert.Equal("Welcome, adventurers.", _Label("m_lblDetail"));
+		_Tap("BtnWindowBack");
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<NoticeItemCompornent>().Length);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UILabel>(), label => label.name == "m_lblDetail");
 		_Tap("BtnClose");
 
 		_Tap("BtnOption");

@@ -117,6 +117,11 @@ namespace UnityEngine
 				// Unity's serializer leaves no array or List null: one that the editor did not fill is empty
 				return type.IsArray ? Array.CreateInstance(element, 0) : isList ? Activator.CreateInstance(type) : null;
 			}
+			if (type == typeof(GameObject) && field.Name.StartsWith("m_") && field.Name.EndsWith("Prefab") && field.DeclaringType.Name.StartsWith(field.Name.Substring(2, field.Name.Length - 8), StringComparison.OrdinalIgnoreCase))
+			{
+				// the prefab that its own class is the script of (m_noticeItemPrefab in NoticeItemCompornent): the instance itself
+				return parent;
+			}
 			if (element == type)
 			{
 				// the parent that the code reads of it (field.transform.parent) is a part of the prefab of its own, not the root

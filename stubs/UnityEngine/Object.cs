@@ -756,7 +756,7 @@ namespace UnityEngine
 
 		// the object of that name that a search from an object above made below that one, not knowing where it sits:
 		// a search from here tells that it sits here (one object, as in the prefab)
-		private bool _MovedHere(string name)
+		internal bool _MovedHere(string name)
 		{
 			for (Transform above = m_transform.m_parent; (object)above != null; above = above.m_parent)
 			{

@@ -187,7 +187,8 @@ namespace UnityEngine
 				}
 				if ((object)next == null && t.m_gameObject.m_blank)
 				{
-					next = Blank.Child(t.m_gameObject, part).m_transform;
+					// the one that a search from an object above made, not knowing where it sits (GameObject._MovedHere), or a new one
+					next = t.m_gameObject._MovedHere(part) ? t.m_children[t.m_children.Count - 1] : Blank.Child(t.m_gameObject, part).m_transform;
 				}
 				if ((object)next == null)
 				{
