@@ -267,17 +267,22 @@ public class CharaJobsTests : StandInTest
 	}
 
 	// TrainingSettingWindow hides the training list while it is open; when the start closes it, the list is shown again
-	// with the hero in training
+	// with the hero in training. The training stopped, its detail window is gone (TrainingDetailWindow turns itself off
+	// before it closes); another one, boosted, finishes at once in a single detail window.
 	[Fact]
 	public void TheTrainingListIsShownAgainWithTheHeroWhenTheSettingWindowCloses()
 	{
 		_Request("api/training/open", ("training_id", 1));
+		string start = "tap TrainingListItem(Clone)/m_training_wait_button\nwait 30\ntap TrainingCharaItem(Clone)/MenuItem(Clone)\nwait 10\ntap m_trainingButton1\nwait 10\ntap PositiveButton\nwait 60\n";
 
-		string screen = _Host("tap BtnTraining\nwait 90\ntap TrainingListItem(Clone)/m_training_wait_button\nwait 30\ntap TrainingCharaItem(Clone)/MenuItem(Clone)\nwait 10\n"
-			+ "tap m_trainingButton1\nwait 10\ntap PositiveButton\nwait 60\nscreen");
+		string[] screens = _Host("tap BtnTraining\nwait 90\n" + start + "screen\ntap TrainingListItem(Clone)/m_detailButton\nwait 30\ntap m_canselButton\nwait 10\ntap PositiveButton\nwait 60\nscreen\n"
+			+ start + "tap m_boostButton\nwait 30\ntap TrainingBoostItem(Clone)/m_btnPurchase\nwait 10\ntap PositiveButton\nwait 60\ntap TrainingListItem(Clone)/m_detailButton\nwait 30\ntap m_quickFinishButton\nwait 10\ntap PositiveButton\nwait 200\nscreen").Split("[screen] scene");
 
-		Assert.Equal(1, m_user.Table("user_training").Count(training => User.Int(training["user_hero_id"]) != 0));
-		Assert.Matches(@"SubMenuContents/TrainingScene\(Clone\)/m_grid/TrainingListItem\(Clone\)/m_name: \w+  Lv 1\n", screen);
+		Assert.Matches(@"SubMenuContents/TrainingScene\(Clone\)/m_grid/TrainingListItem\(Clone\)/m_name: \w+  Lv 1\n", screens[1]);
+		Assert.DoesNotContain("SubWindows", screens[2]);
+		Assert.Single(screens[3].Split("\n"), line => line.Contains("TrainingDetailWindow(Clone)/m_charName: "));
+		Assert.Contains("TrainingDetailWindow(Clone)/m_charLevel: Lv 2\n", screens[3]);
+		Assert.Equal(0, m_user.Table("user_training").Count(training => User.Int(training["user_hero_id"]) != 0));
 	}
 
 	// the hero screen's support equipment button (CharaMenuComponent._OnClickSupportEquip): the held sword chosen goes
