@@ -74,7 +74,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) && !_Injected(field)) || field.GetValue(component) != null)
+						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) && !_Injected(field)) || _Assigned(field) || field.GetValue(component) != null)
 						{
 							continue;
 						}
@@ -101,6 +101,11 @@ namespace UnityEngine
 
 		// a field that the game binds at its start to the prefab's object of the field's name (the game's [Inject])
 		private static bool _Injected(FieldInfo field) => field.GetCustomAttributes(false).Any(attribute => attribute.GetType().Name == "Inject");
+
+		// a public field that the class's own code sets to a value (the caller that a window's Show gives it) is the
+		// game's, not one the editor sets
+		private static bool _Assigned(FieldInfo field) => field.IsPublic && !field.IsDefined(typeof(SerializeField)) && _Methods(field.DeclaringType)
+			.Any(method => _Code(method).Where((instruction, i) => i > 0 && instruction.opCode == OpCodes.Stfld && _Code(method)[i - 1].opCode != OpCodes.Ldnull && _Is(method, instruction, field)).Any());
 
 		private static object _Value(GameObject parent, FieldInfo field)
 		{
