@@ -80,6 +80,8 @@ public class ShopListItemCompornent : BaseMonoBehaviour
 
 		if (!isActiveCount)
 		{
+			// A hidden selector never starts and so never takes its default; these goods are bought one at a time.
+			m_count.value = 1;
 			m_count.gameObject.SetActive(false);
 		}
 		if (!isActiveSetcount)
