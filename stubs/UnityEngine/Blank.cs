@@ -78,7 +78,7 @@ namespace UnityEngine
 						{
 							continue;
 						}
-						object value = _Value(component.m_gameObject, field);
+						object value = _Part(component, field) ?? _Value(component.m_gameObject, field);
 						if (value != null)
 						{
 							field.SetValue(component, value);
@@ -91,6 +91,13 @@ namespace UnityEngine
 				if (made.Count(part => part is UIScrollView) == 1 && made.Count(part => part is UIGrid) == 1)
 				{
 					made.OfType<UIGrid>().First().transform.SetParent(made.OfType<UIScrollView>().First().transform, false);
+				}
+				// a toggle group holds the toggles of the behaviour that the group's list holds, as the editor puts them in it
+				foreach ((FieldInfo group, FieldInfo list) in _Groups(componentType).Where(pair => (pair.group.GetValue(component) as Component)?.m_gameObject.m_blank == true))
+				{
+					Type toggle = list.FieldType.GetGenericArguments()[0];
+					componentType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => field.FieldType == toggle && field.GetValue(component) != null).ToList()
+						.ForEach(field => group.FieldType.GetMethod("Add", new[] { toggle })?.Invoke(group.GetValue(component), new[] { field.GetValue(component) }));
 				}
 			}
 			finally
@@ -106,6 +113,34 @@ namespace UnityEngine
 		// game's, not one the editor sets
 		private static bool _Assigned(FieldInfo field) => field.IsPublic && !field.IsDefined(typeof(SerializeField)) && _Methods(field.DeclaringType)
 			.Any(method => _Code(method).Where((instruction, i) => i > 0 && instruction.opCode == OpCodes.Stfld && _Code(method)[i - 1].opCode != OpCodes.Ldnull && _Is(method, instruction, field)).Any());
+
+		private static readonly Dictionary<Type, List<(FieldInfo, FieldInfo)>> s_groups = new Dictionary<Type, List<(FieldInfo, FieldInfo)>>();
+
+		// the toggle groups of the class whose list of toggles its code reads (to colour them as its tabs), with that list:
+		// the class's own toggles are the ones the group holds (the shop's market tabs, the mission's tabs)
+		private static List<(FieldInfo group, FieldInfo list)> _Groups(Type type)
+		{
+			if (!s_groups.TryGetValue(type, out List<(FieldInfo, FieldInfo)> groups))
+			{
+				s_groups[type] = groups = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.SelectMany(group => group.FieldType.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(list => list.FieldType.IsGenericType
+						&& list.FieldType.GetGenericTypeDefinition() == typeof(List<>) && CanAdd(list.FieldType.GetGenericArguments()[0]) && _Methods(type).Any(method => _Code(method)
+							.Where((read, i) => i > 0 && read.opCode == OpCodes.Ldfld && _Code(method)[i - 1].opCode == OpCodes.Ldfld && _Is(method, _Code(method)[i - 1], group) && _Is(method, read, list)).Any()))
+						.Select(list => (group, list))).ToList();
+			}
+			return groups;
+		}
+
+		// a toggle that a group of the class holds, named after an object of the class with its kind (m_btnGold's
+		// m_btnGoldToggle), is that object's: the tab that it switches, which the code asks for its toggles
+		private static Component _Part(Component component, FieldInfo field)
+		{
+			FieldInfo tab = field.DeclaringType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(other => other != field && field.Name.StartsWith(other.Name) && field.FieldType.Name.EndsWith(field.Name.Substring(other.Name.Length)));
+			GameObject tabObject = tab?.GetValue(component) as GameObject ?? (tab?.GetValue(component) as Component)?.m_gameObject;
+			return (object)tabObject != null && tabObject.m_blank && _Groups(field.DeclaringType).Any(pair => pair.list.FieldType.GetGenericArguments()[0] == field.FieldType)
+				? tabObject.GetComponent(field.FieldType) : null;
+		}
 
 		private static object _Value(GameObject parent, FieldInfo field)
 		{
