@@ -76,32 +76,38 @@ public class MenuJobsTests : StandInTest
 		_Tap("BtnShop");
 		_Tap("m_btnGold");
 		_Tap("m_btnPurchase");
+		Assert.Equal("300", _Label("m_lblPrice"));
 		_Tap("m_btnPurchase");
 
 		Assert.Equal(10000 - 300, _Money());
 		Assert.Equal(4000, User.Int(m_user.Table("user_armor").Single()["armor_id"]));
 		Assert.Equal("Leather cap", _Label("m_lblProductName"));
 		Assert.Equal("9,700", _Label("m_gold"));
+		// the shop that the purchase's window reloads is the open one, none of its own
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<ShopMenuComponent>());
 
 		_Tap("m_btnOK");
 		_Tap("m_tabConsumptionItem");
 		_Tap("m_btnPurchase");
+		Assert.Equal("100", _Label("m_lblNeedCountValue"));
 		_Tap("m_btnPurchase");
 		Assert.Equal(10000 - 300 - 100, _Money());
 		Assert.Equal(1, User.Int(m_user.Table("user_item").Single(item => User.Int(item["item_id"]) == 6000)["count"]));
 
-		// the oak wand costs 500 gems: the stand-in refuses it and the game shows its error window
+		// the oak wand costs 500 gems, 100 held: the game's confirm offers no purchase, only its way back
 		_Tap("m_btnOK");
 		_Tap("m_btnGem");
 		_Tap("m_btnPurchase");
-		_Tap("m_btnPurchase");
-		Assert.Equal("not enough gems", _Label("Message"));
+		Assert.Equal("500", _Label("m_lblPrice"));
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "m_btnPurchase" && t.parent.name == "ShopEquipConfirmWindow(Clone)");
+		_Tap("m_btnConfirm");
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<ShopEquipConfirmWindow>());
 		Assert.Equal(100, _Gems());
 		Assert.Single(m_user.Table("user_weapon"), weapon => User.Int(weapon["weapon_id"]) == 5000);
 	}
 
-	// A black market offer is bought once: bought again, the stand-in refuses it and the game shows its error window;
-	// new offers cost gems.
+	// A black market offer is bought once: its row reads "Bought" at once, its button off; new offers cost gems and show
+	// at once.
 	[Fact]
 	public void ABlackMarketOfferIsBoughtOnceAndNewOffersCostGems()
 	{
@@ -109,21 +115,17 @@ public class MenuJobsTests : StandInTest
 		_Tap("m_btnPurchase");
 		_Tap("m_btnPurchase");
 		_Tap("m_btnOK");
-		int money = _Money();
-		int gems = _Gems();
-		_Tap("m_btnPurchase");
-		_Tap("m_btnPurchase");
 
-		Assert.Equal("the offer is not open", _Label("Message"));
-		Assert.Equal((money, gems), (_Money(), _Gems()));
+		Assert.Equal("Bought", _Label("m_btnLabel"));
+		Assert.False(UnityEngine.Object.FindObjectsOfType<MhtbButton>().Last(button => button.name == "m_btnPurchase").isEnabled);
 		Assert.Single(m_user.Table("user_black_market"), offer => User.Int(offer["status"]) == 1);
 
-		_Tap("PositiveButton");
-		_Tap("BtnShop");
+		int gems = _Gems();
 		_Tap("m_blackUpdate");
 		_Tap("PositiveButton");
 		Assert.Equal(gems - ShopApi.UPDATE_MARKET_GEMS, _Gems());
 		Assert.All(m_user.Table("user_black_market"), offer => Assert.Equal(0, User.Int(offer["status"])));
+		Assert.All(UnityEngine.Object.FindObjectsOfType<UILabel>().Where(label => label.name == "m_btnLabel"), label => Assert.Equal("Buy", label.text));
 	}
 
 	// Draws from master data's rates: five prizes twice, then one; each is the user's, paid in gems. A draw beyond the
