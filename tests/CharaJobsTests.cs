@@ -202,6 +202,21 @@ public class CharaJobsTests : StandInTest
 		Assert.Equal(9600, User.Int(m_user.Row["money"]));
 	}
 
+	// AlchemyMenuComponent from the host: the preselected Fire Flask made, the list shown again after its result, and the
+	// sword's recipe chosen from it and made with the key material held (a Silver Stick, chosen in its window)
+	[Fact]
+	public void AfterAFireFlaskIsMadeTheSwordsRecipeIsChosenFromTheListAndMade()
+	{
+		m_user.GiveItem(1, 1);
+		string screen = _Host("tap BtnAlchemy\nwait 90\ntap m_btnDoAlchemy\nwait 30\ntap m_btnConfirm\nwait 300\nscreen\ntap m_btnConfirm\nwait 60\n"
+			+ "tap m_recipeGrid/MenuItemWrapper(Clone)/MenuItem(Clone) 2\nwait 30\nscreen\ntap m_btnDoAlchemy\nwait 30\ntap m_btnFix\nwait 30\ntap m_btnConfirm\nwait 300\n");
+
+		Assert.Equal((9750, 2), (User.Int(m_user.Row["money"]), m_user.Table("user_weapon").Count(weapon => User.Int(weapon["weapon_id"]) == 1200)));
+		Assert.Contains("AlchemyResultWindow(Clone)/m_lblElementName: Fire Flask\n", screen);
+		Assert.Contains("AlchemyScene(Clone)/m_lblRecipeName: Iron Sword\n", screen);
+		Assert.DoesNotContain("WaitLoadingWindow", screen.Split("[screen] windows:").Last().Split('\n')[0]);
+	}
+
 	// BelongingsSkillFrameChangeWindow opens a frame for its stone; the ticket's skill goes only into an open frame;
 	// BelongingsDetailComponent draws a new correction value for its stone
 	[Fact]

@@ -623,6 +623,36 @@ namespace UnityEngine
 			return only;
 		}
 
+		/// <summary>
+		/// Whether the game's code puts the objects that it generates below the blank object (a grid, a slot): the object
+		/// stands for a field of a behaviour on its parent (or for an element of it) that the behaviour's class passes to a
+		/// SetParent, itself, its transform or its gameObject.
+		/// </summary>
+		internal static bool GeneratedBelow(GameObject asked)
+		{
+			const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			string element = asked.m_name.TrimEnd("0123456789".ToCharArray());
+			FieldInfo field = asked.m_transform.m_parent?.m_gameObject.m_components.Select(component => component.GetType().GetField(asked.m_name, fields)
+				?? component.GetType().GetField(element, fields)).FirstOrDefault(found => found != null && (found.Name == asked.m_name || found.FieldType.IsArray));
+			foreach (MethodBase method in field == null ? new MethodBase[0] : _Methods(field.DeclaringType))
+			{
+				List<Instruction> code = _Code(method);
+				for (int i = 0; i < code.Count; i++)
+				{
+					MethodInfo called = _Called(method, code[i]);
+					int pushed = called?.Name == "SetParent" || called?.Name == "set_parent" ? _Pusher(method, code, i, called.GetParameters().Length - 1) : -1;
+					string part = pushed < 0 ? null : _Called(method, code[pushed])?.Name;
+					pushed = part == "get_transform" || part == "get_gameObject" ? _Pusher(method, code, pushed, 0) : pushed;
+					pushed = pushed >= 0 && code[pushed].opCode.Name.StartsWith("ldelem") ? _Pusher(method, code, pushed, 1) : pushed;
+					if (pushed >= 0 && code[pushed].opCode == OpCodes.Ldfld && _Is(method, code[pushed], field))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		// the game's methods on the stack, innermost first, past the engine's own frames; none when the engine was
 		// called by another stand-in
 		private static List<MethodBase> _GameMethods()
