@@ -217,6 +217,18 @@ public class CharaJobsTests : StandInTest
 		Assert.DoesNotContain("WaitLoadingWindow", screen.Split("[screen] windows:").Last().Split('\n')[0]);
 	}
 
+	// BelongingsSkillDetailWindow from a weapon's skill icon in the belongings: the skill's range drawn on the 11 by 11 grid
+	[Fact]
+	public void TheSkillDetailFromTheBelongingsDrawsTheSkillsRange()
+	{
+		string screen = _Host("tap BtnInventory\nwait 90\ntap m_weaponBtn\nwait 10\ntap MenuItem(Clone)\nwait 10\ntap m_skillObjectList0/MenuSkill(Clone)\nwait 30\nscreen");
+
+		UILabel[] cells = GameObject.Find("BelongingsSkillDetailWindow(Clone)/m_gridRange").GetComponentsInChildren<UILabel>();
+		Assert.Equal(121, cells.Length);
+		Assert.Contains(cells, cell => cell.color.Equals(FSColorUtility.ToColor("#F7F310FF")));
+		Assert.Contains("BelongingsSkillDetailWindow(Clone)/Name: Spark\n", screen);
+	}
+
 	// BelongingsSkillFrameChangeWindow opens a frame for its stone; the ticket's skill goes only into an open frame;
 	// BelongingsDetailComponent draws a new correction value for its stone
 	[Fact]

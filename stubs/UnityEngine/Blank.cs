@@ -353,11 +353,11 @@ namespace UnityEngine
 			return _ListLength(method, code, list);
 		}
 
-		// the length that the code tells of the List loaded at code[load] (a local of the method, or a field read in any
-		// method of the class): the most Adds made to it one after another, or one past the highest constant index read
+		// the length that the code tells of the List loaded at code[load] (a local of the method, or a field read or set in
+		// any method of the class): the most Adds made to it one after another, or one past the highest index read
 		private static int _ListLength(MethodBase method, List<Instruction> code, int load)
 		{
-			bool isField = code[load].opCode == OpCodes.Ldfld;
+			bool isField = code[load].opCode == OpCodes.Ldfld || code[load].opCode == OpCodes.Stfld;
 			if (!isField && !_Local(code[load], "ldloc").HasValue)
 			{
 				return 0;
@@ -375,13 +375,49 @@ namespace UnityEngine
 				Func<int, bool> isList = at => at >= 0 && (isField ? body[at].opCode == OpCodes.Ldfld && _Is(other, body[at], field) : _Local(body[at], "ldloc") == _Local(code[load], "ldloc"));
 				for (int i = 0, run = 0; i + 2 < body.Count; i++)
 				{
-					int? index = isList(i) ? _Constant(body[i + 1]) : null;
-					length = Math.Max(length, index.HasValue && _Called(other, body[i + 2])?.Name == "get_Item" ? index.Value + 1 : 0);
+					length = Math.Max(length, isList(i) ? _IndexBound(other, body, i + 1) : 0);
 					run = _Called(other, body[i])?.Name == "Add" && isList(_Pusher(other, body, i, 1)) ? run + 1 : body[i].opCode.FlowControl == FlowControl.Cond_Branch || body[i].opCode.FlowControl == FlowControl.Branch ? 0 : run;
 					length = Math.Max(length, run);
 				}
 			}
 			return length;
+		}
+
+		// one past the highest index that the code reads a List at, computed from code[at] on up to its get_Item: a constant,
+		// or constants and the method's arguments added, subtracted and multiplied, each argument in the range of the
+		// constants that the method compares it with (a grid's cell at ((10 - y) * 11) + x, x and y from 0 to 10); 0 when
+		// the code computes it otherwise
+		private static int _IndexBound(MethodBase method, List<Instruction> code, int at)
+		{
+			Stack<(int low, int high)> values = new Stack<(int low, int high)>();
+			for (; at < code.Count && _Called(method, code[at])?.Name != "get_Item"; at++)
+			{
+				int? constant = _Constant(code[at]);
+				List<int> compared = _Argument(code[at]) is int argument ? _Compared(code, argument) : new List<int>();
+				string op = code[at].opCode.Name;
+				if (constant.HasValue || compared.Count > 0)
+				{
+					values.Push(constant.HasValue ? (constant.Value, constant.Value) : (compared.Min(), compared.Max()));
+					continue;
+				}
+				if (values.Count < 2 || (op != "add" && op != "sub" && op != "mul"))
+				{
+					return 0;
+				}
+				(int low, int high) b = values.Pop(), a = values.Pop();
+				int[] products = { a.low * b.low, a.low * b.high, a.high * b.low, a.high * b.high };
+				values.Push(op == "add" ? (a.low + b.low, a.high + b.high) : op == "sub" ? (a.low - b.high, a.high - b.low) : (products.Min(), products.Max()));
+			}
+			return at < code.Count && values.Count == 1 ? values.Peek().high + 1 : 0;
+		}
+
+		// the constants that the method compares its argument with (ldc n, ldarg k or ldarg k, ldc n, then a comparison)
+		private static List<int> _Compared(List<Instruction> code, int argument)
+		{
+			Func<int, bool> compares = j => j < code.Count && (code[j].opCode.FlowControl == FlowControl.Cond_Branch || new[] { "cgt", "clt", "ceq", "cgt.un", "clt.un" }.Contains(code[j].opCode.Name));
+			return Enumerable.Range(1, Math.Max(0, code.Count - 2)).Where(j => _Argument(code[j]) == argument)
+				.Select(j => _Constant(code[j - 1]) is int before && compares(j + 1) ? before : _Constant(code[j + 1]) is int after && compares(j + 2) ? after : (int?)null)
+				.Where(n => n.HasValue).Select(n => n.Value).ToList();
 		}
 
 		// the place after the loads of one value from code[at] on: a constant or a local, or this and the fields down to it
@@ -490,6 +526,29 @@ namespace UnityEngine
 				argument = forwarded.Value;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The length that the class of the calling game method reads the List field to in which that method keeps the
+		/// behaviours it asked for (field = new List&lt;T&gt;(grid.GetComponentsInChildren&lt;T&gt;()): a grid's cells, read at their
+		/// place). 0 when it keeps them in none, or the code does not say.
+		/// </summary>
+		internal static int KeptLength()
+		{
+			StackFrame frame = new StackTrace(2, false).GetFrames().FirstOrDefault(f => f.GetMethod()?.Module.Assembly != typeof(Object).Assembly || f.GetMethod().DeclaringType?.Namespace != "UnityEngine");
+			MethodBase method = frame?.GetMethod();
+			List<Instruction> code = method == null || method.Module.Assembly == typeof(Object).Assembly ? new List<Instruction>() : _Code(method);
+			// the call where the frame's statement starts (as for NameSought), and the field that its result is stored in
+			int call = -1;
+			for (int i = 0; i < code.Count; i++)
+			{
+				if (_Called(method, code[i])?.Name == "GetComponentsInChildren" && (call < 0 || code[call].offset < frame.GetILOffset()))
+				{
+					call = i;
+				}
+			}
+			int stored = call < 0 ? -1 : Enumerable.Range(call + 1, 2).FirstOrDefault(j => j < code.Count && code[j].opCode == OpCodes.Stfld, -1);
+			return stored < 0 ? 0 : _ListLength(method, code, stored);
 		}
 
 		/// <summary>

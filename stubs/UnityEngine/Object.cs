@@ -661,11 +661,12 @@ namespace UnityEngine
 				_CollectInChildren(list, includeInactive);
 			}
 			// a blank object asked for the behaviours below it has one, as for one behaviour (GetComponentInChildren), or
-			// one below it for each name that the game's code tells them apart by; none of the prefabs that the game generates
-			// below it (a grid's icons, a slot's)
+			// one below it for each name that the game's code tells them apart by, or for each place that it reads the List
+			// it keeps them in at (a grid's cells); none of the prefabs that the game generates below it (a grid's icons, a slot's)
 			if (list.Count == 0 && m_blank && !_Items(typeof(T)) && !(Blank.IsPrefabScript(typeof(T)) && Blank.GeneratedBelow(this)) && Blank.CanAdd(typeof(T), this) && (includeInactive || activeInHierarchy))
 			{
 				List<string> names = Blank.NamesCompared();
+				names = names.Count == 0 ? Enumerable.Range(0, Blank.KeptLength()).Select(i => typeof(T).Name + i).ToList() : names;
 				list.AddRange(names.Count == 0 ? new[] { (T)(object)_AddComponent(typeof(T), true) } : names.Select(name => (T)(object)Blank.Child(this, name)._AddComponent(typeof(T), true)));
 			}
 			return list.ToArray();
