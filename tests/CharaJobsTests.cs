@@ -203,11 +203,10 @@ public class CharaJobsTests : StandInTest
 	}
 
 	// AlchemyMenuComponent from the host: the preselected Fire Flask made, the list shown again after its result, and the
-	// sword's recipe chosen from it and made with the key material held (a Silver Stick, chosen in its window)
+	// sword's recipe chosen from it and made with the new user's key material (a Silver Stick, chosen in its window)
 	[Fact]
 	public void AfterAFireFlaskIsMadeTheSwordsRecipeIsChosenFromTheListAndMade()
 	{
-		m_user.GiveItem(1, 1);
 		string screen = _Host("tap BtnAlchemy\nwait 90\ntap m_btnDoAlchemy\nwait 30\ntap m_btnConfirm\nwait 300\nscreen\ntap m_btnConfirm\nwait 60\n"
 			+ "tap m_recipeGrid/MenuItemWrapper(Clone)/MenuItem(Clone) 2\nwait 30\nscreen\ntap m_btnDoAlchemy\nwait 30\ntap m_btnFix\nwait 30\ntap m_btnConfirm\nwait 300\n");
 

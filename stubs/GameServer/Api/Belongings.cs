@@ -9,7 +9,7 @@ namespace GameServer
 	public partial class User
 	{
 		/// <summary>What a new user starts with besides the heroes: a spare sword, head and body armour, materials,
-		/// the stones of a skill frame and of a correction value, a skill ticket, two recipes.</summary>
+		/// the stones of a skill frame and of a correction value, a skill ticket, two recipes and the sword's key material.</summary>
 		private void _GiveStarterBelongings()
 		{
 			AddRow("user_weapon", new Dictionary<string, object> {
@@ -28,6 +28,7 @@ namespace GameServer
 			GiveItem(BelongingsApi.FRAME_ITEM_ID, 1);
 			GiveItem(BelongingsApi.CORRECTION_ITEM_ID, 2);
 			GiveItem(10100, 1);
+			GiveItem(1, 1);
 			AddRow("user_recipe", new Dictionary<string, object> { { "recipe_id", 2 } });
 			AddRow("user_recipe", new Dictionary<string, object> { { "recipe_id", 1 } });
 		}
