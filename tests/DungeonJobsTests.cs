@@ -122,12 +122,19 @@ public class DungeonJobsTests : StandInTest
 	{
 		_Start();
 		_Play(_PlayerWaitsForInput);
+		CharacterCtrl hero = BattleStateManager.GetInstance().GetCurrentCharacter();
 		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
 		int hp = enemy.GetStatus().GetHpValue();
 
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
 
 		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+		// the hit's number: the hero's attack, swung from its deflection to full (half again on a critical), by the
+		// weapon attack's damage row's factor (group 1: rate_min to rate_max), then against the enemy's defence
+		DamageParam row = ParameterManager.GetInstance().GetDamageParamListByGroupId(1).Single();
+		Func<float, float> hit = attack => attack * attack / (attack + enemy.GetPhisicalDefense());
+		float power = hero.GetPhisicalPower();
+		Assert.InRange(UnityEngine.Object.FindObjectsOfType<DamageHudComponent>().Single().Info.value, hit(power * hero.GetDeflection() * row.rate_min) - 1, hit(power * 1.5f * row.rate_max) + 1);
 	}
 
 	// The user's own hero as the party's leader, for a stage past the tutorial.
