@@ -267,18 +267,30 @@ public class DungeonJobsTests : StandInTest
 		}
 	}
 
-	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
-	// so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of the user's ad
-	// continues; its movie (downloaded blank) runs the game's 15 s, seen to the end, and the party comes back; the leader
-	// falls again and retires.
+	// the leader waiting, turn after turn, until the enemy's bites strike it down
+	private static void _WaitUntilFelled()
+	{
+		Func<bool> over = () => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any();
+		for (int turn = 0; turn < 10 && !over(); turn++)
+		{
+			_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+			_Play(() => !_PlayerWaitsForInput());
+			_Play(() => over() || _PlayerWaitsForInput());
+		}
+		Assert.True(over());
+	}
+
+	// Game over: the leader waits, turn after turn, and the enemy's AI strikes it down. A continue costs more gems than
+	// the user has, so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of
+	// the user's ad continues; its movie (downloaded blank) runs the game's 15 s, seen to the end, and the party comes
+	// back; the leader falls again and retires.
 	[Fact]
 	public void TheLeaderFallsTheGemContinueIsRefusedTheAdContinueRevivesThenTheStageFails()
 	{
 		_Start();
 		_Play(_PlayerWaitsForInput);
 
-		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
-		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
+		_WaitUntilFelled();
 		UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Single().MagicStoneContinue();
 		_Frame();
 		_Tap("NegativeButton");
@@ -287,8 +299,7 @@ public class DungeonJobsTests : StandInTest
 		_Play(_PlayerWaitsForInput);
 		Assert.Equal(2, User.Int(m_user.Row["ad_continue_count"]));
 		Assert.Equal(1, m_user.AdsSeen);
-		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
-		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
+		_WaitUntilFelled();
 		_Tap("m_ratireBtnHandler");
 
 		_Play(() => m_user.PlayingStageId == 0);
