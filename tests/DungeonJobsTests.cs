@@ -19,7 +19,7 @@ public class DungeonJobsTests : StandInTest
 	{
 		// the dungeon's asset bundles as the resource download stores them, blank (models, textures)
 		Directory.CreateDirectory(m_data);
-		foreach (string bundle in new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" })
+		foreach (string bundle in new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations", "sfx0034500" })
 		{
 			File.WriteAllBytes(Path.Combine(m_data, bundle + ".unity3d"), new byte[0]);
 		}
