@@ -171,6 +171,7 @@ public class MenuJobsTests : StandInTest
 		Assert.Equal("2", _Label("m_unreceivedPermanentCountLabel"));
 		_Tap("m_acceptBtn");
 		Assert.Equal(10000 + 1000, _Money());
+		Assert.Equal("Gold ×1000", _Label("m_lblItemName"));
 		_Tap("m_btnConfirm");
 		_Tap("m_permanentBtn");
 		_Tap("m_allReceibeBtn");
