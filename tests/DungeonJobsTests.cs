@@ -19,7 +19,7 @@ public class DungeonJobsTests : StandInTest
 	{
 		// the dungeon's asset bundles as the resource download stores them, blank (models, textures)
 		Directory.CreateDirectory(m_data);
-		foreach (string bundle in new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" })
+		foreach (string bundle in new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations", "sfx0034500" })
 		{
 			File.WriteAllBytes(Path.Combine(m_data, bundle + ".unity3d"), new byte[0]);
 		}
@@ -122,12 +122,19 @@ public class DungeonJobsTests : StandInTest
 	{
 		_Start();
 		_Play(_PlayerWaitsForInput);
+		CharacterCtrl hero = BattleStateManager.GetInstance().GetCurrentCharacter();
 		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
 		int hp = enemy.GetStatus().GetHpValue();
 
 		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
 
 		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+		// the hit's number: the hero's attack, swung from its deflection to full (half again on a critical), by the
+		// weapon attack's damage row's factor (group 1: rate_min to rate_max), then against the enemy's defence
+		DamageParam row = ParameterManager.GetInstance().GetDamageParamListByGroupId(1).Single();
+		Func<float, float> hit = attack => attack * attack / (attack + enemy.GetPhisicalDefense());
+		float power = hero.GetPhisicalPower();
+		Assert.InRange(UnityEngine.Object.FindObjectsOfType<DamageHudComponent>().Single().Info.value, hit(power * hero.GetDeflection() * row.rate_min) - 1, hit(power * 1.5f * row.rate_max) + 1);
 	}
 
 	// The user's own hero as the party's leader, for a stage past the tutorial.
@@ -260,18 +267,30 @@ public class DungeonJobsTests : StandInTest
 		}
 	}
 
-	// Game over: the leader waits and the enemy's AI strikes it down. A continue costs more gems than the user has,
-	// so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of the user's ad
-	// continues; its movie (downloaded blank) runs the game's 15 s, seen to the end, and the party comes back; the leader
-	// falls again and retires.
+	// the leader waiting, turn after turn, until the enemy's bites strike it down
+	private static void _WaitUntilFelled()
+	{
+		Func<bool> over = () => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any();
+		for (int turn = 0; turn < 10 && !over(); turn++)
+		{
+			_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+			_Play(() => !_PlayerWaitsForInput());
+			_Play(() => over() || _PlayerWaitsForInput());
+		}
+		Assert.True(over());
+	}
+
+	// Game over: the leader waits, turn after turn, and the enemy's AI strikes it down. A continue costs more gems than
+	// the user has, so the game offers the gem shop instead (declined here) and takes none. The ad button takes one of
+	// the user's ad continues; its movie (downloaded blank) runs the game's 15 s, seen to the end, and the party comes
+	// back; the leader falls again and retires.
 	[Fact]
 	public void TheLeaderFallsTheGemContinueIsRefusedTheAdContinueRevivesThenTheStageFails()
 	{
 		_Start();
 		_Play(_PlayerWaitsForInput);
 
-		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
-		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
+		_WaitUntilFelled();
 		UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Single().MagicStoneContinue();
 		_Frame();
 		_Tap("NegativeButton");
@@ -280,8 +299,7 @@ public class DungeonJobsTests : StandInTest
 		_Play(_PlayerWaitsForInput);
 		Assert.Equal(2, User.Int(m_user.Row["ad_continue_count"]));
 		Assert.Equal(1, m_user.AdsSeen);
-		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
-		_Play(() => UnityEngine.Object.FindObjectsOfType<GameOverComponent>().Any());
+		_WaitUntilFelled();
 		_Tap("m_ratireBtnHandler");
 
 		_Play(() => m_user.PlayingStageId == 0);
