@@ -116,7 +116,7 @@ public class GameServerTests : StandInTest
 	}
 
 	// The tutorial's last step: the hero choice (CharaSelectMenuComponent, a hero in each of its two phases, then the
-	// confirmation) makes them the user's heroes, with their weapons, stories and party, and ends the tutorial.
+	// confirmation) makes them the user's heroes, with their weapons, stories and parties (the normal one and the AI one), and ends the tutorial.
 	[Fact]
 	public void TheTutorialsHeroChoiceGivesTheUserItsHeroesAndPartyAndEndsTheTutorial()
 	{
@@ -131,7 +131,7 @@ public class GameServerTests : StandInTest
 		_RunUntil(() => user.Table("user_party").Count > 0);
 		Assert.Equal(new[] { 1000000, 1000800 }, user.Table("user_hero").Select(hero => User.Int(hero["hero_id"])));
 		Assert.All(user.Table("user_hero"), hero => Assert.Contains(user.Table("user_weapon"), weapon => weapon["id"].Equals(hero["user_weapon_id"])));
-		Assert.Equal(1000000, User.Int(user.Table("user_party")[0]["leader_hero_id"]));
+		Assert.Equal(new[] { (1, 1000000), (2, 1000000) }, user.Table("user_party").Select(party => (User.Int(party["party_number"]), User.Int(party["leader_hero_id"]))));
 		Assert.Equal(TutorialApi.TUTORIAL_END, User.Int(user.Row["tutorial_chapter"]));
 		Assert.Equal(2, user.Table("user_hero_story").Count(story => User.Int(story["status"]) == 0));
 	}

@@ -24,7 +24,7 @@ public class OnlineJobsTests : StandInTest
 	// the frames, with the game's update as MainScript.Update runs it
 	private static void _RunUntil(Func<bool> done, int seconds = 20) => Frames.RunUntil(done, () => { GameManager.GetInstance()?.Update(); PlayerLoop.RunFrame(); }, seconds);
 
-	// A user past the tutorial and its heroes' first stories, with a party of two heroes and the battles open (the dungeons 200300 and 200500 begun).
+	// A user past the tutorial and its heroes' first stories, with its two parties (normal and AI) of two heroes and the battles open (the dungeons 200300 and 200500 begun).
 	private static User _Player(string name)
 	{
 		User user = Users.SignUp(name + Guid.NewGuid().ToString("N").Substring(0, 8), "secret1", name, 1);
@@ -32,7 +32,10 @@ public class OnlineJobsTests : StandInTest
 		user.AddHero(1000000);
 		user.AddHero(1000800);
 		user.Table("user_hero_story").ForEach(story => story["status"] = 1);
-		user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
+		foreach (int number in new[] { TutorialApi.PARTY_NORMAL, TutorialApi.PARTY_AI })
+		{
+			user.AddRow("user_party", new Dictionary<string, object> { { "party_number", number }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
+		}
 		user.AddRow("user_dungeon", new Dictionary<string, object> { { "dungeon_id", 200300 }, { "status", 1 } });
 		user.AddRow("user_dungeon", new Dictionary<string, object> { { "dungeon_id", 200500 }, { "status", 1 } });
 		return user;

@@ -119,7 +119,7 @@ namespace GameServer
 		{
 			int stageId = User.Int(request.Form.GetValueOrDefault("dungeon_stage_id"));
 			_Stage(stageId);
-			if (_Party(request.User) == null)
+			if (_Party(request.User, BATTLE_TYPE_AUTO) == null)
 			{
 				throw new ApiException(ApiException.TO_TOP, "no party");
 			}
@@ -213,7 +213,7 @@ namespace GameServer
 		// the seats left, from the other users that have a party, the highest id (the latest) first
 		private static void _Fill(Room room)
 		{
-			foreach (User other in Users.All().Where(user => !room.Seats.Contains(user.Id) && _Party(user) != null).OrderByDescending(user => user.Id).Take(SEATS - room.Seats.Count))
+			foreach (User other in Users.All().Where(user => !room.Seats.Contains(user.Id) && _Party(user, room.BattleType) != null).OrderByDescending(user => user.Id).Take(SEATS - room.Seats.Count))
 			{
 				room.Seats.Add(other.Id);
 			}
@@ -248,22 +248,24 @@ namespace GameServer
 			{
 				User user = Users.ById(id);
 				order.Add(new Dictionary<string, object> { { "user_id", id }, { "order", order.Count + 1 }, { "rating", Rating(user, room.BattleType) } });
-				users[id.ToString()] = _UserData(user);
+				users[id.ToString()] = _UserData(user, room.BattleType);
 			}
 			return new Dictionary<string, object> {
 				{ "online_matching_id", room.Id }, { "map_data", JsonSerializer.Deserialize<JsonElement>((string)map["map_data"]) }, { "dungeon_stage_floor", floor },
 				{ "action_order_list", order }, { "user_data_list", users } };
 		}
 
-		private static Dictionary<string, object> _Party(User user)
+		// the auto battle plays each seat's AI party (the party screen's in its mode), the online battle the normal party
+		private static Dictionary<string, object> _Party(User user, int battleType)
 		{
-			return user.Table("user_party").FirstOrDefault(party => User.Int(party["party_number"]) == 1);
+			int number = battleType == BATTLE_TYPE_AUTO ? TutorialApi.PARTY_AI : TutorialApi.PARTY_NORMAL;
+			return user.Table("user_party").FirstOrDefault(party => User.Int(party["party_number"]) == number);
 		}
 
 		// a user's party, its heroes and their equipment, as BattleHeroBuilder reads them
-		private static Dictionary<string, object> _UserData(User user)
+		private static Dictionary<string, object> _UserData(User user, int battleType)
 		{
-			Dictionary<string, object> party = _Party(user);
+			Dictionary<string, object> party = _Party(user, battleType);
 			int[] heroIds = { User.Int(party["leader_hero_id"]), User.Int(party["first_party_hero_id"]), User.Int(party["second_party_hero_id"]) };
 			List<Dictionary<string, object>> heroes = user.Table("user_hero").Where(hero => heroIds.Contains(User.Int(hero["hero_id"]))).ToList();
 			Dictionary<string, object> data = new Dictionary<string, object> {

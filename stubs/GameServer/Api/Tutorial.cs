@@ -13,6 +13,9 @@ namespace GameServer
 		public const int TUTORIAL_END = 5;
 		// a weapon has four action skills (UserWeaponParam.action_skill_id_1 to _4)
 		private const int MAX_SKILL_FRAMES = 4;
+		/// <summary>The party numbers, PartyMenuDefines.PARTY_TYPE's values: the party played by hand, and the auto battle's.</summary>
+		public const int PARTY_NORMAL = 1;
+		public const int PARTY_AI = 2;
 
 		/// <summary>The tutorial's stages, one a chapter from the first (TutorialHelper's PHASE1 and PHASE2).</summary>
 		private static readonly int[] TUTORIAL_STAGES = { 200110, 200120 };
@@ -34,7 +37,7 @@ namespace GameServer
 			return new Dictionary<string, object> { { "user", request.User.Row } };
 		}
 
-		/// <summary>The two heroes chosen become the user's first heroes and party, and the tutorial ends.</summary>
+		/// <summary>The two heroes chosen become the user's first heroes and parties, and the tutorial ends.</summary>
 		[Api("api/tutorial/select_hero")]
 		public static object SelectHero(Request request)
 		{
@@ -48,9 +51,13 @@ namespace GameServer
 			{
 				user.AddHero(heroId);
 			}
-			user.AddRow("user_party", new Dictionary<string, object> {
-				{ "party_number", 1 }, { "leader_hero_id", heroIds[0] },
-				{ "first_party_hero_id", heroIds.ElementAtOrDefault(1) }, { "second_party_hero_id", heroIds.ElementAtOrDefault(2) } });
+			// the party screen reads one party a party type (PartyMenuDefines.PARTY_TYPE: 1 normal, 2 AI), both of these heroes
+			foreach (int number in new[] { PARTY_NORMAL, PARTY_AI })
+			{
+				user.AddRow("user_party", new Dictionary<string, object> {
+					{ "party_number", number }, { "leader_hero_id", heroIds[0] },
+					{ "first_party_hero_id", heroIds.ElementAtOrDefault(1) }, { "second_party_hero_id", heroIds.ElementAtOrDefault(2) } });
+			}
 			user.Row["tutorial_chapter"] = TUTORIAL_END;
 			return new Dictionary<string, object> {
 				{ "user", user.Row }, { "user_hero_list", user.Table("user_hero") }, { "user_weapon_list", user.Table("user_weapon") }, { "user_party_list", user.Table("user_party") } };
