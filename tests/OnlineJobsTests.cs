@@ -158,6 +158,27 @@ public class OnlineJobsTests : StandInTest
 		Assert.All(new[] { other, dan, eve }, user => Assert.Equal(0, OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
 	}
 
+	// A battle's unlock tutorial on the main menu, from the host (the user's last start saw the battle locked): its alert
+	// and message, the battle menu's button it highlights (the battle it unlocks), and that battle's party screen, built
+	// (the auto battle's is the AI party's) with the tutorial's next message.
+	[Theory]
+	[InlineData("KEY_LAST_STATE_UNLOCKED_AUTO_BATTLE", "The auto battle is open!", 1, "Auto Arena: Four Corners", "in the auto battle your heroes fight by themselves.")]
+	[InlineData("KEY_LAST_STATE_UNLOCKED_MULTI_BATTLE", "Battles against other players are open!", 2, "Arena: Four Corners", "against the other players.")]
+	public void AnUnlockTutorialHighlightsTheBattleItUnlocksAndOpensItsPartyScreen(string key, string alert, int button, string title, string partyMessage)
+	{
+		User ann = _Player("Ann");
+		SaveDataUtility.SetBool(key + "_" + ann.Id, false);
+
+		string[] screens = _Host(ann, "wait 60\nscreen\ntap PositiveButton\nwait 60\nscreen\ntap m_btn\nwait 30\ntap BtnBattle\nwait 120\ntap m_btn\nwait 30\nscreen\n"
+			+ "tap m_battleButtons/BattleMenuButton(Clone) " + button + "\nwait 90\nscreen\n").Split("[screen] scene ");
+		Assert.Contains("CommonAlertWindow(Clone)/Message: " + alert + "\n", screens[1]);
+		Assert.Contains("TutorialMessage(Clone)/m_messageLabel: A new dungeon has opened", screens[2]);
+		Assert.Contains("TutorialWindow(Clone)/m_childGroup/BattleMenuButton(Clone)(Clone)/m_title: " + title + "\n", screens[3]);
+		Assert.Contains(partyMessage + "\n", screens[4]);
+		Assert.Contains("button m_startButton\n", screens[4]);
+		Assert.DoesNotContain("WaitLoading", screens[4]);
+	}
+
 	// the online battle server stand-in on a free port, which the game server stand-in gives as the node's address
 	private static Process _OnlineServer()
 	{
