@@ -24,7 +24,7 @@ public class OnlineJobsTests : StandInTest
 	// the frames, with the game's update as MainScript.Update runs it
 	private static void _RunUntil(Func<bool> done, int seconds = 20) => Frames.RunUntil(done, () => { GameManager.GetInstance()?.Update(); PlayerLoop.RunFrame(); }, seconds);
 
-	// A user past the tutorial and its heroes' first stories, with a party of two heroes and the battles open (the dungeons 200300 and 200500 begun).
+	// A user past the tutorial and its heroes' first stories, with its two parties (normal and AI) of two heroes and the battles open (the dungeons 200300 and 200500 begun).
 	private static User _Player(string name)
 	{
 		User user = Users.SignUp(name + Guid.NewGuid().ToString("N").Substring(0, 8), "secret1", name, 1);
@@ -32,7 +32,10 @@ public class OnlineJobsTests : StandInTest
 		user.AddHero(1000000);
 		user.AddHero(1000800);
 		user.Table("user_hero_story").ForEach(story => story["status"] = 1);
-		user.AddRow("user_party", new Dictionary<string, object> { { "party_number", 1 }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
+		foreach (int number in new[] { TutorialApi.PARTY_NORMAL, TutorialApi.PARTY_AI })
+		{
+			user.AddRow("user_party", new Dictionary<string, object> { { "party_number", number }, { "leader_hero_id", 1000000 }, { "first_party_hero_id", 1000800 }, { "second_party_hero_id", 0 } });
+		}
 		user.AddRow("user_dungeon", new Dictionary<string, object> { { "dungeon_id", 200300 }, { "status", 1 } });
 		user.AddRow("user_dungeon", new Dictionary<string, object> { { "dungeon_id", 200500 }, { "status", 1 } });
 		return user;
@@ -153,6 +156,27 @@ public class OnlineJobsTests : StandInTest
 		int rank = Enumerable.Range(1, 4).Single(place => User.Int(record["rank_" + place]) == 1);
 		Assert.Equal(Math.Max(0, OnlineApi.RATING_STEP * (5 - 2 * rank)), OnlineApi.Rating(ann, OnlineApi.BATTLE_TYPE_AUTO));
 		Assert.All(new[] { other, dan, eve }, user => Assert.Equal(0, OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
+	}
+
+	// A battle's unlock tutorial on the main menu, from the host (the user's last start saw the battle locked): its alert
+	// and message, the battle menu's button it highlights (the battle it unlocks), and that battle's party screen, built
+	// (the auto battle's is the AI party's) with the tutorial's next message.
+	[Theory]
+	[InlineData("KEY_LAST_STATE_UNLOCKED_AUTO_BATTLE", "The auto battle is open!", 1, "Auto Arena: Four Corners", "in the auto battle your heroes fight by themselves.")]
+	[InlineData("KEY_LAST_STATE_UNLOCKED_MULTI_BATTLE", "Battles against other players are open!", 2, "Arena: Four Corners", "against the other players.")]
+	public void AnUnlockTutorialHighlightsTheBattleItUnlocksAndOpensItsPartyScreen(string key, string alert, int button, string title, string partyMessage)
+	{
+		User ann = _Player("Ann");
+		SaveDataUtility.SetBool(key + "_" + ann.Id, false);
+
+		string[] screens = _Host(ann, "wait 60\nscreen\ntap PositiveButton\nwait 60\nscreen\ntap m_btn\nwait 30\ntap BtnBattle\nwait 120\ntap m_btn\nwait 30\nscreen\n"
+			+ "tap m_battleButtons/BattleMenuButton(Clone) " + button + "\nwait 90\nscreen\n").Split("[screen] scene ");
+		Assert.Contains("CommonAlertWindow(Clone)/Message: " + alert + "\n", screens[1]);
+		Assert.Contains("TutorialMessage(Clone)/m_messageLabel: A new dungeon has opened", screens[2]);
+		Assert.Contains("TutorialWindow(Clone)/m_childGroup/BattleMenuButton(Clone)(Clone)/m_title: " + title + "\n", screens[3]);
+		Assert.Contains(partyMessage + "\n", screens[4]);
+		Assert.Contains("button m_startButton\n", screens[4]);
+		Assert.DoesNotContain("WaitLoading", screens[4]);
 	}
 
 	// the online battle server stand-in on a free port, which the game server stand-in gives as the node's address
