@@ -405,16 +405,18 @@ namespace UnityEngine
 	}
 
 	// Holds the state it is told to play and its parameters. With no controller's graph here there are no transitions,
-	// every state lasts one second, and a state's tag is taken to be its name. On an animator whose Idle state has
-	// been played (a character's), a state played by name goes back to Idle when its second has run, as a
-	// character controller's one-shot states (an item's use, a skill's action) leave for idle at their exit time.
+	// every state lasts one second, and a state's tag is taken to be its name. Before any state is played, the
+	// (unnamed) default state runs from the animator's making, as a controller's entry state does, so a blank effect's
+	// animator plays through once. On an animator whose Idle state has been played (a character's), a state played by
+	// name goes back to Idle when its second has run, as a character controller's one-shot states (an item's use, a
+	// skill's action) leave for idle at their exit time.
 	public class Animator : Behaviour
 	{
 		private const float StateLength = 1f;
 
 		private string m_state;
 		private float m_stateNormalizedTime;
-		private float m_stateSince;
+		private float m_stateSince = Time.time;
 		private float m_speed = 1f;
 		private bool m_hasIdle;
 		private readonly Dictionary<string, int> m_integers = new Dictionary<string, int>();
@@ -469,15 +471,13 @@ namespace UnityEngine
 			{
 				Play("Idle", layerIndex, 0f);
 			}
-			AnimatorStateInfo info = new AnimatorStateInfo();
+			AnimatorStateInfo info = new AnimatorStateInfo { m_normalizedTime = _NormalizedTime(), m_length = StateLength };
 			if (m_state != null)
 			{
 				string shortName = m_state.Substring(m_state.LastIndexOf('.') + 1);
 				info.m_fullPathHash = StringToHash(m_state.Contains(".") ? m_state : "Base Layer." + m_state);
 				info.m_shortNameHash = StringToHash(shortName);
 				info.m_tagHash = StringToHash(shortName);
-				info.m_normalizedTime = _NormalizedTime();
-				info.m_length = StateLength;
 			}
 			return info;
 		}
@@ -592,6 +592,7 @@ namespace UnityEngine
 	}
 
 	// No particles are made: a system that plays is alive for Unity's default duration of 5 s, or for good when it loops.
+	// It loops only when told to: the systems here are a blank effect's, which stands for a one-shot effect.
 	public class ParticleSystem : Component
 	{
 		private const float Duration = 5f;
@@ -602,7 +603,7 @@ namespace UnityEngine
 		private float m_since;
 
 		public ParticleSystemScalingMode scalingMode { get; set; } = ParticleSystemScalingMode.Local;
-		public bool loop { get; set; } = true;
+		public bool loop { get; set; }
 		public bool isPaused => m_paused;
 
 		private float _Elapsed() => m_paused ? m_elapsed : m_elapsed + (Time.time - m_since);
