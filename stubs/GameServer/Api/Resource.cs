@@ -24,8 +24,14 @@ namespace GameServer
 			{ "sm0000001.sm", "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}" },
 			{ "sm0000002.sm", "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [{\"Id\": 431, \"Values\": []}, {\"Id\": 0, \"Values\": []}], \"FlowList\": []}]}" },
 			{ "ae_attack.ae", "{\"eventList\": [{\"actionId\": 5, \"begin\": 0, \"end\": 0}]}" } };
-		// the online and auto battles' models, maps, panels, effects and sounds (a user past the tutorial gets the main phase's files only)
-		private static readonly string[] s_battleFiles = { "sfx0009400", "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002", "bgm_m04", "game_start", "map0000000", "sfx0035100", "sfx0036600", "sfx0037200", "so0000202", "so0000247", "congratulations", "so0000251", "bgm_m05", "map0000100", "pa8000000", "pa8000001", "pa8000002", "pa8000003", "sfx0028300", "so0000123" };
+		// the online and auto battles' models, maps, panels and sounds (a user past the tutorial gets the main phase's files only)
+		private static readonly string[] s_battleFiles = { "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002", "bgm_m04", "game_start", "map0000000", "so0000202", "so0000247", "congratulations", "so0000251", "bgm_m05", "map0000100", "pa8000000", "pa8000001", "pa8000002", "pa8000003", "so0000123" };
+
+		// their effects, by id (SfxCtrl's bundle: "sfx" and the id in seven digits): the results' light, a unit's appearance and circle, the
+		// tarot's vortex, the awards (GameAwardComponent), the marker (ChrUIManipurator), the damages ChrDamageActionCtrl picks from
+		// (FSRandom.Range leaves the last out), a point gained and its landing (BattleUIComponent), a unit's disappearance (CharacterCtrl)
+		// and the rank up (BattleResultComponent)
+		private static readonly int[] s_battleSfxIds = { 9400, 35100, 36600, 37200, 28300, 28400, 28500, 28600, 28700, 27600, 27700, 9500, 10600, 11000, 29900, 29800, 35140, 35900 };
 
 		// each file's id is its place in the list
 		private static List<(int phase, string name)> _Files()
@@ -36,7 +42,7 @@ namespace GameServer
 			files.AddRange(new[] { "c3000800", "pa0000001", "obj7000000", "body_001", "head_001", "map0000001", "en9000001", "game_start", "levelup_roulette", "congratulations" }.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(s_dataFiles.Keys.Select(name => (PHASE_TUTORIAL, name)));
 			files.AddRange(MasterData.Rows("hero_story").Select(row => row.GetValueOrDefault("resource_name")?.ToString()).Where(name => !string.IsNullOrEmpty(name)).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
-			files.AddRange(s_battleFiles.Concat(s_dataFiles.Keys).Select(name => (PHASE_TUTORIAL + 1, name)));
+			files.AddRange(s_battleFiles.Concat(s_battleSfxIds.Select(id => "sfx" + id.ToString("0000000"))).Concat(s_dataFiles.Keys).Select(name => (PHASE_TUTORIAL + 1, name)));
 			// the ads' movies, then each hero's own body and head (a party of the user's heroes after the tutorial)
 			files.AddRange(MasterData.Rows("ad").Select(AdApi.MovieName).Distinct().Select(name => (PHASE_TUTORIAL + 1, name)));
 			files.AddRange(MasterData.Rows("hero").SelectMany(row => new[] { row["initial_body_model"].ToString(), row["initial_head_model"].ToString() }).Distinct().Where(name => files.All(file => file.Item2 != name)).Select(name => (PHASE_TUTORIAL + 1, name)).ToList());
