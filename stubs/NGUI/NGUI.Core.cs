@@ -444,13 +444,17 @@ public class UISprite : UIBasicSprite
 		}
 	}
 
-	/// <summary>The atlas entry named by spriteName; with no name, the atlas's first sprite, whose name is then taken.</summary>
+	/// <summary>
+	/// The atlas entry named by spriteName; with no name, the atlas's first sprite, whose name is then taken. A blank
+	/// sprite (its prefab's atlas is not here) draws from a blank atlas.
+	/// </summary>
 	public UISpriteData GetAtlasSprite()
 	{
-		if (mAtlas == null) return null;
-		if (!string.IsNullOrEmpty(mSpriteName)) return mAtlas.GetSprite(mSpriteName);
-		if (mAtlas.spriteList.Count == 0) return null;
-		UISpriteData sp = mAtlas.spriteList[0];
+		UIAtlas atlas = mAtlas != null ? mAtlas : gameObject.m_blank ? Resources.Load<UIAtlas>("UIAtlas") : null;
+		if (atlas == null) return null;
+		if (!string.IsNullOrEmpty(mSpriteName)) return atlas.GetSprite(mSpriteName);
+		if (atlas.spriteList.Count == 0) return null;
+		UISpriteData sp = atlas.spriteList[0];
 		if (sp != null) mSpriteName = sp.name;
 		return sp;
 	}
@@ -523,7 +527,7 @@ public class UIAtlas : MonoBehaviour
 		set { mMaterial = value; }
 	}
 
-	/// <summary>The first sprite of that name, or null.</summary>
+	/// <summary>The first sprite of that name, or null; a blank atlas (its art is not here) has a blank sprite of each name asked.</summary>
 	public UISpriteData GetSprite(string name)
 	{
 		if (string.IsNullOrEmpty(name) || mSprites == null) return null;
@@ -532,7 +536,10 @@ public class UIAtlas : MonoBehaviour
 			UISpriteData s = mSprites[i];
 			if (s != null && !string.IsNullOrEmpty(s.name) && s.name == name) return s;
 		}
-		return null;
+		if (!gameObject.m_blank) return null;
+		UISpriteData blank = new UISpriteData { name = name };
+		mSprites.Add(blank);
+		return blank;
 	}
 }
 
