@@ -802,7 +802,9 @@ namespace UnityEngine
 					return go;
 				}
 			}
-			return null;
+			// a search of the game's by a name that no object has (Blank.NameSought): the newest blank prefab instance
+			// holds one, as its prefab would (Resources.FindObjectsOfTypeAll)
+			return path.Count == 1 && !fromRoot && Blank.NameSought() == name ? Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(go => go.m_name == name && go.activeInHierarchy) : null;
 		}
 	}
 
