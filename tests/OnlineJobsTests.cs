@@ -146,8 +146,19 @@ public class OnlineJobsTests : StandInTest
 		Assert.Equal(new Vector2(4, 4), GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetHeroStartPos(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER));
 		Assert.All(characters.GetAllHeroList().Where(hero => hero.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER), hero => Assert.IsType<ChrAiManipurator>(hero.GetOperator().GetManipurator()));
 		// it runs by itself to the result screen, which sends the result: the player's auto battle rating changes by its
-		// rank, the stored parties' users' do not
-		_RunUntil(() => OnlineApi.Rooms[ann.AutoBattleRoom].Log != null, 300);
+		// rank, the stored parties' users' do not; nothing on the way throws (the start's rating, the points' effects)
+		TextWriter console = Console.Error;
+		StringWriter errors = new StringWriter();
+		Console.SetError(errors);
+		try
+		{
+			_RunUntil(() => OnlineApi.Rooms[ann.AutoBattleRoom].Log != null, 300);
+		}
+		finally
+		{
+			Console.SetError(console);
+		}
+		Assert.DoesNotContain("Exception", errors.ToString());
 		Assert.NotNull(BattleResultComponent.GetInstance());
 		Dictionary<string, object> record = ann.Table("central_battle_record_total").Single();
 		int rank = Enumerable.Range(1, 4).Single(place => User.Int(record["rank_" + place]) == 1);
