@@ -74,7 +74,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) && !_Injected(field)) || _Assigned(field) || field.GetValue(component) != null)
+						if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsDefined(typeof(HideInInspector)) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) && !_Injected(field)) || field.GetValue(component) != null || _Assigned(field))
 						{
 							continue;
 						}
@@ -111,8 +111,20 @@ namespace UnityEngine
 
 		// a public field that the class's own code sets to a value (the caller that a window's Show gives it) is the
 		// game's, not one the editor sets
-		private static bool _Assigned(FieldInfo field) => field.IsPublic && !field.IsDefined(typeof(SerializeField)) && _Methods(field.DeclaringType)
-			.Any(method => _Code(method).Where((instruction, i) => i > 0 && instruction.opCode == OpCodes.Stfld && _Code(method)[i - 1].opCode != OpCodes.Ldnull && _Is(method, instruction, field)).Any());
+		private static bool _Assigned(FieldInfo field)
+		{
+			if (!s_assigned.TryGetValue(field, out bool assigned))
+			{
+				s_assigned[field] = assigned = field.IsPublic && !field.IsDefined(typeof(SerializeField)) && _Methods(field.DeclaringType).Any(method =>
+				{
+					List<Instruction> code = _Code(method);
+					return Enumerable.Range(1, Math.Max(0, code.Count - 1)).Any(i => code[i].opCode == OpCodes.Stfld && code[i - 1].opCode != OpCodes.Ldnull && _Is(method, code[i], field));
+				});
+			}
+			return assigned;
+		}
+
+		private static readonly Dictionary<FieldInfo, bool> s_assigned = new Dictionary<FieldInfo, bool>();
 
 		private static readonly Dictionary<Type, List<(FieldInfo, FieldInfo)>> s_groups = new Dictionary<Type, List<(FieldInfo, FieldInfo)>>();
 
