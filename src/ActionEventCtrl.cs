@@ -148,7 +148,10 @@ public class ActionEventCtrl {
 			List<ActionEventNode> eventNodes = new List<ActionEventNode>();
 			foreach( object tmp in eventList ) {
 				Dictionary<string, object> actionInfo = tmp as Dictionary<string, object>;
-				eventNodes.Add(_CreatActionEvent(actionInfo));
+				ActionEventNode node = _CreatActionEvent(actionInfo);
+				if( node != null ) {
+					eventNodes.Add(node);
+				}
 			}
 			
 			// Every node gives one begin keyframe and one end keyframe.
