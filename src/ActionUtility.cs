@@ -121,11 +121,14 @@ public static class ActionUtility
 		// Runs synchronously in one frame, so every step sees the same Time.deltaTime. With
 		// deltaTime 0.02 and lerpIncrement 10, time rises 0, 0.2, ..., 1.0, giving six calls. The
 		// value passed is taken before time advances, so the last call may fall short of "to". A
-		// zero increment or deltaTime never ends the loop.
+		// zero increment or deltaTime makes a single call with "from".
 		for(;time <= 1.0f;) {
 			float lerp = Mathf.Lerp(from, to, time);
 			time += Time.deltaTime * lerpIncrement;
 			ActionUtility.Call(result, lerp);
+			if ( Time.deltaTime * lerpIncrement <= 0 ) {
+				break;
+			}
 		}
 	}
 }
