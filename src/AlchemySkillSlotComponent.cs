@@ -38,6 +38,7 @@ public partial class AlchemySkillSlotComponent : BaseMonoBehaviour
 	private int m_premium = 0;
 	private int m_expectation = 0;
 	private bool m_startRetry = false;
+	private int m_iconLoadCount = 0;
 
 	public override void Start()
 	{
@@ -66,8 +67,8 @@ public partial class AlchemySkillSlotComponent : BaseMonoBehaviour
 	{
 		base.OnDestroy();
 
-		// One atlas release is requested per reel entry, matching one icon load per entry.
-		foreach ( Transform trn in m_itemList )
+		// One atlas release is requested per icon load.
+		for ( int i = 0; i < m_iconLoadCount; ++i )
 		{
 			MahotobiUtility.RequestIconAtlasDestroy( MenuDefine.ATLAS_TYPE.ATLAS_TYPE_ICON_SKILL.GetVariable() );
 		}
@@ -389,6 +390,11 @@ public partial class AlchemySkillSlotComponent : BaseMonoBehaviour
 				iconSprite.alpha = 1.0f;
 
 				MahotobiUtility.SetupActionSkillTexture( iconSprite, skillParam.icon_id );
+				// SetupActionSkillTexture loads the atlas only for a positive icon id.
+				if ( skillParam.icon_id > 0 )
+				{
+					++m_iconLoadCount;
+				}
 
 				// Every entry is assumed to share one icon height. The last one read becomes the
 				// slot pitch that all movement and wrap thresholds use.
