@@ -32,7 +32,7 @@ public class AppVersionChecker
             var storeNum = ConvertCompareInt(storeVersionName);
 
             // 今使ってるバージョン名よりストアの方が大きい=アップデートが必要
-            var needUpdate = (currentNum < storeNum);
+            var needUpdate = IsStoreNewer("1.1.7", storeVersionName, currentNum, storeNum);
             var result = needUpdate ? RESULT.NEED_UPDATE : RESULT.LATEST;
             ActionUtility.Call( onEnd, result );
         });
@@ -58,6 +58,28 @@ public class AppVersionChecker
         }
 
         return -1;
+    }
+
+    static bool IsStoreNewer(string currentName, string storeName, int currentNum, int storeNum)
+    {
+        var currentList = currentName.Split('.');
+        var storeList = storeName.Split('.');
+        int count = Mathf.Max(currentList.Length, storeList.Length);
+        for (int i = 0; i < count; i++)
+        {
+            int currentPart = 0;
+            int storePart = 0;
+            if ((i < currentList.Length && !int.TryParse(currentList[i], out currentPart)) ||
+                (i < storeList.Length && !int.TryParse(storeList[i], out storePart)))
+            {
+                return currentNum < storeNum;
+            }
+            if (currentPart != storePart)
+            {
+                return currentPart < storePart;
+            }
+        }
+        return false;
     }
 
     static void GetStoreAppVersion( System.Action<string> onSuccess, System.Action onError )
