@@ -163,17 +163,20 @@ public class BattleDefeatComponent : BaseMonoBehaviour
 			killChrHandle = -1;
 		}
 
-		// Lookups happen before the handle checks, and the assignments below read defeatChr before
-		// any -1 check.
+		// Lookups happen before the handle checks, and the assignments below read defeatChr only
+		// after a -1 check.
 		CharacterCtrl killChr = chrMgr.GetCharacter(killChrHandle);
         CharacterCtrl defeatChr = chrMgr.GetCharacter(defeatChrHandle);
 
         //負けた側に設定
+        if(defeatChrHandle > -1)
+        {
         m_defeatUserNameLabel.text = defeatChr.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY ? string.Empty :
                                                                                                             battleData.GetUserName(defeatChr.GetPlayerType());
 		m_defeatPlayerSprite.spriteName = defeatChr.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY ? string.Empty :
                                                                                                                   "player_" + (int)defeatChr.GetPlayerType() + "p_s";
 		m_defeatChrNameLabel.text = defeatChr.GetName();
+        }
 
         // These repeat the assignments above.
         if(defeatChrHandle > -1)
