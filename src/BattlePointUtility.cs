@@ -22,9 +22,10 @@ public class BattlePointUtility {
 			CharacterManager characterManager = GameManager.GetInstance().GetCharacterManager();
 			double rate1 = characterManager.GetPartyHpRate(playerType1);
 			double rate2 = characterManager.GetPartyHpRate(playerType2);
-			// On equal strength and equal HP rate, or a lower rate for the base side, the result
-			// is 0, so a tie never yields -1.
+			// On equal strength and equal HP rate the result is 0; a lower rate for the base side
+			// yields -1.
 			if (rate1 > rate2) return 1;
+			else if (rate1 < rate2) return -1;
 			else return 0;
 		} else return -1;
 	}
