@@ -626,7 +626,10 @@ public class BattleResultComponent : BaseMonoBehaviour
         soundManager.GenerateBGM( "bgm_m05.wav", 9.374f, 0.0f );
         yield return new WaitForSeconds( 0.3f );
 
-        soundManager.GenerateVoice( player.GetHeroId(), 25, 0.0f );
+        if (player != null)
+        {
+            soundManager.GenerateVoice( player.GetHeroId(), 25, 0.0f );
+        }
 
         if (player != null)
         {
@@ -988,9 +991,16 @@ public class BattleResultComponent : BaseMonoBehaviour
                 {
                     nextmax = 0;
                 }
+                // At the top title the text reads "0 / 0" and the gauge is full, as above.
+                if (titleNext.id == 0)
+                {
+                    minmax = 0;
+                    nowmax = 0;
+                    nextmax = 0;
+                }
 
                 this.m_nextRatingPoint.text = nowmax + " / " + minmax;
-                this.m_ratingGauge.width = nowmax * 550 / minmax;
+                this.m_ratingGauge.width = minmax == 0 ? 550 : nowmax * 550 / minmax;
 
                 duration = 1.0f;
                 val = duration <= 0f ? 1f : 0f;
@@ -1004,7 +1014,7 @@ public class BattleResultComponent : BaseMonoBehaviour
                         rat = 0;
                     }
                     this.m_nextRatingPoint.text = rat + " / " + minmax;
-                    this.m_ratingGauge.width = (int)(scale * RATING_GAUGE_W) / minmax;
+                    this.m_ratingGauge.width = minmax == 0 ? 550 : (int)(scale * RATING_GAUGE_W) / minmax;
                     if (val >= 1.0f)
                     {
                         break;
@@ -1042,8 +1052,8 @@ public class BattleResultComponent : BaseMonoBehaviour
             m_inputTime.gameObject.SetActive( true );
 
             // 思考時間のアベレージとトータル
-            int totalTrun   = battleData .GetActionTurnCount( player.GetPlayerType());
-            float totalTime = battleData .GetTotalActionTime( player.GetPlayerType());
+            int totalTrun   = battleData .GetActionTurnCount( userPlayerType );
+            float totalTime = battleData .GetTotalActionTime( userPlayerType );
             float aveTime   =  totalTime ;
             // The average is seconds per turn, for example 30 seconds over 10 turns is 3. With no
             // turns the total is shown unchanged.
