@@ -495,7 +495,10 @@ public class BattleResultDetail2Component : MonoBehaviour
 
         // The callback runs before the scene change. From the backdrop it is DestroySelf, which
         // removes the backdrop.
-        m_callback();
+        if (m_callback != null)
+        {
+            m_callback();
+        }
 
         SceneManager sceneManager = GameManager.GetInstance().GetSceneManager();
         LoadSceneAttribute loadSceneAttribute = new LoadSceneAttribute();
