@@ -110,6 +110,33 @@ public class BattleStartComponent : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 演出なしで終了
+	/// </summary>
+	private void _EndWithoutEffect()
+	{
+		if (m_callback != null)
+		{
+			m_callback();
+		}
+
+		ActionUtility.Calls(EventManager.GetInstance().onPostBattleStart);
+
+		m_isDelete = true;
+		m_coroutine = null;
+
+		// タロットのカメラをオフ
+		TarotComponent component = TarotComponent.GetInstance();
+
+		if (component != null)
+		{
+			component.CameraOff();
+		}
+
+		// ボタンの配置を戻す
+		GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().gridBehaviourButtonsReposition();
+	}
+
+	/// <summary>
 	/// 演出開始
 	/// </summary>
 	public void StartEffect()
@@ -153,13 +180,15 @@ public class BattleStartComponent : MonoBehaviour
 
 		if (resSpriteStudio == null)
 		{
-			// If the bundle fails to load, the callback is not called and this object stays.
+			// If the bundle fails to load, the callback is still called and this object is removed.
+			_EndWithoutEffect();
 			yield break;
 		}
 
 		GameObject spriteStudio = Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
 		if (spriteStudio == null)
 		{
+			_EndWithoutEffect();
 			yield break;
 		}
 
@@ -176,7 +205,9 @@ public class BattleStartComponent : MonoBehaviour
 		m_spriteStudio = Library_SpriteStudio.UtilityParts.InstanceGetRoot(spriteStudio);
 		if (m_spriteStudio == null)
 		{
-			yield return null;
+			Destroy(spriteStudio);
+			_EndWithoutEffect();
+			yield break;
 		}
 
 		m_spriteStudio.OffsetFrameStart = 0;
