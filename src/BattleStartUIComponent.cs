@@ -177,6 +177,7 @@ public class BattleStartUIComponent : BaseMonoBehaviour
             Script_SpriteStudio_PartsRoot partsRootSpst = flash.GetComponentInChildren<Script_SpriteStudio_PartsRoot>();
             partsRootSpst.transform.parent.position = m_rating.gameObject.GetWorldCenterRight();
         });
+        StartCoroutine(lerpCoroutine);
 
         Vector3 namePos = m_name.transform.position;
         // Only x follows the lerp value, with y and z held at the captured position; on completion
