@@ -87,6 +87,7 @@ public class BattleUIManager
     if( m_battleOjbect != null )
     {
       GameObject.Destroy( m_battleOjbect );
+      m_battleOjbect = null;
     }
 
     if( m_skillNameObect != null )
