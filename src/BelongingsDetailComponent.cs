@@ -205,6 +205,10 @@ public class BelongingsDetailComponent : BaseMonoBehaviour
 							{
 								skill = MenuSkillComponent.GenerateEmpty();
 							}
+							if (skill == null)
+							{
+								skill = MenuSkillComponent.GenerateEmpty();
+							}
 
 							// コールバックはindexが格納される
 							skill.SetCallback(() => { _CallbackRelottery(index); });
@@ -551,13 +555,22 @@ public class BelongingsDetailComponent : BaseMonoBehaviour
 		m_parent.ReloadByJson(json);
 
 		AlchemyResultInfo resultInfo = new AlchemyResultInfo();
-		// Only the weapon side is filled in, even when the element is armour.
-		resultInfo.userWeapon = m_parent.GetUserWeaponParam(m_element.userWeaponId);
+		// Only the side that matches the category is filled in.
 		resultInfo.recipe = new RecipeParam();
-		// recipe_type 2 with the weapon id as result_id, the same pair _GetSkillListCallback uses
-		// for weapons.
-		resultInfo.recipe.recipe_type = 2;
-		resultInfo.recipe.result_id = m_element.weaponId;
+		// recipe_type 2 with the weapon id, or 3 with the armour id, the same pairs
+		// _GetSkillListCallback uses.
+		if (m_element.category == BelongingsMenuDefines.BELONGINGS_CATEGORY.BELONGINGS_CATEGORY_WEAPON)
+		{
+			resultInfo.userWeapon = m_parent.GetUserWeaponParam(m_element.userWeaponId);
+			resultInfo.recipe.recipe_type = 2;
+			resultInfo.recipe.result_id = m_element.weaponId;
+		}
+		else
+		{
+			resultInfo.userArmor = m_parent.response.userArmorList.Find(x => x.id == m_element.userArmorId);
+			resultInfo.recipe.recipe_type = 3;
+			resultInfo.recipe.result_id = m_element.armorId;
+		}
 
 		// The effect runs with the alchemy animation and no skill animation or selection. The
 		// result window's onClose is the only place this flow sets m_upUpgradeBtnFlag back to
