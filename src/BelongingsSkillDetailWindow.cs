@@ -147,7 +147,10 @@ public class BelongingsSkillDetailWindow : SubMenuWindow
 			UIUtilities.UIUtility.SetLabel(base.gameObject, "Description", string.Empty);
 			skillComponent = MenuSkillComponent.GenerateEmpty();
 		}
-		skillComponent.SetParent(m_skillPanel);
+		if(skillComponent != null)
+		{
+			skillComponent.SetParent(m_skillPanel);
+		}
 	}
 
 	// skillIdからエリア生成
@@ -258,7 +261,10 @@ public class BelongingsSkillDetailWindow : SubMenuWindow
 		NGUITools.Destroy(m_skillPanel);
 		NGUITools.Destroy(m_gridRange.gameObject);
 		NGUITools.Destroy(m_gridDamage.gameObject);
-		NGUITools.Destroy(m_targetPoint.gameObject);
+		if(m_targetPoint != null)
+		{
+			NGUITools.Destroy(m_targetPoint.gameObject);
+		}
 		NGUITools.Destroy(m_close.gameObject);
 		NGUITools.Destroy(m_nonWindow);
 
