@@ -52,12 +52,15 @@ public class BelongingsUpgradeFinishWindow : SubMenuWindow
 		ParameterManager paramMgr	= GameManager.GetInstance().GetParamManager();
 
 		// Searches only the weapon list. For armor, the lookup by userWeaponId can find nothing,
-		// and the userData uses further down would then fail.
+		// so the userData uses further down are skipped in that case.
 		UserWeaponParam userData = parent.response.userWeaponList.Find(x => ( x.id == element.userWeaponId ) );
 		
 		UIUtility.SetTexture( this.gameObject, "Icon", element.iconPath );
 		
-		m_name.text		= MahotobiUtility.GetFormatWeaponName( userData, -1 );
+		if( userData != null )
+		{
+			m_name.text		= MahotobiUtility.GetFormatWeaponName( userData, -1 );
+		}
 
 		m_confirm.SetAction( this.CloseSelf );
 		
@@ -79,8 +82,11 @@ public class BelongingsUpgradeFinishWindow : SubMenuWindow
 		m_dex.text				= element.nextDex.ToString();
 		m_hp.text				= element.nextHp.ToString();
 
-		m_lblQuality.text		= paramMgr.GetMessage( MenuItemUtility.GetQualityText( userData.correction_value ) );
-		m_lblQuality.color		= MenuItemUtility.GetQualityColor (userData.correction_value );
+		if( userData != null )
+		{
+			m_lblQuality.text		= paramMgr.GetMessage( MenuItemUtility.GetQualityText( userData.correction_value ) );
+			m_lblQuality.color		= MenuItemUtility.GetQualityColor (userData.correction_value );
+		}
 		
 		// Each stat compares the current value with the next value; no colour is set when the two
 		// are equal.
