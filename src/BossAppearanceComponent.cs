@@ -149,11 +149,21 @@ public class BossAppearanceComponent : MonoBehaviour
 		}
 		if (resSpriteStudio == null)
 		{
+			if (this.m_callback != null)
+			{
+				this.m_callback();
+			}
+			this.m_isDelete = true;
 			yield break;
 		}
 		GameObject spriteStudio = UnityEngine.Object.Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
 		if (spriteStudio == null)
 		{
+			if (this.m_callback != null)
+			{
+				this.m_callback();
+			}
+			this.m_isDelete = true;
 			yield break;
 		}
 		// Parented under SpriteStudio/View when that child exists, otherwise at scene root; the
@@ -167,7 +177,13 @@ public class BossAppearanceComponent : MonoBehaviour
 		this.m_spriteStudio = Library_SpriteStudio.UtilityParts.InstanceGetRoot(spriteStudio);
 		if (this.m_spriteStudio == null)
 		{
-			yield return null;
+			UnityEngine.Object.Destroy(spriteStudio);
+			if (this.m_callback != null)
+			{
+				this.m_callback();
+			}
+			this.m_isDelete = true;
+			yield break;
 		}
 		this.m_spriteStudio.OffsetFrameStart = 0;
 		this.m_spriteStudio.OffsetFrameEnd = 1;
