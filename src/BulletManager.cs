@@ -54,8 +54,8 @@ public class BulletManager  {
 				int[] chrPos = chr.GetMapPosition();
 
 				// Typeが同じなら味方同士なので無視
-				if (chr.GetPlayerType() == bulletParent.GetPlayerType() && (!chr.IsCharm())) continue;
-				if (chr.GetChrHandle() == bulletParent.GetChrHandle() ) continue;
+				if (bulletParent != null && chr.GetPlayerType() == bulletParent.GetPlayerType() && (!chr.IsCharm())) continue;
+				if (bulletParent != null && chr.GetChrHandle() == bulletParent.GetChrHandle() ) continue;
 
 				// 衝突したか調べる
 				bool bHit = false;
