@@ -1188,6 +1188,11 @@ public class CharaMenuComponent : SubMenuComponent
 		{
 			this.OnChangeCharaInfo( true );
 			this.ReloadView();
+			foreach( CharaListItemComponent component in this.GetComponentsInChildren<CharaListItemComponent>() )
+			{
+				component.SetSelect( this.m_selectHandle );
+			}
+			_ReloadIsHeadAromorLabel();
 			return;
 		}
 
