@@ -123,13 +123,14 @@ public class CharaStoryComponent : BaseMonoBehaviour
                         OnPurchase(storyItem, storyParam.id);
                     });
 
-                    // The previous index is used on userHeroStoryList, which is not sorted like
-                    // heroStoryList, and index 0 is skipped by the > 0 test.
+                    // The previous story is taken from the sorted heroStoryList and its user record
+                    // is matched by story ID.
                     int preStoyrIndex = i - 1;
-                    if (preStoyrIndex > 0)
+                    if (preStoyrIndex >= 0)
                     {
-                        UserHeroStoryParam preStoryParam = userHeroStoryList[preStoyrIndex];
-                        if (preStoryParam.status != (int)MenuDefine.OPEN_STATUS.STATUS_OPENED)
+                        int preStoryId = heroStoryList[preStoyrIndex].id;
+                        UserHeroStoryParam preStoryParam = userHeroStoryList.Find(x => x.story_id == preStoryId);
+                        if (preStoryParam != null && preStoryParam.status != (int)MenuDefine.OPEN_STATUS.STATUS_OPENED)
                         {
                             storyItem.SetButtonEnabledInChildren(false);
                         }
