@@ -112,10 +112,6 @@ public class CharacterActionCtrl
 		{
 			m_damageActionCtrl.Update();
 		}
-		if( m_damageActionCtrl != null )
-		{
-			m_damageActionCtrl.Update();
-		}
 		if( m_conditionCtrl != null )
 		{
 			m_conditionCtrl.Update();
@@ -519,7 +515,7 @@ public class CharacterActionCtrl
 		if( activeMap != null )
 		{
 			Vector3		fromPos	= m_owner.GetPosition();
-			Vector3		toPos	= new Vector3();
+			Vector3		toPos	= fromPos;
 			int[]		toMapPos	= null;
 
 			int			width	= activeMap.GetWidth();
@@ -544,7 +540,7 @@ public class CharacterActionCtrl
 			
 			if( posList.Count > 0 )
 			{
-				toMapPos	= posList[ FSRandom.Range( 0, posList.Count - 1 ) ];
+				toMapPos	= posList[ FSRandom.Range( 0, posList.Count ) ];
 
 				//位置を取得///
 				float		posHeight	= activeMap.GetMapPostionHeight( toMapPos[ 0 ], toMapPos[ 1 ] );
