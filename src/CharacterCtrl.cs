@@ -196,8 +196,9 @@ public class CharacterCtrl
 			modelCtrl.Destroy();
 		}
 
-		// This assumes an operator is set. A unit created without chrOperator would throw here.
-		ChrManipurator chrManip = GetOperator().GetManipurator();
+		// A unit created without chrOperator has no manipulator to destroy.
+		CharacterOperator chrOperator = GetOperator();
+		ChrManipurator chrManip = chrOperator != null ? chrOperator.GetManipurator() : null;
 		if(chrManip != null)
 		{
 			chrManip.Destroy();
