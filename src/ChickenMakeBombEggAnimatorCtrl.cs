@@ -14,13 +14,13 @@ public class ChickenMakeBombEggAnimatorCtrl : ChickenMakeEggAnimatorCtrl
     public override bool IsFinish()
     {
         // Finishes on the state tagged "Move" rather than "Finish", once its normalized time
-        // reaches the clip length.
+        // reaches the end of the clip.
         var stateInfo = m_animator.GetCurrentAnimatorStateInfo(0);
         bool isState = stateInfo.IsTag("Move");
 
         if (isState)
         {
-            if (stateInfo.normalizedTime >= stateInfo.length)
+            if (stateInfo.normalizedTime >= 1.0f)
             {
                 return true;
             }
