@@ -91,8 +91,8 @@ public class ChickenMakeEggAnimatorCtrl
     {
         var stateInfo = m_animator.GetCurrentAnimatorStateInfo(0);
 
-        // Compares normalized time against the clip length in seconds, not against 1.
-        if (stateInfo.normalizedTime <= stateInfo.length)
+        // Compares normalized time against one full play of the clip.
+        if (stateInfo.normalizedTime <= 1f)
         {
             return true;
         }
@@ -109,7 +109,7 @@ public class ChickenMakeEggAnimatorCtrl
         if (isState)
         {
             // True only once the "Finish" tagged state has run for at least its clip length.
-            if (stateInfo.normalizedTime >= stateInfo.length)
+            if (stateInfo.normalizedTime >= 1f)
             {
                 return true;
             }
