@@ -46,10 +46,10 @@ public class ChickenSubAnimatorCtrl
         m_chickenAnimator.runtimeAnimatorController = chickenObject as RuntimeAnimatorController;
         if (m_orgAnimator != null)
         {
-            // Assumes the owner's controller is an override controller: its base is switched to
-            // the chicken controller, and the chicken Animator then uses it, so the owner's
-            // overrides carry over.
-            var orgController = m_orgAnimator.runtimeAnimatorController as AnimatorOverrideController;
+            // Assumes the owner's controller is an override controller: a copy of it has its base
+            // switched to the chicken controller, and the chicken Animator then uses it, so the
+            // owner's overrides carry over.
+            var orgController = Object.Instantiate(m_orgAnimator.runtimeAnimatorController) as AnimatorOverrideController;
             orgController.runtimeAnimatorController = m_chickenAnimator.runtimeAnimatorController;
             m_chickenAnimator.runtimeAnimatorController = orgController;
         }
