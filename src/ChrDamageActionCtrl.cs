@@ -363,10 +363,7 @@ public class ChrDamageActionCtrl
 					sfxIdList.Add( 11000 );
 					sfxIdList.Add( 12800 );
 
-					// Range is called with Count-1 as its upper bound, so which of the three
-					// effects can be chosen depends on whether FSRandom.Range excludes its upper
-					// bound.
-					transactionSfxInitInfo.sfxId					= sfxIdList[ FSRandom.Range( 0, sfxIdList.Count - 1 ) ];
+					transactionSfxInitInfo.sfxId					= sfxIdList[ FSRandom.Range( 0, sfxIdList.Count ) ];
 					transactionSfxInitInfo.pos						= relatedCtrl.GetPosition() - ( Vector3.up * 0.5f );
 					transactionSfxInitInfo.layerName				= "Sfx";
 					sfxManager.GenerateSfx( transactionSfxInitInfo );
@@ -417,7 +414,7 @@ public class ChrDamageActionCtrl
 
 		if( gameSocketIO != null )
 		{
-			gameSocketIO.OutputLog( "ダメージID:" + info.damageParam.id + " 位置X:" + info.mapPosition[ 0 ] + "位置Y:" + info.mapPosition[ 1 ] + " ダメージ倍率(計算前):" + info.attackRate + " クリティカル:" + info.isCritical + " 防御力:" + defenseValue + " ダメージ量(計算前):" + nRemain + " ダメージ量:" + remain + " HP:" + nRemainBefore + "⇒" + status.GetHpValue()
+			gameSocketIO.OutputLog( "ダメージID:" + ( info.damageParam != null ? info.damageParam.id.ToString() : "-" ) + " 位置X:" + info.mapPosition[ 0 ] + "位置Y:" + info.mapPosition[ 1 ] + " ダメージ倍率(計算前):" + info.attackRate + " クリティカル:" + info.isCritical + " 防御力:" + defenseValue + " ダメージ量(計算前):" + nRemain + " ダメージ量:" + remain + " HP:" + nRemainBefore + "⇒" + status.GetHpValue()
 								+ "ヒット数:" + hitNum + " レシオ:" + ratio );
 		}
 
@@ -558,11 +555,11 @@ public class ChrDamageActionCtrl
 				if( info.trapType == DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE && attackerCtrl != null )
 				{
 					gameBattleData.AddBattlePoint( BattlePointIdDefines.BATTLE_POINT_ID.ID_HIT_ENEMY, attackerCtrl.GetPlayerType(), attackerCtrl.GetHeroType() );
-					// From here on, properties refers to the attacker. The counter-lock checks
-					// further down therefore read the attacker's locks, not the target's.
-					properties = attackerCtrl.GetActionProperties();
+					// The attacker's properties are read separately, so the counter-lock checks
+					// further down still read the target's locks.
+					ChrActionProperties attackerProperties = attackerCtrl.GetActionProperties();
 
-					properties.AddValue( VALUE_TYPE.VALUE_TYPE_ATTACK_DAMAGE, calculatedDamage );
+					attackerProperties.AddValue( VALUE_TYPE.VALUE_TYPE_ATTACK_DAMAGE, calculatedDamage );
 					// A point is awarded for hitting while the attacker's party has only one
 					// member.
 					int		partySize	= characterManager.GetPartyCharacters( attackerCtrl.GetPlayerType() ).Count;
@@ -665,11 +662,11 @@ public class ChrDamageActionCtrl
 			//ダメージが直接攻撃ならば反撃・エッグマジック発動
 			if( ! requestKnockBackResult  && DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE == info.trapType )
 			{
-				if( properties.IsRequestLcoked( CharacterDefine.LOCK_TYPE.LOCK_TYPE_COUNTER ) || properties.IsRequestLcoked( CharacterDefine.LOCK_TYPE.LOCK_TYPE_MAKE_EGG_WHEN_DAMAGE ) )
+				if( null != characterManager.GetCharacterByHandle( info.chrHandle ) && ( properties.IsRequestLcoked( CharacterDefine.LOCK_TYPE.LOCK_TYPE_COUNTER ) || properties.IsRequestLcoked( CharacterDefine.LOCK_TYPE.LOCK_TYPE_MAKE_EGG_WHEN_DAMAGE ) ) )
 				{
 					CharacterCtrl	attackerCtrl		= characterManager.GetCharacterByHandle( info.chrHandle );
 					int[]			distPos				= m_owner.GetMapPosition();
-					// attackerCtrl is not null-checked here. Counters need the attacker within one
+					// attackerCtrl is checked for null above. Counters need the attacker within one
 					// tile, including diagonals, and are never triggered by a counter attack
 					// itself.
 					int[]			atPos				= attackerCtrl.GetMapPosition();
@@ -721,7 +718,7 @@ public class ChrDamageActionCtrl
 			sfxIdList.Add( 10600 );
 			sfxIdList.Add( 11000 );
 			sfxIdList.Add( 12800 );
-			damageSfxInitInfo.sfxId							= sfxIdList[ FSRandom.Range( 0, sfxIdList.Count - 1 ) ];
+			damageSfxInitInfo.sfxId							= sfxIdList[ FSRandom.Range( 0, sfxIdList.Count ) ];
 			damageSfxInitInfo.pos							= m_owner.GetPosition() - ( Vector3.up * 0.5f );
 			damageSfxInitInfo.layerName						= "Sfx";
 			sfxManager.GenerateSfx( damageSfxInitInfo );
