@@ -176,7 +176,7 @@ public class ChrGameCalculator
             GameNetworkSocketIO socket = GameManager.GetInstance().GetNetworkSocketIO();
             if( socket != null )
             {
-                socket.OutputLog( "ダメージID:" + damageParam.id + " 位置X:" + info.pos[0] + "位置Y:" + info.pos[1] + 
+                socket.OutputLog( "ダメージID:" + damageParam.id + " 位置X:" + ( info.pos != null ? info.pos[0].ToString() : "-" ) + "位置Y:" + ( info.pos != null ? info.pos[1].ToString() : "-" ) + 
                                   " 攻撃力 = " + oldValue +
                                   " 攻撃時補正(パーセント) = " + attackRate +
                                   " 攻撃時補正(最終物理) = " + ret.lastPhysicsPowerRate +
