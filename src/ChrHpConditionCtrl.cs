@@ -382,9 +382,9 @@ public class ChrHpConditionCtrl {
             newObj.transform.localPosition = UnityEngine.Vector3.zero;
             newObj.transform.localRotation = UnityEngine.Quaternion.identity;
             newObj.transform.localScale = UnityEngine.Vector3.one;
-            // Placed 0.01 above the body's local position, assigned as a world position, and
+            // Placed 0.01 above the body's world position and
             // turned to face up so it lies flat under the character's feet.
-            newObj.transform.position = body.transform.localPosition + new UnityEngine.Vector3(0, 0.01f, 0);
+            newObj.transform.position = body.transform.position + new UnityEngine.Vector3(0, 0.01f, 0);
             newObj.transform.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.up);
         }
 
