@@ -128,9 +128,12 @@ public class ChrInfoDebugMenu : BaseMonoBehaviour
 			// The slider's lowest value is 1, so dragging it can never bring HP to 0; use the kill
 			// button for that.
 			float nowHp = GUILayout.HorizontalSlider(status.GetHpValue(), 1, status.GetMaxHpValue());
-			// This writes HP on every GUI event, even without a drag, and the float is truncated
+			// While HP is above 0 this writes HP on every GUI event, even without a drag, and the float is truncated
 			// (57.9 becomes 57).
-			status.SetHpValue((int)nowHp);
+			if (status.GetHpValue() > 0)
+			{
+				status.SetHpValue((int)nowHp);
+			}
 			GUILayout.EndHorizontal();
 			//SP
 			GUILayout.BeginHorizontal();
