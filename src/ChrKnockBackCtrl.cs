@@ -152,8 +152,9 @@ public class ChrKnockBackCtrl
     int update_pos_cnt = 0;
     if (pushed.IsBoss())
     {
-      // Bosses occupy 2x2 tiles. The inner j/k loops repeat the same path check four times and
-      // sourePos is not used, so the result is that of a single check.
+      // Bosses occupy 2x2 tiles. The inner j/k loops check the walls on the path of each of the
+      // four occupied tiles, starting from sourePos; the 2x2 destination is checked from the
+      // anchor tile only, as IsAbleToMove covers a boss's 2x2 area.
       for (int i = 0; i < knockBackValue; ++i)
       {
           bool isSuccess = true;
@@ -165,14 +166,14 @@ public class ChrKnockBackCtrl
                   sourePos[0] = position[0] + j;
                   sourePos[1] = position[1] + k;
 
-                  int tmp_x = position[0] + (ope_x * i);
-                  int tmp_z = position[1] + (ope_z * i);
+                  int tmp_x = sourePos[0] + (ope_x * i);
+                  int tmp_z = sourePos[1] + (ope_z * i);
 
-                  int tmpNext_x = position[0] + (ope_x * i + ope_x);
-                  int tmpNext_z = position[1] + (ope_z * i + ope_z);
+                  int tmpNext_x = sourePos[0] + (ope_x * i + ope_x);
+                  int tmpNext_z = sourePos[1] + (ope_z * i + ope_z);
 
                   if (!mapCtrl.IsAbleToWalk(tmp_x, tmp_z, tmpNext_x, tmpNext_z, 
-                          false, false, isCheckChr, pushed, true, false))
+                          (j != 0 || k != 0), false, isCheckChr, pushed, true, false))
                   {
                       isSuccess = false;
                   }
@@ -307,9 +308,9 @@ public class ChrKnockBackCtrl
                     sourePos[0] = position[0] + j;
                     sourePos[1] = position[1] + k;
 
-                    if (!mapCtrl.IsAbleToWalk(position[0] + (ope_x * i), position[1] + (ope_z * i),
-                        position[0] + (ope_x * i + ope_x), position[1] + (ope_z * i + ope_z),
-                        false, false, true, m_owner, true, false))
+                    if (!mapCtrl.IsAbleToWalk(sourePos[0] + (ope_x * i), sourePos[1] + (ope_z * i),
+                        sourePos[0] + (ope_x * i + ope_x), sourePos[1] + (ope_z * i + ope_z),
+                        (j != 0 || k != 0), false, true, m_owner, true, false))
                     {
                         isSuccess = false;
                     }
@@ -455,8 +456,8 @@ public class ChrKnockBackCtrl
 
   /// <summary>
   /// Triggers gimmick objects on the rounded tile of pos. It fires only when the knockback
-  /// direction's yaw equals the look from that tile toward the trigger character; this is an exact
-  /// float compare.
+  /// direction's yaw equals the look from that tile toward the trigger character; the yaws are
+  /// compared with Unity's quaternion equality tolerance.
   /// </summary>
   private void _CheckAndEffectObject(Vector3 pos)
   {
@@ -469,7 +470,7 @@ public class ChrKnockBackCtrl
     Vector3 addVec = new Vector3(map_pos_x, 0.0f, map_pos_z);
     Quaternion newQuat = Quaternion.LookRotation (m_triggerChr.GetPosition () - addVec);
 
-    if (m_knockBackDirection.eulerAngles.y == newQuat.eulerAngles.y)
+    if (Quaternion.Euler(0.0f, m_knockBackDirection.eulerAngles.y, 0.0f) == Quaternion.Euler(0.0f, newQuat.eulerAngles.y, 0.0f))
     {
       DungeonMapObjectManager objectManager = DungeonMapObjectManager.GetInstance();
       List<DungeonMapObjectCtrl> obj_list = objectManager.GetObjectListByPosition(map_pos_x, map_pos_z);
