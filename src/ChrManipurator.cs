@@ -119,10 +119,13 @@ public class ChrManipurator
 			Camera pUICamera = pUIComponent.GetCamera();
 			Ray tapUIRay = pUICamera.ScreenPointToRay( vScreenPosition );
 
-			// Any collider hit by the UI ray cancels the tap, even a character or map collider, so
-			// a character only counts where the UI ray hits nothing.
-			if (Physics.Raycast(tapUIRay)) {
-				return null;
+			// Only character and map colliders may lie under the UI ray. Any other hit counts
+			// as a UI tap and cancels the tap.
+			RaycastHit[] uiHits = Physics.RaycastAll(tapUIRay);
+			foreach( RaycastHit uiHit in uiHits ) {
+				if (uiHit.collider.gameObject.tag != "ChrHit" && uiHit.collider.gameObject.tag != "Map") {
+					return null;
+				}
 			}
 
 
