@@ -100,9 +100,9 @@ public class ChrShadowCtrl
             m_shadowObject.transform.localPosition = Vector3.zero;
             m_shadowObject.transform.localRotation = Quaternion.identity;
             m_shadowObject.transform.localScale = Vector3.one;
-            // This sets the world position from the body's local position, lifted 0.01 so the
+            // This sets the world position from the body's world position, lifted 0.01 so the
             // shadow draws just above the floor.
-            m_shadowObject.transform.position = body.transform.localPosition + new Vector3(0, 0.01f, 0);
+            m_shadowObject.transform.position = body.transform.position + new Vector3(0, 0.01f, 0);
             // The shadow quad faces up so it lies flat on the ground.
             m_shadowObject.transform.rotation = Quaternion.LookRotation(Vector3.up);
         }
