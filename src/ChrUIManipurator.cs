@@ -215,9 +215,9 @@ public class ChrUIManipurator : ChrManipurator {
 		tgt[1] = tgtY;
 		
 		Vector2 preVec = new Vector3( preX, preY );
-		// The target column is shifted by one before the collider lookup. Arrow direction and
-		// length are both computed from preVec toward this shifted or averaged point.
-		Vector2 tgtVec = new Vector3( tgtX - 1, tgtY);
+		// The target tile is used for the collider lookup. Arrow direction and
+		// length are both computed from preVec toward this tile or averaged point.
+		Vector2 tgtVec = new Vector3( tgtX, tgtY);
 		
 		CharacterCtrl targetChara = characterManager.GetCharacterByColliderPosition( (int)tgtVec.x, (int)tgtVec.y );
 		if( targetChara != null ){
@@ -1143,7 +1143,7 @@ public class ChrUIManipurator : ChrManipurator {
 		
 		if( pos != null ){
 			int[] mapPos = m_owner.GetMapPosition();
-			if( Mathf.Abs( pos[0] - mapPos[0] ) <= m_skillRange && Mathf.Abs( pos[1] - mapPos[1] ) <= m_skillRange ){
+			if( m_skillRange == -1 || ( Mathf.Abs( pos[0] - mapPos[0] ) <= m_skillRange && Mathf.Abs( pos[1] - mapPos[1] ) <= m_skillRange ) ){
 				if( charaMgr.IsExistCharacter( pos[0] , pos[1], DamageDefines.DAMAGE_HIT_TYPE.DAMAGE_HIT_TYPE_FRIENDLY, DamageDefines.GROUP_TYPE.GROUP_TYPE_HERO, m_owner.GetPlayerType() ) ){
 					CharacterCtrl chara = charaMgr.GetCharacterByPosition( pos[0], pos[1] );
 					if( chara != null ){
