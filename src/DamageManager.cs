@@ -91,9 +91,8 @@ public class DamageManager
             bool hit = false;
 
             var pos = chr.GetMapPosition();
-            // Skips only when both positions are null; a character with no position still reaches
-            // the index below.
-            if (pos == null && mapPosition == null) continue;
+            // Skips when either position is null.
+            if (pos == null || mapPosition == null) continue;
 
             // A boss covers a 2x2 block, its stored position being the lowest corner; at (3,5) it
             // is hit at (3,5), (4,5), (3,6) and (4,6).
@@ -123,11 +122,11 @@ public class DamageManager
                 continue;
             }
             // MCDD-3473ダメージ重複回避
-            if (m_hitInfoList.Exists(a => a.chrHandle == chr.GetChrHandle() && a.damageGroupId == info.damageParam.group_id && a.damageOrderId == info.damageParam.damage_order)) {
+            if (info.damageParam != null && m_hitInfoList.Exists(a => a.chrHandle == chr.GetChrHandle() && a.damageGroupId == info.damageParam.group_id && a.damageOrderId == info.damageParam.damage_order)) {
                 continue;
             }
             // MCMT-833ダメージ重複回避
-            if (m_hitInfoList.Exists(a => a.chrHandle == chr.GetChrHandle() && a.damageParentId == info.damageParam.parent_id && a.damageOrderId == info.damageParam.damage_order))
+            if (info.damageParam != null && m_hitInfoList.Exists(a => a.chrHandle == chr.GetChrHandle() && a.damageParentId == info.damageParam.parent_id && a.damageOrderId == info.damageParam.damage_order))
             {
                 continue;
             }
