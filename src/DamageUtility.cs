@@ -79,7 +79,7 @@ public class DamageUtility
                             chara.GetActionProperties().IsFlagSet(CharacterDefine.FLAG_TYPE.FLAG_TYPE_BULGING)
                             || dungeonMap.IsAbleToPassNoBlockedLightWall(
                                     charaPos[0], charaPos[1],
-                                    info.targetPos[0], info.targetPos[1]
+                                    (info.targetPos ?? info.pos)[0], (info.targetPos ?? info.pos)[1]
                                 )
                         )
                     {
