@@ -133,6 +133,7 @@ public class DungeonActiveCharaView : BaseMonoBehaviour
 			string str_level = paramMgr.GetMessage("IDC_TEXT_0001948", new object[] { heroCtrl.GetLevel() });
 			
 			m_lblLevel.SetLabelInChildren(str_level);
+			m_gridRarity.gameObject.SetActive(true);
 			List<Transform> childList = m_gridRarity.GetChildList();
 			for(int i = 0; i < childList.Count; i++)
 			{
