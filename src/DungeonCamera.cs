@@ -173,7 +173,7 @@ public class DungeonCamera : CameraCtrl {
 		var startTime = Time.realtimeSinceStartup;
 		var currentScaleDelay = delay * Time.timeScale;
 		while (val < 1.0f) {
-			if (Time.realtimeSinceStartup - startTime <= currentScaleDelay) {
+			while (Time.realtimeSinceStartup - startTime <= currentScaleDelay) {
 				yield return null;
 			}
 			val += ((Time.deltaTime) / duration) / Time.timeScale;
@@ -1023,7 +1023,8 @@ public class DungeonCamera : CameraCtrl {
 				return;
 		}
 
-		OnOneAction(chara);
+		if (chara != null)
+			OnOneAction(chara);
 	}
 
 	private bool _IsFocus() {
