@@ -346,8 +346,7 @@ public class DungeonMapCtrl {
     //回転可能なパネルをすべて回転させる
     public void RotateAllPanel(PLAYER_TYPE playerType)
     {
-        // Only panels that report IsRotate turn. The tile at each position must have both a panel
-        // and parts.
+        // Only panels that report IsRotate turn. Walled tiles have no panel and are skipped.
         for (int x = 0; x < m_width; ++x)
         {
             for (int y = 0; y < m_height; ++y)
@@ -356,7 +355,7 @@ public class DungeonMapCtrl {
                 {
                     if (pointInfo.x == x && pointInfo.y == y)
                     {
-                        if (pointInfo.mapPanel.IsRotate())
+                        if (pointInfo.mapPanel != null && pointInfo.mapPanel.IsRotate())
                         {
                             pointInfo.mapParts.RotatePanel(playerType);
                         }
