@@ -130,7 +130,7 @@ public class DungeonScene : SceneCtrl
         this.m_userCollectionList = parameterManager.LoadParamListByJSON<UserCollectionParam>(deserializedData, "user_collection_list");
         // The conversion only changes this scene's own lists; BattleHeroBuilder below does its own
         // tutorial conversion on the raw JSON.
-        if (TutorialHelper.IsTutorial(dungeonMapManager.GetUserStageParam().dungeon_id, dungeonMapManager.GetUserStageParam().dungeon_stage_id))
+        if (dungeonMapManager.GetUserStageParam() != null && TutorialHelper.IsTutorial(dungeonMapManager.GetUserStageParam().dungeon_id, dungeonMapManager.GetUserStageParam().dungeon_stage_id))
         {
             //チュートリアルを設定する
             if (TutorialHelper.ConvertTutorialParam(ref m_userHeroList, ref m_userWeaponList, ref m_userArmorList))
