@@ -117,7 +117,7 @@ public class DungeonUIComponent : UserGUIComponent {
 		button.transform.localScale = Vector3.one;
 
 		UserGUIComponent.SELECT_BEHAVIOUR_INFO selectButtonInfo = new SELECT_BEHAVIOUR_INFO();
-		selectButtonInfo.behaviourType = BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_SKILL_1;
+		selectButtonInfo.behaviourType = behaviour;
 		m_selectBehaviourList.Add( selectButtonInfo );
 
 		m_itemCount++;
