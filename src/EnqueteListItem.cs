@@ -50,9 +50,9 @@ public class EnqueteListItem : BaseMonoBehaviour
 			MenuItemComponent menuItemComponent3 = MenuItemComponent.GenerateGameMoney();
 			menuItemComponent3.SetParent(this.m_texIcon);
 		}
-		// The key has no "{0}", so Replace leaves it as is. Every questionnaire shares one flag,
-		// and answering any of them hides the new marker on all.
-		if (SaveDataUtility.GetBool("notice_start_date_key".Replace("{0}", this.m_param.id.ToString()), false))
+		// The key holds the questionnaire id, so each questionnaire keeps its own flag,
+		// and answering one hides the new marker only on that one.
+		if (SaveDataUtility.GetBool("notice_start_date_key_{0}".Replace("{0}", this.m_param.id.ToString()), false))
 		{
 			this.m_new.SetActive(false);
 			this.m_clear.SetActive(false);
@@ -71,7 +71,7 @@ public class EnqueteListItem : BaseMonoBehaviour
 		SoundManager.GetInstance().GenerateSE(221, 0f, false);
 		// The flag is saved before moving on, so the marker stays hidden even if the answer is
 		// never sent.
-		SaveDataUtility.SetBool("notice_start_date_key".Replace("{0}", this.m_param.id.ToString()), true);
+		SaveDataUtility.SetBool("notice_start_date_key_{0}".Replace("{0}", this.m_param.id.ToString()), true);
 		this.m_parent.MoveAnswer(this.m_param.id);
 	}
 
