@@ -8,6 +8,11 @@ public class EventNode_IntensiveLine : EventNode {
 	/// </summary>
 	private int m_handle = -1;
 
+	/// <summary>
+	/// Set when no effect could be requested or loaded, so Update ends the event without waiting.
+	/// </summary>
+	private bool m_noEffect = false;
+
 	public EventNode_IntensiveLine() {
 	}
 	
@@ -23,6 +28,10 @@ public class EventNode_IntensiveLine : EventNode {
 			// The effect becomes a child of the active camera, 5 units in front of it, so it
 			// follows the view. The whole hierarchy goes to the Sfx layer.
 			sfxManager.GenerateSfx(param, null, delegate(SfxCtrl ctrl, GameObject go) {
+				if (go == null) {
+					m_noEffect = true;
+					return;
+				}
 				CameraCtrl cameraCtrl = cameraManager.GetActiveCamera();
 				go.transform.SetParent(cameraCtrl.GetCamera().transform);
 				go.transform.localPosition = new Vector3(0f, 0f, 5f);
@@ -31,13 +40,15 @@ public class EventNode_IntensiveLine : EventNode {
 
 				m_handle = ctrl.GetHandle();
 			});
+		} else {
+			m_noEffect = true;
 		}
 
 		base.Begin();
 	}
 	
 	public override void Update() {
-		if (m_handle != -1 && IsDestroy()) {
+		if (m_noEffect || (m_handle != -1 && IsDestroy())) {
 			m_state = StateDefine.EVENT_STATE.EVENT_STATE_END;
 		}
 	}
