@@ -238,9 +238,8 @@ public class EventNode_ObjectUse : EventNode {
         List<CharacterCtrl> targetList = characterManager.GetMatchOriginPlayerTypeList(charaCtrl.GetOriginPlayerType());
         if(targetList.Count > 0){
             // Picks a random ally, the user included, since the list matches the user's own origin
-            // side. If FSRandom.Range is inclusive at the top like Unity's int-free form, Count -
-            // 1 keeps the index in range.
-            int randomIndex = FSRandom.Range(0, targetList.Count - 1);
+            // side.
+            int randomIndex = FSRandom.Range(0, targetList.Count);
             CharacterCtrl targetCtrl = targetList[randomIndex];
             charaCtrl.GetOperator().GetManipurator().SetTargetCharacter(targetCtrl);
 
@@ -261,7 +260,7 @@ public class EventNode_ObjectUse : EventNode {
                 return a.GetOriginPlayerType() != charaCtrl.GetOriginPlayerType();
             });
             if(findCtrl != null){
-                int randomIndex = FSRandom.Range(0, targetList.Count - 1);
+                int randomIndex = FSRandom.Range(0, targetList.Count);
                 CharacterCtrl targetCtrl = targetList[randomIndex];
                 charaCtrl.GetOperator().GetManipurator().SetTargetCharacter(targetCtrl);
                 manipurator.SetObjectUsePos(targetCtrl.GetMapPosition());
@@ -322,6 +321,10 @@ public class EventNode_ObjectUse : EventNode {
         DungeonMapObjectCtrl objCtrl = GetObject();
         ChrManipurator manipurator = GetOwner().GetOperator().GetManipurator();
         int[] selectPos = manipurator.GetObjectUsePos();
+        if (_IsNullPos(selectPos)) {
+            chrCtrl.GetOperator().GetManipurator().ClearSelect();
+            yield break;
+        }
 
         cameraManager.SetTarget(objCtrl.GetTargetCtrl());
         cameraManager.SetLockType(CameraDefine.CAMERA_LOCK_TYPE.LOCK_TYPE_MODEL_POSITION);
