@@ -69,6 +69,10 @@ public class EventNode_StageClear : EventNode
     {
         GameUserData userData               = GameManager.GetInstance().GetGameDataManager().GetUserData();
         DungeonMapManager dugeonManager     = GameManager.GetInstance().GetDungeonMapManager();
+        if( dugeonManager == null )
+        {
+            return false;
+        }
         DungeonStageParam stageParam        = dugeonManager.GetStageParam();
 
         if( userData.isUnlockedMultiBattle == false && stageParam.id == 200450 )
