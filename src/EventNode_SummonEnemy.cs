@@ -145,7 +145,7 @@ public class EventNode_SummonEnemy : EventNode
 							}
 							else
 							{
-								generateEnemyInfo.enemyId = list[FSRandom.Range(0, list.Count - 1)];
+								generateEnemyInfo.enemyId = list[FSRandom.Range(0, list.Count)];
 							}
 							generateEnemyInfo.dirType = CharacterDefine.CHR_DIRECTION_TYPE.CHR_DIRECTION_TYPE_BACK;
 							generateEnemyInfo.x = pos[0];
