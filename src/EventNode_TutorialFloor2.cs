@@ -74,9 +74,8 @@ public class EventNode_TutorialFloor2 : EventNode
 	private void _RequestEvent()
 	{
 		CoroutineManager coroutineManager = GameManager.GetInstance().GetCoroutineManager();
-		// Only states listed here do something on entry. PLAYER_ACTION_1 has no case, so after
-		// GURI_SPEECH_1_2 the chain waits there until the PLAYER_ACTION_1 transition is triggered
-		// by other code.
+		// Only states listed here do something on entry. After GURI_SPEECH_1_2, PLAYER_ACTION_1
+		// binds the party button, which advances the chain when pressed.
 		switch( m_tutorialState )
 		{
 			case TUTORIAL_STATE.TUTORIAL_STATE_GURI_SPEECH_1_1:
@@ -84,6 +83,17 @@ public class EventNode_TutorialFloor2 : EventNode
 				break;
 			case TUTORIAL_STATE.TUTORIAL_STATE_GURI_SPEECH_1_2:
 				coroutineManager.StartCoroutine( _GenerateMessage( "TUTORIAL_MSG_19" ) );
+				break;
+			case TUTORIAL_STATE.TUTORIAL_STATE_PLAYER_ACTION_1:
+				m_tutorialDungeonComponent.ClearBtnAction();
+				m_tutorialDungeonComponent.SetBattleUIState( BattleUIDefine.BATTLE_UI_STATE.BATTLE_UI_STATE_SELECT_PLAYER_BEHAVIOUR );
+				m_tutorialDungeonComponent.SetPartyBtnAction(
+					0,
+					() => {
+						m_tutorialDungeonComponent.SetBattleUIState( BattleUIDefine.BATTLE_UI_STATE.BATTLE_UI_STATE_SELECT_PLAYER_BEHAVIOUR );
+						_NextState();
+					}
+				);
 				break;
 			case TUTORIAL_STATE.TUTORIAL_STATE_PLAYER_ACTION_2:
 				// Binding for the hero-mission button at index 1. Pressing it advances to
