@@ -46,17 +46,8 @@ public static class FSRandom
 		// The mask keeps the low 31 bits, so the value stays non-negative after the product wraps.
 		var denom = m_pseudoSeed & _PSEUDO_PARAM_M;
 
-		// Number of Digits
-		var numOfNum = 1;
-		var work = denom;
-		while (10 <= work)
-		{
-			work /= 10;
-			numOfNum++;
-		}
-
-		// Scales by the digit count into [0, 1); e.g. 4321 / 10^4 = 0.4321.
-		var result = denom / Mathf.Pow(10F, numOfNum);
+		// Scales the top 24 of the 31 bits into [0, 1) with uniform spacing.
+		var result = (denom >> 7) / 16777216F;
 
 		return result;
 	}
