@@ -111,7 +111,7 @@ public class FirstStoryWindow : BaseMonoBehaviour {
 					// Waits for the whole film to end before dequeuing the next one, so queued
 					// episodes play strictly in order.
 					yield return StartCoroutine(this.PlayStory(heroStoryParam));
-					if (this._RequestFinishStory(heroStoryParam)) {
+					if (this.m_playList.Count == 0 && this._RequestFinishStory(heroStoryParam)) {
 						// この if 文に入ったらループ終了フラグを立てる
 						this.m_isPlaying = true;
 					}
@@ -192,6 +192,10 @@ public class FirstStoryWindow : BaseMonoBehaviour {
 		AssetBundleUtility.LoadCompressedAssetsOrDownload(
 			story.resource_name,
 			(UnityEngine.Object asset) => {
+				if (asset == null) {
+					this.m_isPlaying = false;
+					return;
+				}
 				storyObject = Instantiate(asset) as GameObject;
 				// The loaded asset is destroyed right after instantiating; only the instance is
 				// used from here on.
