@@ -197,9 +197,8 @@ public class GachaResultWindow : SubMenuComponent
 			SetCharaPassiveSkill (res.skill);
 
 
-			// A character's portrait is loaded through the armor icon helper, while multi mode
-			// uses the hero icon helper.
-			m_texElementIcon.mainTexture = MahotobiUtility.GetArmorIconTexture (heroParam.hero_icon_id);
+			// A character's portrait is loaded through the hero icon helper, as in multi mode.
+			m_texElementIcon.mainTexture = MahotobiUtility.GetHeroIconTexture (heroParam.hero_icon_id);
 
 			break;
 
@@ -225,7 +224,7 @@ public class GachaResultWindow : SubMenuComponent
 
 			SetRarity (weaponParam.rarity);
 
-			m_texElementIcon.mainTexture = MahotobiUtility.GetArmorIconTexture (weaponParam.icon_id);
+			m_texElementIcon.mainTexture = MahotobiUtility.GetWeaponIconTexture (weaponParam.icon_id);
 			break;
 
 		// 防具
