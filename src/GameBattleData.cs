@@ -250,9 +250,8 @@ public class GameBattleData
 		var point = disc2.GetOrDefaultAdd(pointType, 0);
 		
 		point = point + value;
-		// Each (player, hero, id) entry is clamped at zero. Because of this, GetSubBattlePoint and
-		// GetHeroSubBattlePoint only ever add up values that are already zero or above.
-		point = Mathf.Max(0, point);
+		// Each (player, hero, id) entry keeps its signed total, so deductions stay negative and are
+		// summed by GetSubBattlePoint and GetHeroSubBattlePoint.
 		disc2[pointType] = point;
 	}
 
@@ -343,7 +342,7 @@ public class GameBattleData
 		}
 		
 		// Sums every player's points together, so positive and negative entries could cancel out.
-		// Under the clamp in AddBattlePoint every entry is zero or above.
+		// Entries written by AddBattlePoint may be negative.
 		return point == 0;
 	}
  
@@ -1030,8 +1029,7 @@ public class GameBattleData
 				maxPoint = playerPoint;
 			}
 		}
-		// When all four players are tied there is no value below the top, so secondPoint stays
-		// Int32.MinValue and the subtraction overflows.
+		// When all four players are tied there is no value below the top, so the difference is 0.
 		int secondPoint = Int32.MinValue;
 		for(int playerIndex = 0; playerIndex < 4; ++playerIndex)
 		{
@@ -1040,6 +1038,10 @@ public class GameBattleData
 			{
 				secondPoint = playerPoint;
 			}
+		}
+		if (secondPoint == Int32.MinValue)
+		{
+			secondPoint = maxPoint;
 		}
 		return maxPoint - secondPoint;
 	}
