@@ -233,7 +233,7 @@ public class GameNetwork : MonoBehaviour
 			// again; any other failure sends the player back to the title screen.
 			if(string.IsNullOrEmpty(status) || status.Contains("408")){
 				DebugLog.LogError("通信できませんでした。リトライします。：" + url);
-				RequestConnection(apiUrl,form,callback,onError, showEffect);
+				RequestConnection(apiUrl,form,callback,onError, showEffect, webUrl, decompress);
 				return;
 			}
 			
@@ -303,7 +303,7 @@ public class GameNetwork : MonoBehaviour
 			break;
 			
 		case NetworkDefine.RESPONSE_RESULT.RETRY:     // リトライ
-			RequestConnection(apiUrl,form,callback,onError,showEffect);
+			RequestConnection(apiUrl,form,callback,onError,showEffect,webUrl,decompress);
 			break;
 			
 		case NetworkDefine.RESPONSE_RESULT.ERROR:          // エラー
@@ -338,7 +338,7 @@ public class GameNetwork : MonoBehaviour
 			// リトライする
 			form.AddField( "session_id", systemData.GetSessionId() );
 			
-			RequestConnection(apiUrl,form,callback,onError,showEffect);
+			RequestConnection(apiUrl,form,callback,onError,showEffect,webUrl,decompress);
 			break;
 		}
 	}
