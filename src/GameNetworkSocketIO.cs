@@ -234,7 +234,7 @@ public class GameNetworkSocketIO : MonoBehaviour {
 			int room = battleData.GetOnlineMatchingId ();
 			JSONObject send_data = new JSONObject(JSONObject.Type.OBJECT);
 			send_data.AddField("room", room);
-			send_data.AddField("room", actionLogHistoryId);
+			send_data.AddField("action_id", actionLogHistoryId);
 			m_socket.Emit("s_action_log_history", send_data);
 		}
 	}
