@@ -423,6 +423,7 @@ public class GameOverComponent : MonoBehaviour
 			if( camera != null ){
 				camera.gameObject.SetActive( true );
 			}
+			m_label1.text = GameManager.GetInstance().GetParamManager().GetMessage("IDC_TEXT_0000116",NumberUtility.AddComma(GameManager.GetInstance().GetGameDataManager().GetUserData().totalMagicStone));
 			gameObject.SetActive(true);
 			StartEffect();
 		});
