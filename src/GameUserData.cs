@@ -97,8 +97,17 @@ public class GameUserData {
 		this.user.hero_picture_id=int.Parse((string)mapDataList.GetOrDefault("hero_picture_id","0"));
 		this.agreedTermsOfVersion = int.Parse((string)mapDataList.GetOrDefault("agreed_terms_of_version", "0"));
 		this.agreedBillingTermsOfVersion = int.Parse((string)mapDataList.GetOrDefault("agreed_billing_terms_of_version", "0"));
-		this.generalTitle = (TitleParam)mapDataList.GetOrDefault("general_title", new TitleParam());
-		this.specialTitle = (TitleParam)mapDataList.GetOrDefault("special_title", new TitleParam());
-		this.tournamentTitle = (TitleParam)mapDataList.GetOrDefault("tournament_title", new TitleParam());
+		this.generalTitle = LoadTitle(mapDataList, "general_title");
+		this.specialTitle = LoadTitle(mapDataList, "special_title");
+		this.tournamentTitle = LoadTitle(mapDataList, "tournament_title");
+	}
+
+	private TitleParam LoadTitle(IDictionary<string, object> mapDataList, string key){
+		object value = mapDataList.GetOrDefault(key, new TitleParam());
+		IDictionary dict = value as IDictionary;
+		if (dict != null) {
+			return GameManager.GetInstance().GetParamManager().LoadParamByJSON<TitleParam>(dict);
+		}
+		return (TitleParam)value;
 	}
 }
