@@ -51,8 +51,8 @@ public class GemPurchaseThankyouMenuComponent : SubMenuWindow {
 
     /// <summary>
     /// Must be called after ShowSubMenuWindow, which returns null outside MainMenuScene. The
-    /// coroutine runs on the shared CoroutineManager rather than on this window, so closing the
-    /// window does not stop it.
+    /// coroutine runs on the shared CoroutineManager rather than on this window, so it ends itself
+    /// when the window has been closed.
     /// </summary>
     public void Initialize(MagicStoneThanksParam param) {
         ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
@@ -94,6 +94,7 @@ public class GemPurchaseThankyouMenuComponent : SubMenuWindow {
         // laid out with no children.
         while (m_heroCount != m_heroModelList.Count) {
             yield return null;
+            if (this == null || m_model == null) yield break;
         }
 
         // The grid is repositioned only after all models exist, so every member is counted in the
@@ -102,6 +103,7 @@ public class GemPurchaseThankyouMenuComponent : SubMenuWindow {
         m_model.GetComponent<UIGrid>().RefleshPosition();
 
         yield return new WaitForSeconds(1.0f);
+        if (this == null || m_model == null) yield break;
 
         ParameterManager paramManager = GameManager.GetInstance().GetParamManager();
         SoundManager soundManager = GameManager.GetInstance().GetSoundManager();
