@@ -47,7 +47,7 @@ public class HeroCtrl : CharacterCtrl
 				PassiveSkillParam param = paramManager.GetPassiveSkillParam(m_passiveSkillId);
 				if (param != null) {
 					// The passive handle keeps the skill table's speffect_id. The same handle is
-					// regenerated in EnablePassive from m_passiveSkillId itself.
+					// regenerated in EnablePassive from the same speffect_id.
 					m_passiveSkillHandle = chrSpEffectCtrl.GenerateSpEffect(param.speffect_id);
 				}
 				else {
@@ -336,8 +336,11 @@ public class HeroCtrl : CharacterCtrl
 		ChrSpEffectCtrl chrSpEffectCtrl = GetSpEffectCtrl(); 
 		if (chrSpEffectCtrl != null) {
 			// パッシブ
-			if (m_passiveSkillHandle == -1) {
-				m_passiveSkillHandle = chrSpEffectCtrl.GenerateSpEffect(m_passiveSkillId);
+			if (m_passiveSkillHandle == -1 && m_passiveSkillId > 0) {
+				PassiveSkillParam param = GameManager.GetInstance().GetParamManager().GetPassiveSkillParam(m_passiveSkillId);
+				if (param != null) {
+					m_passiveSkillHandle = chrSpEffectCtrl.GenerateSpEffect(param.speffect_id);
+				}
 			}
 			// 武器
 			if (m_weaponSpEffectId1Handle == -1) {
