@@ -59,6 +59,8 @@ public class HeroModelCtrl : ChrModelCtrl
   /// </summary>
   private SkinnedMeshRenderer m_swimSkin;
 
+  private bool m_isSwimming;
+
   private HeroCtrl m_owner;
 
   private ChrAnimatorCtrl m_animator;
@@ -226,12 +228,17 @@ public class HeroModelCtrl : ChrModelCtrl
     {
       if( m_heroModelSkins[i] != null )
       {
+        bool shown = visible;
+        if( i == (int)HERO_MODEL_TYPE.HERO_MODEL_TYPE_SWIM )
+        { shown = visible && m_isSwimming; }
+        else if( i == (int)HERO_MODEL_TYPE.HERO_MODEL_TYPE_HEAD || i == (int)HERO_MODEL_TYPE.HERO_MODEL_TYPE_BODY )
+        { shown = visible && !m_isSwimming; }
         for( int j = 0; j < m_heroModelSkins[i].Length; j++ )
         {
           SkinnedMeshRenderer skin = m_heroModelSkins[i][j];
           if( skin != null )
           {
-            skin.enabled = visible;
+            skin.enabled = shown;
           }
         }
       }
@@ -245,6 +252,7 @@ public class HeroModelCtrl : ChrModelCtrl
   /// </summary>
   public override void ToggleSwim( bool visible )
   {
+    m_isSwimming = visible;
     // The head slot stays null when the head armour is hidden or failed to load.
     if( m_heroModelSkins[(int)HERO_MODEL_TYPE.HERO_MODEL_TYPE_HEAD] != null )
     {
@@ -428,8 +436,8 @@ public class HeroModelCtrl : ChrModelCtrl
       Object.Destroy( generatedFace );
     }
 
-    // Head armour that hides hair skips the hair model entirely.
-    if( !( m_owner.GetHeadArmorData().IsHairHidden() ) )
+    // Head armour that hides hair skips the hair model entirely, unless that armour is hidden.
+    if( !( m_owner.GetHeadArmorData().IsHairHidden() ) || m_owner.IsHeadArmorHidden() )
     {
       GameObject hairModel = MahotobiUtility.GetHairModel( m_owner.GetHairModelId() );
       if( hairModel != null )
