@@ -52,8 +52,8 @@ public class HeroStatusCalculator
 
     /// <summary>
     /// Only userHeroParam is required; each null gear slot is skipped both here and in every
-    /// getter. Master params for slots passed as null are not cleared, so a slot emptied on a later
-    /// Build keeps its previous master param.
+    /// getter. Master params for slots other than the accessory passed as null are not cleared, so
+    /// such a slot emptied on a later Build keeps its previous master param.
     /// </summary>
     public bool Build( UserHeroParam userHeroParam, UserWeaponParam userWeaponParam = null, UserArmorParam userBodyArmorParam = null, UserArmorParam userHeadArmorParam = null, UserArmorParam userAccessoryArmorParam = null, UserArmorParam userAttachArmorParam = null, List<UserWeaponParam> userWeaponParamList = null, List<UserArmorParam> userArmorParamList = null, UserSupportWeaponParam userSupportWeaponParam = null, UserSupportHeadArmorParam userSupportHeadArmorParam = null, UserSupportBodyArmorParam userSupportBodyArmorParam = null, UserSupportAccessoryParam userSupportAccessoryParam = null, UserSupportAttachmentParam userSupportAttachmentParam = null )
     {
@@ -98,6 +98,7 @@ public class HeroStatusCalculator
             m_headParam = parameterManager.GetArmorParam( m_userHeadArmorParam.armor_id );
         }
 
+        m_accessoryParam = null;
         if ( m_userAccessoryArmorParam != null )
         {
             m_accessoryParam = parameterManager.GetArmorParam( m_userAccessoryArmorParam.armor_id );
