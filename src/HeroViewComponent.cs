@@ -9,6 +9,7 @@ public class HeroViewComponent : MonoBehaviour {
 	/// Assigned in the inspector; _SetCameraPosition skips the camera when it is null.
 	/// </summary>
 	[SerializeField] private Camera m_camera = null;
+	private float m_cameraBaseDepth = float.NaN;	//!< カメラの初期深度
 
 	private GameObject	m_root			= null;			//!< 描画用ルートオブジェクト
 	private HeroModel	m_heroModel		= null;			// ヒーローモデル
@@ -243,9 +244,11 @@ public class HeroViewComponent : MonoBehaviour {
 	public void _SetCameraPosition( Vector3 pos ) {
 		if( m_camera != null ) {
 			m_camera.transform.localPosition = pos;
-			// Depth rises by one on every call, so repeated sequences keep raising this camera's
-			// draw order.
-			m_camera.depth++;
+			// Depth is set one above the camera's original depth, however many times this is called.
+			if( float.IsNaN( m_cameraBaseDepth ) ) {
+				m_cameraBaseDepth = m_camera.depth;
+			}
+			m_camera.depth = m_cameraBaseDepth + 1.0f;
 		}
 	}
 
