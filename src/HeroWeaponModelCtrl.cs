@@ -9,6 +9,7 @@ public class HeroWeaponModelCtrl
     private HeroCtrl m_owner = null;
     private GameObject m_weaponModelObject = null;
     private SkinnedMeshRenderer[] m_modelSkins = null;
+    private Renderer[] m_modelRenderers = null;
 
 	/// <summary>
 	/// The owner must already have a body model and weapon data; otherwise no weapon is built and
@@ -88,6 +89,7 @@ public class HeroWeaponModelCtrl
         // Skins are cached before reparenting, so SetVisibleOnlySkin can still reach them after
         // the root is destroyed.
         m_modelSkins = m_weaponModelObject.transform.GetComponentsInChildren<SkinnedMeshRenderer>( true );
+        m_modelRenderers = m_weaponModelObject.GetComponentsInChildren<Renderer>();
 
         Transform[] transforms = m_weaponModelObject.GetComponentsInChildren<Transform>( true );
         foreach ( var child in transforms )
@@ -98,20 +100,22 @@ public class HeroWeaponModelCtrl
         }
 
         // Destroying the root and the R_Wep node does not happen until the end of the frame. After
-        // that, checks against m_weaponModelObject read as null, so ChangeColor and SetLayer do
-        // nothing.
+        // that, checks against m_weaponModelObject read as null, so SetLayer does nothing.
         GameObject.Destroy( m_weaponModelObject );
         GameObject.Destroy( weaponObject );
     }
     
     public void ChangeColor( Color color )
     {
-        if ( m_weaponModelObject != null )
+        if ( m_modelRenderers != null )
         {
-            Renderer[] renderes = m_weaponModelObject.GetComponentsInChildren<Renderer>();
+            Renderer[] renderes = m_modelRenderers;
             foreach ( Renderer renderer in renderes )
             {
-                renderer.material.color = color;
+                if ( renderer != null )
+                {
+                    renderer.material.color = color;
+                }
             }
         }
     }
