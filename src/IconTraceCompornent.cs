@@ -56,7 +56,7 @@ public class IconTraceCompornent : MonoBehaviour
 		if ( view == null || m_target == null || view.panel == null ) { return; }
 		
 		m_scrollView = view;
-		m_baseY = m_scrollView.panel.clipOffset.y;
+		m_baseY = m_scrollView.panel.clipOffset.y + m_target.localPosition.y;
 		m_move = m_target.localPosition;
 
 		m_initialized = true;
