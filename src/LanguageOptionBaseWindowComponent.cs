@@ -58,7 +58,9 @@ public class LanguageOptionBaseWindowComponent : BaseWindow
         if ( onClose != null ) {
             // onClose runs before the window is destroyed.
             ActionUtility.Call( onClose );
-        }        
+        } else {
+            _ChangeScene( (LanguageOptionDefine.LANGUAGE_TYPE)m_pullItemData.languageType );
+        }
         NGUITools.Destroy( this.gameObject );
     }
 
