@@ -128,11 +128,15 @@ namespace LevelUpRouletteDefine
 			});
 			if (resSpriteStudio == null)
 			{
+				this.m_blockCollider.SetActive(false);
+				DestroySelf();
 				yield break;
 			}
 			GameObject spriteStudio = Object.Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
 			if (spriteStudio == null)
 			{
+				this.m_blockCollider.SetActive(false);
+				DestroySelf();
 				yield break;
 			}
 			spriteStudio.transform.parent = m_spsdRouletteParent.transform;
@@ -143,6 +147,8 @@ namespace LevelUpRouletteDefine
 			m_lvupRoulette = Library_SpriteStudio.UtilityParts.InstanceGetRoot(spriteStudio);
 			if (m_lvupRoulette == null)
 			{
+				this.m_blockCollider.SetActive(false);
+				DestroySelf();
 				yield break;
 			}
 			m_lvupRoulette.OffsetFrameStart = 0;
