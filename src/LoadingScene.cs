@@ -121,7 +121,7 @@ public abstract class LoadingScene : SceneCtrl
 			this.OnError();
 		}
  
-		yield return base.Initialize();
+		yield break;
 	}
 
 	// ムービー準備完了コールバック
