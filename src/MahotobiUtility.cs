@@ -137,9 +137,9 @@ public class MahotobiUtility
 		ResourceManager resourceManager = GameManager.GetInstance().GetResourceManager();
 		resourceManager.LoadAssetAsync(resourceName, (result) =>
 		{
-			// The loaded result is cast and dereferenced without a null check, so the callback
-			// runs only when the asset is a GameObject.
-			UIAtlas atlas = (result as GameObject).GetComponent<UIAtlas>();
+			// A null result, or one that is not a GameObject, passes a null atlas to the callback.
+			GameObject gameObject = result as GameObject;
+			UIAtlas atlas = gameObject != null ? gameObject.GetComponent<UIAtlas>() : null;
 			ActionUtility.Call<UIAtlas>(callback, atlas);
 		});
 	}
