@@ -687,7 +687,7 @@ public class MainMenuScene : SceneCtrl
         // ダンジョン情報更新(ランキング戦の鍵)
         compornent.SetActiveMultiBattleLock( !userData.isUnlockedAutoBattle );
         // ダンジョン情報更新(鍵)
-        SetActiveMultiBattleLock( userData.isUnlockedAutoBattle == UNLOCK_BATTLE );
+        SetActiveMultiBattleLock( userData.isUnlockedAutoBattle != UNLOCK_BATTLE );
 
         compornent.SetBannerData( m_bannerParamList );
 
@@ -1497,7 +1497,7 @@ public class MainMenuScene : SceneCtrl
             var windowList = m_subWindows.GetComponentsInChildren<SubMenuWindow>();
             foreach( var windowObj in windowList )
             {
-                if( windowObj.GetComponents<T>() != null )
+                if( windowObj.GetComponents<T>().Length > 0 )
                 {
                     return windowObj.GetComponent<T>();
                 }
