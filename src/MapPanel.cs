@@ -680,9 +680,8 @@ public class MapPanel
 
                 if (dora != null)
                 {
-                    // The cast is applied to the panel id, not to effect_type, so the comparison
-                    // relies on how panel ids line up with PANEL_TYPE values.
-                    if ((int)MapUtility.ToCardFromPanelType((PanelDefine.PANEL_TYPE)m_panelid) == dora.destiny_type)
+                    // The tile's effect type is mapped to a card and compared with the card in play.
+                    if ((int)MapUtility.ToCardFromPanelType(GetPanelType()) == dora.destiny_type)
                     {
                         GenerateArcanaStart();
                     }
