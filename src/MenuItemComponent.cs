@@ -298,9 +298,8 @@ public class MenuItemComponent : MonoBehaviour
         // コンポーネント指定が無いなら非表示
         m_select.alpha = 0.0f;
 
-        // These are set after the branch, so the item icon always ends up fully opaque whichever
-        // path was taken.
-        m_itemIcon.alpha = 1.0f;
+        // These are set after the branch. The item icon stays hidden on the resource texture path.
+        m_itemIcon.alpha = isOnResource ? 0.0f : 1.0f;
         m_categoryIcon.alpha = 1.0f;
         m_background.alpha = 1.0f;
         m_frame.alpha = 1.0f;
@@ -483,8 +482,13 @@ public class MenuItemComponent : MonoBehaviour
                 m_select.spriteName = "cmn_selectmark_01";
                 break;
             case MENU_ITEM_EQUIP_STATE.MENU_ITEM_EQUIP_STATE_EQUIP: {
-                // Each EQUIP call creates a new hero tile under m_equip. The tile is not reused
-                // across calls.
+                // Each EQUIP call creates a new hero tile under m_equip, replacing any earlier one.
+                // The tile is not reused across calls.
+                foreach (Transform child in m_equip.transform) {
+                    if (child.GetComponent<MenuItemComponent>() != null) {
+                        Destroy(child.gameObject);
+                    }
+                }
                 MenuItemComponent equipedComponent = MenuItemComponent.GenerateByHeroId(equipHeroId);
                 equipedComponent.SetParent(m_equip);
                 // The nested hero tile is shown at half size. Its sprites are raised 5 in depth so
