@@ -82,7 +82,9 @@ public class MenuItemWrapper : MonoBehaviour {
     }
 
     public void DestroyItem() {
-        NGUITools.Destroy(itemObj);
+        if (itemObj != null) {
+            NGUITools.Destroy(itemObj.gameObject);
+        }
         itemObj = null;
     }
 
