@@ -55,8 +55,11 @@ public class MissionItemConfirmWindow : SubMenuWindow
 			break;
 		}
 		// Only GEM, GOLD and ITEM create an icon; any other reward type leaves c null here.
-		c.transform.SetParent(m_itemPanel.transform);
-		c.gameObject.ResetTransform();
+		if (c != null)
+		{
+			c.transform.SetParent(m_itemPanel.transform);
+			c.gameObject.ResetTransform();
+		}
 		
 		
 		m_lblMissionTitle.text = m_detail.title.ToString();
