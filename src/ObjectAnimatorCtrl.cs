@@ -104,9 +104,9 @@ public class ObjectAnimatorCtrl
 
         bool tag = stateInfo.IsTag("Finish");
 
-        // normalizedTime is compared with length in seconds. These agree only when the clip length
-        // is one second.
-        if (tag && stateInfo.normalizedTime >= stateInfo.length)
+        // normalizedTime reaches 1 when the clip has played through once, whatever its length in
+        // seconds.
+        if (tag && stateInfo.normalizedTime >= 1.0f)
         {
             return true;
         }
