@@ -21,8 +21,8 @@ public class ObjectNode_Bom : ObjectNode {
 		//自分の位置が中心の場合は2個目以上で発動する
 		bool isFrameIgnoreDamage = true;
 		int[] triggerChrMapPos = triggerChr.GetMapPosition ();
-		for( int mapX = -1; mapX < 1; mapX++ ){ 
-			for( int mapZ = -1; mapZ < 1; mapZ++ ){
+		for( int mapX = -1; mapX <= 1; mapX++ ){ 
+			for( int mapZ = -1; mapZ <= 1; mapZ++ ){
 				if( ( triggerChrMapPos [0] + mapX) == mapPosition[ 0 ] 
 				   && ( triggerChrMapPos [1] + mapZ) == mapPosition[ 1 ] ) {
 					isFrameIgnoreDamage = false;
