@@ -366,9 +366,9 @@ public class OnlineBattleScene : SceneCtrl
 					if (battleData.GetUserId() == userParam.id)
 					{
 						battleData.SetPlayerType(playerType);
-						// Panels are rotated to the PLAYER_1 view only for the local user, so each
+						// Panels are rotated to the local user's seat, so each
 						// client sees its own hero from the same side.
-						currentDungeonMapCtrl.RotateAllPanel(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1);
+						currentDungeonMapCtrl.RotateAllPanel(playerType);
 						chrInitParam.manipurator = new ChrUIManipurator();
 						chrManager.GeneratePlayerHero(chrInitParam);
 					}
