@@ -54,13 +54,12 @@ public class PanelNode_Bom : PanelNode
         int damageId = m_damageId;
 
         bool thief = true;
-        // Only the triggering square and the squares one step to its lower x and y are tested,
-        // because the loops run -1 and 0. If the bomb tile lies in that 2x2 block, the damage is
+        // If the bomb tile is the triggering square or one of its eight neighbours, the damage is
         // classed as a bad trap, otherwise as a good one.
         int[] triggerPosition = triggerChr.GetMapPosition();
-        for (int i = -1; i < 1; ++i)
+        for (int i = -1; i <= 1; ++i)
         {
-            for (int j = -1; j < 1; ++j)
+            for (int j = -1; j <= 1; ++j)
             {
                 if (triggerPosition[0] + i == GetX() &&
                     triggerPosition[1] + j == GetY())
@@ -139,7 +138,7 @@ public class PanelNode_Bom : PanelNode
         }
 
         // マップのパネルを変更
-		activeMap.ChangePanel(triggerPosition, 10001);
+		activeMap.ChangePanel(new int[] { GetX(), GetY() }, 10001);
 
         // 評価管理に行動イベントノードを追加
         battleStateManager.AddEvent(eventNode_sfxGeneration);
