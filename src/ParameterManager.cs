@@ -296,6 +296,8 @@ public class ParameterManager
             }
 
             // Keys are compared case-sensitively with the table names below.
+            try
+            {
             switch (key)
             {
                 case "armor":
@@ -518,6 +520,11 @@ public class ParameterManager
                     this._LoadParamByJSON<HintParam>(m_hintParam, rows);
                     break;
             }
+            }
+            catch (Exception e)
+            {
+                DebugLog.LogError("[" + key + "] " + e.Message);
+            }
             ++count;
 
             // フレームを跨ぐ
@@ -563,7 +570,7 @@ public class ParameterManager
 		for (int i = 0; i < rows.Count; i++) 
 		{
 			// Every row must be a JSON object. Any other value fails the cast, and the exception
-			// ends the loading coroutine.
+			// ends the load of this table.
 			System.Collections.IDictionary rec = (System.Collections.IDictionary)rows[i];
 			T param = new T();
 			
