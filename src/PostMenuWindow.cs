@@ -92,6 +92,8 @@ public class PostMenuWindow : SubMenuWindow
 
     private POST_LIST_TYPE m_listType;
 
+    private Coroutine m_pendingListRequest;
+
     /////////////////////////////////////////////////////////////////
     // メンバ
 
@@ -324,7 +326,7 @@ public class PostMenuWindow : SubMenuWindow
     void _RequestListInfo(PostMenuDefine.RECEIVED_STATE received, bool? expiryType, int pageNumber)
     {
         // The state is stored before the send. Later paging calls and the response handlers reuse
-        // it, even if the request is skipped because the network is busy.
+        // it, even if the request is deferred because the network is busy.
         m_currentPageNumber = pageNumber;
         m_currentExpiryState = expiryType;
         m_currentReceivedState = received;
@@ -332,7 +334,7 @@ public class PostMenuWindow : SubMenuWindow
         GameNetwork network = GameManager.GetInstance().GetNetwork();
         GameSystemData systemData = GameManager.GetInstance().GetGameDataManager().GetSystemData();
         {
-            // While another request is in flight, nothing is sent and only a log line is written.
+            // While another request is in flight, the send waits until the network is free.
             // The page number has already been updated regardless.
             if (network.IsAsync() == false)
             {
@@ -353,7 +355,27 @@ public class PostMenuWindow : SubMenuWindow
             else
             {
                 Debug.Log("network.IsAsync () = " + network.IsAsync());
+                if (m_pendingListRequest != null)
+                {
+                    StopCoroutine(m_pendingListRequest);
+                }
+                m_pendingListRequest = StartCoroutine(_RequestListInfoWhenIdle(received, expiryType, pageNumber));
             }
+        }
+    }
+
+    private IEnumerator _RequestListInfoWhenIdle(PostMenuDefine.RECEIVED_STATE received, bool? expiryType, int pageNumber)
+    {
+        GameNetwork network = GameManager.GetInstance().GetNetwork();
+        while (network.IsAsync() == true)
+        {
+            yield return null;
+        }
+
+        m_pendingListRequest = null;
+        if (m_currentPageNumber == pageNumber && m_currentExpiryState == expiryType && m_currentReceivedState == received)
+        {
+            _RequestListInfo(received, expiryType, pageNumber);
         }
     }
 
