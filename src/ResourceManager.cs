@@ -144,6 +144,7 @@ public class ResourceManager
                resourceInfo.resource = resource;
                resourceInfo.type = ResourceDefine.LOAD_RESOURCE_TYPE.LOAD_RESOURCE_TYPE_BUNDLE;
                m_unityObjectMap[key] = resourceInfo;
+               if (!m_countMap.ContainsKey(key)) m_countMap[key] = 0;
 
                 // コールバックを呼び出す
                 List<System.Action<Object>> actionList = m_requestingAssets[key];
