@@ -12,6 +12,7 @@ public class SfxCtrl
 	private SfxDefines.SFX_INIT_PARAM m_initParam;
 	private GameObject m_sfxObject;
 	private bool m_isRequestDestroy;
+	private bool m_isDestroyed;
 
 	private System.Action<SfxCtrl> m_onEndAction;
 	private System.Action<SfxCtrl, GameObject> m_onGenerated;
@@ -209,6 +210,7 @@ public class SfxCtrl
 
 		GameObject.Destroy(m_sfxObject);
 		m_sfxObject = null;
+		m_isDestroyed = true;
 
 		// The callback runs after the object is cleared, so IsDestroied is true inside it.
 		ActionUtility.Call(m_onEndAction, this);
@@ -221,7 +223,7 @@ public class SfxCtrl
 
 	public void SetOnEndAction(System.Action<SfxCtrl> action)
 	{
-		if (IsDestroied())
+		if (m_isDestroyed)
 		{
 			// Registering after destruction calls the action at once instead of storing it.
 			ActionUtility.Call(action, this);
