@@ -392,6 +392,9 @@ public class ShopMenuComponent : SubMenuWindow
 		}
 
 		// ゴールド、ジェムとメニューを分ける
+		if (!m_isOneInit) {
+			m_currentPriceType = m_defaultPriceType;
+		}
 		if (m_currentPriceType == SHOP_PRICE_TYPE.GOLD) {
 			m_btnGoldToggle.value = true;
 		}
