@@ -52,9 +52,9 @@ public class ShopMenuUtility {
 		
 		switch (priceType) {
 		case SHOP_PRICE_TYPE.GEM :
-			// Only userData.user is null-checked, even though the value summed comes from
+			// Both userData.user and magicStone are null-checked, since the value summed comes from
 			// magicStone.
-			if (userData.user != null) {
+			if (userData.user != null && userData.magicStone != null) {
 				// The gem total is the paid gems plus the free gems.
 				return userData.magicStone.charge_magic_stone + userData.magicStone.free_magic_stone;
 			}
