@@ -292,9 +292,9 @@ public class SoundCtrl
             return;
 
         m_audioSource.volume += (m_volumeAfter - m_volumeBefore) / m_fadeTime / FRAME_RATE;
-        if (m_audioSource.volume >= 1.0f)
+        if (m_volumeAfter > m_volumeBefore && m_audioSource.volume >= m_volumeAfter)
         {
-            m_audioSource.volume = 1.0f;
+            m_audioSource.volume = m_volumeAfter;
             m_fadeTime = 0.0f;
         }
         else if (m_audioSource.volume <= 0.0f)
@@ -311,7 +311,7 @@ public class SoundCtrl
     public void FadeIn(float fadeTime)
     {
         m_volumeBefore = 0f;
-        m_volumeAfter = 1.0f;
+        m_volumeAfter = _GetVolume();
         m_fadeTime = fadeTime;
     }
 
