@@ -110,13 +110,13 @@ public class SpEffect_Depression : SpEffectNode
 	}
 
 	/// <summary>
-	/// Reports RAY_DOWN as this effect's condition type, not KUBOMI.
+	/// Reports KUBOMI as this effect's condition type.
 	/// </summary>
 	public override List< ConditionDefine.CONDITION_TYPE > GetConditionTypeList()
 	{
 		return new List< ConditionDefine.CONDITION_TYPE >
 		{
-			ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_RAY_DOWN,
+			ConditionDefine.CONDITION_TYPE.CONDITION_TYPE_KUBOMI,
 		};
 	}
 }
