@@ -29,8 +29,7 @@ public class SpEffect_GodOfTechnique : SpEffectNode
 			spEffectParam.value_3
 		);
 		
-		// This calls base.EndSpEffect, not base.BeginSpEffect.
-		base.EndSpEffect();
+		base.BeginSpEffect( triggerChr );
 	}
 	
 	public override void UpdateSpEffect()
