@@ -13,6 +13,8 @@ public class SpEffect_PartyPowerUpAtk : SpEffectNode
     {
     }
 
+    private List<CharacterCtrl> m_targetList = null;
+
     //--------------------------------------------------------------//
     // コールバック
     //--------------------------------------------------------------//
@@ -24,6 +26,7 @@ public class SpEffect_PartyPowerUpAtk : SpEffectNode
         List<CharacterCtrl> charaList = charaManager.GetPartyCharacters(owner.GetPlayerType());
 
         int value = param.value_1;
+        m_targetList = new List<CharacterCtrl>(charaList);
 
         // Applies only to the characters in the list at Begin time; later party changes are not
         // covered.
@@ -53,11 +56,19 @@ public class SpEffect_PartyPowerUpAtk : SpEffectNode
 
         SpeffectParam param = GetSpEffectParam();
 
-        // End touches only the owner's passive power rates, not the party rates raised in Begin.
+        // End lowers the party rates raised in Begin for the same characters.
         int value = (param.value_1) * -1;
 
-        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_PHYSICS_POWER_RATE, value);
-        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_MAGIC_POWER_RATE, value);
+        if (m_targetList != null)
+        {
+            foreach (CharacterCtrl chara in m_targetList)
+            {
+                ChrActionProperties charaProperties = chara.GetActionProperties();
+                charaProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PHYSICS_POWER_RATE, value);
+                charaProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_MAGIC_POWER_RATE, value);
+            }
+            m_targetList = null;
+        }
 
         base.EndSpEffect();
     }
