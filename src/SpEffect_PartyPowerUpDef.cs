@@ -5,6 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public class SpEffect_PartyPowerUpDef : SpEffectNode
 {
+    private List<CharacterCtrl> m_affectedCharaList = new List<CharacterCtrl>();
     //--------------------------------------------------------------//
     // ctor
     //--------------------------------------------------------------//
@@ -24,6 +25,7 @@ public class SpEffect_PartyPowerUpDef : SpEffectNode
         List<CharacterCtrl> charaList = charaManager.GetPartyCharacters(owner.GetPlayerType());
 
         int value = param.value_1;
+        m_affectedCharaList = new List<CharacterCtrl>(charaList);
 
         // Applies only to the characters in the list at Begin time; later party changes are not
         // covered.
@@ -53,12 +55,15 @@ public class SpEffect_PartyPowerUpDef : SpEffectNode
 
         SpeffectParam param = GetSpEffectParam();
 
-        // End touches only the owner's passive power rates, not the party defence rates raised in
-        // Begin.
+        // End removes the party defence rates raised in Begin from the same characters.
         int value = (param.value_1) * -1;
 
-        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_PHYSICS_POWER_RATE, value);
-        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_MAGIC_POWER_RATE, value);
+        foreach (CharacterCtrl chara in m_affectedCharaList)
+        {
+            chara.GetActionProperties().AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PHYSICS_DEF_RATE, value);
+            chara.GetActionProperties().AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_MAGIC_DEF_RATE, value);
+        }
+        m_affectedCharaList.Clear();
 
         base.EndSpEffect();
     }
