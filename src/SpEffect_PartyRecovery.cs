@@ -112,16 +112,6 @@ public class SpEffect_PartyRecovery : SpEffectNode
     //--------------------------------------------------------------//
     public override void EndSpEffect()
     {
-        CharacterCtrl owner = GetOwner();
-        ChrActionProperties actionProperties = owner.GetActionProperties();
-
-        SpeffectParam param = GetSpEffectParam();
-        // End subtracts value_1 from the owner's passive rates, though Begin added none.
-        int value = (param.value_1) * -1;
-
-        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_PHYSICS_POWER_RATE, value);
-        actionProperties.AddValue(CharacterDefine.VALUE_TYPE.VALUE_TYPE_PASSIVE_MAGIC_POWER_RATE, value);
-
         base.EndSpEffect();
     }
 };
