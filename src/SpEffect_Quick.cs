@@ -35,6 +35,11 @@ public class SpEffect_Quick : SpEffectNode
     //--------------------------------------------------------------//
     public override void EndSpEffect()
     {
+        CharacterCtrl owner = GetOwner();
+        ChrActionProperties actionProperties = owner.GetActionProperties();
+
+        actionProperties.FlagSet(CharacterDefine.FLAG_TYPE.FLAG_TYPE_QUICK, false);
+
         //親
         base.EndSpEffect();
     }
