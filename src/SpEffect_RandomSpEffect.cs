@@ -27,8 +27,8 @@ public class SpEffect_RandomSpEffect : SpEffectNode
 		m_randomIds.Add(11060);
 
 		// The pick depends on how FSRandom.Range treats its upper bound, which is passed here as
-		// Count - 1.
-		int idIndex = FSRandom.Range(0, m_randomIds.Count - 1);
+		// Count.
+		int idIndex = FSRandom.Range(0, m_randomIds.Count);
 		int spId = m_randomIds[idIndex];
 
 		owner.GetSpEffectCtrl().GenerateSpEffect(spId, owner);
