@@ -317,6 +317,7 @@ public partial class StageClearComponent : BaseMonoBehaviour
 			// An absent hero has its whole gauge row hidden.
 			if( heroArray[i] == null ) {
 				m_expGaugeArray[i].gameObject.transform.parent.gameObject.SetActive(false);
+				m_heroLevelUpList.Add( info );
 				continue;
 			}
 			DungeonResultHeroData heroData = dungeonHeroDataList.Find( ( DungeonResultHeroData a ) =>
@@ -328,6 +329,7 @@ public partial class StageClearComponent : BaseMonoBehaviour
 			HeroParam heroParam = paramManager.GetHeroParam( heroArray[i].GetHeroId() );
 
 			if( heroData == null ) {
+				m_heroLevelUpList.Add( info );
 				continue;
 			}
 
@@ -1160,6 +1162,10 @@ public partial class StageClearComponent : BaseMonoBehaviour
 		int loopCount = 0;
 		foreach( LevelUpRouletteDefine.HERO_LEVEL_UP_INFO info in m_heroLevelUpList )
 		{
+			if( info.heroCtrl == null ) {
+				loopCount++;
+				continue;
+			}
 
 			ParameterManager paramManager = ParameterManager.GetInstance();
 
@@ -1168,7 +1174,7 @@ public partial class StageClearComponent : BaseMonoBehaviour
 			int calcExp = info.calcExp;
 
 			// レベル差分
-			int levelDif = info.prevLevelParam.level + info.levelUpValue;		// 現在のレベルから変動値を足した値をレベルの差分にする
+			int levelDif = info.prevHeroLevel - info.levelUpCount + info.levelUpValue;		// 開始時のレベルから変動値を足した値をレベルの差分にする
 
 			// levelupの演算処理
 			if( levelDif < info.levelMax ) 
