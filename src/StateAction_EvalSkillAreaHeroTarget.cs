@@ -35,7 +35,7 @@ public class StateAction_EvalSkillAreaHeroTarget : StateAction
         }
 
         // The party list is for the owner's side and includes the owner itself, so it can target
-        // itself; dead members are not filtered out.
+        // itself; members with no HP left are skipped below.
         List<CharacterCtrl> chrList = chrMgr.GetPartyCharacters(chrOwner.GetPlayerType());
 
         // スキルから選択座標を取得
@@ -45,6 +45,9 @@ public class StateAction_EvalSkillAreaHeroTarget : StateAction
         foreach (var character in chrList)
         {
             if (character.GetPlayerType() != chrOwner.GetPlayerType())
+                continue;
+
+            if (character.GetStatus().GetHpValue() <= 0)
                 continue;
 
             int calcX = character.GetMapPosition()[0];
