@@ -166,9 +166,11 @@ public class StateAction_EvalSkillAreaNearEnemyTarget : StateAction
 			// 最短距離を求める
 			foreach (SCORE_INFO info in scoreList)
 			{
-			    // Only a strictly smaller distance can replace the current best, so ties keep the
-			    // first-listed character.
-			    if (tmp_score <= info.score)
+			    // Outside HP-priority mode only a strictly smaller distance can replace the current
+			    // best, so ties keep the first-listed character; in HP-priority mode equal
+			    // distances go on to the HP comparison.
+			    if (tmp_score < info.score ||
+			        (tmp_score == info.score && GetActionType() != ACTION_TYPE_ENUM.SM_ACTION_TYPE_EVAL_SKILL_AREA_HP_HIGH_ENEMY_TARGET))
 			    {
 					continue;    
 			    }
