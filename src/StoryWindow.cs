@@ -18,6 +18,7 @@ public class StoryWindow : BaseMonoBehaviour {
 	private Script_SpriteStudio_PartsRoot m_root;
 	private bool m_isGenerateVoice;
 	private int m_voiceFrameNo;
+	private bool m_isLoading;
 
 	public enum LOAD_TYPE {
 		API,	//! API との通信
@@ -97,6 +98,9 @@ public class StoryWindow : BaseMonoBehaviour {
 	/// closes when none remain.
 	/// </summary>
 	private bool PlayEndCallback(GameObject a) {
+		if (this.m_isLoading) {
+			return true;
+		}
 		if (this.m_blackBoard != null) {
 			Destroy(this.m_blackBoard);
 		}
@@ -111,6 +115,7 @@ public class StoryWindow : BaseMonoBehaviour {
 
 		if (this.m_storyId != null && this.m_storyId.Count > 0) {
 			// The id is only read here; _LoadAsset removes it once its film has loaded.
+			this.m_isLoading = true;
 			this._RequestPlayStory(this.m_storyId[0]);
 		}else {
 			this.Close();
@@ -150,16 +155,19 @@ public class StoryWindow : BaseMonoBehaviour {
 		if (this == null) {
 			return;
 		}
+		this.m_isLoading = false;
 		// The play-story event fires even when the resource failed to load.
 		ActionUtility.Calls(EventManager.GetInstance().onPlayStory);
 
 		if (resource == null) {
+			this.Close();
 			return;
 		}
 
 		GameObject storyObject = Instantiate(resource, Vector3.zero, Quaternion.identity) as GameObject;
 		if (storyObject == null) {
 			DebugLog.LogError("ファイルが存在しないか、不正なファイルです。");
+			this.Close();
 			return;
 		}
 		this.m_storyObject = storyObject;
