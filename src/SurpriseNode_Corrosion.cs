@@ -51,10 +51,10 @@ public class SurpriseNode_Corrosion : SurpriseNode
 
             for (int i = 0; i < changeNum; ++i)
             {
-                if (mapList.Count == 0)
+                if (panelList.Count == 0)
                 {
                     //もう変えられるパネルが無い
-                    yield return null;
+                    break;
                 }
 
                 int random = FSRandom.Range(0, panelList.Count);
