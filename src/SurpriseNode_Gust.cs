@@ -48,7 +48,7 @@ public class SurpriseNode_Gust : SurpriseNode
 
         if (existPlayerList.Count > 0)
         {
-            targetPlayerType = existPlayerList[FSRandom.Range(0, (int)(existPlayerList.Count - 1))];
+            targetPlayerType = existPlayerList[FSRandom.Range(0, (int)(existPlayerList.Count))];
         }
 
         if (targetPlayerType != CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_NONE)
