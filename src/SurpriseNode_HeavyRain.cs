@@ -46,10 +46,10 @@ public class SurpriseNode_HeavyRain : SurpriseNode
                 if (mapList.Count == 0)
                 {
                     //もう変えられるパネルが無い
-                    yield return null;
+                    break;
                 }
 
-                int random = FSRandom.Range(0, mapList.Count-1);
+                int random = FSRandom.Range(0, mapList.Count);
                 int[] pos = mapList[random];
 
                 MapPanel panel = activeMap.GetMapPanel(pos[0], pos[1]);
@@ -72,6 +72,7 @@ public class SurpriseNode_HeavyRain : SurpriseNode
                     panel.SetReturnPanelId(panel.GetPanelId());
                     panel.GeneratePanel((int)PanelDefine.PANEL_TYPE.PANEL_TYPE_RAIN);
                     panel.SetReturnPanelCount(param.value_2);
+                    mapList.RemoveAt(random);
                 }
 
                 yield return new WaitForSeconds(0.05f);
