@@ -540,11 +540,13 @@ public class SurpriseRouletteComponent : BaseMonoBehaviour
 				while(!checkFlag) yield return null;
 				if(ss_res == null)
 				{
+					_EndCallback(callback, "サプライズルーレットのカットイン演出の読み込みに失敗しました。");
 					yield break;
 				}
 				GameObject ss_obj = Instantiate(ss_res, Vector3.zero, Quaternion.identity) as GameObject;
 				if(ss_obj == null)
 				{
+					_EndCallback(callback, "サプライズルーレットのカットイン演出の作成に失敗しました。");
 					yield break;
 				}
 				yield return null;
@@ -709,11 +711,13 @@ public class SurpriseRouletteComponent : BaseMonoBehaviour
 				while(!checkFlag) yield return null;
 				if(ss_res == null)
 				{
+					_EndCallback(callback, "サプライズ開始演出のカットインの読み込みに失敗しました。");
 					yield break;
 				}
 				GameObject ss_obj = Instantiate(ss_res, Vector3.zero, Quaternion.identity) as GameObject;
 				if(ss_obj == null)
 				{
+					_EndCallback(callback, "サプライズ開始演出のカットインの作成に失敗しました。");
 					yield break;
 				}
 				yield return null;
