@@ -338,7 +338,7 @@ public class UserGUIComponent : BaseMonoBehaviour
         manager.onPostMultiKill.Add(this._OnPostMultiKill);
 
         // 必ず上3つの処理より後に
-        ActionSkillParam ultimateSkillParam = player.GetSkillParam(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_SP);
+        ActionSkillParam ultimateSkillParam = (player != null) ? player.GetSkillParam(CharacterDefine.SKILL_TYPE.SKILL_TYPE_SKILL_SP) : null;
         m_btnUltimate.SetClickAction(_SelectSkillSp);
         m_btnUltimate.SetLongTapAction(() =>
         {
@@ -489,7 +489,8 @@ public class UserGUIComponent : BaseMonoBehaviour
             tInfo.levelLabel.text = "1";
             GameObject nameLabelObj = heroIconBtn.FindDeep("HeroName");
             tInfo.nameLabel = nameLabelObj.GetComponent<UILabel>();
-            tInfo.nameLabel.text = player.GetName();
+            HeroCtrl slotHero = chrManager.GetDeadOrAliveHero(player.GetPlayerType(), heroType);
+            tInfo.nameLabel.text = (slotHero != null) ? slotHero.GetName() : string.Empty;
             GameObject hpGuageObj = heroIconBtn.FindDeep("HpGauge");
             tInfo.hpGuageTexture = hpGuageObj.GetComponent<UITexture>();
             // The authored widths are stored once here. They serve as the 100% reference for every
