@@ -44,8 +44,8 @@ public class WaitLoadingWindow : BaseMonoBehaviour
 			return;
 		}
 
-		// Instance is not cleared here; it reads as null again only once Unity destroys the
-		// object.
+		// Instance is cleared here so a Show in the same frame creates a new overlay.
+		Instance = null;
 		Destroy(instance.gameObject);
 	}
 
