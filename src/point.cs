@@ -44,12 +44,12 @@ public class point : MonoBehaviour {
 		byte[] key = Encrypt.GetCsrfToken ();		//パスワード受け取り
 		byte[] iv = Encrypt.GetCsrfToken ();
 
-		pointSession = Encrypt.EncryptString (pointSession, key);
+		string encryptedSession = Encrypt.EncryptString (pointSession, key);
 		string encryptIv = Encrypt.EncryptString (System.Convert.ToBase64String(key),iv );
 	
 		string url = "https://point-api.example/api/point_add/commit";
 		Dictionary<string, string> post = new Dictionary<string, string> ();
-		post.Add ("point_session", pointSession);
+		post.Add ("point_session", encryptedSession);
 		post.Add ("encrypt_iv", encryptIv);
 		post.Add ("encrypt", System.Convert.ToBase64String(iv));
 		POST(url, post);
@@ -59,9 +59,9 @@ public class point : MonoBehaviour {
 
 		byte[] key = Encrypt.GetCsrfToken ();		//パスワード受け取り
 		byte[] iv = Encrypt.GetCsrfToken ();
-		address = Encrypt.EncryptString (address, key);
-		phoneNumber = Encrypt.EncryptString (phoneNumber, key);
-		name = Encrypt.EncryptString (name, key);
+		string encryptedAddress = Encrypt.EncryptString (address, key);
+		string encryptedPhoneNumber = Encrypt.EncryptString (phoneNumber, key);
+		string encryptedName = Encrypt.EncryptString (name, key);
 		string encryptIv = Encrypt.EncryptString (System.Convert.ToBase64String(key),iv );
 
 		string url = "https://point-api.example/api/point/change_request";
@@ -73,9 +73,9 @@ public class point : MonoBehaviour {
 		post.Add ("down_point", downPoint);
 		post.Add ("appli_name", appliName);
 		post.Add ("postal_code", postalCode);
-		post.Add ("address", address);
-		post.Add ("phone_number", phoneNumber);
-		post.Add ("name", name);
+		post.Add ("address", encryptedAddress);
+		post.Add ("phone_number", encryptedPhoneNumber);
+		post.Add ("name", encryptedName);
 		post.Add ("encrypt_iv", encryptIv);
 		post.Add ("encrypt", System.Convert.ToBase64String(iv));
 		POST(url, post);
