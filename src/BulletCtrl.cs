@@ -126,7 +126,8 @@ public class BulletCtrl{
         {
             // Only a shot that is not from a trap, with a live owner, uses the owner's stats; any
             // other source uses the fixed damage table values.
-            if (0 <= m_initParam.chrHandle && m_initParam.trapType == DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE)
+            if (0 <= m_initParam.chrHandle && m_initParam.trapType == DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_NONE
+                && GameManager.GetInstance().GetCharacterManager().GetCharacterByHandle(m_initParam.chrHandle) != null)
             {
                 _GenerateDamage();
             }
