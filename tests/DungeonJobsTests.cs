@@ -137,6 +137,22 @@ public class DungeonJobsTests : StandInTest
 		Assert.InRange(UnityEngine.Object.FindObjectsOfType<DamageHudComponent>().Single().Info.value, hit(power * hero.GetDeflection() * row.rate_min) - 1, hit(power * 1.5f * row.rate_max) + 1);
 	}
 
+	// An event that the game plays no node for (the camera's zoom-up) beside the hit in the attack's event file: the
+	// file still loads, and the normal attack's hit still lands.
+	[Fact]
+	public void AnAttacksEventFileWithACameraZoomStillLandsItsHit()
+	{
+		File.WriteAllText(Path.Combine(m_data, "ae_attack.ae"), "{\"eventList\": [{\"actionId\": 9, \"begin\": 0, \"end\": 0}, {\"actionId\": 5, \"begin\": 0, \"end\": 0}]}");
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		int hp = enemy.GetStatus().GetHpValue();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+	}
+
 	// The user's own hero as the party's leader, for a stage past the tutorial.
 	private void _Leader()
 	{
@@ -278,6 +294,23 @@ public class DungeonJobsTests : StandInTest
 			_Play(() => over() || _PlayerWaitsForInput());
 		}
 		Assert.True(over());
+	}
+
+	// A counter (the lock a counter effect gives the party): the player waits, the enemy's AI strikes a hero next to
+	// it, and that hero's counter against it is queued.
+	[Fact]
+	public void AHeroWithACounterStruckByTheEnemyQueuesItsCounter()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).ForEach(hero => hero.GetActionProperties().RequestLock(CharacterDefine.LOCK_TYPE.LOCK_TYPE_COUNTER));
+		Func<bool> counter = () => BattleStateManager.GetInstance().IsEvent(typeof(EventNode_Counter));
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+		_Play(() => !_PlayerWaitsForInput());
+		_Play(() => counter() || _PlayerWaitsForInput());
+
+		Assert.True(counter());
 	}
 
 	// Game over: the leader waits, turn after turn, and the enemy's AI strikes it down. A continue costs more gems than
