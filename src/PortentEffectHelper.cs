@@ -42,7 +42,7 @@ public class PortentEffectHelper
 		}
 
 		// プレミアムキャラからランダム抽出
-		int randIndex   = FSRandom.Range(0, Constants.GACHA_PREMIUM_HEROS_ID_COLLECTION.Count - 1);
+		int randIndex   = FSRandom.Range(0, Constants.GACHA_PREMIUM_HEROS_ID_COLLECTION.Count);
 		int premiumHeroId = Constants.GACHA_PREMIUM_HEROS_ID_COLLECTION[randIndex];
 
 		// 予兆タイプ分岐
