@@ -62,7 +62,7 @@ public class SpEffect_ChikinSummon : SpEffectNode
 					break;
 				}
 				// The chosen cell is removed after spawning, so two summons never share a cell.
-				int ransuu = FSRandom.Range(0, list.Count-1);
+				int ransuu = FSRandom.Range(0, list.Count);
 				int[] numArr = list[ransuu];
 				
 				// 種類抽選
