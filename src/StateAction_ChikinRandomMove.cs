@@ -195,10 +195,7 @@ public class StateAction_ChikinRandomMove : StateAction
         // no direction is excluded next turn.
         if (checkList.Count > 0)
         {
-            // Because the upper bound is Count-1, the last list entry may never be picked if
-            // FSRandom.Range excludes its maximum, and with one entry the result is always index
-            // 0.
-            nextInput = checkList[FSRandom.Range(0, checkList.Count - 1)].inputType;
+            nextInput = checkList[FSRandom.Range(0, checkList.Count)].inputType;
         }
 
         owner.SetInputType(nextInput);
