@@ -76,12 +76,13 @@ public class StateAction_EvalSkill : StateAction
         foreach(var damageInfo in damageInfoList)
         {
             // 移動しない座標である
-            TargetInfo info = targetInfoList.Find((e) => e.targetX == damageInfo.targetPos[0] && e.targetY == damageInfo.targetPos[1]);
+            int[] aimPos = damageInfo.targetPos ?? damageInfo.pos;
+            TargetInfo info = targetInfoList.Find((e) => e.targetX == aimPos[0] && e.targetY == aimPos[1]);
             if (info == null && damageInfo.isFromBullet == false)
             {
                 info = new TargetInfo();
-                info.targetX = damageInfo.targetPos[0];
-                info.targetY = damageInfo.targetPos[1];
+                info.targetX = aimPos[0];
+                info.targetY = aimPos[1];
 
                 targetInfoList.Add(info);
             }
@@ -91,7 +92,7 @@ public class StateAction_EvalSkill : StateAction
         {
             // Every search entry that shares this aim cell contributes its hit cell, bullet
             // entries included.
-            var correspondList = damageInfoList.FindAll((e) => e.targetPos[0] == targetInfo.targetX && e.targetPos[1] == targetInfo.targetY);
+            var correspondList = damageInfoList.FindAll((e) => (e.targetPos ?? e.pos)[0] == targetInfo.targetX && (e.targetPos ?? e.pos)[1] == targetInfo.targetY);
 
             foreach(var info in correspondList)
             {
