@@ -153,6 +153,34 @@ public class DungeonJobsTests : StandInTest
 		_Play(() => enemy.GetStatus().GetHpValue() < hp);
 	}
 
+	// A bomb panel's blast, whose damage has no damage row, on the enemy's cell in the turn of the hero's hit (the
+	// normal attack's damage row): the check against hitting twice passes it by, and it takes a tenth of the enemy's
+	// hit points.
+	[Fact]
+	public void ABombsBlastAfterTheHerosHitDamagesTheEnemyToo()
+	{
+		_Start();
+		CharacterCtrl hero = CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).First();
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		DamageManager damages = GameManager.GetInstance().GetDamageManager();
+		DamageDefines.DAMAGE_INFO hit = new DamageDefines.DAMAGE_INFO
+		{
+			chrHandle = hero.GetChrHandle(), damageHitType = DamageDefines.DAMAGE_HIT_TYPE.DAMAGE_HIT_TYPE_ENEMY,
+			damageType = DamageDefines.DAMAGE_TYPE.DAMAGE_TYPE_NORMAL, groupType = DamageDefines.GROUP_TYPE.GROUP_TYPE_NONE, hit = 100,
+			playerType = CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_NONE, damageCalcType = (int)DamageDefines.DAMAGE_CALC_TYPE.DAMAGE_CALC_TYPE_RATE,
+			value = 10, mapPosition = enemy.GetMapPosition(), damageParam = ParameterManager.GetInstance().GetDamageParamListByGroupId(1).Single(),
+		};
+		damages.ClearHitInfo();
+		damages.GenerateDamage(hit);
+		int hp = enemy.GetStatus().GetHpValue();
+
+		hit.damageParam = null;
+		hit.trapType = DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BOM;
+		damages.GenerateDamage(hit);
+
+		Assert.Equal(hp - Mathf.RoundToInt(enemy.GetStatus().GetMaxHpValue() * 0.1f), enemy.GetStatus().GetHpValue());
+	}
+
 	// The user's own hero as the party's leader, for a stage past the tutorial.
 	private void _Leader()
 	{
