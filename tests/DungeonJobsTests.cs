@@ -181,6 +181,20 @@ public class DungeonJobsTests : StandInTest
 		Assert.Equal(hp - Mathf.RoundToInt(enemy.GetStatus().GetMaxHpValue() * 0.1f), enemy.GetStatus().GetHpValue());
 	}
 
+	// A critical hit's speed lines (EventNode_IntensiveLine, as ChrDamageActionCtrl queues it) whose effect's bundle
+	// is not in the data folder: the event ends with no effect, and the player's turn comes back.
+	[Fact]
+	public void ACriticalHitsSpeedLinesWithoutTheirEffectEndAndThePlayerGoesOn()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		File.Delete(Path.Combine(m_data, "sfx0034500.unity3d"));
+
+		BattleStateManager.GetInstance().AddEvent(new EventNode_IntensiveLine());
+
+		_Play(() => !BattleStateManager.GetInstance().IsEvent(typeof(EventNode_IntensiveLine)) && _PlayerWaitsForInput());
+	}
+
 	// The user's own hero as the party's leader, for a stage past the tutorial.
 	private void _Leader()
 	{
