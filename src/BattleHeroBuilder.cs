@@ -59,7 +59,7 @@ public class BattleHeroBuilder
         }
 
 
-        if (dungeon && TutorialHelper.IsTutorial(mapManager.GetUserStageParam().dungeon_id, mapManager.GetUserStageParam().dungeon_stage_id))
+        if (dungeon && mapManager.GetUserStageParam() != null && TutorialHelper.IsTutorial(mapManager.GetUserStageParam().dungeon_id, mapManager.GetUserStageParam().dungeon_stage_id))
         {
             //チュートリアルを設定する
             if (TutorialHelper.ConvertTutorialParam(ref m_userHeroList, ref m_userWeaponList, ref m_userArmorList))
