@@ -444,7 +444,7 @@ public class DungeonMapObjectManager
         // Cells are drawn at random without replacement until appeared_num fit or the candidates
         // run out, so fewer chests may appear.
         while( posArray.Count < param.appeared_num && mapPosList.Count > 0 ) {
-            int index = FSRandom.Range( 0, mapPosList.Count - 1 );
+            int index = FSRandom.Range( 0, mapPosList.Count );
             int[] pos = mapPosList[index];
             mapPosList.RemoveAt( index );
 
