@@ -128,6 +128,22 @@ public class OnlineJobsTests : StandInTest
 		Assert.Contains("BattleRecordScene(Clone)/m_victoryOrDefeteCountLabel: [f5dba4]1st [-]1 times", screens[3]);
 	}
 
+	// A battle's points with a deduction: a hit on an enemy (10, and as the battle's first score its bonus of 10), then a
+	// hero of the same team felled (-50): the player's points and deductions count it.
+	[Fact]
+	public void ABattlesPointsCountAFelledTeammatesDeduction()
+	{
+		_Game(_Player("Ann"));
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+		battleData.Initialize();
+
+		battleData.AddBattlePoint(BattlePointIdDefines.BATTLE_POINT_ID.ID_HIT_ENEMY, CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER);
+		battleData.AddBattlePoint(BattlePointIdDefines.BATTLE_POINT_ID.ID_KILLED_MY_TEAMMATE, CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, CharacterDefine.HERO_TYPE.HERO_TYPE_BUDDY_1);
+
+		Assert.Equal(-30, battleData.GetBattlePoint(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1));
+		Assert.Equal(-50, battleData.GetSubBattlePoint(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1));
+	}
+
 	// The auto battle: the stand-in's answer holds the stage's map, the action order and the parties of the player and
 	// of other users, all played by the AI, through its ten turns to the result screen.
 	[Fact]
