@@ -185,6 +185,22 @@ public class OnlineJobsTests : StandInTest
 		Assert.All(new[] { other, dan, eve }, user => Assert.Equal(0, OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
 	}
 
+	// The auto battle's start when the start cut-in's bundle is not downloaded: the battle starts all the same, without
+	// the cut-in, with its screen shown and its first turn begun.
+	[Fact]
+	public void AnAutoBattleStartsWithoutTheStartCutInsBundle()
+	{
+		User eve = _Player("Eve"), dan = _Player("Dan"), other = _Player("Cid"), ann = _Player("Ann");
+		File.Delete(Path.Combine(m_data, "game_start" + AssetBundleUtility.ASSETBUNDLE_EXTENSION));
+		_Game(ann);
+
+		AutoBattleScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3001001), new DungeonParam { id = 300100, dungeon_type = 5 });
+
+		bool queued = false;
+		_RunUntil(() => (queued |= BattleStateManager.GetInstance().IsEvent(typeof(EventNode_BattleStart))) && !BattleStateManager.GetInstance().IsEvent(typeof(EventNode_BattleStart)), 120);
+		Assert.Equal(1f, GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>().alpha);
+	}
+
 	// A battle's unlock tutorial on the main menu, from the host (the user's last start saw the battle locked): its alert
 	// and message, the battle menu's button it highlights (the battle it unlocks), and that battle's party screen, built
 	// (the auto battle's is the AI party's) with the tutorial's next message.
