@@ -206,11 +206,17 @@ public class GameAwardComponent : MonoBehaviour
 		}
 		if(congration_object == null)
 		{
+			m_isSkip = true;
+			m_coroutine = _UpdateEffectSkip();
+			StartCoroutine(m_coroutine);
 			yield break;
 		}
 		GameObject congration_obj = Instantiate(congration_object, Vector3.zero, Quaternion.identity) as GameObject;
 		if(congration_obj == null)
 		{
+			m_isSkip = true;
+			m_coroutine = _UpdateEffectSkip();
+			StartCoroutine(m_coroutine);
 			yield break;
 		}
 		Transform parent = transform.FindChild("Congration/View");
@@ -224,7 +230,10 @@ public class GameAwardComponent : MonoBehaviour
 		m_congSpriteStudio = UtilityParts.InstanceGetRoot(congration_obj);
 		if(m_congSpriteStudio == null)
 		{
-			yield return null;
+			m_isSkip = true;
+			m_coroutine = _UpdateEffectSkip();
+			StartCoroutine(m_coroutine);
+			yield break;
 		}
 		m_congSpriteStudio.PlayTimes = 1;
 		m_congSpriteStudio.OffsetFrameStart = 0;
