@@ -124,6 +124,19 @@ public class CharaJobsTests : StandInTest
 		Assert.Equal(7000, User.Int(m_user.Row["money"]));
 	}
 
+	// FirstStoryWindow at the main menu with Arlen's 2nd and 3rd stories new: the 1st chosen in the first round plays with
+	// the 2nd after it, the second round then offers the 3rd, and each new story played is reported as seen
+	[Fact]
+	public void TheFirstStoriesChosenPlayInTurnAndTheNextRoundOffersTheNewOne()
+	{
+		m_user.Table("user_hero_story").ForEach(story => story["status"] = User.Int(story["story_id"]) >= 3 ? 0 : (int)MenuDefine.OPEN_STATUS.STATUS_OPENED);
+
+		string screen = _Host("wait 60\ntap m_btnPlay 1\nwait 200\ntap m_btnPlay 3\nwait 200\nscreen\n");
+
+		Assert.DoesNotContain("FirstStoryWindow", screen.Split("[screen] windows:").Last().Split('\n')[0]);
+		Assert.All(m_user.Table("user_hero_story"), story => Assert.Equal((int)MenuDefine.OPEN_STATUS.STATUS_OPENED, User.Int(story["status"])));
+	}
+
 	// PartyMenuComponent._ReqeustEditParty sends the party number and the hero ids in order
 	[Fact]
 	public void APartysMembersAndOrderAreSavedAndAHeroTwiceIsRefused()
