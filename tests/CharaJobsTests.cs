@@ -229,6 +229,17 @@ public class CharaJobsTests : StandInTest
 		Assert.DoesNotContain("WaitLoadingWindow", screen.Split("[screen] windows:").Last().Split('\n')[0]);
 	}
 
+	// BelongingsDetailComponent's correction value button on a piece of armour: its Whetstone used, the result window
+	// shows that armour
+	[Fact]
+	public void AnArmoursNewCorrectionValueIsShownWithTheArmourInTheResultWindow()
+	{
+		string screen = _Host("tap BtnInventory\nwait 90\ntap m_armorBtn\nwait 10\ntap MenuItem(Clone)\nwait 10\ntap m_redrillingBtn\nwait 30\ntap PositiveButton\nwait 300\nscreen");
+
+		Assert.Equal(1, User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == BelongingsApi.CORRECTION_ITEM_ID)["count"]));
+		Assert.Contains("AlchemyResultWindow(Clone)/m_lblElementName: Travel Coat\n", screen);
+	}
+
 	// BelongingsSkillDetailWindow from a weapon's skill icon in the belongings: the skill's range drawn on the 11 by 11 grid
 	[Fact]
 	public void TheSkillDetailFromTheBelongingsDrawsTheSkillsRange()
