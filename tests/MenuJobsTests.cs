@@ -292,6 +292,21 @@ public class MenuJobsTests : StandInTest
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<EnqueteListItem>());
 	}
 
+	// An answered enquete's new marker goes and the other enquete keeps its own.
+	[Fact]
+	public void AnsweringAnEnqueteLeavesTheOtherEnquetesNewMarker()
+	{
+		_Tap("BtnOption");
+		_Tap("BtnQuestionnaire");
+		Assert.Equal(new[] { true, true }, UnityEngine.Object.FindObjectsOfType<EnqueteListItem>().Select(item => item.transform.Find("m_new").gameObject.activeSelf));
+		_Tap("m_btnAnswer");
+		_Tap("RadioButton(Clone)");
+		_Tap("m_btnConfirm");
+		_Tap("PositiveButton");
+
+		Assert.True(UnityEngine.Object.FindObjectsOfType<EnqueteListItem>().Single().transform.Find("m_new").gameObject.activeSelf);
+	}
+
 	// The notices, newest first, and one's detail, then back to the list; the help list and a help's pages, turned by touching the screen;
 	// the shop's hint.
 	[Fact]
