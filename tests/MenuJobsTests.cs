@@ -211,6 +211,22 @@ public class MenuJobsTests : StandInTest
 		Assert.False(UnityEngine.Object.FindObjectsOfType<MhtbButton>().Last(button => button.name == "m_btnBulkReceive").isEnabled);
 	}
 
+	// A mail tab touched while the tab before it still loads shows its own list once that load ends (the welcome
+	// gifts: one with a limit, three without).
+	[Fact]
+	public void AMailTabTouchedWhileAnotherLoadsShowsItsOwnList()
+	{
+		_Tap("BtnReceiving");
+		Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<PostListItemCompornent>().Length);
+		foreach (string tab in new[] { "m_btnExpiryExist", "m_btnExpiryNone" })
+		{
+			UICamera.Notify(UnityEngine.Object.FindObjectsOfType<MhtbToggle>().Last(toggle => toggle.name == tab).gameObject, "OnClick", null);
+		}
+		_Frames(30);
+
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<PostListItemCompornent>().Length);
+	}
+
 	// The gem shop lists the stand-in's goods; a purchase passes the stand-in's check, then the billing stand-in
 	// answers unpaid, so the game's failure path runs: no purchase is sent and no gems are added.
 	[Fact]
