@@ -124,6 +124,19 @@ public class CharaJobsTests : StandInTest
 		Assert.Equal(7000, User.Int(m_user.Row["money"]));
 	}
 
+	// FirstStoryWindow at the main menu with Arlen's 2nd and 3rd stories new: the 1st chosen in the first round plays with
+	// the 2nd after it, the second round then offers the 3rd, and each new story played is reported as seen
+	[Fact]
+	public void TheFirstStoriesChosenPlayInTurnAndTheNextRoundOffersTheNewOne()
+	{
+		m_user.Table("user_hero_story").ForEach(story => story["status"] = User.Int(story["story_id"]) >= 3 ? 0 : (int)MenuDefine.OPEN_STATUS.STATUS_OPENED);
+
+		string screen = _Host("wait 60\ntap m_btnPlay 1\nwait 200\ntap m_btnPlay 3\nwait 200\nscreen\n");
+
+		Assert.DoesNotContain("FirstStoryWindow", screen.Split("[screen] windows:").Last().Split('\n')[0]);
+		Assert.All(m_user.Table("user_hero_story"), story => Assert.Equal((int)MenuDefine.OPEN_STATUS.STATUS_OPENED, User.Int(story["status"])));
+	}
+
 	// PartyMenuComponent._ReqeustEditParty sends the party number and the hero ids in order
 	[Fact]
 	public void APartysMembersAndOrderAreSavedAndAHeroTwiceIsRefused()
@@ -214,6 +227,17 @@ public class CharaJobsTests : StandInTest
 		Assert.Contains("AlchemyResultWindow(Clone)/m_lblElementName: Fire Flask\n", screen);
 		Assert.Contains("AlchemyScene(Clone)/m_lblRecipeName: Iron Sword\n", screen);
 		Assert.DoesNotContain("WaitLoadingWindow", screen.Split("[screen] windows:").Last().Split('\n')[0]);
+	}
+
+	// BelongingsDetailComponent's correction value button on a piece of armour: its Whetstone used, the result window
+	// shows that armour
+	[Fact]
+	public void AnArmoursNewCorrectionValueIsShownWithTheArmourInTheResultWindow()
+	{
+		string screen = _Host("tap BtnInventory\nwait 90\ntap m_armorBtn\nwait 10\ntap MenuItem(Clone)\nwait 10\ntap m_redrillingBtn\nwait 30\ntap PositiveButton\nwait 300\nscreen");
+
+		Assert.Equal(1, User.Int(m_user.Table("user_item").First(item => User.Int(item["item_id"]) == BelongingsApi.CORRECTION_ITEM_ID)["count"]));
+		Assert.Contains("AlchemyResultWindow(Clone)/m_lblElementName: Travel Coat\n", screen);
 	}
 
 	// BelongingsSkillDetailWindow from a weapon's skill icon in the belongings: the skill's range drawn on the 11 by 11 grid

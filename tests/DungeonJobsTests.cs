@@ -137,6 +137,64 @@ public class DungeonJobsTests : StandInTest
 		Assert.InRange(UnityEngine.Object.FindObjectsOfType<DamageHudComponent>().Single().Info.value, hit(power * hero.GetDeflection() * row.rate_min) - 1, hit(power * 1.5f * row.rate_max) + 1);
 	}
 
+	// An event that the game plays no node for (the camera's zoom-up) beside the hit in the attack's event file: the
+	// file still loads, and the normal attack's hit still lands.
+	[Fact]
+	public void AnAttacksEventFileWithACameraZoomStillLandsItsHit()
+	{
+		File.WriteAllText(Path.Combine(m_data, "ae_attack.ae"), "{\"eventList\": [{\"actionId\": 9, \"begin\": 0, \"end\": 0}, {\"actionId\": 5, \"begin\": 0, \"end\": 0}]}");
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		int hp = enemy.GetStatus().GetHpValue();
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_NORMAL_ATTACK);
+
+		_Play(() => enemy.GetStatus().GetHpValue() < hp);
+	}
+
+	// A bomb panel's blast, whose damage has no damage row, on the enemy's cell in the turn of the hero's hit (the
+	// normal attack's damage row): the check against hitting twice passes it by, and it takes a tenth of the enemy's
+	// hit points.
+	[Fact]
+	public void ABombsBlastAfterTheHerosHitDamagesTheEnemyToo()
+	{
+		_Start();
+		CharacterCtrl hero = CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).First();
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		DamageManager damages = GameManager.GetInstance().GetDamageManager();
+		DamageDefines.DAMAGE_INFO hit = new DamageDefines.DAMAGE_INFO
+		{
+			chrHandle = hero.GetChrHandle(), damageHitType = DamageDefines.DAMAGE_HIT_TYPE.DAMAGE_HIT_TYPE_ENEMY,
+			damageType = DamageDefines.DAMAGE_TYPE.DAMAGE_TYPE_NORMAL, groupType = DamageDefines.GROUP_TYPE.GROUP_TYPE_NONE, hit = 100,
+			playerType = CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_NONE, damageCalcType = (int)DamageDefines.DAMAGE_CALC_TYPE.DAMAGE_CALC_TYPE_RATE,
+			value = 10, mapPosition = enemy.GetMapPosition(), damageParam = ParameterManager.GetInstance().GetDamageParamListByGroupId(1).Single(),
+		};
+		damages.ClearHitInfo();
+		damages.GenerateDamage(hit);
+		int hp = enemy.GetStatus().GetHpValue();
+
+		hit.damageParam = null;
+		hit.trapType = DamageDefines.DAMAGE_TRAP_TYPE.DAMAGE_TRAP_TYPE_BOM;
+		damages.GenerateDamage(hit);
+
+		Assert.Equal(hp - Mathf.RoundToInt(enemy.GetStatus().GetMaxHpValue() * 0.1f), enemy.GetStatus().GetHpValue());
+	}
+
+	// A critical hit's speed lines (EventNode_IntensiveLine, as ChrDamageActionCtrl queues it) whose effect's bundle
+	// is not in the data folder: the event ends with no effect, and the player's turn comes back.
+	[Fact]
+	public void ACriticalHitsSpeedLinesWithoutTheirEffectEndAndThePlayerGoesOn()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		File.Delete(Path.Combine(m_data, "sfx0034500.unity3d"));
+
+		BattleStateManager.GetInstance().AddEvent(new EventNode_IntensiveLine());
+
+		_Play(() => !BattleStateManager.GetInstance().IsEvent(typeof(EventNode_IntensiveLine)) && _PlayerWaitsForInput());
+	}
+
 	// The user's own hero as the party's leader, for a stage past the tutorial.
 	private void _Leader()
 	{
@@ -278,6 +336,23 @@ public class DungeonJobsTests : StandInTest
 			_Play(() => over() || _PlayerWaitsForInput());
 		}
 		Assert.True(over());
+	}
+
+	// A counter (the lock a counter effect gives the party): the player waits, the enemy's AI strikes a hero next to
+	// it, and that hero's counter against it is queued.
+	[Fact]
+	public void AHeroWithACounterStruckByTheEnemyQueuesItsCounter()
+	{
+		_Start();
+		_Play(_PlayerWaitsForInput);
+		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).ForEach(hero => hero.GetActionProperties().RequestLock(CharacterDefine.LOCK_TYPE.LOCK_TYPE_COUNTER));
+		Func<bool> counter = () => BattleStateManager.GetInstance().IsEvent(typeof(EventNode_Counter));
+
+		_TapBehaviour(BattleUIDefine.BEHAVIOUR_TYPE.BEHAVIOUR_TYPE_WAIT);
+		_Play(() => !_PlayerWaitsForInput());
+		_Play(() => counter() || _PlayerWaitsForInput());
+
+		Assert.True(counter());
 	}
 
 	// Game over: the leader waits, turn after turn, and the enemy's AI strikes it down. A continue costs more gems than

@@ -128,6 +128,22 @@ public class OnlineJobsTests : StandInTest
 		Assert.Contains("BattleRecordScene(Clone)/m_victoryOrDefeteCountLabel: [f5dba4]1st [-]1 times", screens[3]);
 	}
 
+	// A battle's points with a deduction: a hit on an enemy (10, and as the battle's first score its bonus of 10), then a
+	// hero of the same team felled (-50): the player's points and deductions count it.
+	[Fact]
+	public void ABattlesPointsCountAFelledTeammatesDeduction()
+	{
+		_Game(_Player("Ann"));
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+		battleData.Initialize();
+
+		battleData.AddBattlePoint(BattlePointIdDefines.BATTLE_POINT_ID.ID_HIT_ENEMY, CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER);
+		battleData.AddBattlePoint(BattlePointIdDefines.BATTLE_POINT_ID.ID_KILLED_MY_TEAMMATE, CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, CharacterDefine.HERO_TYPE.HERO_TYPE_BUDDY_1);
+
+		Assert.Equal(-30, battleData.GetBattlePoint(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1));
+		Assert.Equal(-50, battleData.GetSubBattlePoint(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1));
+	}
+
 	// The auto battle: the stand-in's answer holds the stage's map, the action order and the parties of the player and
 	// of other users, all played by the AI, through its ten turns to the result screen.
 	[Fact]
@@ -167,6 +183,22 @@ public class OnlineJobsTests : StandInTest
 		int rank = Enumerable.Range(1, 4).Single(place => User.Int(record["rank_" + place]) == 1);
 		Assert.Equal(Math.Max(0, OnlineApi.RATING_STEP * (5 - 2 * rank)), OnlineApi.Rating(ann, OnlineApi.BATTLE_TYPE_AUTO));
 		Assert.All(new[] { other, dan, eve }, user => Assert.Equal(0, OnlineApi.Rating(user, OnlineApi.BATTLE_TYPE_AUTO)));
+	}
+
+	// The auto battle's start when the start cut-in's bundle is not downloaded: the battle starts all the same, without
+	// the cut-in, with its screen shown and its first turn begun.
+	[Fact]
+	public void AnAutoBattleStartsWithoutTheStartCutInsBundle()
+	{
+		User eve = _Player("Eve"), dan = _Player("Dan"), other = _Player("Cid"), ann = _Player("Ann");
+		File.Delete(Path.Combine(m_data, "game_start" + AssetBundleUtility.ASSETBUNDLE_EXTENSION));
+		_Game(ann);
+
+		AutoBattleScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3001001), new DungeonParam { id = 300100, dungeon_type = 5 });
+
+		bool queued = false;
+		_RunUntil(() => (queued |= BattleStateManager.GetInstance().IsEvent(typeof(EventNode_BattleStart))) && !BattleStateManager.GetInstance().IsEvent(typeof(EventNode_BattleStart)), 120);
+		Assert.Equal(1f, GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>().alpha);
 	}
 
 	// A battle's unlock tutorial on the main menu, from the host (the user's last start saw the battle locked): its alert
