@@ -6,7 +6,7 @@ using InputDefines;
 using UnityEngine;
 using Xunit;
 
-public class Own2Tests
+public class BattleUnitTests
 {
 	// As HeroStateCtrl turns a unit toward its target and BulletCtrl/DamageUtility then step the
 	// shot along the unit's yaw: the step must lead onto the target's side of the map.

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-public class Part1UtilitiesTests
+public class UtilitiesTests
 {
 	[Fact]
 	public void IdsArePaddedAndPricesGetCommas()

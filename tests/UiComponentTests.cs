@@ -7,7 +7,7 @@ using Xunit;
 /// the touched object as the OnPress/OnClick messages; Send does what Unity's SendMessage does with
 /// them (call the method of that name on each behaviour of the object).
 /// </summary>
-public class Own3Tests
+public class UiComponentTests
 {
 	private static void Send(GameObject go, string message, params object[] args)
 	{
