@@ -7,7 +7,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// The main menu's jobs, part 2 (shop, gacha, missions, mail, gem purchase, options and the rest), each from the main
+// The main menu's other jobs (shop, gacha, missions, mail, gem purchase, options and the rest), each from the main
 // menu through the game's own screens and taps, against the game server stand-in started in-process. The user is past
 // the tutorial (its hero choice made, its heroes' first stories seen), as the tutorial leaves a player.
 [Collection("PlayerLoop")]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Part 3: the game's own UI components as the touch reaches them. NGUI's UICamera hands a touch to
+/// The game's own UI components as the touch reaches them. NGUI's UICamera hands a touch to
 /// the touched object as the OnPress/OnClick messages; Send does what Unity's SendMessage does with
 /// them (call the method of that name on each behaviour of the object).
 /// </summary>

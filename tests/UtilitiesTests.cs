@@ -25,12 +25,12 @@ public class UtilitiesTests
 	[Fact]
 	public void SavedFlagIsWrittenToThePlayerPrefsFileAndCanBeDeleted()
 	{
-		SaveDataUtility.SetBool("part1_flag", true);
-		Assert.True(SaveDataUtility.GetBool("part1_flag", false));
-		Assert.Contains("part1_flag", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
+		SaveDataUtility.SetBool("saved_flag", true);
+		Assert.True(SaveDataUtility.GetBool("saved_flag", false));
+		Assert.Contains("saved_flag", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
 
-		SaveDataUtility.DeleteKey("part1_flag");
-		Assert.False(SaveDataUtility.HasKey("part1_flag"));
+		SaveDataUtility.DeleteKey("saved_flag");
+		Assert.False(SaveDataUtility.HasKey("saved_flag"));
 	}
 
 	[Fact]
