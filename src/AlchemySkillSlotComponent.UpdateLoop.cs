@@ -34,7 +34,7 @@ public partial class AlchemySkillSlotComponent
 		{
 			_Moving( ref m_itemList, moveVal * Time.timeScale * dir, size, null, ( c ) =>
 			{
-				SoundManager.GetInstance().GenerateSE(239, 0.0f);
+				SoundManager.GetInstance().GenerateSE(SeDefine.Constants.SE_ID_SKILL_SLOT_ROLL, 0.0f);
 			});
 
 			// The reversed second spin of a decoy stops by itself after a second.

@@ -33,7 +33,7 @@ public class BringWindow : SubMenuWindow
 
 	public static BringWindow Show()
 	{
-		SoundManager.GetInstance().GenerateSE(222, 0f, false);
+		SoundManager.GetInstance().GenerateSE(SeDefine.Constants.SE_ID_SHOW_WINDOW, 0f, false);
 		GameObject gameObject = SubMenuBase.ShowWindow("Scene/Bring/BringWindow", null, true);
 		BringWindow window = gameObject.GetComponent<BringWindow>();
 		window.Initialize();
