@@ -56,7 +56,7 @@ public partial class BattleRecordGraphBuilder
 		List<Vector3> points = new List<Vector3>();
 		for (int i = 0; i < recs.Count; i++)
 		{
-			float rate = (float)(recs[i].rating - minRating) / (float)(maxRating - minRating);
+			float rate = (float)(recs[i].rating - minRating) / (maxRating - minRating);
 			points.Add(new Vector3(min.x + stepX * i, Mathf.Lerp(min.y, max.y, rate), -10f));
 			labelXList[i].text = string.Format("{0}/{1}", (recs[i].ymd / 100) % 100, recs[i].ymd % 100);
 		}
