@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("PlayerLoop")]
-public class RestTests
+public class BattleEventTests
 {
 	// An event that ends on its second update, counting how the battle drives it.
 	private class TwoStepEvent : EventNode
