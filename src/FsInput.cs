@@ -54,7 +54,7 @@ public static class FsInput
 			{
 				Touch touch = Input.GetTouch( i );
 				// TouchTypeの値はTouchPhase(Began,Moved,Stationary,Ended,Canceled)の順
-				m_touchTypes.Add( (global::TouchType)(int)touch.phase );
+				m_touchTypes.Add( (global::TouchType)touch.phase );
 				m_deltaPositions.Add( touch.deltaPosition );
 				m_positions.Add( touch.position );
 			}
