@@ -70,7 +70,7 @@ public class CharaJobsTests : StandInTest
 		Assert.Equal(new[] { 1000000, 1000800 }, heroes.Select(hero => hero.hero_id));
 		Assert.All(heroes, hero => Assert.Contains(_List<UserWeaponParam>(answer, "user_weapon_list"), weapon => weapon.id == hero.user_weapon_id));
 		Assert.Equal(new[] { 1, 2 }, _List<UserArmorParam>(answer, "user_armor_list").Select(armor => armor.armor_type));
-		Assert.Contains(_List<UserItemParam>(answer, "user_item_list"), item => item.item_id == 10050 && item.count == 1);
+		Assert.Contains(_List<UserItemParam>(answer, "user_item_list"), item => item.item_id == HeroApi.RESET_ITEM_ID && item.count == 1);
 		Assert.Equal(1000800, _List<UserPartyParam>(answer, "user_party")[0].first_party_hero_id);
 	}
 
@@ -92,7 +92,7 @@ public class CharaJobsTests : StandInTest
 		Assert.Equal((1L, 2L), ((long)reset["levelup_point"], (long)reset["re_levelup_point"]));
 		_Request("api/character_status/commit_character_status", ("user_hero_id", heroId), ("is_confirm", "1"));
 		Assert.Equal((str, 3), (User.Int(m_heroes[0]["str_point"]), User.Int(m_heroes[0]["levelup_point"])));
-		Assert.DoesNotContain(m_user.Table("user_item"), item => User.Int(item["item_id"]) == 10050);
+		Assert.DoesNotContain(m_user.Table("user_item"), item => User.Int(item["item_id"]) == HeroApi.RESET_ITEM_ID);
 		Assert.Null(_Request("api/character_status/commit_character_status", ("user_hero_id", heroId), ("is_confirm", "1")));
 	}
 

@@ -24,7 +24,7 @@ namespace GameServer
 			}
 			GiveItem(6000, 5);
 			GiveItem(6100, 3);
-			GiveItem(10050, 1);
+			GiveItem(HeroApi.RESET_ITEM_ID, 1);
 			GiveItem(BelongingsApi.FRAME_ITEM_ID, 1);
 			GiveItem(BelongingsApi.CORRECTION_ITEM_ID, 2);
 			GiveItem(10100, 1);

@@ -73,7 +73,7 @@ namespace GameServer
 		private static readonly string[] STATS = { "str", "vit", "int", "agi", "dex" };
 		private static readonly string[] BASES = { "str", "vit", "intelligence", "agi", "dex" };
 		// the item that a reset of the points costs (CharaPointAssignmentComponent)
-		private const int RESET_ITEM_ID = 10050;
+		public const int RESET_ITEM_ID = 10050;
 		// EQUIP_CATEGORY (weapon, head, body, accessory, attachment) and the user_hero field each fills
 		private static readonly string[] SLOTS = { null, "user_weapon_id", "user_head_armor_id", "user_body_armor_id", "user_accessory_id", "user_attachment_id" };
 
