@@ -110,9 +110,9 @@ public class BattleStartComponent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 演出なしで終了
+	/// 終了: コールバック、タロットのカメラをオフ、ボタンの配置を戻す
 	/// </summary>
-	private void _EndWithoutEffect()
+	private void _End()
 	{
 		if (m_callback != null)
 		{
@@ -159,8 +159,6 @@ public class BattleStartComponent : MonoBehaviour
 	/// </summary>
 	private IEnumerator _UpdateEffect()
 	{
-		BattleUIManager uiManager = GameManager.GetInstance().GetBattleUIManager();
-
 		m_sprite.gameObject.SetActive(false);
 		m_sprite.alpha = 1.0f;
 		m_fadeSprite.alpha = 0;
@@ -181,14 +179,14 @@ public class BattleStartComponent : MonoBehaviour
 		if (resSpriteStudio == null)
 		{
 			// If the bundle fails to load, the callback is still called and this object is removed.
-			_EndWithoutEffect();
+			_End();
 			yield break;
 		}
 
 		GameObject spriteStudio = Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
 		if (spriteStudio == null)
 		{
-			_EndWithoutEffect();
+			_End();
 			yield break;
 		}
 
@@ -206,7 +204,7 @@ public class BattleStartComponent : MonoBehaviour
 		if (m_spriteStudio == null)
 		{
 			Destroy(spriteStudio);
-			_EndWithoutEffect();
+			_End();
 			yield break;
 		}
 
@@ -287,28 +285,6 @@ public class BattleStartComponent : MonoBehaviour
 		}
 
 		// 終了
-		if (m_callback != null)
-		{
-			// The callback runs before the onPostBattleStart listeners.
-			m_callback();
-		}
-
-		ActionUtility.Calls(EventManager.GetInstance().onPostBattleStart);
-
-		// 削除フラグをON
-		m_isDelete = true;
-		// Cleared so a later StartEffect has no finished coroutine to stop.
-		m_coroutine = null;
-
-		// タロットのカメラをオフ
-		TarotComponent component = TarotComponent.GetInstance();
-
-		if (component != null)
-		{
-			component.CameraOff();
-		}
-
-		// ボタンの配置を戻す
-		uiManager.GetGUIComponent().gridBehaviourButtonsReposition();
+		_End();
 	}
 }
