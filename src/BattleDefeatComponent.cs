@@ -171,16 +171,6 @@ public class BattleDefeatComponent : BaseMonoBehaviour
         //負けた側に設定
         if(defeatChrHandle > -1)
         {
-        m_defeatUserNameLabel.text = defeatChr.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY ? string.Empty :
-                                                                                                            battleData.GetUserName(defeatChr.GetPlayerType());
-		m_defeatPlayerSprite.spriteName = defeatChr.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY ? string.Empty :
-                                                                                                                  "player_" + (int)defeatChr.GetPlayerType() + "p_s";
-		m_defeatChrNameLabel.text = defeatChr.GetName();
-        }
-
-        // These repeat the assignments above.
-        if(defeatChrHandle > -1)
-        {
             m_defeatUserNameLabel.text = defeatChr.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY ? string.Empty :
                                                                                                                 battleData.GetUserName(defeatChr.GetPlayerType());
             m_defeatPlayerSprite.spriteName = defeatChr.GetHeroType() == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY ? string.Empty :
