@@ -149,21 +149,13 @@ public class BossAppearanceComponent : MonoBehaviour
 		}
 		if (resSpriteStudio == null)
 		{
-			if (this.m_callback != null)
-			{
-				this.m_callback();
-			}
-			this.m_isDelete = true;
+			this._End();
 			yield break;
 		}
 		GameObject spriteStudio = UnityEngine.Object.Instantiate(resSpriteStudio, Vector3.zero, Quaternion.identity) as GameObject;
 		if (spriteStudio == null)
 		{
-			if (this.m_callback != null)
-			{
-				this.m_callback();
-			}
-			this.m_isDelete = true;
+			this._End();
 			yield break;
 		}
 		// Parented under SpriteStudio/View when that child exists, otherwise at scene root; the
@@ -178,11 +170,7 @@ public class BossAppearanceComponent : MonoBehaviour
 		if (this.m_spriteStudio == null)
 		{
 			UnityEngine.Object.Destroy(spriteStudio);
-			if (this.m_callback != null)
-			{
-				this.m_callback();
-			}
-			this.m_isDelete = true;
+			this._End();
 			yield break;
 		}
 		this.m_spriteStudio.OffsetFrameStart = 0;
@@ -237,13 +225,21 @@ public class BossAppearanceComponent : MonoBehaviour
 		// Short pause after the BGM starts, before the callback runs and the object schedules its
 		// own deletion.
 		yield return new WaitForSeconds(0.2f);
+		this._End();
+		yield break;
+	}
+
+	/// <summary>
+	/// 終了: コールバックを呼び、次の Update で自身を削除する
+	/// </summary>
+	private void _End()
+	{
 		if (this.m_callback != null)
 		{
 			this.m_callback();
 		}
 		this.m_isDelete = true;
 		this.m_coroutine = null;
-		yield break;
 	}
 
 	public void RequestDestroy()
