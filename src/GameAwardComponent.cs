@@ -133,18 +133,26 @@ public class GameAwardComponent : MonoBehaviour
 		// クリックされたらスキップ
 		if(Input.GetMouseButton(0) && !m_isSkip)
 		{
-			m_isSkip = true;
-			if(m_coroutine != null)
-			{
-				// The main sequence is stopped first so the two coroutines never both drive the
-				// fade or call the callback.
-				StopCoroutine(m_coroutine);
-				m_coroutine = null;
-			}
-
-			m_coroutine = _UpdateEffectSkip();
-			StartCoroutine(m_coroutine);
+			_Skip();
 		}
+	}
+
+	/// <summary>
+	/// スキップ: 演出を止めてスキップ演出へ
+	/// </summary>
+	private void _Skip()
+	{
+		m_isSkip = true;
+		if(m_coroutine != null)
+		{
+			// The main sequence is stopped first so the two coroutines never both drive the
+			// fade or call the callback.
+			StopCoroutine(m_coroutine);
+			m_coroutine = null;
+		}
+
+		m_coroutine = _UpdateEffectSkip();
+		StartCoroutine(m_coroutine);
 	}
 
 	/// <summary>
@@ -206,17 +214,13 @@ public class GameAwardComponent : MonoBehaviour
 		}
 		if(congration_object == null)
 		{
-			m_isSkip = true;
-			m_coroutine = _UpdateEffectSkip();
-			StartCoroutine(m_coroutine);
+			_Skip();
 			yield break;
 		}
 		GameObject congration_obj = Instantiate(congration_object, Vector3.zero, Quaternion.identity) as GameObject;
 		if(congration_obj == null)
 		{
-			m_isSkip = true;
-			m_coroutine = _UpdateEffectSkip();
-			StartCoroutine(m_coroutine);
+			_Skip();
 			yield break;
 		}
 		Transform parent = transform.FindChild("Congration/View");
@@ -230,9 +234,7 @@ public class GameAwardComponent : MonoBehaviour
 		m_congSpriteStudio = UtilityParts.InstanceGetRoot(congration_obj);
 		if(m_congSpriteStudio == null)
 		{
-			m_isSkip = true;
-			m_coroutine = _UpdateEffectSkip();
-			StartCoroutine(m_coroutine);
+			_Skip();
 			yield break;
 		}
 		m_congSpriteStudio.PlayTimes = 1;
