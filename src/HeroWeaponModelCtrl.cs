@@ -109,8 +109,7 @@ public class HeroWeaponModelCtrl
     {
         if ( m_modelRenderers != null )
         {
-            Renderer[] renderes = m_modelRenderers;
-            foreach ( Renderer renderer in renderes )
+            foreach ( Renderer renderer in m_modelRenderers )
             {
                 if ( renderer != null )
                 {

@@ -51,9 +51,6 @@ public class SpEffect_PartyPowerUpAtk : SpEffectNode
     //--------------------------------------------------------------//
     public override void EndSpEffect()
     {
-        CharacterCtrl owner = GetOwner();
-        ChrActionProperties actionProperties = owner.GetActionProperties();
-
         SpeffectParam param = GetSpEffectParam();
 
         // End lowers the party rates raised in Begin for the same characters.

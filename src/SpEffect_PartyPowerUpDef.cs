@@ -50,9 +50,6 @@ public class SpEffect_PartyPowerUpDef : SpEffectNode
     //--------------------------------------------------------------//
     public override void EndSpEffect()
     {
-        CharacterCtrl owner = GetOwner();
-        ChrActionProperties actionProperties = owner.GetActionProperties();
-
         SpeffectParam param = GetSpEffectParam();
 
         // End removes the party defence rates raised in Begin from the same characters.
