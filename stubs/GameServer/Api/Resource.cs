@@ -28,10 +28,10 @@ namespace GameServer
 		private static readonly string[] s_battleFiles = { "body_001", "head_001", "tex_body_001", "tex_head_001", "tex_001", "ha0000001", "fa0000001", "pa0000001", "c3000800", "Idle", "Walk", "bo0000001", "body_002", "wep001000", "atl_icon_chr", "atl_icon_skill", "atl_icon_title", "bo0000002", "fa0000002", "ha0000002", "head_002", "tex_1000", "tex_body_002", "tex_swim_001", "wep005000", "tex_002", "tex_5000", "tex_head_002", "tex_swim_002", "bgm_m04", "game_start", "map0000000", "so0000202", "so0000247", "congratulations", "so0000251", "bgm_m05", "map0000100", "pa8000000", "pa8000001", "pa8000002", "pa8000003", "so0000123" };
 
 		// their effects, by id (SfxCtrl's bundle: "sfx" and the id in seven digits): the results' light, a unit's appearance and circle, the
-		// tarot's vortex, the awards (GameAwardComponent), the marker (ChrUIManipurator), the damages ChrDamageActionCtrl picks from
-		// (FSRandom.Range leaves the last out), a point gained and its landing (BattleUIComponent), a unit's disappearance (CharacterCtrl),
+		// tarot's vortex, the awards (GameAwardComponent), the marker (ChrUIManipurator), the three damages ChrDamageActionCtrl picks from,
+		// a point gained and its landing (BattleUIComponent), a unit's disappearance (CharacterCtrl),
 		// the rank up (BattleResultComponent) and a critical hit's lines (EventNode_IntensiveLine)
-		private static readonly int[] s_battleSfxIds = { 9400, 35100, 36600, 37200, 28300, 28400, 28500, 28600, 28700, 27600, 27700, 9500, 10600, 11000, 29900, 29800, 35140, 35900, 34500 };
+		private static readonly int[] s_battleSfxIds = { 9400, 35100, 36600, 37200, 28300, 28400, 28500, 28600, 28700, 27600, 27700, 9500, 10600, 11000, 12800, 29900, 29800, 35140, 35900, 34500 };
 
 		// each file's id is its place in the list
 		private static List<(int phase, string name)> _Files()
