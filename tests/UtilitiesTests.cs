@@ -73,6 +73,13 @@ public class UtilitiesTests
 		Assert.Equal("secret", _Decrypt(password, key));
 	}
 
+	// FFmpeg's size_t, passed or embedded in native calls, is as wide as the platform's own size_t: a pointer's width
+	[Fact]
+	public void FFmpegsSizeTIsAsWideAsANativeSizeT()
+	{
+		Assert.Equal(IntPtr.Size, System.Runtime.InteropServices.Marshal.SizeOf<FFmpeg.AutoGen.size_t>());
+	}
+
 	private static string _Decrypt(string base64, byte[] key)
 	{
 		byte[] data = Convert.FromBase64String(base64);

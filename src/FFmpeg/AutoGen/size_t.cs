@@ -3,8 +3,8 @@ namespace FFmpeg.AutoGen
     public partial struct size_t
     {
         /// <summary>
-        /// A 32-bit unsigned value, used to match a native size_t.
+        /// A pointer-sized unsigned value, used to match a native size_t.
         /// </summary>
-        public uint value;
+        public System.UIntPtr value;
     }
 }
