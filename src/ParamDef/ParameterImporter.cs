@@ -85,7 +85,7 @@ namespace ParamDef
 
                     if (fieldInfo.FieldType == typeof(double))
                     {
-                        fieldInfo.SetValue(instance, double.Parse(items[c]));
+                        fieldInfo.SetValue(instance, double.Parse(items[c], System.Globalization.CultureInfo.InvariantCulture));
                         continue;
                     }
 
@@ -97,7 +97,7 @@ namespace ParamDef
 
                     if (fieldInfo.FieldType == typeof(float))
                     {
-                        fieldInfo.SetValue(instance, float.Parse(items[c]));
+                        fieldInfo.SetValue(instance, float.Parse(items[c], System.Globalization.CultureInfo.InvariantCulture));
                         continue;
                     }
                 }
