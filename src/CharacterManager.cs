@@ -775,8 +775,7 @@ public class CharacterManager
             // 生成
             chrManager.GenerateEnemy(initParam);
 
-            // enemyParam is read here without the null check used above.
-            if(enemyParam.appeared_sfx_id > 0)
+            if(enemyParam != null && enemyParam.appeared_sfx_id > 0)
             { 
                 SfxManager sfxManager = GameManager.GetInstance().GetSfxManager();
                 SfxDefines.SFX_INIT_PARAM sfxParam = new SfxDefines.SFX_INIT_PARAM();

@@ -532,4 +532,17 @@ public class DungeonJobsTests : StandInTest
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<SurpriseRouletteComponent>());
 		Assert.Equal(0, GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetSurpriseRouletteCtrl().GetSurpriseId());
 	}
+
+	// A surprise's foe (the dark hero) that has no enemy row in the master data: it is not spawned, and the floor
+	// goes on with the characters it had.
+	[Fact]
+	public void ASurprisesFoeWithoutItsEnemyRowIsNotSpawned()
+	{
+		_Start();
+		int count = CharacterManager.GetInstance().GetChrList().Count;
+
+		CharacterManager.GetInstance().GenerateEnemy(ENEMY_ID.DARK_HERO);
+
+		Assert.Equal(count, CharacterManager.GetInstance().GetChrList().Count);
+	}
 }
