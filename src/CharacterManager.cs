@@ -843,7 +843,7 @@ public class CharacterManager
             // 生成
             resHandle = chrManager.GenerateEnemy(initParam);
 
-            if(enemyParam.appeared_sfx_id > 0)
+            if(enemyParam != null && enemyParam.appeared_sfx_id > 0)
             { 
                 // SE 再生
                 SfxManager sfxManager = GameManager.GetInstance().GetSfxManager();
