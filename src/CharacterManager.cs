@@ -857,7 +857,10 @@ public class CharacterManager
 
             // キャラをやや暗くする演出
             CharacterCtrl chr = GetCharacterByHandle(resHandle);
-            chr.GetSpEffectCtrl().GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_GREAT_MAN_ALLPHA_DARKER, null);
+            if (chr != null)
+            {
+                chr.GetSpEffectCtrl().GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_GREAT_MAN_ALLPHA_DARKER, null);
+            }
         }
 
         return resHandle;

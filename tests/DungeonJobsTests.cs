@@ -545,4 +545,14 @@ public class DungeonJobsTests : StandInTest
 
 		Assert.Equal(count, CharacterManager.GetInstance().GetChrList().Count);
 	}
+
+	// The great foe's summon (the reaper, dropped from above) that has no enemy row: nothing is summoned, and the
+	// summon answers -1, which the surprise reads as no foe.
+	[Fact]
+	public void AGreatFoeWithoutItsEnemyRowIsNotSummoned()
+	{
+		_Start();
+
+		Assert.Equal(-1, CharacterManager.GetInstance().GenerateGreatMan(ENEMY_ID.REAPER));
+	}
 }
