@@ -74,12 +74,12 @@ public class StateAction_ChikinRandomMove : StateAction
         // 右方向 →←で前回「左方向」でないか
         if (prevInput != InputDefines.INPUT_TYPE.INPUT_TYPE_LEFT)
         {
-            // This block tests the same front cell as the front check but adds RIGHT; a second
-            // RIGHT entry may be added below, which doubles its weight in the random pick.
+            // This block tests the same right cell as the right check below, which adds RIGHT a
+            // second time and so doubles its weight in the random pick.
             int[] startPos = new int[2] { mapPos[0], mapPos[1] };
 
             // 歩ける範囲内であるか
-            if (map.IsAbleToWalk(startPos[0], startPos[1], startPos[0], startPos[1] + 1, character))
+            if (map.IsAbleToWalk(startPos[0], startPos[1], startPos[0] + 1, startPos[1], character))
             {
                 INPUT_INFO info = new INPUT_INFO();
                 info.inputType = InputDefines.INPUT_TYPE.INPUT_TYPE_RIGHT;

@@ -555,4 +555,29 @@ public class DungeonJobsTests : StandInTest
 
 		Assert.Equal(-1, CharacterManager.GetInstance().GenerateGreatMan(ENEMY_ID.REAPER));
 	}
+
+	// the enemy's AI (personality 9) thinking by the given script, as at its turn
+	private ChrAI _Think(CharacterCtrl enemy, string actions)
+	{
+		File.WriteAllText(Path.Combine(m_data, "sm0000009.sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [" + actions + "], \"FlowList\": []}]}");
+		ChrAI ai = new ChrAI();
+		ai.Initialize(enemy);
+		ai.Thinking();
+		return ai;
+	}
+
+	// The chicken's random step (AI action 1400) of the enemy at (2, 1), a hero standing on its right (3, 1) and its
+	// front (2, 2) open: a step to the right is never drawn.
+	[Fact]
+	public void TheChickensRandomStepNeverGoesIntoATakenRightCell()
+	{
+		_Start();
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single(hero => hero.GetMapPosition()[0] == 3).SetMapPosition(new[] { 3, 1 });
+
+		for (int step = 0; step < 100; step++)
+		{
+			Assert.NotEqual(InputDefines.INPUT_TYPE.INPUT_TYPE_RIGHT, _Think(enemy, "{\"Id\": 1400, \"Values\": []}").GetInputType());
+		}
+	}
 }
