@@ -9,7 +9,7 @@ using InputDefines;				// INPUT_TYPEを見るために入れてます。
 using MapUtilities;				// マップユーティリティ
 
 /// <summary>
-/// Targets the map object with the fewest steps and then the shortest distance from the owner.
+/// Targets the map object of the given ID with the fewest steps and then the shortest distance from the owner.
 /// </summary>
 public class StateAction_ObjectTarget : StateAction
 {
@@ -34,8 +34,7 @@ public class StateAction_ObjectTarget : StateAction
 		DungeonMapObjectCtrl				targetObj	= null;
 		List<DungeonMapObjectCtrl>	listObj		= dungeonMapObjectManager.GetObjectList();
 
-		// The parsed ID is used only in the log message; every object in the list is a candidate.
-		targetObj = listObj.OrderBy( t => ai.GetMinStep( t.GetTargetCtrl().GetHandle() ) )
+		targetObj = listObj.Where( t => t.GetObjectId() == id ).OrderBy( t => ai.GetMinStep( t.GetTargetCtrl().GetHandle() ) )
                     .ThenBy( t => MapUtility.GetDistance( ownerPos, t.GetMapPosition() ) )
                     .FirstOrDefault();
 

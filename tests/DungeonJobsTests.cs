@@ -580,4 +580,20 @@ public class DungeonJobsTests : StandInTest
 			Assert.NotEqual(InputDefines.INPUT_TYPE.INPUT_TYPE_RIGHT, _Think(enemy, "{\"Id\": 1400, \"Values\": []}").GetInputType());
 		}
 	}
+
+	// The lever's targeting (AI action 441 with an object id), two objects on the floor: the enemy targets the one of
+	// the id given (200, at the far corner), not the nearer one of another id (100, in front of it).
+	[Fact]
+	public void TheObjectTargetTakesTheObjectOfItsIdNotTheNearest()
+	{
+		_Start();
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		DungeonMapObjectManager objects = DungeonMapObjectManager.GetInstance();
+		objects.GenerateThrrowObjectCtrl(100, new[] { 2, 2 });
+		int lever = objects.GenerateThrrowObjectCtrl(200, new[] { 0, 5 });
+
+		ChrAI ai = _Think(enemy, "{\"Id\": 441, \"Values\": [\"200\"]}");
+
+		Assert.Same(objects.GetObjectByHandle(lever).GetTargetCtrl(), ai.GetTarget());
+	}
 }
