@@ -63,16 +63,16 @@ public class EventNode_MultiDead : EventNode {
 		ActionUtility.Calls(EventManager.GetInstance().onMultiKill);
 
 		if (killCount == 1) {
-			// double kill
+			// KO
 			initParam.sfxId = 39500;
 		} else if (killCount == 2) {
-			// triple kill
+			// double kill
 			initParam.sfxId = 39600;
 		} else if (killCount == 3) {
-			// quad kill
+			// triple kill
 			initParam.sfxId = 39700;
 		} else if (killCount >= 4) {
-			// penta kill
+			// multi kill
 			initParam.sfxId = 39800;
 		}
 
