@@ -775,8 +775,7 @@ public class CharacterManager
             // 生成
             chrManager.GenerateEnemy(initParam);
 
-            // enemyParam is read here without the null check used above.
-            if(enemyParam.appeared_sfx_id > 0)
+            if(enemyParam != null && enemyParam.appeared_sfx_id > 0)
             { 
                 SfxManager sfxManager = GameManager.GetInstance().GetSfxManager();
                 SfxDefines.SFX_INIT_PARAM sfxParam = new SfxDefines.SFX_INIT_PARAM();
@@ -844,7 +843,7 @@ public class CharacterManager
             // 生成
             resHandle = chrManager.GenerateEnemy(initParam);
 
-            if(enemyParam.appeared_sfx_id > 0)
+            if(enemyParam != null && enemyParam.appeared_sfx_id > 0)
             { 
                 // SE 再生
                 SfxManager sfxManager = GameManager.GetInstance().GetSfxManager();
@@ -858,7 +857,10 @@ public class CharacterManager
 
             // キャラをやや暗くする演出
             CharacterCtrl chr = GetCharacterByHandle(resHandle);
-            chr.GetSpEffectCtrl().GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_GREAT_MAN_ALLPHA_DARKER, null);
+            if (chr != null)
+            {
+                chr.GetSpEffectCtrl().GenerateSpEffect(SpEffectDefine.Constants.SP_EFFECT_ID_GREAT_MAN_ALLPHA_DARKER, null);
+            }
         }
 
         return resHandle;

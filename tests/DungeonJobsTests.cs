@@ -532,4 +532,68 @@ public class DungeonJobsTests : StandInTest
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<SurpriseRouletteComponent>());
 		Assert.Equal(0, GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetSurpriseRouletteCtrl().GetSurpriseId());
 	}
+
+	// A surprise's foe (the dark hero) that has no enemy row in the master data: it is not spawned, and the floor
+	// goes on with the characters it had.
+	[Fact]
+	public void ASurprisesFoeWithoutItsEnemyRowIsNotSpawned()
+	{
+		_Start();
+		int count = CharacterManager.GetInstance().GetChrList().Count;
+
+		CharacterManager.GetInstance().GenerateEnemy(ENEMY_ID.DARK_HERO);
+
+		Assert.Equal(count, CharacterManager.GetInstance().GetChrList().Count);
+	}
+
+	// The great foe's summon (the reaper, dropped from above) that has no enemy row: nothing is summoned, and the
+	// summon answers -1, which the surprise reads as no foe.
+	[Fact]
+	public void AGreatFoeWithoutItsEnemyRowIsNotSummoned()
+	{
+		_Start();
+
+		Assert.Equal(-1, CharacterManager.GetInstance().GenerateGreatMan(ENEMY_ID.REAPER));
+	}
+
+	// the enemy's AI (personality 9) thinking by the given script, as at its turn
+	private ChrAI _Think(CharacterCtrl enemy, string actions)
+	{
+		File.WriteAllText(Path.Combine(m_data, "sm0000009.sm"), "{\"Version\": \"1.0\", \"StateList\": [{\"Handle\": 1, \"ActionList\": [" + actions + "], \"FlowList\": []}]}");
+		ChrAI ai = new ChrAI();
+		ai.Initialize(enemy);
+		ai.Thinking();
+		return ai;
+	}
+
+	// The chicken's random step (AI action 1400) of the enemy at (2, 1), a hero standing on its right (3, 1) and its
+	// front (2, 2) open: a step to the right is never drawn.
+	[Fact]
+	public void TheChickensRandomStepNeverGoesIntoATakenRightCell()
+	{
+		_Start();
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		CharacterManager.GetInstance().GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1).Single(hero => hero.GetMapPosition()[0] == 3).SetMapPosition(new[] { 3, 1 });
+
+		for (int step = 0; step < 100; step++)
+		{
+			Assert.NotEqual(InputDefines.INPUT_TYPE.INPUT_TYPE_RIGHT, _Think(enemy, "{\"Id\": 1400, \"Values\": []}").GetInputType());
+		}
+	}
+
+	// The lever's targeting (AI action 441 with an object id), two objects on the floor: the enemy targets the one of
+	// the id given (200, at the far corner), not the nearer one of another id (100, in front of it).
+	[Fact]
+	public void TheObjectTargetTakesTheObjectOfItsIdNotTheNearest()
+	{
+		_Start();
+		CharacterCtrl enemy = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single();
+		DungeonMapObjectManager objects = DungeonMapObjectManager.GetInstance();
+		objects.GenerateThrrowObjectCtrl(100, new[] { 2, 2 });
+		int lever = objects.GenerateThrrowObjectCtrl(200, new[] { 0, 5 });
+
+		ChrAI ai = _Think(enemy, "{\"Id\": 441, \"Values\": [\"200\"]}");
+
+		Assert.Same(objects.GetObjectByHandle(lever).GetTargetCtrl(), ai.GetTarget());
+	}
 }
