@@ -740,10 +740,8 @@ public class GUIManager
         UIButton closeButton = closeButtonObj.GetComponent<UIButton>();
         if (isAbleToClose)
         {
-            // closeCallback runs before the alert is destroyed. If it opens a new alert, the
-            // following close destroys that new alert, since both use m_alertWindow.
-            EventDelegate.Add(closeButton.onClick, () => { ActionUtility.Call(closeCallback); });
             EventDelegate.Add(closeButton.onClick, _CloseAlertWindow);
+            EventDelegate.Add(closeButton.onClick, () => { ActionUtility.Call(closeCallback); });
         }
         else
         {

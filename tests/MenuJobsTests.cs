@@ -358,6 +358,18 @@ public class MenuJobsTests : StandInTest
 		Assert.Equal("Buy items and equipment.", _Label("m_descLabel"));
 	}
 
+	// An alert whose close button opens another alert (GenerateWindowAddCloseEvent, as the first enquete's thanks): the
+	// alert opened from the close stays open.
+	[Fact]
+	public void AnAlertOpenedByAnAlertsCloseStaysOpen()
+	{
+		GUIManager gui = GameManager.GetInstance().GetGUIManager();
+		gui.GenerateWindowAddCloseEvent("Thank you.", null, null, () => gui.GenerateWindow("Next."));
+		_Tap("CloseButton");
+
+		Assert.Equal("Next.", UnityEngine.Object.FindObjectsOfType<UILabel>().Single(label => label.name == "Message").text);
+	}
+
 	// Titles: the two the rating has reached are listed; the change button is off until one is chosen; one not reached
 	// is refused.
 	[Fact]
