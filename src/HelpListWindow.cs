@@ -57,14 +57,14 @@ public class HelpListWindow : SubMenuWindow {
 				continue;
 			}
 
+			if (string.IsNullOrEmpty (param.help_category)) {
+				continue;
+			}
+
 			// 既に追加している
 			if( itemList.Find( (o) => { return o.Contains( param );} ) != null
 			) { 
 				continue; 
-			}
-
-			if (string.IsNullOrEmpty (param.help_category)) {
-				continue;
 			}
 
 			var go = ResourceUtility.InstantiatePrefab("Scene/Help/HelpItem");

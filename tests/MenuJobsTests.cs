@@ -370,6 +370,18 @@ public class MenuJobsTests : StandInTest
 		Assert.Equal("Next.", UnityEngine.Object.FindObjectsOfType<UILabel>().Single(label => label.name == "Message").text);
 	}
 
+	// A tutorial page with a scene but no help category, after a page listed: the help list still lists the
+	// categories after it.
+	[Fact]
+	public void AHelpPageWithoutACategoryLeavesTheHelpListWhole()
+	{
+		ParameterManager.GetInstance().GetTutorialParamList().Insert(1, new TutorialParam { id = 4, scene = 11, display_order = 4 });
+		_Tap("BtnOption");
+		_Tap("BtnHelp");
+
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<HelpItem>().Length);
+	}
+
 	// Titles: the two the rating has reached are listed; the change button is off until one is chosen; one not reached
 	// is refused.
 	[Fact]
