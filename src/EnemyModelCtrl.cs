@@ -338,9 +338,6 @@ public class EnemyModelCtrl : ChrModelCtrl
       return;
     }
 
-    // Includes inactive children; the chicken, burn and fade code works on this array.
-    m_enemyModelSkins = m_enemyModel.transform.GetComponentsInChildren<SkinnedMeshRenderer>(true);
-
     // シェーダーの読み込み
     Shader shader = Resources.Load("Shader/CharacterTextureShader") as Shader;
 
@@ -373,6 +370,10 @@ public class EnemyModelCtrl : ChrModelCtrl
     // The main row is removed so only attachment parts are left.
     partsParamList.RemoveAt(0);
     this._CreateEnemyPartsModel(partsParamList);
+
+    // Taken after the parts are attached, inactive children included; the chicken, burn and fade
+    // code works on this array.
+    m_enemyModelSkins = m_enemyModel.transform.GetComponentsInChildren<SkinnedMeshRenderer>(true);
 
     // エフェクト生成
     this._CreateEnemyEffect();
