@@ -142,8 +142,8 @@ public class HelpManager
 		List<TutorialParam> paramList = GetTutorialParamList();
 		
 		List<TutorialParam> findParamList = paramList.FindAll((TutorialParam p)=>{
-			// Selects entries whose help_category contains msgId.
-			return p.help_category.Contains(msgId);
+			// Selects entries whose help_category contains msgId; an entry with no category is in none.
+			return !string.IsNullOrEmpty(p.help_category) && p.help_category.Contains(msgId);
 		});
 		if (findParamList.Count > 0) {
 			findParamList.Sort((TutorialParam a, TutorialParam b)=>{

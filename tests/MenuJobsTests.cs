@@ -371,7 +371,7 @@ public class MenuJobsTests : StandInTest
 	}
 
 	// A tutorial page with a scene but no help category, after a page listed: the help list still lists the
-	// categories after it.
+	// categories after it, and a category tapped opens its pages.
 	[Fact]
 	public void AHelpPageWithoutACategoryLeavesTheHelpListWhole()
 	{
@@ -380,6 +380,9 @@ public class MenuJobsTests : StandInTest
 		_Tap("BtnHelp");
 
 		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<HelpItem>().Length);
+		_Tap("m_button", true);
+		_Frames(60);
+		Assert.Equal("Goods cost gold or gems.", _Label("m_descLabel"));
 	}
 
 	// Titles: the two the rating has reached are listed; the change button is off until one is chosen; one not reached
