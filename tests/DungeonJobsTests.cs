@@ -596,4 +596,25 @@ public class DungeonJobsTests : StandInTest
 
 		Assert.Same(objects.GetObjectByHandle(lever).GetTargetCtrl(), ai.GetTarget());
 	}
+
+	// An enemy of two parts rows, the second (a wing) skinned to the body's bones: the fade that a fleeing enemy runs
+	// (EnemyRunAwayCtrl) reaches the wing too.
+	[Fact]
+	public void AnEnemysAttachedPartFadesWithItsBody()
+	{
+		File.WriteAllBytes(Path.Combine(m_data, "en9000002.unity3d"), new byte[0]);
+		GameObject wing = new GameObject("wing");
+		wing.transform.parent = AssetBundleUtility.LoadAsset<GameObject>("en9000002").transform;
+		wing.AddComponent<SkinnedMeshRenderer>().rootBone = wing.transform;
+		bool loaded = false;
+		ParameterManager.GetInstance().LoadParameterByNetworkSync(MiniJSON.Json.Serialize(new Dictionary<string, object> { ["master_version"] = MasterData.Version, ["enemy_parts"] = new List<object>(MasterData.Rows("enemy_parts"))
+			{ new Dictionary<string, object> { ["number"] = 2, ["id"] = 2, ["enemy_id"] = 9000001, ["model_name"] = "en9000002", ["texture_name"] = "en9000002", ["joint_name"] = "" } } }), false, () => loaded = true);
+		_RunUntil(() => loaded);
+		_Start();
+
+		ChrModelCtrl model = CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single().GetModelCtrl();
+		model.SetAlpha(0.5f);
+
+		Assert.Equal(0.5f, model.GetBody().GetComponentsInChildren<SkinnedMeshRenderer>(true).Single(skin => skin.name.StartsWith("wing")).material.color.a);
+	}
 }
