@@ -734,8 +734,7 @@ public class HeroModelCtrl : ChrModelCtrl
       foreach (Transform child in childrenTransforms)
       {
         child.parent = modelBoneRoot.transform.parent;
-        // Each transform is reset to its parent's local origin, which places it on the joint's
-        // position.
+        // Each transform is reset to the local origin of the joint's parent.
         GameObjectExtensions.ResetTransform(child.gameObject);
       }
 
