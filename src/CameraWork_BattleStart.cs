@@ -38,15 +38,17 @@ public class CameraWork_BattleStart : CameraWork
 
 	public override void Update()
 	{
-		base.Update();
-
-		// The skip is checked every frame after the base step, so it also ends the work mid-task.
+		// The skip is checked every frame before the base step, so it also ends the work mid-task,
+		// and a work that the base step has ended (its queue empty, or a skip seen as a task starts)
+		// is not ended a second time.
 		if(IsSkip())
 		{
 			EndTask();
 			EndWork();
 			return;
 		}
+
+		base.Update();
 	}
 
 	void AddCharaFocusCameraWork(CharacterDefine.PLAYER_TYPE playerType){

@@ -230,6 +230,45 @@ public class OnlineJobsTests : StandInTest
 		return server;
 	}
 
+	// An online battle whose four seats are all ready before its start camera runs (both players' start syncs, the two
+	// stored parties' seats counted as left): the camera work is skipped at once and ends once, its end handlers run once.
+	[Fact]
+	public void AnOnlineBattleReadyBeforeItsStartCameraEndsTheCameraOnce()
+	{
+		Process node = _OnlineServer();
+		try
+		{
+			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
+			_Game(ann);
+			GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+			OnlineMatchingScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3000001), null, new List<HeroStatusCalculator>());
+			_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
+			int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
+			SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
+			other.Initialize(_Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString());
+			other.Connect();
+			_RunUntil(() => other.socket.IsConnected);
+			other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+			_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
+			GameManager.GetInstance().GetNetworkSocketIO().RequestBattleStartSync();
+			other.Emit("s_battle_start_sync", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+			_RunUntil(() => battleData.GetBattleStartSyncNum() + battleData.GetDisconnectNum() == 4);
+
+			CameraWork_BattleStart camera = null;
+			_RunUntil(() => (camera = UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().FirstOrDefault()) != null);
+			int finished = 0;
+			EventDelegate.Add(camera.onFinished, () => finished++);
+			_RunUntil(() => !UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().Any());
+			Assert.Equal(1, finished);
+		}
+		finally
+		{
+			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
+			node.Kill();
+			node.WaitForExit();
+		}
+	}
+
 	// Matching and the online battle between two clients: Ann through OnlineMatchingScene, Bob through the same
 	// requests and his own Socket.IO client. The room of the two fills its other two seats with stored parties, which
 	// the room is told of as left once the battle begins (so the game plays them); the start sync waits for both
