@@ -217,7 +217,8 @@ public class UserGUIComponent : BaseMonoBehaviour
     protected List<SELECT_BEHAVIOUR_INFO> m_selectBehaviourList = new List<SELECT_BEHAVIOUR_INFO>();
 
     /// <summary>
-    /// Set in OnBeginTurn from the next character, and read when that character's turn begins.
+    /// Set in OnBeginTurn from the next character; OnCharaBeginTurn runs before it and reads the
+    /// previous one's.
     /// </summary>
     protected CharacterDefine.PLAYER_TYPE m_currentPlayer;
     protected CharacterDefine.PLAYER_TYPE m_currentOriginPlayer;
@@ -1653,8 +1654,9 @@ public class UserGUIComponent : BaseMonoBehaviour
         CharacterManager chrManager = GameManager.GetInstance().GetCharacterManager();
         CharacterCtrl charaCtrl = chrManager.GetCharacterByHandle(nextChrHandle);
 
-        // The current player, origin player and hero type are stored here for OnCharaBeginTurn.
-        // This relies on onBeginTurn firing before onCharaBeginTurn.
+        // The current player, origin player and hero type are stored here. The battle raises
+        // onCharaBeginTurn before onBeginTurn, so OnCharaBeginTurn reads the hero type stored for
+        // the turn before.
         m_currentPlayer = charaCtrl.GetPlayerType();
         m_currentOriginPlayer = charaCtrl.GetOriginPlayerType();
         m_currentHeroType = charaCtrl.GetHeroType();
@@ -1690,7 +1692,7 @@ public class UserGUIComponent : BaseMonoBehaviour
             bool isOurUser = true;
             if (BattleStateManager.GetInstance().IsDungeon())
             {
-                if (m_currentOriginPlayer != charaCtrl.GetOriginPlayerType())
+                if (m_playerType != charaCtrl.GetOriginPlayerType())
                 {
                     isOurUser = false;
                 }
@@ -1702,8 +1704,8 @@ public class UserGUIComponent : BaseMonoBehaviour
             else if (BattleStateManager.GetInstance().IsNormalBattle() && charaCtrl.GetHeroType() != CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY)
             {
                 // In normal battles a non-enemy character is hidden when its origin player
-                // differs, or when the current hero type is an enemy.
-                if (m_currentOriginPlayer != charaCtrl.GetOriginPlayerType() || m_currentHeroType == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY)
+                // is not this user's, or when the current hero type is an enemy.
+                if (m_playerType != charaCtrl.GetOriginPlayerType() || m_currentHeroType == CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY)
                 {
                     isOurUser = false;
                 }

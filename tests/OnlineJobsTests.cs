@@ -230,8 +230,28 @@ public class OnlineJobsTests : StandInTest
 		return server;
 	}
 
-	// An online battle whose four seats are all ready before its start camera runs (both players' start syncs, the two
-	// stored parties' seats counted as left): the camera work is skipped at once and ends once, its end handlers run once.
+	// Ann's online battle against Bob (his own Socket.IO client) and two stored parties, its four seats all ready (both
+	// players' start syncs, the stored parties' seats counted as left) before its start camera runs; Bob's client.
+	private static SocketIOComponent _ReadyOnlineBattle(User ann, User bob)
+	{
+		_Game(ann);
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+		OnlineMatchingScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3000001), null, new List<HeroStatusCalculator>());
+		_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
+		int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
+		SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
+		other.Initialize(_Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString());
+		other.Connect();
+		_RunUntil(() => other.socket.IsConnected);
+		other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+		_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
+		GameManager.GetInstance().GetNetworkSocketIO().RequestBattleStartSync();
+		other.Emit("s_battle_start_sync", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+		_RunUntil(() => battleData.GetBattleStartSyncNum() + battleData.GetDisconnectNum() == 4);
+		return other;
+	}
+
+	// The start camera of a battle ready before it runs is skipped at once and ends once, its end handlers run once.
 	[Fact]
 	public void AnOnlineBattleReadyBeforeItsStartCameraEndsTheCameraOnce()
 	{
@@ -239,20 +259,7 @@ public class OnlineJobsTests : StandInTest
 		try
 		{
 			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
-			_Game(ann);
-			GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
-			OnlineMatchingScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3000001), null, new List<HeroStatusCalculator>());
-			_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
-			int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
-			SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
-			other.Initialize(_Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString());
-			other.Connect();
-			_RunUntil(() => other.socket.IsConnected);
-			other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
-			_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
-			GameManager.GetInstance().GetNetworkSocketIO().RequestBattleStartSync();
-			other.Emit("s_battle_start_sync", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
-			_RunUntil(() => battleData.GetBattleStartSyncNum() + battleData.GetDisconnectNum() == 4);
+			_ReadyOnlineBattle(ann, bob);
 
 			CameraWork_BattleStart camera = null;
 			_RunUntil(() => (camera = UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().FirstOrDefault()) != null);
@@ -260,6 +267,37 @@ public class OnlineJobsTests : StandInTest
 			EventDelegate.Add(camera.onFinished, () => finished++);
 			_RunUntil(() => !UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().Any());
 			Assert.Equal(1, finished);
+		}
+		finally
+		{
+			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
+			node.Kill();
+			node.WaitForExit();
+		}
+	}
+
+	// Ann's menu hides as a character of another player begins its turn: Bob's hero, then his buddy (played by the game
+	// once he has left).
+	[Fact]
+	public void InAnOnlineBattleTheMenuHidesWhenAnotherPlayersHeroBeginsItsTurn()
+	{
+		Process node = _OnlineServer();
+		try
+		{
+			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
+			_ReadyOnlineBattle(ann, bob).Close();
+			UIPanel menu = GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>();
+			List<float> others = new List<float>();
+			// after the menu's own handler, the menu's alpha as a turn of another player's hero or buddy begins
+			EventManager.GetInstance().onCharaBeginTurn.Add(chara =>
+			{
+				if (chara.GetOriginPlayerType() != CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1 && chara.GetHeroType() != CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY)
+				{
+					others.Add(menu.alpha);
+				}
+			});
+			_RunUntil(() => others.Count >= 2, 150);
+			Assert.All(others, alpha => Assert.Equal(0f, alpha));
 		}
 		finally
 		{
