@@ -240,8 +240,8 @@ public class PanelParts
 			int posX = m_mapPointInfo.x;
 			int posY = m_mapPointInfo.y;
 
-			// With no decal, the function returns here, so a figure standing on the square keeps
-			// whatever height it had, such as 0.35 or -0.5 from a raised or sunken square.
+			// With no decal the square is drawn with the floor's texture alone; a figure standing on
+			// it is still set back to its height below and the panel's renderer turned back on.
 			if (ridingTexture == null)
 			{
 				m_mapObject.GetComponent<Renderer>().material.SetTexture("_MainTex",normalTexture);
@@ -250,7 +250,6 @@ public class PanelParts
 				{
 					DebugLog.LogError("テクスチャじゃない？:" + textureId);
 				}
-				return;
 			}
 			m_mapObject.GetComponent<Renderer>().material.SetTexture("_MainTex",normalTexture);
 			m_mapObject.GetComponent<Renderer>().material.SetTexture("_DecalTex",ridingTexture);

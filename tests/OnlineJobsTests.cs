@@ -201,6 +201,27 @@ public class OnlineJobsTests : StandInTest
 		Assert.Equal(1f, GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>().alpha);
 	}
 
+	// The auto battle's map: the panel under the player's hero raised (effect 700), then flat again (effect 0, no decal):
+	// the flat panel is drawn again and the hero stands on the floor again.
+	[Fact]
+	public void AFlatPanelAfterARaisedOneIsDrawnAgainWithItsHeroOnTheFloor()
+	{
+		User eve = _Player("Eve"), dan = _Player("Dan"), other = _Player("Cid"), ann = _Player("Ann");
+		_Game(ann);
+		AutoBattleScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3001001), new DungeonParam { id = 300100, dungeon_type = 5 });
+		CharacterManager characters = GameManager.GetInstance().GetCharacterManager();
+		_RunUntil(() => characters.GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2).Count == 2);
+		CharacterCtrl hero = characters.GetHeroAsChar(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER);
+		int[] position = hero.GetMapPosition();
+		PanelParts panel = GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetMapPointInfo(position[0], position[1]).mapParts;
+
+		panel.ChangeTexture(0, 700);
+		Assert.Equal(0.35f, hero.GetPosition().y);
+		panel.ChangeTexture(0, 0);
+		Assert.True(panel.GetMapObject().GetComponent<MeshRenderer>().enabled);
+		Assert.Equal(0f, hero.GetPosition().y);
+	}
+
 	// A battle's unlock tutorial on the main menu, from the host (the user's last start saw the battle locked): its alert
 	// and message, the battle menu's button it highlights (the battle it unlocks), and that battle's party screen, built
 	// (the auto battle's is the AI party's) with the tutorial's next message.
