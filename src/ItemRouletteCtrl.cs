@@ -201,6 +201,16 @@ public class ItemRouletteCtrl {
 			}
 			// 吹き出しを表示
 			m_balloonObj.SetActive(true);
+
+			// アイコンを並べる: one a slot of m_stopIndex, in its order (equipment, money and recipes,
+			// items, stones), under the balloon, which takes them with it when it is destroyed.
+			m_texList = new List<GameObject>();
+			GameObject fukidashiObj = m_balloonObj.transform.Find("fukidashi").gameObject;
+			foreach (string iconPath in new string[] { GameDefines.Constants.ITEM_ROULLETE_ICON_EQUIP_PATH, GameDefines.Constants.ITEM_ROULLETE_ICON_SP_PATH, GameDefines.Constants.ITEM_ROULLETE_ICON_ITEM_PATH, GameDefines.Constants.ITEM_ROULLETE_ICON_ELEMENT_PATH }) {
+				GameObject icon = NGUITools.AddChild(fukidashiObj, Resources.Load(GameDefines.Constants.ITEM_ROULLETE_ITEM_PATH) as GameObject);
+				icon.GetComponentInChildren<UITexture>().mainTexture = Resources.Load<Texture>(iconPath);
+				m_texList.Add(icon);
+			}
 		}
 	}
 	// アイテムを決定
