@@ -201,6 +201,27 @@ public class OnlineJobsTests : StandInTest
 		Assert.Equal(1f, GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>().alpha);
 	}
 
+	// The auto battle's map: the panel under the player's hero raised (effect 700), then flat again (effect 0, no decal):
+	// the flat panel is drawn again and the hero stands on the floor again.
+	[Fact]
+	public void AFlatPanelAfterARaisedOneIsDrawnAgainWithItsHeroOnTheFloor()
+	{
+		User eve = _Player("Eve"), dan = _Player("Dan"), other = _Player("Cid"), ann = _Player("Ann");
+		_Game(ann);
+		AutoBattleScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3001001), new DungeonParam { id = 300100, dungeon_type = 5 });
+		CharacterManager characters = GameManager.GetInstance().GetCharacterManager();
+		_RunUntil(() => characters.GetPartyCharacters(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_2).Count == 2);
+		CharacterCtrl hero = characters.GetHeroAsChar(CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1, CharacterDefine.HERO_TYPE.HERO_TYPE_PLAYER);
+		int[] position = hero.GetMapPosition();
+		PanelParts panel = GameManager.GetInstance().GetDungeonMapManager().GetActiveMap().GetMapPointInfo(position[0], position[1]).mapParts;
+
+		panel.ChangeTexture(0, 700);
+		Assert.Equal(0.35f, hero.GetPosition().y);
+		panel.ChangeTexture(0, 0);
+		Assert.True(panel.GetMapObject().GetComponent<MeshRenderer>().enabled);
+		Assert.Equal(0f, hero.GetPosition().y);
+	}
+
 	// A battle's unlock tutorial on the main menu, from the host (the user's last start saw the battle locked): its alert
 	// and message, the battle menu's button it highlights (the battle it unlocks), and that battle's party screen, built
 	// (the auto battle's is the AI party's) with the tutorial's next message.
@@ -228,6 +249,83 @@ public class OnlineJobsTests : StandInTest
 		Process server = StartOnlineServer(out int port);
 		Environment.SetEnvironmentVariable("ONLINE_SERVER_PORT", port.ToString());
 		return server;
+	}
+
+	// Ann's online battle against Bob (his own Socket.IO client) and two stored parties, its four seats all ready (both
+	// players' start syncs, the stored parties' seats counted as left) before its start camera runs; Bob's client.
+	private static SocketIOComponent _ReadyOnlineBattle(User ann, User bob)
+	{
+		_Game(ann);
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
+		OnlineMatchingScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3000001), null, new List<HeroStatusCalculator>());
+		_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
+		int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
+		SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
+		other.Initialize(_Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString());
+		other.Connect();
+		_RunUntil(() => other.socket.IsConnected);
+		other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+		_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
+		GameManager.GetInstance().GetNetworkSocketIO().RequestBattleStartSync();
+		other.Emit("s_battle_start_sync", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
+		_RunUntil(() => battleData.GetBattleStartSyncNum() + battleData.GetDisconnectNum() == 4);
+		return other;
+	}
+
+	// The start camera of a battle ready before it runs is skipped at once and ends once, its end handlers run once.
+	[Fact]
+	public void AnOnlineBattleReadyBeforeItsStartCameraEndsTheCameraOnce()
+	{
+		Process node = _OnlineServer();
+		try
+		{
+			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
+			_ReadyOnlineBattle(ann, bob);
+
+			CameraWork_BattleStart camera = null;
+			_RunUntil(() => (camera = UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().FirstOrDefault()) != null);
+			int finished = 0;
+			EventDelegate.Add(camera.onFinished, () => finished++);
+			_RunUntil(() => !UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().Any());
+			Assert.Equal(1, finished);
+		}
+		finally
+		{
+			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
+			node.Kill();
+			node.WaitForExit();
+		}
+	}
+
+	// Ann's menu hides as a character of another player begins its turn: Bob's hero, then his buddy (played by the game
+	// once he has left).
+	[Fact]
+	public void InAnOnlineBattleTheMenuHidesWhenAnotherPlayersHeroBeginsItsTurn()
+	{
+		Process node = _OnlineServer();
+		try
+		{
+			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
+			_ReadyOnlineBattle(ann, bob).Close();
+			UIPanel menu = GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>();
+			List<float> others = new List<float>();
+			// after the menu's own handler, the menu's alpha as a turn of another player's hero or buddy begins
+			EventManager.GetInstance().onCharaBeginTurn.Add(chara =>
+			{
+				if (chara.GetOriginPlayerType() != CharacterDefine.PLAYER_TYPE.PLAYER_TYPE_PLAYER_1 && chara.GetHeroType() != CharacterDefine.HERO_TYPE.HERO_TYPE_ENEMY)
+				{
+					others.Add(menu.alpha);
+				}
+			});
+			_RunUntil(() => others.Count >= 2, 150);
+			Assert.All(others, alpha => Assert.Equal(0f, alpha));
+		}
+		finally
+		{
+			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
+			node.Kill();
+			node.WaitForExit();
+		}
 	}
 
 	// Matching and the online battle between two clients: Ann through OnlineMatchingScene, Bob through the same
