@@ -189,6 +189,10 @@ public class CharacterCtrl
 	{
 		// イベントマネージャから削除
 		m_eventManager.onCharaEnd.Remove( _OnCharaEnd );
+		if(m_actionCtrl != null)
+		{
+			m_actionCtrl.GetHpConditionCtrl().OnDestroy();
+		}
 
 		ChrModelCtrl modelCtrl = GetModelCtrl();
 		if(modelCtrl != null)

@@ -706,7 +706,8 @@ public class ChrHpConditionCtrl {
         CoroutineManager.ExecuteCoroutine(coroutine);
     }
 
-    void OnDestroy()
+    // A plain class gets no OnDestroy from Unity: the owner's Destroy (CharacterCtrl) calls it.
+    public void OnDestroy()
     {
         const MenuDefine.ATLAS_TYPE useType = MenuDefine.ATLAS_TYPE.ATLAS_TYPE_ICON_COMMON;
         MahotobiUtility.RequestIconAtlasDestroy(useType.GetVariable());

@@ -617,4 +617,18 @@ public class DungeonJobsTests : StandInTest
 
 		Assert.Equal(0.5f, model.GetBody().GetComponentsInChildren<SkinnedMeshRenderer>(true).Single(skin => skin.name.StartsWith("wing")).material.color.a);
 	}
+
+	// A character discarded (CharacterManager.DestroyByHandle, as a felled enemy is taken off): its HP bar stops hearing
+	// the battle's events, which the game's one event manager keeps for every battle after.
+	[Fact]
+	public void ADiscardedCharactersHpBarNoLongerHearsTheBattlesEvents()
+	{
+		_Start();
+		EventManager events = EventManager.GetInstance();
+		int listeners = events.onGenerateSpEffect.Count;
+
+		CharacterManager.GetInstance().DestroyByHandle(CharacterManager.GetInstance().GetAliveEnemiesExceptSurpriseEnemy().Single().GetChrHandle());
+
+		Assert.Equal(listeners - 1, events.onGenerateSpEffect.Count);
+	}
 }
