@@ -631,4 +631,20 @@ public class DungeonJobsTests : StandInTest
 
 		Assert.Equal(listeners - 1, events.onGenerateSpEffect.Count);
 	}
+
+	// An egg laid on the floor (a chicken's, as ChickenMakeEggCtrl lays it): its item roulette spins its icons, stops on
+	// the item drawn and finishes.
+	[Fact]
+	public void AnEggsItemRouletteSpinsAndFinishesWithAnItem()
+	{
+		File.WriteAllBytes(Path.Combine(m_data, "obj3010800.unity3d"), new byte[0]);
+		_Start();
+		DungeonMapObjectManager objects = DungeonMapObjectManager.GetInstance();
+		ItemRouletteCtrl roulette = objects.GetObjectByHandle(objects.GenerateEgg(new[] { 4, 4 }, new ChickenEggRateParam { group_id = 1, treasure_item_rate_group_id = 1 })).GetItemRouletteCtrl();
+
+		roulette.Start();
+		_RunUntil(() => roulette.IsFinish(), 30);
+
+		Assert.NotNull(roulette.GetItemParam());
+	}
 }
