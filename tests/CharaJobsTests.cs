@@ -52,7 +52,7 @@ public class CharaJobsTests : StandInTest
 		SaveDataUtility.SetString("Password", m_user.Password);
 		StringWriter output = new StringWriter();
 		Host.Run(0, scene => { }, new StringReader("wait 300\ntap CollisionPanel\nwait 30\ntap CollisionPanel\nwait 60\ntap m_pullDown\nwait 30\n"
-			+ "tap SelectListItem(Clone)\ntap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 300\n" + input), output, false);
+			+ "tap SelectListItem(Clone)\ntap m_answerButton\nwait 30\ntap CollisionPanel\nwait 60\ntap AgreeButton\nwait 900\n" + input), output, false);
 		return output.ToString();
 	}
 
