@@ -206,8 +206,9 @@ public class ItemRouletteCtrl {
 			// items, stones), under the balloon, which takes them with it when it is destroyed.
 			m_texList = new List<GameObject>();
 			GameObject fukidashiObj = m_balloonObj.transform.Find("fukidashi").gameObject;
+			GameObject itemPrefab = Resources.Load(GameDefines.Constants.ITEM_ROULLETE_ITEM_PATH) as GameObject;
 			foreach (string iconPath in new string[] { GameDefines.Constants.ITEM_ROULLETE_ICON_EQUIP_PATH, GameDefines.Constants.ITEM_ROULLETE_ICON_SP_PATH, GameDefines.Constants.ITEM_ROULLETE_ICON_ITEM_PATH, GameDefines.Constants.ITEM_ROULLETE_ICON_ELEMENT_PATH }) {
-				GameObject icon = NGUITools.AddChild(fukidashiObj, Resources.Load(GameDefines.Constants.ITEM_ROULLETE_ITEM_PATH) as GameObject);
+				GameObject icon = NGUITools.AddChild(fukidashiObj, itemPrefab);
 				icon.GetComponentInChildren<UITexture>().mainTexture = Resources.Load<Texture>(iconPath);
 				m_texList.Add(icon);
 			}
