@@ -251,6 +251,24 @@ public class OnlineJobsTests : StandInTest
 		return server;
 	}
 
+	// The body with Ann and Bob, the online server stand-in started and Cid's and Dan's stored parties there for their
+	// room's other seats; the game's socket and the server closed after it.
+	private static void _WithOnlineServer(Action<User, User> body)
+	{
+		Process node = _OnlineServer();
+		try
+		{
+			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
+			body(ann, bob);
+		}
+		finally
+		{
+			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
+			node.Kill();
+			node.WaitForExit();
+		}
+	}
+
 	// Ann's online battle against Bob (his own Socket.IO client) and two stored parties, its four seats all ready (both
 	// players' start syncs, the stored parties' seats counted as left) before its start camera runs; Bob's client.
 	private static SocketIOComponent _ReadyOnlineBattle(User ann, User bob)
@@ -276,10 +294,8 @@ public class OnlineJobsTests : StandInTest
 	[Fact]
 	public void AnOnlineBattleReadyBeforeItsStartCameraEndsTheCameraOnce()
 	{
-		Process node = _OnlineServer();
-		try
+		_WithOnlineServer((ann, bob) =>
 		{
-			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
 			_ReadyOnlineBattle(ann, bob);
 
 			CameraWork_BattleStart camera = null;
@@ -288,13 +304,7 @@ public class OnlineJobsTests : StandInTest
 			EventDelegate.Add(camera.onFinished, () => finished++);
 			_RunUntil(() => !UnityEngine.Object.FindObjectsOfType<CameraWork_BattleStart>().Any());
 			Assert.Equal(1, finished);
-		}
-		finally
-		{
-			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
-			node.Kill();
-			node.WaitForExit();
-		}
+		});
 	}
 
 	// Ann's menu hides as a character of another player begins its turn: Bob's hero, then his buddy (played by the game
@@ -302,10 +312,8 @@ public class OnlineJobsTests : StandInTest
 	[Fact]
 	public void InAnOnlineBattleTheMenuHidesWhenAnotherPlayersHeroBeginsItsTurn()
 	{
-		Process node = _OnlineServer();
-		try
+		_WithOnlineServer((ann, bob) =>
 		{
-			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
 			_ReadyOnlineBattle(ann, bob).Close();
 			UIPanel menu = GameManager.GetInstance().GetBattleUIManager().GetGUIComponent().GetComponentInChildren<UIPanel>();
 			List<float> others = new List<float>();
@@ -319,13 +327,7 @@ public class OnlineJobsTests : StandInTest
 			});
 			_RunUntil(() => others.Count >= 2, 150);
 			Assert.All(others, alpha => Assert.Equal(0f, alpha));
-		}
-		finally
-		{
-			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
-			node.Kill();
-			node.WaitForExit();
-		}
+		});
 	}
 
 	// Matching and the online battle between two clients: Ann through OnlineMatchingScene, Bob through the same
@@ -335,10 +337,8 @@ public class OnlineJobsTests : StandInTest
 	[Fact]
 	public void TwoUsersAreMatchedIntoARoomOfFourAndTheirBattleSyncsMovesAndALeaving()
 	{
-		Process node = _OnlineServer();
-		try
+		_WithOnlineServer((ann, bob) =>
 		{
-			User cid = _Player("Cid"), dan = _Player("Dan"), ann = _Player("Ann"), bob = _Player("Bob");
 			_Game(ann);
 			GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
 			DungeonStageParam stage = ParameterManager.GetInstance().GetStageParam(3000001);
@@ -381,12 +381,6 @@ public class OnlineJobsTests : StandInTest
 			_RunUntil(() => OnlineApi.Rooms[room].Log != null, 300);
 			Assert.NotNull(BattleResultComponent.GetInstance());
 			Assert.Equal(1, User.Int(bob.Table("central_battle_record_total").Single()["disconnect_count"]));
-		}
-		finally
-		{
-			GameManager.GetInstance()?.RemoveGameNetworkSocketIO();
-			node.Kill();
-			node.WaitForExit();
-		}
+		});
 	}
 }
