@@ -269,21 +269,30 @@ public class OnlineJobsTests : StandInTest
 		}
 	}
 
-	// Ann's online battle against Bob (his own Socket.IO client) and two stored parties, its four seats all ready (both
-	// players' start syncs, the stored parties' seats counted as left) before its start camera runs; Bob's client.
-	private static SocketIOComponent _ReadyOnlineBattle(User ann, User bob)
+	// Ann's online battle against Bob (his own Socket.IO client) and two stored parties: both matched into the room
+	// (its number given back) and Ann's battle scene begun; Bob's client.
+	private static SocketIOComponent _MatchedOnlineBattle(User ann, User bob, out int room)
 	{
 		_Game(ann);
 		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
 		OnlineMatchingScene.GenerateScene(ParameterManager.GetInstance().GetStageParam(3000001), null, new List<HeroStatusCalculator>());
 		_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
-		int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
+		room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
 		SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
 		other.Initialize(_Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString());
 		other.Connect();
 		_RunUntil(() => other.socket.IsConnected);
 		other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
 		_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
+		return other;
+	}
+
+	// The matched battle with its four seats all ready (both players' start syncs, the stored parties' seats counted as
+	// left) before its start camera runs; Bob's client.
+	private static SocketIOComponent _ReadyOnlineBattle(User ann, User bob)
+	{
+		SocketIOComponent other = _MatchedOnlineBattle(ann, bob, out int room);
+		GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
 		GameManager.GetInstance().GetNetworkSocketIO().RequestBattleStartSync();
 		other.Emit("s_battle_start_sync", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
 		_RunUntil(() => battleData.GetBattleStartSyncNum() + battleData.GetDisconnectNum() == 4);
@@ -339,21 +348,8 @@ public class OnlineJobsTests : StandInTest
 	{
 		_WithOnlineServer((ann, bob) =>
 		{
-			_Game(ann);
+			SocketIOComponent other = _MatchedOnlineBattle(ann, bob, out int room);
 			GameBattleData battleData = GameManager.GetInstance().GetGameDataManager().GetBattleData();
-			DungeonStageParam stage = ParameterManager.GetInstance().GetStageParam(3000001);
-			OnlineMatchingScene.GenerateScene(stage, null, new List<HeroStatusCalculator>());
-			_RunUntil(() => battleData.GetOnlineMatchingId() > 0 && battleData.GetMatchingNum() == 1);
-
-			int room = User.Int(_Call(bob, "api/online/matching/start", new Dictionary<string, object> { { "dungeon_stage_id", 3000001 } })["online_matching_id"].ToString());
-			string address = _Call(bob, "api/online/matching/get_node_server_address", new Dictionary<string, object>())["node_server_address"].ToString();
-			SocketIOComponent other = new GameObject("Bob").AddComponent<SocketIOComponent>();
-			other.Initialize(address);
-			other.Connect();
-			_RunUntil(() => other.socket.IsConnected);
-			other.Emit("s_join_room", new JSONObject("{\"user_id\":" + bob.Id + ",\"room\":" + room + "}"));
-
-			_RunUntil(() => GameManager.GetInstance().GetSceneManager().GetScene() is OnlineBattleScene);
 			Assert.Equal(room, battleData.GetOnlineMatchingId());
 			Assert.Equal(4, battleData.GetMatchingNum());
 			Assert.Equal(new[] { "Ann", "Bob", "Dan", "Cid" }, new[] { 1, 2, 3, 4 }.Select(type => battleData.GetUserName((CharacterDefine.PLAYER_TYPE)type)));
